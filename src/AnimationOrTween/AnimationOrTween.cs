@@ -1,0 +1,25 @@
+namespace AnimationOrTween
+{
+    /// <summary>
+    /// The sign gives the play direction: -1 reverse, 1 forward, 0 toggles.
+    /// </summary>
+    public enum Direction
+    {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1,
+    }
+
+    public enum DisableCondition
+    {
+        DisableAfterReverse = -1,
+        DoNotDisable = 0,
+        DisableAfterForward = 1,
+    }
+
+    public enum EnableCondition
+    {
+        DoNothing = 0,
+        EnableThenPlay = 1,
+    }
+}

@@ -1,0 +1,23 @@
+using System.Collections;
+using UnityEngine;
+
+namespace RALNEZO {
+	public class DCLobbyMonoFast : Suspended {
+		
+		/// <summary>
+		/// Update and FixedUpdate do nothing until the lobby reports it is ready. DcStart runs
+		/// after the real handlers are installed.
+		/// </summary>
+		protected IEnumerator Start() {
+			fixedUpdate = Delegator.DoNothing;
+			update = Delegator.DoNothing;
+			while(!Utility.IsLobbyReadyFast())
+			{
+			   yield return 0;
+			}
+			fixedUpdate = DcFixedUpdate;
+			update = DcUpdate;
+			DcStart();
+		}
+	}
+}

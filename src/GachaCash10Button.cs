@@ -1,0 +1,23 @@
+using UnityEngine;
+using RALNEZO;
+
+namespace RALNEZO
+{
+	/// <summary>
+	/// Turns on the guard object and passes it with the event.
+	/// </summary>
+	public class GachaCash10Button : MonoBehaviour 
+	{
+		public GameObject buttonGuard;
+
+		public void OnClick()
+		{
+			buttonGuard.SetActive( true );
+
+			GachaMachineEvent evt = GachaMachineEvent.Instance();
+			evt.action = Define.GachaMachineAction.Cash10MachineButton;
+			evt.buttonGuard = buttonGuard;
+			evt.Execute();
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RALNEZO
+{
+    /// <summary>
+    /// Marker component with no members.
+    /// </summary>
+    public class PlayerControl : MonoBehaviour
+    {
+    }
+}

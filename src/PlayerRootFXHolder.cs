@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace RALNEZO
+{
+	/// <summary>
+	/// Last one to wake becomes Inst; destroying any instance clears it.
+	/// </summary>
+	public class PlayerRootFXHolder : MonoBehaviour 
+	{
+		public static PlayerRootFXHolder Inst = null;
+
+		void Awake()
+		{
+			Inst = this;
+		}
+
+		void OnDestroy()
+		{
+			Inst = null;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RALNEZO
+{
+	/// <summary>
+	/// Adds nothing to UIScrollView; it exists as its own type.
+	/// </summary>
+	public class VerticalScrollView : UIScrollView
+	{
+	}
+}
