@@ -3,6 +3,7 @@ using RALNEZO;
 using Newtonsoft.Json.Linq;
 using RALNEZO.Content;
 using RALNEZO.Content.Instance;
+using Bag = RALNEZO.Content.Instance.Bag;
 using RALNEZO.Content.Flyweight;
 using Zenbeto;
 using System;

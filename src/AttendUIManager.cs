@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using DC.Transfer.Alias;
 using RALNEZO;
 
 namespace RALNEZO

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using RALNEZO;
-using RALNEZO.Content.Flyweight.Item;
+using AttributeEx = RALNEZO.Content.Flyweight.Item.AttributeEx;
 using RALNEZO.Content.Flyweight.ItemAttrib;
 
 namespace RALNEZO

@@ -1,7 +1,7 @@
 namespace RALNEZO
 {
     using UnityEngine;
-	using Define;
+	using static RALNEZO.Define;
 
 	public class BossButton : MonoBehaviour
 	{

@@ -1,7 +1,7 @@
 namespace RALNEZO
 {
     using System;
-	using Define;
+	using static RALNEZO.Define;
 
 	/// <summary>
 	/// Boss panel; it shows on BossOpen, ignores the chatting, message and option overlays, and

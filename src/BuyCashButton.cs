@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using RALNEZO.Content.Flyweight;
 using RALNEZO.Network;
-using InternalScript;
-using HappyFish;
 
 namespace RALNEZO
 {

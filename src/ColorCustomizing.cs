@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using InternalScript;
 using UnityEngine;
 
 namespace RALNEZO

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using RALNEZO;
-using Hanzo;
 
 namespace RALNEZO {
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DC.Transfer.Alias;
 using RALNEZO;
 using RALNEZO.Content.Flyweight;
 using RALNEZO.Content.Instance;

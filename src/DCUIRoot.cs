@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RALNEZO.Content;
 using RALNEZO.Content.Instance;
 using RALNEZO.Content.Flyweight;
+using ItemAttrib = RALNEZO.Content.Flyweight.ItemAttrib;
 using Random = UnityEngine.Random;
 
 namespace RALNEZO {

@@ -3,6 +3,7 @@ using UnityEngine;
 using RALNEZO;
 using RALNEZO.Content;
 using RALNEZO.Content.Instance;
+using Bag = RALNEZO.Content.Instance.Bag;
 using RALNEZO.Content.Flyweight;
 using Newtonsoft.Json.Linq;
 

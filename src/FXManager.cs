@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using AssetRequest = AssetLoadRequest<UnityEngine.Object, string>;
 
 namespace RALNEZO
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DC.Transfer.Alias;
 using RALNEZO;
 using RALNEZO.Content.Flyweight;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using RALNEZO;
 using RALNEZO.Content;
 using RALNEZO.Content.Instance;
+using Bag = RALNEZO.Content.Instance.Bag;
 using RALNEZO.Content.Flyweight;
 
 namespace RALNEZO

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Garrarel;
-using Device;
 
 namespace RALNEZO
 {

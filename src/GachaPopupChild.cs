@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Device;
-
 namespace RALNEZO
 {
 	/// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using RALNEZO;
 using RALNEZO.Content;
 using RALNEZO.Content.Flyweight;
-using TutorialExcelAsset;
 
 namespace RALNEZO
 {
@@ -187,7 +186,7 @@ public class GarageCar : SubPanel, EventManager.IHandler
 			{
 				// After a sale the sold car may have been the one shown, so the view falls back to
 				// the boarded car.
-				if(contentChanged.triggerPacket is LotusServer.ResellCarRes)
+				if(contentChanged.triggerPacket is ResellCarRes)
 				{
 					RALNEZO.Content.Instance.Vehicle myVehicle = RALNEZO.Content.Instance.MyAccount.Inst.vehicle;
 					if(null == myVehicle)
@@ -205,7 +204,7 @@ public class GarageCar : SubPanel, EventManager.IHandler
 			{
 				// An equip or unequip changes the car's stats and slots, so the same car is
 				// redrawn.
-				if(contentChanged.triggerPacket is RALNEZO.LotusServer.EquipItemRes)
+				if(contentChanged.triggerPacket is RALNEZO.EquipItemRes)
 				{
 					ShowVehicle(targetContent);
 				}
@@ -269,7 +268,7 @@ public class GarageCar : SubPanel, EventManager.IHandler
 		// the account is changed here and the same event is raised directly.
 		if(GameStartingInfo.onlineMode)
 		{
-			LotusServer.SelectCarReq req = LotusServer.SelectCarReq.Instance();
+			SelectCarReq req = SelectCarReq.Instance();
 			req.gid = vehicle.stock.GID;
 			RALNEZO.Network.Proxy.Send(req);
 		}
@@ -346,7 +345,7 @@ public class GarageCar : SubPanel, EventManager.IHandler
 	void Execute()
 	{
 		RALNEZO.Content.Instance.Vehicle vehicle = targetContent as RALNEZO.Content.Instance.Vehicle;
-		LotusServer.ResellCarReq req = LotusServer.ResellCarReq.Instance();
+		ResellCarReq req = ResellCarReq.Instance();
 		req.gid = vehicle.stock.GID;
 		RALNEZO.Network.Proxy.Send(req);
 	}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using RALNEZO;
-using TutorialExcelAsset;
 
 namespace RALNEZO
 {
@@ -115,14 +114,14 @@ public class GaragePartsInven : DragContainerBase , EventManager.IHandler
 			ContentChanged contentChanged = iEvent as ContentChanged;
 			
 			// Server reply to an equip or unequip; only item content is handled here.
-			if(contentChanged.triggerPacket is RALNEZO.LotusServer.EquipItemRes)
+			if(contentChanged.triggerPacket is RALNEZO.EquipItemRes)
 			{
 				if(contentChanged.contents != Define.Contents.Item)
 					return;
 				var parts = contentChanged.iContent as RALNEZO.Content.Instance.Item;
 				EquipOnOff(parts);
 			}
-			else if(contentChanged.triggerPacket is RALNEZO.LotusServer.ResellCarRes)
+			else if(contentChanged.triggerPacket is RALNEZO.ResellCarRes)
 			{
 				if(contentChanged.contents != Define.Contents.VehicleList)
 					return;
@@ -355,7 +354,7 @@ public class GaragePartsInven : DragContainerBase , EventManager.IHandler
 		if(null == Vehicle)
 			return false;
 		
-		RALNEZO.LotusServer.EquipItemReq req = RALNEZO.LotusServer.EquipItemReq.Instance();
+		RALNEZO.EquipItemReq req = RALNEZO.EquipItemReq.Instance();
 		
 		req.gid = parts.stock.GID;
 		// Car GID 0 and slot 0 tell the server to unequip.
@@ -376,7 +375,7 @@ public class GaragePartsInven : DragContainerBase , EventManager.IHandler
 		if(null == flyweight)
 			return descString;
 		
-		RALNEZO.Content.Flyweight.Status stat = flyweight.Stat;
+		RALNEZO.Status stat = flyweight.Stat;
 		// Only nonzero stats are listed, e.g. speed 3 and boost 2 give "Speed + 3 Boost + 2 ".
 		var speedString = stat.speedAbstract == 0 ?  string.Empty: string.Format("Speed + {0} ",flyweight.Stat.speedAbstract);
 		var accelString = stat.accelAbstract == 0 ?  string.Empty: string.Format("Accel + {0} ",flyweight.Stat.accelAbstract);

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Content.Flyweight;
-using Dev;
-using Design;
 using RALNEZO;
 
 namespace RALNEZO

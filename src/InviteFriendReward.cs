@@ -16,7 +16,7 @@ namespace RALNEZO
             Proxy.Send( req );
         }
 
-        public override void Open( long _targetCount, long _curCount, bool _rewarded, RALNEZO.Content.Gift _gift ){
+        public override void Open( long _targetCount, long _curCount, bool _rewarded, Gift _gift ){
             base.Open( _targetCount, _curCount, _rewarded, _gift );
             // Claim results are only listened for once the tier has been opened.
             GetFacebookInviteRewardRes.Register( this );

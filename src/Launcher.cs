@@ -1,5 +1,6 @@
 using UnityEngine;
 using RALNEZO.Content.Flyweight;
+using ItemAttrib = RALNEZO.Content.Flyweight.ItemAttrib;
 using RALNEZO;
 using Zenbeto.Network;
 using RALNEZO.Network;

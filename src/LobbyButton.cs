@@ -1,7 +1,7 @@
 namespace RALNEZO
 {
     using UnityEngine;
-	using Define;
+	using static RALNEZO.Define;
 
 	/// <summary>
 	/// Runs in edit mode, so the Awake check also fires in the editor while an action is still

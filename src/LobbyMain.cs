@@ -2,7 +2,7 @@ namespace RALNEZO
 {
     using System;
 	using UnityEngine;
-	using Define;
+	using static RALNEZO.Define;
 
 	public class LobbyMain : DCPanel, EventManager.IHandler
 	{
@@ -50,13 +50,13 @@ namespace RALNEZO
 			else if (typeof(SceneLoadCompleted) == iEvent.GetType())
 			{
 				UpdateAbilityBar evt = UpdateAbilityBar.Instance();
-				evt.page = AbilityPage.LobbyMainCharacter;
+				evt.page = Define.AbilityPage.LobbyMainCharacter;
 				evt.contents = Contents.Character;
 				evt.iContent = RALNEZO.Content.Instance.MyAccount.Inst.character;
 				evt.Execute();
 
 				UpdateAbilityBar evt2 = UpdateAbilityBar.Instance();
-				evt2.page = AbilityPage.LobbyMainVehicle;
+				evt2.page = Define.AbilityPage.LobbyMainVehicle;
 				evt2.contents = Contents.Vehicle;
 				evt2.iContent = RALNEZO.Content.Instance.MyAccount.Inst.vehicle;
 				evt2.Execute();
@@ -67,7 +67,7 @@ namespace RALNEZO
 				if (evt.contents == Define.Contents.Character)
 				{
 					UpdateAbilityBar ev = UpdateAbilityBar.Instance();
-					ev.page = AbilityPage.LobbyMainCharacter;
+					ev.page = Define.AbilityPage.LobbyMainCharacter;
 					ev.contents = Contents.MainCharacter;
 					ev.iContent = evt.iContent;
 					ev.Execute();
@@ -75,7 +75,7 @@ namespace RALNEZO
 				else if (evt.contents == Contents.Vehicle)
 				{
 					UpdateAbilityBar ev = UpdateAbilityBar.Instance();
-					ev.page = AbilityPage.LobbyMainVehicle;
+					ev.page = Define.AbilityPage.LobbyMainVehicle;
 					ev.contents = Contents.MainVehicle;
 					ev.iContent = evt.iContent;
 					ev.Execute();
@@ -157,13 +157,13 @@ namespace RALNEZO
         public override void OnPanelVisible()
         {
             GarageInfoEvent evt = GarageInfoEvent.Instance();
-            evt.page = AbilityPage.LobbyMainVehicle;
+            evt.page = Define.AbilityPage.LobbyMainVehicle;
             evt.action = Define.GarageInfoEvent.CreateVehicle;
             evt.content = RALNEZO.Content.Instance.MyAccount.Inst.vehicle;
             evt.Execute();
 
 			UpdateAbilityBar evtAB = UpdateAbilityBar.Instance();
-			evtAB.page = AbilityPage.LobbyMainVehicle;
+			evtAB.page = Define.AbilityPage.LobbyMainVehicle;
 			evtAB.contents = Contents.Vehicle;
 			evtAB.iContent = RALNEZO.Content.Instance.MyAccount.Inst.vehicle;
 			evtAB.Execute();

@@ -1,7 +1,7 @@
 namespace RALNEZO
 {
 	using UnityEngine;
-	using Define;
+	using static RALNEZO.Define;
 
 	/// <summary>
 	/// Shared header with the panel title sprite, the cash and mito counters, and stamina; it

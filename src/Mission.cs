@@ -13,7 +13,6 @@ using IMainMisison = RALNEZO.Content.Flyweight.Mission;
 using IDailyMisison = RALNEZO.Content.Flyweight.Mission;
 using Mission = RALNEZO.Content.Instance.Mission;
 using Dictionary = System.Collections.Generic.Dictionary<string, object>;
-using BubblePopupAction = RALNEZO.Network.Action.BubblePopupAction;
 
 namespace RALNEZO
 {

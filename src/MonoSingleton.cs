@@ -1,4 +1,5 @@
 using UnityEngine;
+using RALNEZO;
 
 public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
 {

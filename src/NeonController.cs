@@ -1,6 +1,4 @@
 using UnityEngine;
-using AD.ASSETBUNDLE;
-using Dev;
 
 namespace RALNEZO
 {

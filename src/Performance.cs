@@ -1,4 +1,5 @@
 using UnityEngine;
+using RALNEZO;
 
 /// <summary>
 /// Averages frames over about 0.3 s windows; GetString gives the last completed average.

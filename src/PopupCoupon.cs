@@ -1,6 +1,5 @@
 using UnityEngine;
 using RALNEZO;
-using Hanzo;
 
 namespace RALNEZO {
 	public class PopupCoupon : DCPopupStyle {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace RALNEZO {
 	[System.Serializable]
-	public class CameraPref : Wellalia.IPreference
+	public class CameraPref : IPreference
 	{
 		public bool followMesh = false;
 		/// <summary>

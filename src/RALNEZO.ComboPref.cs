@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace RALNEZO {
 	[System.Serializable]
-	public class ComboPref : Wellalia.IPreference
+	public class ComboPref : IPreference
 	{		
 		/// <summary>
 		/// Upper cap on the combo count.

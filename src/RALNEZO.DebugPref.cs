@@ -1,11 +1,11 @@
 using System;
 using UnityEngine;
 
-using Define = DC.Define;
+using Define = RALNEZO.Define;
 
 namespace RALNEZO {
 	[System.Serializable]
-	public class DebugPref : Wellalia.IPreference
+	public class DebugPref : IPreference
 	{
         /// <summary>
         /// BuildTime holds no fields, and the constructor leaves this field unset.

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace RALNEZO {
 	[System.Serializable]
-	public class DriftPref : Wellalia.IPreference
+	public class DriftPref : IPreference
 	{
 		/// <summary>
 		/// buildTime, lightStrength and inputArea are not created by the constructor and depend on

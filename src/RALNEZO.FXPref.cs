@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace RALNEZO {
 	[System.Serializable]
-	public class FXPref : Wellalia.IPreference
+	public class FXPref : IPreference
 	{
 		public float smokeStartOffset = 1f;
 		/// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace RALNEZO {
 	[System.Serializable]
-	public class InteractionPref : Wellalia.IPreference
+	public class InteractionPref : IPreference
 	{
 		public Booster boosterCharge;
 		public float highSpeedThreshold = 10f; // unit: KM

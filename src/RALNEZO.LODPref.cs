@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace RALNEZO {
 	[System.Serializable]
-	public class LODPref : Wellalia.IPreference
+	public class LODPref : IPreference
 	{
 		/// <summary>
 		/// Objects smaller than lessSize in each size band are culled beyond cullDistance.

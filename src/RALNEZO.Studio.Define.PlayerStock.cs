@@ -4,7 +4,6 @@ using RALNEZO.Ability;
 using RALNEZO.Content;
 using RALNEZO.Content.Flyweight;
 using RALNEZO.Content.Flyweight.ItemAttrib;
-using RALNEZO.Content.Flyweight.Item;
 
 namespace RALNEZO
 {

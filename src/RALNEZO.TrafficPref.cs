@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-using Define = DC.Define;
+using Define = RALNEZO.Define;
 
 namespace RALNEZO {
 	[System.Serializable]

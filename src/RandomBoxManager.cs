@@ -1,12 +1,9 @@
 using System;
 
-using CoherentNoise;
-using CoherentNoise.Generation.Fractal;
-
-using Define = DC.Define;
-using Profile = RALNEZO.Content.Provider.Profile;
+using Define = RALNEZO.Define;
 
 using UnityEngine;
+using RALNEZO;
 using RALNEZO.Content.Flyweight;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using RALNEZO.Content.Flyweight;
 
 using UnityEngine;
+using RALNEZO;
 using RALNEZO.Network;
 
 public class RegisterController : MonoBehaviour
@@ -18,7 +19,7 @@ public class RegisterController : MonoBehaviour
 		
 		string openScene = string.Empty;
 		// This certification mode always clears the stored id, which forces the login path.
-		if (true == BinaryProperty.useUcubeCertification)
+		if (true == BinaryProperty.useFenveviaCertification)
 		{
 			// empty our local user id offering.
 			userId = string.Empty;

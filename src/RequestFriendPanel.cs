@@ -3,6 +3,7 @@ namespace RALNEZO
     using System.Collections.Generic;
     using UnityEngine;
     using RALNEZO.Content.Instance;
+    using Bag = RALNEZO.Content.Instance.Bag;
     using RALNEZO.Content;
     using RALNEZO.Network;
 

@@ -1,7 +1,7 @@
 namespace RALNEZO
 {
 using UnityEngine;
-	using Define;
+	using static RALNEZO.Define;
 	
 	public class SelectVehiclesButton : MonoBehaviour
 	{
@@ -21,7 +21,7 @@ using UnityEngine;
 		public void OnClick()
 		{
 			GarageInfoEvent evt = GarageInfoEvent.Instance();
-			evt.page = AbilityPage.LobbyMainVehicle;
+			evt.page = Define.AbilityPage.LobbyMainVehicle;
 			evt.action = action;
 			evt.Execute();
 		}

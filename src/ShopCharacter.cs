@@ -1,7 +1,5 @@
 using UnityEngine;
 using RALNEZO.Content.Flyweight;
-using InternalScript;
-using HappyFish;
 
 namespace RALNEZO {
 public class ShopCharButtons : MonoBehaviour {

@@ -601,7 +601,7 @@ namespace RALNEZO
         /// </summary>
         void SendPacket(Shop product, int carSlot, bool isCustom, Color color)
         {
-            Vehicle vehicle = content as Vehicle;
+            Content.Instance.Vehicle vehicle = content as Content.Instance.Vehicle;
             BuyShopItemReq packet = BuyShopItemReq.Instance();
             packet.shopid = product.ID;
             packet.cargid = vehicle.stock.GID;

@@ -1,11 +1,10 @@
 using UnityEngine;
-using Define = RALNEZO.Content.Define;
+using Define = RALNEZO.Define;
 
 namespace RALNEZO
 {
 	using Content;
 	using Content.Flyweight;
-	using Content.Restraint;
 	using Tutorial.Actions;
 
     /// <summary>

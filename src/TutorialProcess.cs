@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Define = RALNEZO.Content.Define;
+using Define = RALNEZO.Define;
 using Vehicle = RALNEZO.Content.Instance.Vehicle;
-using GetDataReq = RALNEZO.Network.Packet.GetDataReq;
-using GetDataRes = RALNEZO.Network.Packet.GetDataRes;
-using SetDataReq = RALNEZO.Network.Packet.SetDataReq;
 using Proxy = RALNEZO.Network.Proxy;
 
 namespace RALNEZO

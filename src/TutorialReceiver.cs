@@ -5,7 +5,7 @@ namespace RALNEZO
 	using Content;
 	using Content.Flyweight;
 	using Tutorial.Actions;
-	using Restraint = Content.Restraint;
+	using Restraint = RALNEZO;
 
     /// <summary>
     /// Forwards game events to the active step handler and builds the handler that matches each
@@ -98,7 +98,7 @@ namespace RALNEZO
             {
                 // While DontIngameOver is set, running out of fuel raises a passed checkpoint so
                 // the run keeps going.
-                Content.Restraint.PlayerPassCheckPoint.EXECUTE();
+                PlayerPassCheckPoint.EXECUTE();
             }
         }   // end method
 

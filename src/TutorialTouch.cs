@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace RALNEZO
 {
-	using Content.Restraint;
-
     /// <summary>
     /// Full-screen capture layer; depth 99 is above the overlay while on, and -5 while off.
     /// </summary>

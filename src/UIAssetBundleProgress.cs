@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityCrossMakeGame;
 
 namespace RALNEZO {
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DC.Packet;
 
 namespace RALNEZO {
 public class UIOpenCouponDlg : MonoBehaviour {

@@ -958,7 +958,7 @@ namespace RALNEZO
             if (null == texture)
             {
                 Dev.Log.Error("[RALNEZO] Cannot find character icon texture...");
-                SetImage(licence.characterIcon, null);
+                SetImage(licence.characterIcon, (Texture2D)null);
                 return;
             }
 

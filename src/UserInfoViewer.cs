@@ -1,7 +1,4 @@
 using UnityEngine;
-using Hanzo;
-using Hanzo.ACContract;
-using DC.Packet;
 
 using RALNEZO;
 using RALNEZO.Content.Flyweight;
@@ -141,7 +138,7 @@ public class UserInfoViewer : DCModalDialog, EventManager.IHandler{
 	/// <summary>
 	/// Both bags are cleared first, so they hold only this user's vehicle and items.
 	/// </summary>
-	private void SetMultiPlayerVehicleAndItem(RALNEZO.Packet.UserInfo2Res packet, RALNEZO.Content.Instance.Vehicle vehicle) {
+	private void SetMultiPlayerVehicleAndItem(RALNEZO.UserInfo2Res packet, RALNEZO.Content.Instance.Vehicle vehicle) {
 		RALNEZO.Content.Instance.Bag.MultiPlayerVehicle vehicleBag = RALNEZO.Content.Instance.Bag.MultiPlayerVehicle.Inst;
 		vehicleBag.Clear ();
 		vehicleBag.Add(vehicle);

@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
-using RALNEZO.Table;
 
 namespace RALNEZO.Content.Flyweight {
 	/// <summary>

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using RALNEZO.Table;
 
 namespace RALNEZO.Content.Flyweight {
 	/// <summary>

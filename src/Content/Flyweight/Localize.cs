@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Evaluation = RALNEZO.Dev.Log; // Use Assert const;
-using Delegator = RALNEZO.Content.Flyweight.Delegator; // Use functor class
+using Evaluation = RALNEZO.Evaluation; // Use Assert const;
+using Delegator = RALNEZO.Delegator; // Use functor class
 
 namespace RALNEZO.Content.Flyweight {
 	/// <summary>
@@ -47,7 +47,7 @@ namespace RALNEZO.Content.Flyweight {
 					str = str.Replace ("<value>", value.ToString());
 			}
 			else
-				Evaluation.Error ("Cannot find localizeID : " + str);
+				Dev.Log.Error ("Cannot find localizeID : " + str);
 		}
 	}
 

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using RALNEZO.Content.Instance.Bag;
 
-using Delegator = RALNEZO.Content.Flyweight.Delegator; // Use functor class
-using Evaluation = RALNEZO.Dev.Log; // Use Assert const;
+using Delegator = RALNEZO.Delegator; // Use functor class
+using Evaluation = RALNEZO.Evaluation; // Use Assert const;
 
 namespace RALNEZO.Content.Flyweight {
 	/// <summary>

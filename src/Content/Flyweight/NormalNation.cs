@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Delegator = RALNEZO.Content.Flyweight.Delegator; // Use functor class
+using Delegator = RALNEZO.Delegator; // Use functor class
 
 namespace RALNEZO.Content.Flyweight {
 	// for NationLoad

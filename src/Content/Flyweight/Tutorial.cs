@@ -1,4 +1,3 @@
-using DC.Type;
 using UnityEngine;
 
 namespace RALNEZO.Content.Flyweight

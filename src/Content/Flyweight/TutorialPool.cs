@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Delegator = DC.Event.Delegator;
+using Delegator = RALNEZO.Delegator;
 
 namespace RALNEZO.Content.Flyweight
 {

@@ -310,9 +310,9 @@ namespace RALNEZO.Content.Helper
         /// <summary>
         /// A null stage gives StageState.None. Both kinds otherwise read state from their stock.
         /// </summary>
-        public static global::Define.StageState State(IStage iStage)
+        public static RALNEZO.Define.StageState State(IStage iStage)
         {
-            global::Define.StageState res = global::Define.StageState.None;
+            RALNEZO.Define.StageState res = RALNEZO.Define.StageState.None;
             if (iStage == null)
                 return res;
 

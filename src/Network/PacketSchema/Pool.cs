@@ -21,7 +21,7 @@ namespace RALNEZO.Network.PacketSchema
 		{
 			schemas.Add(id, schema);
 
-			System.Type type = System.Type.GetType("DC." + name);
+			System.Type type = System.Type.GetType("RALNEZO." + name);
 			types.Add(id, type);
 		}
 

@@ -1,4 +1,5 @@
 using RALNEZO.Content.Flyweight;
+using Flyweight = RALNEZO.Content.Flyweight;
 using UnityEngine;
 
 namespace RALNEZO.Tutorial.Actions

@@ -1,8 +1,5 @@
 using RALNEZO;
-using DC.Dev;
-
-using CoralNet;
-using IPProtocol;
+using Log = RALNEZO.Dev.Log;
 
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;

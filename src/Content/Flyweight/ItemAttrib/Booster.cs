@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Evaluation = RALNEZO.Dev.Log; // Use Assert const;
-using Delegator = RALNEZO.Content.Flyweight.Delegator; // Use functor class
+using Evaluation = RALNEZO.Evaluation; // Use Assert const;
+using Delegator = RALNEZO.Delegator; // Use functor class
 
 namespace RALNEZO.Content.Flyweight.ItemAttrib {
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RALNEZO.UI.Window.CountrySelect;
 using RALNEZO.Content.Instance.Bag;
 using RALNEZO.Content.Instance;
 
