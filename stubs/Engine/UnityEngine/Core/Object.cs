@@ -82,9 +82,15 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
 
-		public static Object[] FindObjectsOfType(Type type)
+		// The array's element type is the type asked for, as in Unity (callers cast it with `as T[]`).
+		public static Object[] FindObjectsOfType(Type type) { return Typed(type, Host.FindObjects(type, false)); }
+
+		static Object[] Typed(Type type, IEnumerable<Object> found)
 		{
-			return Host.FindObjects(type, false).ToArray();
+			Object[] list = found.ToArray();
+			Object[] result = (Object[])Array.CreateInstance(type, list.Length);
+			Array.Copy(list, result, list.Length);
+			return result;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -96,7 +102,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-		public static Object[] FindObjectsOfTypeAll(Type type) { return Host.FindObjects(type, true).ToArray(); }
+		public static Object[] FindObjectsOfTypeAll(Type type) { return Typed(type, Host.FindObjects(type, true)); }
 
 		internal Object CloneAsset()
 		{
