@@ -22,7 +22,7 @@ namespace RALNEZO
 
 		public void OnEvent(IEvent iEvent)
 		{
-			Type eventType = iEvent.GetType();
+			System.Type eventType = iEvent.GetType();
             if (typeof(LobbyButtonEvent) == eventType)
 			{
 				LobbyButtonEvent evt = iEvent as LobbyButtonEvent;

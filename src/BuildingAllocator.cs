@@ -237,7 +237,7 @@ namespace RALNEZO
 			{
 				Define.ObjectPositionLayer layer = (Define.ObjectPositionLayer)System.Enum.Parse(typeof(Define.ObjectPositionLayer), pos);
 				
-				if(GameStartingInfo.BuildingQuality.LOW == GameStartingInfo.quality && (Define.ObjectPositionLayer.OnNear == layer || Define.ObjectPositionLayer.OnEdge == layer))
+				if(Define.Quality.Low == GameStartingInfo.quality && (Define.ObjectPositionLayer.OnNear == layer || Define.ObjectPositionLayer.OnEdge == layer))
 				{
 					/* IGNORE */
 				}

@@ -37,7 +37,7 @@ namespace RALNEZO {
 			this.list = null;
 		}
 
-		protected void AppendSimplePanel(ABType abType, string path, string name, bool onRoot) {
+		protected void AppendSimplePanel(ABType abType, string path, string name, bool onRoot = false) {
 			Scene scene;
 			scene.abType = abType;
 			scene.path = path;

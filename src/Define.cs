@@ -8,6 +8,8 @@ namespace RALNEZO {
 	public class Define : MonoBehaviour {
 		public enum Scene {
 			None, Login, Lobby, Ingame, Patch
+			// An effect bound to no scene (FX.exclusiveScene's default None): usable in every scene.
+			, No = None
 		}
 		
 		public enum AbilityPage {
@@ -55,6 +57,8 @@ namespace RALNEZO {
 			MainMissionList,
 			DailyMission,
 			DailyMissionList,
+			// No contents chosen yet (DCPopup before its first Open).
+			Empty,
 		}
 
 		public enum Quest {
@@ -89,10 +93,55 @@ namespace RALNEZO {
 			NormalWorldSelected, NormalStageSelected, OpenNormalWorld, OpenNormalNation, OpenNormalEquipment,
 			EventWorldSelected, EventStageSelected, OpenEventWorld, OpenEventNation, OpenEventEquipment,
 			CloseNationDialog, CloseEquiqDialog
+			, OpenEventWorldLobby, OpenNormalWorldLobby
 		}
 
 		public enum StageState {
 			None, Played, Cleared
+			// Played but not cleared. The same value as Played, so ToClientState keeps it.
+			, Active = Played
+			// A stage state the server sends for a played, uncleared stage; the stage receiver
+			// turns it into Active.
+			, Uncleared = 3
+		}
+
+		/// <summary>
+		/// Stage states as the server numbers them (ListStageRes.Stage.state).
+		/// </summary>
+		public enum ServerStageState {
+			None = 0, Played = 1, Cleared = 2
+		}
+
+		/// <summary>
+		/// Packet types that are no sign of a lost connection when their send fails (Proxy).
+		/// Neither number is one of Consts.PacketID's, nor the disconnect packet 999.
+		/// </summary>
+		public enum PacketType {
+			USER_LOGOUT_REQ = 121,
+			PONG_REQ = 901,
+		}
+
+		/// <summary>
+		/// NotifyEventRes.eventtype values read outside Etc's NotifyEventType switch.
+		/// </summary>
+		public enum NoticeType {
+			DAILY_ATTEND_STREAK_STATE = (int)NotifyEventType.AttendenceChain,
+		}
+
+		/// <summary>
+		/// A friend's state as the server sends it; the same numbers as Consts.FriendState
+		/// (Both, SendReq, RecvReq) and Bag.Friend.
+		/// </summary>
+		public enum FriendState {
+			None, Friend = 1, Request = 2, Receive = 3
+		}
+
+		/// <summary>
+		/// ModifyFriendReq/Res.operation: accept a received request (3), reject it (4), delete a
+		/// friend (5), as RequestFriendNode and FriendNode send them.
+		/// </summary>
+		public enum FriendOperationType {
+			Accept = 3, Reject = 4, Delete = 5
 		}
 
 		public enum RankAction {
@@ -391,6 +440,9 @@ namespace RALNEZO {
 			VOICE_BOOST,
 
 			HIT_HUV
+			// 가챠 파츠, 합성
+			, GACHA_PARTS_2STAR, GACHA_PARTS_3STAR
+			, SYNTH_BASE_FALL, SYNTH_BASE_SUCCESS
 		};
 	}
 }

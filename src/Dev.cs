@@ -120,7 +120,7 @@ namespace RALNEZO {
         }
 
         public class Draw {
-            public static void Line (Vector3 start, Vector3 end, Color color, float duration) {
+            public static void Line (Vector3 start, Vector3 end, Color color, float duration = 0f) {
                 if (BinaryProperty.debugVars.ContainsKey("DisableDevLog"))
                     return;
                 // Passing false for depthTest draws the line over scene geometry. A duration of 0
@@ -141,7 +141,7 @@ namespace RALNEZO {
                 Debug.DrawRay(start, dir, color, duration, false);
             }
 
-            public static void Circle (Vector3 position, float radius, Color color, float duration) {
+            public static void Circle (Vector3 position, float radius, Color color, float duration = 0f) {
                 Vector3 step = Vector3.forward * radius;
                 Vector3 next_step;
                 // Circle relies on Line for the DisableDevLog check. It draws 50 chords in the XZ

@@ -8,6 +8,7 @@ namespace RALNEZO
 	using Content.Helper;
 	using Content.Flyweight;
 	using Content.Instance;
+	using IStage = Content.Instance.IStage;
 
 
 	/// <summary>
@@ -294,7 +295,7 @@ namespace RALNEZO
 
 				// Exp
 				HUVDestroyed e = iEvent as HUVDestroyed;
-				HUV huvFly =  e.iFlyweight as HUV;
+				Content.Flyweight.HUV huvFly =  e.iFlyweight as Content.Flyweight.HUV;
 				// A destroyed HUV without HUV flyweight data still counts as a kill but gives no
 				// exp, score or mito.
 				if( null != huvFly )

@@ -20,7 +20,7 @@ public class GarageDragParts : DragWidget
 	protected override void OnDragDropStart ()
 	{
         // While dragging is stopped, neither start nor end raises a selection event.
-        if(dragStop)
+        if(DragStop)
             return;
 	    Reposition();
 		
@@ -32,7 +32,7 @@ public class GarageDragParts : DragWidget
 	
 	protected override void OnDragDropEnd ()
 	{
-	    if(dragStop)
+	    if(DragStop)
             return;
 	    Reposition();
 		GarageButtonEvent garageButtonEvent	= GarageButtonEvent.Instance();

@@ -16,10 +16,10 @@ public class MessageNode : MonoBehaviour
 		{
 				get
 				{
-						if (null == iContent as Message)
+						if (null == iContent as Content.Instance.Message)
 								return 0;
 			
-						return (iContent as Message).stock.GID;
+						return (iContent as Content.Instance.Message).stock.GID;
 				}
 		} 
 		public DateTime ReciveTime

@@ -70,7 +70,7 @@ namespace RALNEZO
 
         public void OnEvent(IEvent iEvent)
         {
-            Type type = iEvent.GetType();
+            System.Type type = iEvent.GetType();
             if (iEvent is SceneLoadCompleted) {
                 SceneLoadCompleted realEvent = iEvent as SceneLoadCompleted;
                 // The message list is requested once, when loading reaches Finished0, so the bag

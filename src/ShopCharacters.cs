@@ -6,6 +6,7 @@ using RALNEZO;
 using RALNEZO.Content.Flyweight;
 using RALNEZO.Content.Instance;
 using RALNEZO.Network;
+using Character = RALNEZO.Content.Flyweight.Character;
 
 namespace RALNEZO
 {

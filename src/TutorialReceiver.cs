@@ -179,7 +179,7 @@ namespace RALNEZO
             }
             else if (0 == tutorial.type.CompareTo(TutorialConsts.StartDrift))
             {
-                curTutorial = new StartDrift(tutorial, panel, holder, arrow);
+                curTutorial = new Tutorial.Actions.StartDrift(tutorial, panel, holder, arrow);
             }
             else if (0 == tutorial.type.CompareTo(TutorialConsts.EndDrift))
             {

@@ -416,10 +416,10 @@ public class ViewCar : DCLobbyMonoLate, EventManager.IHandler
 						evDecal.active = false;
 						evDecal.Execute();
 			
-						waiting.paint = !(null == vehicleInst.GetParts(Item.POSITION.PAINT));
-						waiting.decal = !(null == vehicleInst.GetParts(Item.POSITION.DECAL));
-						waiting.light = !(null == vehicleInst.GetParts(Item.POSITION.LIGHT));
-						waiting.muffler = !(null == vehicleInst.GetParts(Item.POSITION.MUFFLER));	
+						waiting.paint = !(null == vehicleInst.GetParts(Consts.EquipSlot.Paint));
+						waiting.decal = !(null == vehicleInst.GetParts(Consts.EquipSlot.Decal));
+						waiting.light = !(null == vehicleInst.GetParts(Consts.EquipSlot.Light));
+						waiting.muffler = !(null == vehicleInst.GetParts(Consts.EquipSlot.Muffler));	
 			
 						long gid = vehicleInst.stock.GID;
 						bool isSameGidInMyList = false;

@@ -33,7 +33,8 @@ namespace RALNEZO.Content.Flyweight {
 			Accel,
 			Crash,
 			Boost,
-			UseItem
+			UseItem,
+			Lucky
 		}
 
 		protected string name;

@@ -66,6 +66,8 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return Children.ToArray().GetEnumerator(); }
 
+		public void SetParent(Transform newParent) { SetParent(newParent, true); }
+
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (newParent == parentTrans)

@@ -165,6 +165,9 @@ namespace UnityEngine
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
+		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
+		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
+
 		// The rotation whose matrix has the columns r, u, f (the rotated right, up and forward axes).
 		static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
 		{

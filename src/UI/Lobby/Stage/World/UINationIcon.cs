@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using RALNEZO.Content.Instance.Bag;
 using RALNEZO.Content.Instance;
+using EventStage = RALNEZO.Content.Instance.Bag.EventStage;
+using NormalStage = RALNEZO.Content.Instance.Bag.NormalStage;
 
 namespace RALNEZO.UI.Lobby.Stage.World
 {
