@@ -8,6 +8,8 @@ namespace RALNEZO
 		public long type;
 		public long errorcode;
 		public long context;
+		public string nickname;
+		public string chattext;
 
 		public ChatRes()
 		{
@@ -21,6 +23,8 @@ namespace RALNEZO
 			type = 404L;
 			errorcode = 0L;
 			context = 0L;
+			nickname = string.Empty;
+			chattext = string.Empty;
 		}
 
 		public override void Dispose()

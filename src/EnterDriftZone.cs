@@ -26,6 +26,19 @@ namespace RALNEZO
 			Singleton<SimplePool<EnterDriftZone>>.Inst.Release(this);
 		}
 
+		public static void EXECUTE()
+		{
+			var e = Instance();
+			e.Execute();
+		}
+
+		public static EnterDriftZone Instance()
+		{
+			var e = Singleton<SimplePool<EnterDriftZone>>.Inst.Create();
+			e.Init();
+			return e;
+		}
+
 		public static void Register(EventManager.IHandler handler)
 		{
 			Singleton<EventManager>.Inst.Register(typeof(EnterDriftZone), handler);

@@ -26,6 +26,19 @@ namespace RALNEZO
 			Singleton<SimplePool<LeaveDriftZone>>.Inst.Release(this);
 		}
 
+		public static void EXECUTE()
+		{
+			var e = Instance();
+			e.Execute();
+		}
+
+		public static LeaveDriftZone Instance()
+		{
+			var e = Singleton<SimplePool<LeaveDriftZone>>.Inst.Create();
+			e.Init();
+			return e;
+		}
+
 		public static void Register(EventManager.IHandler handler)
 		{
 			Singleton<EventManager>.Inst.Register(typeof(LeaveDriftZone), handler);

@@ -29,6 +29,13 @@ namespace RALNEZO
 			Singleton<SimplePool<PlayerPassDriftCP>>.Inst.Release(this);
 		}
 
+		public static PlayerPassDriftCP Instance()
+		{
+			var e = Singleton<SimplePool<PlayerPassDriftCP>>.Inst.Create();
+			e.Init();
+			return e;
+		}
+
 		public static void Register(EventManager.IHandler handler)
 		{
 			Singleton<EventManager>.Inst.Register(typeof(PlayerPassDriftCP), handler);

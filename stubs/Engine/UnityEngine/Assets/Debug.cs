@@ -7,16 +7,24 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return true; } }
 
-		static void Write(string prefix, object message) { Console.WriteLine(prefix + (message ?? "Null")); }
+		// Prints the line and hands it to the callback that Application.RegisterLogCallback set.
+		static void Write(string prefix, object message, LogType type)
+		{
+			string text = (message ?? "Null").ToString();
+			Console.WriteLine(prefix + text);
+			Application.LogCallback callback = Application.logCallback;
+			if (callback != null)
+				callback(text, "", type);
+		}
 
-		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogWarning(object message) { Write("[Warning] ", message); }
-		public static void LogWarning(object message, Object context) { Write("[Warning] ", message); }
-		public static void LogError(object message) { Write("[Error] ", message); }
-		public static void LogError(object message, Object context) { Write("[Error] ", message); }
-		public static void LogException(Exception exception) { Write("[Exception] ", exception); }
-		public static void LogException(Exception exception, Object context) { Write("[Exception] ", exception); }
+		public static void Log(object message) { Write("", message, LogType.Log); }
+		public static void Log(object message, Object context) { Write("", message, LogType.Log); }
+		public static void LogWarning(object message) { Write("[Warning] ", message, LogType.Warning); }
+		public static void LogWarning(object message, Object context) { Write("[Warning] ", message, LogType.Warning); }
+		public static void LogError(object message) { Write("[Error] ", message, LogType.Error); }
+		public static void LogError(object message, Object context) { Write("[Error] ", message, LogType.Error); }
+		public static void LogException(Exception exception) { Write("[Exception] ", exception, LogType.Exception); }
+		public static void LogException(Exception exception, Object context) { Write("[Exception] ", exception, LogType.Exception); }
 
 		// No editor to pause, no console to clear, nothing drawn.
 		public static void Break() { }

@@ -19,8 +19,20 @@ namespace UnityEngine
 		High = 4,
 	}
 
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4,
+	}
+
 	public static class Application
 	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		internal static LogCallback logCallback;
 		static string data;
 		static string persistent;
 
@@ -83,6 +95,8 @@ namespace UnityEngine
 			Host.QuitRequested = true;
 		}
 
+		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
+
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 		internal static void Reset(string dataPathValue, string persistentPathValue)
@@ -95,6 +109,7 @@ namespace UnityEngine
 				Directory.CreateDirectory(persistent);
 			}
 			loadedLevelName = "";
+			logCallback = null;
 		}
 
 		// The nearest folder named src that holds Game.csproj, from the working folder or the program's folder up.

@@ -1,0 +1,40 @@
+// Stand-in for the Unity player's scene files: for each scene name the code loads, the project's root components
+// that the scene holds and that nothing in src/ creates.
+using System;
+using UnityEngine;
+using RALNEZO;
+using FSM = RALNEZO.FSM;
+
+namespace Player
+{
+	public static class Scenes
+	{
+		public const string First = "Launcher";
+
+		public static void Register()
+		{
+			Host.RegisterScene(First, () =>
+			{
+				Root("Launcher", typeof(Launcher));
+				Root("GoogleLicenseChecker", typeof(GoogleLicenseChecker));
+				Root("DevSetup", typeof(DevSetup));
+				Root("PacketSchema", typeof(RALNEZO.Network.PacketSchema.Parser), typeof(DontDestroy));
+				Root("GPManager", typeof(GPManager));
+				Root("FSM",
+					typeof(FSM.LoadABScene), typeof(FSM.StartNet), typeof(FSM.OpenFirstGameScene),
+					typeof(FSM.SendUserInfoPacket), typeof(FSM.IdleState), typeof(FSM.Disconnected),
+					typeof(FSM.UCB.GetUCBSession), typeof(FSM.UCB.ConnectToServer), typeof(FSM.UCB.SendUCBLoginPacket),
+					typeof(FSM.UCB.OpenLoginUI), typeof(FSM.UCB.WaitNickname), typeof(FSM.UCB.SendUCBNicknamePacket),
+					typeof(FSM.Legacy.ConnectToServer), typeof(FSM.Legacy.StartLogin), typeof(FSM.Legacy.SendLoginPacket),
+					typeof(FSM.Legacy.OpenLoginUI), typeof(FSM.Legacy.WaitNickname), typeof(FSM.Legacy.SendRegisterPacket),
+					typeof(DontDestroy));
+			});
+		}
+
+		// A root object of the scene; the states and the packet registry carry DontDestroy to outlive it.
+		static GameObject Root(string name, params Type[] components)
+		{
+			return new GameObject(name, components);
+		}
+	}
+}
