@@ -17,7 +17,7 @@ namespace Player
 			{
 				Root("Launcher", typeof(Launcher));
 				Root("GoogleLicenseChecker", typeof(GoogleLicenseChecker));
-				Root("DevSetup", typeof(DevSetup));
+				Root("DevSetup", typeof(DevSetup)).tag = "SYS_DevSetup";
 				Root("PacketSchema", typeof(RALNEZO.Network.PacketSchema.Parser), typeof(DontDestroy));
 				Root("GPManager", typeof(GPManager));
 				Root("FSM",

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
+using RALNEZO;
 using UnityEngine;
 using Xunit;
 
@@ -17,7 +20,7 @@ namespace Game.Tests
 	public abstract class GameTest : IDisposable
 	{
 		public static readonly string Root = Player.Program.FindRoot();
-		static Servers.WebServer web;
+		protected static Servers.WebServer web;
 		protected readonly string dataFolder;
 
 		protected GameTest()
@@ -28,9 +31,51 @@ namespace Game.Tests
 				web.Start();
 				HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + web.Port);
 			}
+			web.BuildRoot = Path.Combine(Root, "Build");
 			dataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 			Host.Reset(Path.Combine(Root, "src"), dataFolder);
-			UnityEngine.Resources.root = Path.Combine(Root, "Resources");
+			ResetGameStatics();
+		}
+
+		// The game's process-wide state that a new process would start with.
+		static void ResetGameStatics()
+		{
+			typeof(Singleton<EventManager>).GetField("inst", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			BinaryProperty.isReady = false;
+			BinaryProperty.debugVars.Clear();
+			IFSM.current = null;
+		}
+
+		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder.
+		protected void StartProgram()
+		{
+			Player.Program.Start(Root, dataFolder);
+		}
+
+		// Runs frames until the condition holds or the real-time limit passes (downloads and the
+		// network run on other threads in real time); a frame every millisecond or so.
+		protected static bool Until(Func<bool> condition, float seconds = 10f)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			while (clock.Elapsed.TotalSeconds < seconds && !Host.QuitRequested)
+			{
+				if (condition())
+					return true;
+				Host.Frame();
+				System.Threading.Thread.Sleep(1);
+			}
+			return condition();
+		}
+
+		protected static void Click(GameObject button)
+		{
+			button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+
+		// The message boxes on screen, oldest first.
+		protected static MessageBox[] Boxes()
+		{
+			return UnityEngine.Object.FindObjectsOfType<MessageBox>().OrderBy(b => b.GetInstanceID()).ToArray();
 		}
 
 		public virtual void Dispose()

@@ -53,6 +53,36 @@ namespace UnityEngine
 			return original is Component ? map[original] : copy;
 		}
 
+		// What Unity's serializer gives a new component: a new instance in each serialized field of a
+		// [Serializable] class type, and an empty array or list in each serialized array or list field.
+		internal static void FillDefaults(object target, int depth = 0)
+		{
+			for (Type t = target.GetType(); t != null && !engineBases.Contains(t) && t != typeof(object); t = t.BaseType)
+			{
+				if (t.Assembly == typeof(Object).Assembly)
+					continue;
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					Type ft = f.FieldType;
+					if (f.IsLiteral || f.IsInitOnly || f.IsNotSerialized || f.GetValue(target) != null)
+						continue;
+					if (!f.IsPublic && !f.GetCustomAttributes(false).Any(a => a.GetType().Name.StartsWith("SerializeField")))
+						continue;
+					if (ft.IsArray && ft.GetArrayRank() == 1)
+						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						f.SetValue(target, Activator.CreateInstance(ft));
+					else if (depth < 7 && ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft)
+						&& !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object value = Activator.CreateInstance(ft);
+						FillDefaults(value, depth + 1);
+						f.SetValue(target, value);
+					}
+				}
+			}
+		}
+
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject copy = new GameObject(source.name);

@@ -96,6 +96,7 @@ namespace UnityEngine
 			if (type == typeof(Transform))
 				return trans;
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Cloner.FillDefaults(c);
 			c.owner = this;
 			components.Add(c);
 			if (!isTemplate && !Host.deferMessages && activeInHierarchy)
