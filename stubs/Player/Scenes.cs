@@ -29,12 +29,32 @@ namespace Player
 					typeof(FSM.Legacy.OpenLoginUI), typeof(FSM.Legacy.WaitNickname), typeof(FSM.Legacy.SendRegisterPacket),
 					typeof(DontDestroy));
 			});
+			Host.RegisterScene("Patch", () =>
+			{
+				Root("ABManager", typeof(ABManager));
+				// The download screen; its Download button sits beside it, as the screen hides itself.
+				UIAssetBundleProgress progress = Root("AssetBundleProgress").AddComponent<UIAssetBundleProgress>();
+				progress.slSlider = Child(progress, "Slider").AddComponent<UISlider>();
+				progress.lbPercent = Child(progress, "Percent").AddComponent<UILabel>();
+				progress.lbBytes = Child(progress, "Bytes").AddComponent<UILabel>();
+				progress.lbMessage = Root("Message").AddComponent<UILabel>();
+				progress.btnDownload = Root("Download");
+			});
+			Host.RegisterScene("ABDestroyer", () => Root("ABDestroyer", typeof(DestroyAB)));
+			Host.RegisterScene("Login", () => Root("LoginUIRoot", typeof(DCLoginUIRoot)));
 		}
 
 		// A root object of the scene; the states and the packet registry carry DontDestroy to outlive it.
 		static GameObject Root(string name, params Type[] components)
 		{
 			return new GameObject(name, components);
+		}
+
+		static GameObject Child(Component parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go;
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace Game.Tests
 			{
 				web = new Servers.WebServer(Path.Combine(Root, "Build"), 0);
 				web.Start();
-				HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + web.Port);
+				HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + web.Port) { BypassProxyOnLocal = true };
 			}
 			web.BuildRoot = Path.Combine(Root, "Build");
 			dataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
