@@ -128,13 +128,16 @@ namespace Servers
 
 		public long NewGid() { return nextGid++; }
 
-		// Reads the catalog from the tables UserCarList, Mission and DailyMission (CSV with a header row; any
-		// extension) found under the given folders; id column, and value for a mission's end value.
+		// Reads the catalog from the tables Server/UserCarList, Server/Mission and Server/DailyMission (CSV with a
+		// header row; any extension) found under the given folders; id column, and value for a mission's end value.
 		public void LoadCatalog(params string[] roots)
 		{
 			foreach (string root in roots.Where(Directory.Exists))
 				foreach (string file in Directory.EnumerateFiles(root, "*", SearchOption.AllDirectories))
 				{
+					// The server tables only (Table/Server/<name>), not the Localize tables of the same names.
+					if (Path.GetFileName(Path.GetDirectoryName(file)) != "Server")
+						continue;
 					string name = Path.GetFileNameWithoutExtension(file);
 					if (name == "UserCarList")
 						CarIds.AddRange(ReadTable(file).Select(r => r.Key).Where(id => !CarIds.Contains(id)));
