@@ -51,7 +51,7 @@ namespace Game.Tests
 			Assert.Contains("Invalid binary property format. (02)", Boxes().Single().message.text);
 			Host.Frames(30);
 			Assert.False(BinaryProperty.isReady);
-			Assert.Null(LoadingCon.Inst);
+			Assert.True(LoadingCon.Inst == null);
 		}
 
 		[Fact]
