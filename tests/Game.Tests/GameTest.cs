@@ -78,8 +78,40 @@ namespace Game.Tests
 			return UnityEngine.Object.FindObjectsOfType<MessageBox>().OrderBy(b => b.GetInstanceID()).ToArray();
 		}
 
+		// The game-server stand-in of a test that goes online (ReachNicknamePrompt), in-process on a free port.
+		protected Servers.GameServer server;
+
+		// Behind the licence check, as Launcher would go on: the bundles downloaded, sign-in, connect and the
+		// login of a new account, up to the nickname prompt, where the data tables have loaded.
+		protected void ReachNicknamePrompt()
+		{
+			server = new Servers.GameServer(0);
+			server.Start();
+			StartProgram();
+			Assert.True(Until(() => Boxes().Length > 0));
+			BinaryProperty.gameServer = "http://127.0.0.1:" + server.Port;
+			IFSM.ChangeTo(RALNEZO.FSM.LoadABScene.Inst);
+			UIAssetBundleProgress screen = null;
+			Assert.True(Until(() => (screen = (UIAssetBundleProgress)UnityEngine.Object.FindObjectsOfTypeAll(typeof(UIAssetBundleProgress)).FirstOrDefault()) != null
+				&& screen.btnDownload.activeInHierarchy));
+			Click(screen.btnDownload);
+			Assert.True(Until(() => IFSM.current == RALNEZO.FSM.UCB.WaitNickname.Inst
+				&& LoadingCon.Inst.GetState(Loading.Cat.Table) == LoadingWorker.State.Finished, 20));
+		}
+
+		// A reply as the network manager hands it on: Proxy turns it into its packet class and notifies.
+		protected static void Receive(string json)
+		{
+			Newtonsoft.Json.Linq.JObject data = Newtonsoft.Json.Linq.JObject.Parse(json);
+			RecvPacketEvent evt = RecvPacketEvent.Instance();
+			evt.type = (int)data["type"];
+			evt.json = data;
+			evt.Execute();
+		}
+
 		public virtual void Dispose()
 		{
+			server?.Stop();
 			Host.Reset();
 			try { Directory.Delete(dataFolder, true); } catch (IOException) { }
 		}
