@@ -31,7 +31,21 @@ namespace Game.Tests
 		[Fact]
 		public void EveryPoolHoldsItsTableAndAnswersLookupsByIdAndNumber()
 		{
-			ReachNicknamePrompt();
+			// The pools report a table they cannot find, and a pool left empty, in the log.
+			System.IO.TextWriter output = System.Console.Out;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.Console.SetOut(log);
+			try
+			{
+				ReachNicknamePrompt();
+			}
+			finally
+			{
+				System.Console.SetOut(output);
+			}
+			Assert.Contains("LoadingWorker Completed. Table", log.ToString());
+			Assert.DoesNotContain("table not found", log.ToString());
+			Assert.DoesNotContain("flyweight list is empty", log.ToString());
 
 			// The pools have parsed their tables out of the Table bundle and linked rows across tables.
 			NormalStage second;
