@@ -42,6 +42,14 @@ namespace Player
 			});
 			Host.RegisterScene("ABDestroyer", () => Root("ABDestroyer", typeof(DestroyAB)));
 			Host.RegisterScene("Login", () => Root("LoginUIRoot", typeof(DCLoginUIRoot)));
+			// The lobby's UI root, which loads the lobby panels and the PauseMenuScene beside itself.
+			Host.RegisterScene("Lobby", () => Root("LobbyUIRoot", typeof(LobbyUIRoot)));
+			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
+			Host.RegisterScene("PauseMenuScene", () =>
+			{
+				Root("Pause", typeof(Pause));
+				Child(Root("PauseMenu", typeof(PauseMenu)).transform, "Logout").AddComponent<LogoutButton>();
+			});
 		}
 
 		// A root object of the scene; the states and the packet registry carry DontDestroy to outlive it.

@@ -117,16 +117,15 @@ namespace Servers
 			c.Res["nickname"] = a.nickname;
 		}
 
-		// A UCB session string seen before maps to the same account; a new one makes an account without nickname.
+		// A UCB session string seen before maps to the same account, and so does the userid the client saved from an
+		// earlier login (each sign-in gives a new session string); otherwise a new account without nickname.
 		static void OnUcubeLogin(Call c)
 		{
 			string ucb = S(c.Req, "ucbsession");
-			Account a = c.State.ByUcb(ucb);
+			Account a = c.State.ByUcb(ucb) ?? c.State.ByUserid(S(c.Req, "userid"));
 			if (a == null)
-			{
 				a = c.State.Create();
-				a.ucbsession = ucb;
-			}
+			a.ucbsession = ucb;
 			c.State.NewSession(a);
 			c.Bind(a);
 			c.Res["sessionid"] = a.sessionid;
@@ -135,9 +134,17 @@ namespace Servers
 			c.Res["nickname"] = a.nickname;
 		}
 
+		// A nickname another account holds is refused (PacketError -402, "Nickname is already in use").
 		static void OnUcubeRegisterNickname(Call c)
 		{
 			Account a = c.Acc ?? c.State.Create();
+			Account holder = c.State.ByNickname(S(c.Req, "nickname"));
+			if (holder != null && holder != a)
+			{
+				c.Res["errorcode"] = -402;
+				c.Res["nickname"] = a.nickname;
+				return;
+			}
 			a.nickname = S(c.Req, "nickname");
 			a.recommender = S(c.Req, "recommender");
 			c.Res["nickname"] = a.nickname;

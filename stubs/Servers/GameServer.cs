@@ -78,7 +78,7 @@ namespace Servers
 		}
 
 		#region Hooks for tests
-		// The next reply to this request type carries this errorcode.
+		// The next reply to this request type carries this errorcode (and the request changes nothing).
 		public void FailNext(int requestType, long errorcode)
 		{
 			lock (gate)
@@ -252,18 +252,19 @@ namespace Servers
 				}
 				c.Acc = State.BySession(req.Value<long?>("sessionid") ?? 0) ?? conn.Account;
 				Handler h;
-				if (handlers.TryGetValue(type, out h))
+				long code;
+				if (failNext.TryGetValue(type, out code))
+				{
+					// A failed request changes nothing.
+					failNext.Remove(type);
+					c.Res["errorcode"] = code;
+				}
+				else if (handlers.TryGetValue(type, out h))
 				{
 					if (c.Acc == null && !GameHandlers.IsLogin(type))
 						c.Acc = new Account();	// no session: answered from a blank account that is not kept
 					try { h(c); }
 					catch (Exception e) { Log("handler of " + type + " failed: " + e); }
-				}
-				long code;
-				if (failNext.TryGetValue(type, out code))
-				{
-					failNext.Remove(type);
-					c.Res["errorcode"] = code;
 				}
 				if (c.Others != null)
 					others = connections.FindAll(o => o != conn);
