@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using RALNEZO;
 using UnityEngine;
 using Xunit;
@@ -22,6 +24,9 @@ namespace Game.Tests
 		public static readonly string Root = Player.Program.FindRoot();
 		protected static Servers.WebServer web;
 		protected readonly string dataFolder;
+		// What the program printed since its start (StatesOpened reads it).
+		static readonly List<string> logged = new List<string>();
+		static bool logging;
 
 		protected GameTest()
 		{
@@ -44,12 +49,52 @@ namespace Game.Tests
 			BinaryProperty.isReady = false;
 			BinaryProperty.debugVars.Clear();
 			IFSM.current = null;
+			// Every Singleton<T> subclass (TutorialProcess, ScenarioProcess...) and every static Inst (the account,
+			// its bags, the scene singletons).
+			foreach (Type t in typeof(Launcher).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters)
+					continue;
+				if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
+					t.BaseType.GetField("inst", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+				FieldInfo inst = t.GetField("Inst", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (inst != null && !inst.IsInitOnly && !inst.FieldType.IsValueType)
+					inst.SetValue(null, null);
+			}
+			// The request queues, the sign-in session, the reconnection count and the dismissed notices.
+			ResponseQueue.Messages.Clear();
+			LoginRequestQueue.Clear();
+			ContentRequestQueue.Clear();
+			WaitingQueue.Clear();
+			WaitingQueue.waitingStarted = float.MaxValue;
+			RALNEZO.FSM.UCB.GetUCBSession.ucbSession = string.Empty;
+			RALNEZO.FSM.Disconnected.waitingUserChoice = false;
+			RALNEZO.FSM.Disconnected.Connected();
+			NoticeUIManager.isClosed = false;
+			DCPanel.floatingLink.Clear();
+			GameStartingInfo.registeredNickname = string.Empty;
 		}
 
-		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder.
+		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder; what it
+		// prints is kept.
 		protected void StartProgram()
 		{
+			if (!logging)
+			{
+				Console.SetOut(new LogTee(Console.Out, logged));
+				logging = true;
+			}
+			lock (logged)
+				logged.Clear();
 			Player.Program.Start(Root, dataFolder);
+		}
+
+		// The states the state machine opened since the start, in order (e.g. "UCB.WaitNickname", "IdleState").
+		protected string[] StatesOpened()
+		{
+			lock (logged)
+				return logged.Select(line => Regex.Match(line, @"FSM TEST : \[.*\(RALNEZO\.FSM\.([\w.]+)\)\] OPEN"))
+					.Where(m => m.Success).Select(m => m.Groups[1].Value).ToArray();
 		}
 
 		// Runs frames until the condition holds or the real-time limit passes (downloads and the
@@ -82,6 +127,28 @@ namespace Game.Tests
 		{
 			Host.Reset();
 			try { Directory.Delete(dataFolder, true); } catch (IOException) { }
+		}
+	}
+
+	// The console (where the engine's Debug prints, from any thread), kept line by line and still printed.
+	sealed class LogTee : TextWriter
+	{
+		readonly TextWriter inner;
+		readonly List<string> lines;
+
+		public LogTee(TextWriter inner, List<string> lines)
+		{
+			this.inner = inner;
+			this.lines = lines;
+		}
+
+		public override System.Text.Encoding Encoding { get { return inner.Encoding; } }
+		public override void Write(char value) { inner.Write(value); }
+		public override void WriteLine(string value)
+		{
+			lock (lines)
+				lines.Add(value);
+			inner.WriteLine(value);
 		}
 	}
 }
