@@ -31,21 +31,13 @@ namespace Game.Tests
 		[Fact]
 		public void EveryPoolHoldsItsTableAndAnswersLookupsByIdAndNumber()
 		{
+			ReachNicknamePrompt();
+
 			// The pools report a table they cannot find, and a pool left empty, in the log.
-			System.IO.TextWriter output = System.Console.Out;
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.Console.SetOut(log);
-			try
-			{
-				ReachNicknamePrompt();
-			}
-			finally
-			{
-				System.Console.SetOut(output);
-			}
-			Assert.Contains("LoadingWorker Completed. Table", log.ToString());
-			Assert.DoesNotContain("table not found", log.ToString());
-			Assert.DoesNotContain("flyweight list is empty", log.ToString());
+			string log = Logged();
+			Assert.Contains("LoadingWorker Completed. Table", log);
+			Assert.DoesNotContain("table not found", log);
+			Assert.DoesNotContain("flyweight list is empty", log);
 
 			// The pools have parsed their tables out of the Table bundle and linked rows across tables.
 			NormalStage second;

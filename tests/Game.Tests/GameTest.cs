@@ -89,6 +89,13 @@ namespace Game.Tests
 			Player.Program.Start(Root, dataFolder);
 		}
 
+		// What the program printed since its start.
+		protected static string Logged()
+		{
+			lock (logged)
+				return string.Join("\n", logged);
+		}
+
 		// The states the state machine opened since the start, in order (e.g. "UCB.WaitNickname", "IdleState").
 		protected string[] StatesOpened()
 		{

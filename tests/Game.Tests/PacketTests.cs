@@ -7,7 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
 	// Replies from the game server reach their receivers as their packet classes (the schema registry maps
-	// each type number to its class), and error codes go through Proxy.CheckAndShowError.
+	// each type number to its class), and error codes go through Proxy.CheckAndShowError (its boxes and the
+	// silent -18: NetworkTests).
 	public class PacketTests : GameTest
 	{
 		[Fact]
@@ -27,30 +28,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ErrorCodesAreShownQuitOrSwapTheUserAsCheckAndShowErrorRules()
+		public void ErrorCodeMinus13SwapsTheUserIdWithTheSavedOneWithoutABox()
 		{
 			ReachNicknamePrompt();
 			int before = Boxes().Length;
-
-			// -12: the table's message, and the game quits.
-			Receive(@"{""type"":172,""errorcode"":-12,""context"":-1}");
-			MessageBox quit = Boxes().Last();
-			Assert.Equal(before + 1, Boxes().Length);
-			Assert.Contains("App will be quit", quit.message.text);
-			// -18: already shown by the data server, silent.
-			Receive(@"{""type"":172,""errorcode"":-18,""context"":-1}");
-			Assert.Equal(before + 1, Boxes().Length);
-			// -13: the user id and the saved old one change places.
 			PlayerPrefs.SetString("userid.old", "old-user");
 			string current = Zenbeto.Network.Manager.INST.userID;
+
 			Receive(@"{""type"":172,""errorcode"":-13,""context"":-1}");
+
 			Assert.Equal("old-user", Zenbeto.Network.Manager.INST.userID);
 			Assert.Equal(current, PlayerPrefs.GetString("userid.old"));
-			Assert.Equal(before + 1, Boxes().Length);
-
-			Click(quit.yesButton);
-			Host.Frames(2);
-			Assert.True(Host.QuitRequested);
+			Assert.Equal(before, Boxes().Length);
 		}
 	}
 }
