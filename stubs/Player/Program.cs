@@ -41,14 +41,13 @@ namespace Player
 			Host.LoadScene(Scenes.First);
 		}
 
-		// The repository root: the folder that holds src/Game.csproj, from the working folder or the program's up.
+		// The repository root: the folder that holds src/Game.csproj, which is the engine's dataPath.
 		public static string FindRoot()
 		{
-			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-					if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj")))
-						return d.FullName;
-			throw new DirectoryNotFoundException("src/Game.csproj not found above " + Directory.GetCurrentDirectory());
+			string src = Application.dataPath;
+			if (!File.Exists(Path.Combine(src, "Game.csproj")))
+				throw new DirectoryNotFoundException("src/Game.csproj not found above " + Directory.GetCurrentDirectory());
+			return Path.GetDirectoryName(src);
 		}
 	}
 }

@@ -10,14 +10,13 @@ namespace UnityEngine
 		static string rootPath;
 		static AssetFolder folder;
 
-		// The Resources folder. The host may set it; by default, a "Resources" folder beside a "src" folder,
-		// found by walking up from the current directory or from the program's folder.
+		// The Resources folder. The host may set it; by default, the "Resources" folder beside src/ (dataPath).
 		public static string root
 		{
 			get
 			{
 				if (rootPath == null)
-					rootPath = Find(Directory.GetCurrentDirectory()) ?? Find(AppContext.BaseDirectory) ?? Path.GetFullPath("Resources");
+					rootPath = Path.Combine(Path.GetDirectoryName(Application.dataPath), "Resources");
 				return rootPath;
 			}
 			set
@@ -25,14 +24,6 @@ namespace UnityEngine
 				rootPath = value;
 				folder = null;
 			}
-		}
-
-		static string Find(string dir)
-		{
-			for (DirectoryInfo d = new DirectoryInfo(dir); d != null; d = d.Parent)
-				if (Directory.Exists(Path.Combine(d.FullName, "Resources")) && Directory.Exists(Path.Combine(d.FullName, "src")))
-					return Path.Combine(d.FullName, "Resources");
-			return null;
 		}
 
 		static AssetFolder Folder

@@ -53,6 +53,12 @@ namespace UnityEngine
 			return original is Component ? map[original] : copy;
 		}
 
+		// A field of game code that Unity serializes: public or [SerializeField], and not readonly.
+		static bool Serialized(FieldInfo f)
+		{
+			return !f.IsInitOnly && (f.IsPublic || f.GetCustomAttributes(false).Any(a => a.GetType().Name.StartsWith("SerializeField")));
+		}
+
 		// What Unity's serializer gives a new component: a new instance in each serialized field of a
 		// [Serializable] class type, and an empty array or list in each serialized array or list field.
 		internal static void FillDefaults(object target, int depth = 0)
@@ -64,9 +70,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
 					Type ft = f.FieldType;
-					if (f.IsLiteral || f.IsInitOnly || f.IsNotSerialized || f.GetValue(target) != null)
-						continue;
-					if (!f.IsPublic && !f.GetCustomAttributes(false).Any(a => a.GetType().Name.StartsWith("SerializeField")))
+					if (f.IsLiteral || f.IsNotSerialized || !Serialized(f) || f.GetValue(target) != null)
 						continue;
 					if (ft.IsArray && ft.GetArrayRank() == 1)
 						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
@@ -118,9 +122,7 @@ namespace UnityEngine
 				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsLiteral || f.IsNotSerialized || (f.IsInitOnly && !engineType))
-						continue;
-					if (!engineType && !f.IsPublic && !f.GetCustomAttributes(false).Any(a => a.GetType().Name.StartsWith("SerializeField")))
+					if (f.IsLiteral || f.IsNotSerialized || (!engineType && !Serialized(f)))
 						continue;
 					if (TryCopy(f.GetValue(source), f.FieldType, map, 0, out object value))
 						f.SetValue(target, value);
