@@ -16,17 +16,10 @@ namespace Game.Tests
 	// response time-out.
 	public class NetworkTests : GameTest
 	{
-		readonly Servers.GameServer server = new Servers.GameServer(0);
-
 		public NetworkTests()
 		{
+			server = new Servers.GameServer(0);
 			server.Start();
-		}
-
-		public override void Dispose()
-		{
-			base.Dispose();
-			server.Stop();
 		}
 
 		[Fact]
@@ -218,57 +211,6 @@ namespace Game.Tests
 			Click(box.yesButton);
 			Assert.True(Until(() => Host.QuitRequested));
 			Assert.StartsWith("logout", GamePortal.Calls.Skip(reported).Single());
-		}
-
-		// The start up to the licence refusal, whose box the player answers with Store (the store page opens; the
-		// game goes on waiting for a licence).
-		void StartUpToTheRefusal()
-		{
-			StartProgram();
-			Assert.True(Until(() => Boxes().Length > 0));
-			Click(Boxes().Single().yesButton);
-			Assert.True(Until(() => Boxes().Length == 0));
-			BinaryProperty.gameServer = "http://127.0.0.1:" + server.Port;
-		}
-
-		// Then on as Launcher would: the bundles (the player taps Download), StartNet and what follows.
-		void MoveOnAsLauncherWould()
-		{
-			IFSM.ChangeTo(FSM.LoadABScene.Inst);
-			UIAssetBundleProgress screen = null;
-			Assert.True(Until(() => (screen = (UIAssetBundleProgress)Object.FindObjectsOfTypeAll(typeof(UIAssetBundleProgress)).FirstOrDefault()) != null
-				&& screen.btnDownload.activeInHierarchy));
-			Click(screen.btnDownload);
-		}
-
-		// An account that registered its nickname in an earlier run, which saved its userid: a character, a car, an
-		// item, a friend's gift in the message box, the tutorial done.
-		Servers.Account Veteran()
-		{
-			Servers.Account a = server.State.Create();
-			a.nickname = "Veteran";
-			a.gold = 1234;
-			a.diamond = 56;
-			a.stamina = 4;
-			a.characters.Add(new Servers.CharacterRec { id = "ch_miki", level = 3 });
-			a.curcharacter = "ch_miki";
-			a.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_hatch01", level = 2 });
-			a.curcar = a.cars[0].gid;
-			a.items.Add(new Servers.ItemRec { gid = server.State.NewGid(), id = "I_cs_turbo", stack = 3 });
-			a.messages.Add(new Servers.MessageRec { gid = server.State.NewGid(), sendername = "Friend", itemparam = "{\"stamina\":1}" });
-			a.data["TutorialID"] = "tut_008";
-			PlayerPrefs.SetString("userid", a.userid);
-			return a;
-		}
-
-		// Until the lobby has loaded, the initial sync is done, the daily attendance book (it opens once the notices
-		// are closed) has been closed by the player and every request has its reply.
-		static void EnterTheLobby()
-		{
-			Assert.True(Until(() => IFSM.current == FSM.IdleState.Inst && LobbyUIRoot.Inst != null
-				&& LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && AttendUIManager.Inst != null && !LoadingCon.isBusy, 20));
-			Click(AttendUIManager.Inst.yesButton);
-			Assert.True(Until(() => AttendUIManager.Inst == null && Zenbeto.Network.Manager.INST.isQueueEmpty));
 		}
 
 		// The charge button beside the stamina, confirmed.

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.Application (paths, platform, scene loading, quit).
 using System;
 using System.IO;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -97,10 +98,18 @@ namespace UnityEngine
 
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+		// Every url the game opened, in order (a device would hand it to the browser or the mail app).
+		public static readonly List<string> OpenedURLs = new List<string>();
+
+		public static void OpenURL(string url)
+		{
+			OpenedURLs.Add(url);
+			Debug.Log("Application.OpenURL: " + url);
+		}
 
 		internal static void Reset(string dataPathValue, string persistentPathValue)
 		{
+			OpenedURLs.Clear();
 			if (dataPathValue != null)
 				data = Path.GetFullPath(dataPathValue);
 			if (persistentPathValue != null)

@@ -34,6 +34,7 @@ namespace UnityEngine
 			Exceptions.Clear();
 			QuitRequested = false;
 			Time.Reset();
+			Input.Reset();
 			Application.Reset(dataPath, persistentDataPath);
 		}
 
@@ -104,6 +105,7 @@ namespace UnityEngine
 				LoadScene(load.name, load.additive);
 				load.op.Finish();
 			}
+			Input.EndFrame();
 		}
 
 		public static void Frames(int count)

@@ -1,5 +1,9 @@
-// Stand-in for the Unity engine: UnityEngine.Input and Touch (a machine with no input device: nothing is ever pressed or touched).
+// Stand-in for the Unity engine: UnityEngine.Input and Touch. No device: the host or a test sets what the user holds
+// (keys, mouse buttons, the mouse position, the fingers on the screen); GetKeyDown/GetKeyUp (and the mouse's) answer
+// on the frame after the state changed, as Unity does for one frame.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,20 +19,52 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
+		static readonly HashSet<int> buttons = new HashSet<int>(), buttonsBefore = new HashSet<int>();
+		static Touch[] fingers = new Touch[0];
+
+		public static int touchCount { get { return fingers.Length; } }
+		public static Touch[] touches { get { return fingers.ToArray(); } }
+		public static Vector3 mousePosition { get; set; }
 
 		public static Touch GetTouch(int index)
 		{
-			throw new ArgumentOutOfRangeException("index", "Index out of bounds.");
+			if (index < 0 || index >= fingers.Length)
+				throw new ArgumentOutOfRangeException("index", "Index out of bounds.");
+			return fingers[index];
 		}
 
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !keysBefore.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && keysBefore.Contains(key); }
+		public static bool GetMouseButton(int button) { return buttons.Contains(button); }
+		public static bool GetMouseButtonDown(int button) { return buttons.Contains(button) && !buttonsBefore.Contains(button); }
+		public static bool GetMouseButtonUp(int button) { return !buttons.Contains(button) && buttonsBefore.Contains(button); }
+
+		// The user presses (true) or lets go of (false) a key, from the next frame on.
+		public static void SetKey(KeyCode key, bool held) { if (held) keys.Add(key); else keys.Remove(key); }
+
+		public static void SetMouseButton(int button, bool held) { if (held) buttons.Add(button); else buttons.Remove(button); }
+
+		// The fingers on the screen from the next frame on (none: the screen is let go).
+		public static void SetTouches(params Touch[] now) { fingers = now ?? new Touch[0]; }
+
+		// The end of a frame: what is held now is what the next frame compares with.
+		internal static void EndFrame()
+		{
+			keysBefore.Clear();
+			keysBefore.UnionWith(keys);
+			buttonsBefore.Clear();
+			buttonsBefore.UnionWith(buttons);
+		}
+
+		internal static void Reset()
+		{
+			keys.Clear();
+			buttons.Clear();
+			EndFrame();
+			fingers = new Touch[0];
+			mousePosition = Vector3.zero;
+		}
 	}
 }
