@@ -11,7 +11,7 @@ using Call = Servers.GameServer.Call;
 
 namespace Servers
 {
-	public static class GameHandlers
+	public static partial class GameHandlers
 	{
 		// Request type numbers (src/Consts.cs PacketID and the Init() of each request class).
 		public const int Register = 101, FenveviaLogin = 103, Login = 111, UcubeLogin = 113, UcubeRegisterNickname = 115;

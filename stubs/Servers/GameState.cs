@@ -64,7 +64,7 @@ namespace Servers
 		public long endtime;
 	}
 
-	public class Account
+	public partial class Account
 	{
 		public long UserNo;
 		public string userid;
@@ -110,7 +110,7 @@ namespace Servers
 	}
 
 	// Every account, looked up by UserNo, userid, UCB session string or game session.
-	public class GameState
+	public partial class GameState
 	{
 		readonly Random random = new Random();
 		long nextUserNo = 10000;
