@@ -203,6 +203,12 @@ namespace Game.Tests
 			Assert.True(Until(() => AttendUIManager.Inst == null && Zenbeto.Network.Manager.INST.isQueueEmpty));
 		}
 
+		// The lobby button for an action (the main panel's Garage, Shop, Friend, Achieve, Rank, Chatting, Message), clicked.
+		protected static void ClickLobbyButton(Define.LobbyAction action)
+		{
+			Click(UnityEngine.Object.FindObjectsOfType<LobbyButton>().Single(b => b.action == action).gameObject);
+		}
+
 		// A returning account (Veteran) from the start into the lobby, as NetworkTests' job 5 runs it.
 		protected Servers.Account EnterTheLobbyAsVeteran()
 		{
