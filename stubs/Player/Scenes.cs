@@ -42,8 +42,13 @@ namespace Player
 			});
 			Host.RegisterScene("ABDestroyer", () => Root("ABDestroyer", typeof(DestroyAB)));
 			Host.RegisterScene("Login", () => Root("LoginUIRoot", typeof(DCLoginUIRoot)));
-			// The lobby's UI root, which loads the lobby panels and the PauseMenuScene beside itself.
-			Host.RegisterScene("Lobby", () => Root("LobbyUIRoot", typeof(LobbyUIRoot)));
+			// The lobby's UI root, which loads the lobby panels and the PauseMenuScene beside itself, and the back key's
+			// reader (LobbyMain answers its EscapeState).
+			Host.RegisterScene("Lobby", () =>
+			{
+				Root("LobbyUIRoot", typeof(LobbyUIRoot));
+				Root("EscapeStateController", typeof(EscapeStateController));
+			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
 			{

@@ -94,6 +94,12 @@ namespace Servers
 		// Legacy: a new account with the nickname; LoginReq follows with the userid.
 		static void OnRegister(Call c)
 		{
+			// An empty nickname is refused as a taken one is.
+			if (S(c.Req, "nickname") == "")
+			{
+				c.Res["errorcode"] = -402;
+				return;
+			}
 			Account a = c.State.Create();
 			a.nickname = S(c.Req, "nickname");
 			c.Res["userid"] = a.userid;
@@ -139,7 +145,7 @@ namespace Servers
 		{
 			Account a = c.Acc ?? c.State.Create();
 			Account holder = c.State.ByNickname(S(c.Req, "nickname"));
-			if (holder != null && holder != a)
+			if (holder != null && holder != a || S(c.Req, "nickname") == "")
 			{
 				c.Res["errorcode"] = -402;
 				c.Res["nickname"] = a.nickname;

@@ -124,6 +124,15 @@ namespace Game.Tests
 			button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 
+		// A key pressed for a frame and let go, as a user's finger does (GetKeyDown, then GetKeyUp).
+		protected static void Press(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			Host.Frame();
+			Input.SetKey(key, false);
+			Host.Frames(2);
+		}
+
 		// The message boxes on screen, oldest first.
 		protected static MessageBox[] Boxes()
 		{

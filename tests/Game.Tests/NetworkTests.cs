@@ -45,6 +45,7 @@ namespace Game.Tests
 			Assert.Equal("Cannot use \"admin\" as a nickname.", Refused(login, "TheAdmin"));
 			Assert.Equal("Cannot use special characters.", Refused(login, "Racer_1"));
 			Assert.Equal("Nickname is already in use : -402", Refused(login, "Taken"));
+			Assert.Equal("Nickname is already in use : -402", Refused(login, ""));
 			Assert.Equal("Please choice another one", login.title.text);
 			Assert.Equal(Color.red, login.title.color);
 			Assert.Equal("", account.nickname);
@@ -190,20 +191,16 @@ namespace Game.Tests
 			int reported = GamePortal.Calls.Count;
 
 			// The back key at the top of the lobby asks; Cancel stays.
-			EscapeState.EXECUTE();
+			Press(KeyCode.Escape);
 			MessageBox box = Boxes().Single();
 			Assert.Equal("Quit the game?", box.message.text);
 			Click(box.noButton);
 			Assert.True(Until(() => Boxes().Length == 0));
 			Assert.False(Host.QuitRequested);
 
-			// Log out from the pause menu (opened as the pause button does it): a warning, then the platform session
+			// Log out from the pause menu (the top panel's option button opens it): a warning, then the platform session
 			// closes, GamePortal hears it and the game quits.
-			PauseGame pause = PauseGame.Instance();
-			pause.pauseType = Define.PauseAction.Open;
-			pause.manual = true;
-			pause.pause = true;
-			pause.Execute();
+			Click(Object.FindObjectOfType<PauseButton>().gameObject);
 			Assert.True(Pause.Inst.IsPause);
 			Click(Object.FindObjectOfType<LogoutButton>().gameObject);
 			box = Boxes().Single();
