@@ -1,6 +1,7 @@
 // Stand-in for NGUI: EventDelegate, UIEventListener and UICamera (clicks arrive as the "OnClick"/"OnPress"/"OnDrag" messages sent to an object; no input polling).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -151,19 +152,22 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	// Casts from a screen point straight ahead of each interface camera into the colliders.
+	// Casts from a screen point through each interface camera's view (the deepest camera first) into the colliders of
+	// the layers it sees, as far as its far plane.
 	public static bool Raycast(Vector3 inPos, out RaycastHit hit)
 	{
-		foreach (UICamera uc in list.ToArray())
+		foreach (UICamera uc in list.Where(c => c && c.cachedCamera != null).OrderByDescending(c => c.cachedCamera.depth).ToArray())
 		{
-			Camera cam = uc ? uc.cachedCamera : null;
-			if (cam == null || !uc.enabled || !uc.gameObject.activeInHierarchy)
+			Camera cam = uc.cachedCamera;
+			if (!uc.enabled || !uc.gameObject.activeInHierarchy)
 				continue;
-			Vector3 vp = new Vector3(inPos.x / Screen.width, inPos.y / Screen.height, 0f);
+			Vector3 vp = new Vector3(inPos.x / Screen.width, inPos.y / Screen.height, cam.nearClipPlane);
 			if (vp.x < 0f || vp.x > 1f || vp.y < 0f || vp.y > 1f)
 				continue;
 			Vector3 origin = cam.ViewportToWorldPoint(vp);
-			if (Physics.Raycast(origin, cam.transform.forward, out hit))
+			vp.z = cam.farClipPlane;
+			Vector3 ray = cam.ViewportToWorldPoint(vp) - origin;
+			if (Physics.Raycast(origin, ray, out hit, ray.magnitude, cam.cullingMask))
 				return true;
 		}
 		hit = new RaycastHit();

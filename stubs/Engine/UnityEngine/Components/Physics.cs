@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine: UnityEngine.Rigidbody, Collider, BoxCollider, Joint, SpringJoint, Collision, ContactPoint, RaycastHit and Physics (no simulation; queries test the enabled colliders with box math).
+// Stand-in for the Unity engine: UnityEngine.Rigidbody, Collider, BoxCollider, Joint, SpringJoint, Collision, ContactPoint, RaycastHit and Physics.
+// No simulation (nothing moves by itself); each fixed step sends the trigger and collision messages of the boxes that meet, and the queries test the same boxes.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -12,6 +14,8 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints { get; set; }
 		public CollisionDetectionMode collisionDetectionMode { get; set; }
 		public Vector3 centerOfMass { get; set; }
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
 		public Vector3 worldCenterOfMass { get { return transform.position + transform.rotation * centerOfMass; } }
 
 		public void MovePosition(Vector3 position) { this.position = position; }
@@ -41,6 +45,38 @@ namespace UnityEngine
 		internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.zero); } }
 
 		public Bounds bounds { get { return Renderer.WorldBounds(transform, LocalBox); } }
+
+		// The body this collider moves with: its own object's or the nearest parent's.
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+		internal Vector3 Center { get { return transform.TransformPoint(LocalBox.center); } }
+
+		// The box in world space: its centre, its three unit axes and its half length along each.
+		internal (Vector3 c, Vector3[] axes, float[] half) WorldBox()
+		{
+			Quaternion r = transform.rotation;
+			Vector3 s = transform.lossyScale, e = LocalBox.extents;
+			return (Center, new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward },
+				new[] { Math.Abs(e.x * s.x), Math.Abs(e.y * s.y), Math.Abs(e.z * s.z) });
+		}
+
+		// Whether two boxes meet (or touch): no axis among their faces' normals and their edges' crosses separates them.
+		internal bool Meets(Collider other)
+		{
+			var a = WorldBox();
+			var b = other.WorldBox();
+			Vector3 d = b.c - a.c;
+			IEnumerable<Vector3> axes = a.axes.Concat(b.axes).Concat(a.axes.SelectMany(u => b.axes.Select(v => Vector3.Cross(u, v))));
+			foreach (Vector3 l in axes)
+				if (l.sqrMagnitude > 1e-8f && Math.Abs(Vector3.Dot(d, l)) > Reach(a.axes, a.half, l) + Reach(b.axes, b.half, l) + 1e-5f)
+					return false;
+			return true;
+		}
+
+		static float Reach(Vector3[] axes, float[] half, Vector3 l)
+		{
+			return half[0] * Math.Abs(Vector3.Dot(axes[0], l)) + half[1] * Math.Abs(Vector3.Dot(axes[1], l)) + half[2] * Math.Abs(Vector3.Dot(axes[2], l));
+		}
 
 		// The point of the collider nearest to p.
 		internal Vector3 Nearest(Vector3 p)
@@ -93,15 +129,18 @@ namespace UnityEngine
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
+		public Collider thisCollider { get; set; }
+		public Collider otherCollider { get; set; }
 	}
 
-	// Made by whoever reports a collision (there is no simulation to make one).
+	// What one side of a collision is told of the other: its collider, its body (whose object it names, as in Unity) and one contact.
 	public class Collision
 	{
 		public Collider collider { get; set; }
+		public Rigidbody rigidbody { get; set; }
 		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null; } }
+		public Transform transform { get { return gameObject != null ? gameObject.transform : null; } }
 	}
 
 	public struct RaycastHit
@@ -172,6 +211,64 @@ namespace UnityEngine
 				}
 			}
 			return best >= 0f;
+		}
+
+		// The pairs that met at the last step, each with whether it is a trigger pair.
+		static Dictionary<(Collider, Collider), bool> touching = new Dictionary<(Collider, Collider), bool>();
+
+		// The fixed step (Host.Frame, after FixedUpdate): two enabled colliders on active objects that are not on one body
+		// and whose boxes meet are a trigger pair when either is a trigger, else a collision pair when either body is not
+		// kinematic (Unity's rules). Each side then gets Enter, Stay at each later step, Exit when they part; nothing when one
+		// is disabled or destroyed, as in Unity 4.
+		internal static void Step()
+		{
+			List<Collider> all = Colliders(AllLayers);
+			Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
+			Bounds?[] boxes = new Bounds?[all.Count];
+			Dictionary<(Collider, Collider), bool> now = new Dictionary<(Collider, Collider), bool>();
+			for (int i = 0; i < all.Count; i++)
+				for (int j = 0; bodies[i] != null && j < all.Count; j++)
+				{
+					if (ReferenceEquals(bodies[i], bodies[j]) || (bodies[j] != null && j < i))
+						continue;
+					Collider a = all[i], b = all[j];
+					bool trigger = a.isTrigger || b.isTrigger;
+					if (!trigger && bodies[i].isKinematic && (bodies[j] == null || bodies[j].isKinematic))
+						continue;
+					if ((boxes[i] ??= a.bounds).Intersects(boxes[j] ??= b.bounds) && a.Meets(b))
+						now[a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a)] = trigger;
+				}
+			Dictionary<(Collider, Collider), bool> before = touching;
+			touching = now;
+			foreach (var pair in now)
+				Tell(pair.Key.Item1, pair.Key.Item2, pair.Value, before.ContainsKey(pair.Key) ? "Stay" : "Enter");
+			HashSet<Collider> live = new HashSet<Collider>(all);
+			foreach (var pair in before)
+				if (!now.ContainsKey(pair.Key) && live.Contains(pair.Key.Item1) && live.Contains(pair.Key.Item2))
+					Tell(pair.Key.Item1, pair.Key.Item2, pair.Value, "Exit");
+		}
+
+		static void Tell(Collider a, Collider b, bool trigger, string phase)
+		{
+			TellOne(a, b, trigger, phase);
+			TellOne(b, a, trigger, phase);
+		}
+
+		// Sends the message to the collider's object and to its body's object when that is another.
+		static void TellOne(Collider self, Collider other, bool trigger, string phase)
+		{
+			object arg = other;
+			if (!trigger)
+			{
+				Vector3 point = (self.Nearest(other.Center) + other.Nearest(self.Center)) * 0.5f;
+				ContactPoint contact = new ContactPoint { point = point, normal = (self.Center - other.Center).normalized, thisCollider = self, otherCollider = other };
+				arg = new Collision { collider = other, rigidbody = other.attachedRigidbody, contacts = new[] { contact } };
+			}
+			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
+			Rigidbody body = self.attachedRigidbody;
+			self.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+			if (body != null && body.gameObject != self.gameObject)
+				body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
 		static RaycastHit Hit(Collider c, Vector3 at, Vector3 dir, float t)

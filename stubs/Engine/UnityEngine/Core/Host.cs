@@ -80,6 +80,7 @@ namespace UnityEngine
 			RunStarts();
 			foreach (MonoBehaviour mb in Running())
 				Messages.Call(mb, "FixedUpdate");
+			Physics.Step();
 			StepCoroutines(Coroutine.Phase.Fixed);
 			RunStarts();
 			foreach (MonoBehaviour mb in Running())
