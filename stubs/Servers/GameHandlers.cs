@@ -63,11 +63,11 @@ namespace Servers
 				[Chat] = OnChat,
 				[GeneralCmd] = OnGeneralCmd,
 				[FacebookLogin] = c => c.Acc.facebookid = S(c.Req, "facebookid"),
-				[FacebookInvite] = c => { },
-				[FacebookInviteCount] = c => { c.Res["cnt"] = 0; c.Res["rewarded"] = new JArray(); },
-				[GetFacebookInviteReward] = c => { },
-				[RecommendedCount] = c => { c.Res["cnt"] = c.State.Accounts.Count(a => a.recommender != "" && a.recommender == c.Acc.nickname); c.Res["rewarded"] = new JArray(); },
-				[GetRecommendedReward] = c => { },
+				[FacebookInvite] = OnFacebookInvite,
+				[FacebookInviteCount] = OnFacebookInviteCount,
+				[GetFacebookInviteReward] = c => ClaimTier(c, c.Acc.inviteRewarded, "Facebook"),
+				[RecommendedCount] = OnRecommendedCount,
+				[GetRecommendedReward] = c => ClaimTier(c, c.Acc.recommendRewarded, "Recommend"),
 				[BuyFriendPointItem] = OnBuyFriendPointItem,
 				[GachaList] = OnGachaList,
 				[ListStage] = c => c.Res["stage"] = JArray.FromObject(c.Acc.stages),
@@ -276,14 +276,6 @@ namespace Servers
 			}
 			c.Res["operation"] = op;
 			c.Res["friend"] = new JObject { ["FriendUserNo"] = no };
-		}
-
-		static void OnBuyFriendPointItem(Call c)
-		{
-			// 100 friend points for 100 mito (rewardtype 3), as the client takes the points off locally.
-			c.Acc.friendpoint = Math.Max(0, c.Acc.friendpoint - 100);
-			c.Acc.gold += 100;
-			c.Res["item"] = new JArray(new JObject { ["rewardstr"] = "{\"rewardtype\":3,\"mito\":100}" });
 		}
 		#endregion
 

@@ -1,5 +1,6 @@
 // Stand-in for the game's web hosts: an HTTP proxy target on 127.0.0.1 that serves
-// http://patch.example/sr_mobile/<rest> from Build/<rest> and http://notice.cdn.example/<file> from Build/<file>.
+// http://patch.example/sr_mobile/<rest> from Build/<rest> and http://notice.cdn.example/<file> from Build/<file>; and, for
+// the Facebook stand-in's picture urls, http://graph.facebook.example/<id>/picture as a blank image.
 // A `.unity3d` bundle folder is sent as a zip archive (the engine stand-in's WWW unpacks it).
 using System;
 using System.IO;
@@ -56,13 +57,13 @@ namespace Servers
 					return;
 				string[] parts = requestLine.Split(' ');
 				string path = parts.Length > 1 ? Resolve(parts[1]) : null;
-				byte[] body = path == null ? null : Read(path);
+				byte[] body = path == BlankPicture ? Blank() : path == null ? null : Read(path);
 				Log("GET " + (parts.Length > 1 ? parts[1] : "?") + " -> " + (body == null ? "404" : body.Length + " bytes"));
 				HttpText.Respond(stream, body == null ? "404 Not Found" : "200 OK", body ?? Encoding.UTF8.GetBytes("not found"));
 			}
 		}
 
-		// The local file for a URL of the two hosts, or null.
+		// The local file for a URL of the two hosts, BlankPicture for a picture url, or null.
 		public string Resolve(string url)
 		{
 			Uri uri;
@@ -73,11 +74,25 @@ namespace Servers
 				rest = uri.AbsolutePath.Substring("/sr_mobile/".Length);
 			else if (uri.Host == "notice.cdn.example")
 				rest = uri.AbsolutePath.TrimStart('/');
+			else if (uri.Host == "graph.facebook.example" && uri.AbsolutePath.EndsWith("/picture"))
+				return BlankPicture;
 			else
 				return null;
 			string root = BuildRoot;
 			string full = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(rest)));
 			return full.StartsWith(root) ? full : null;
+		}
+
+		const string BlankPicture = "BlankPicture.png";
+
+		static byte[] Blank()
+		{
+			using (Stream s = typeof(WebServer).Assembly.GetManifestResourceStream(BlankPicture))
+			using (MemoryStream m = new MemoryStream())
+			{
+				s.CopyTo(m);
+				return m.ToArray();
+			}
 		}
 
 		static byte[] Read(string path)

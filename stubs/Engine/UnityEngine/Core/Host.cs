@@ -36,6 +36,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Application.Reset(dataPath, persistentDataPath);
+			FB.Reset();
 		}
 
 		// Registers the code that creates a scene's root objects; Application.LoadLevel runs it.
