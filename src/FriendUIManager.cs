@@ -134,6 +134,10 @@ namespace RALNEZO
 		
 		protected override void _Show()
 		{
+            // Nodes that a friend-list reply built while the screen was closed go first, so no row is doubled.
+            if (null != this.onDestroy) {
+                onDestroy();
+            }
             if (null != this.onInitialise) {
                 onInitialise();
             }
