@@ -48,15 +48,15 @@ namespace Servers
 			return new JArray(c.State.RewardTiers.Select(t => new JObject { ["id_cnt"] = t.Key, ["rewardstr"] = t.Value, ["state"] = rewarded.Contains(t.Key) ? 1 : 0 }));
 		}
 
-		// The tier's reward goes to the mailbox once.
-		static void ClaimTier(Call c, List<long> rewarded, string sender)
+		// The tier's reward goes to the mailbox once, as a system (GM) message.
+		static void ClaimTier(Call c, List<long> rewarded)
 		{
 			long id = L(c.Req, "id_cnt");
 			KeyValuePair<long, string> tier = c.State.RewardTiers.FirstOrDefault(t => t.Key == id);
 			if (tier.Value == null || rewarded.Contains(id))
 				return;
 			rewarded.Add(id);
-			c.Acc.messages.Add(new MessageRec { gid = c.State.NewGid(), sendername = sender, cdate = GameState.NowMs(), itemparam = tier.Value });
+			c.Acc.messages.Add(new MessageRec { gid = c.State.NewGid(), sendername = "GM", cdate = GameState.NowMs(), itemparam = tier.Value });
 		}
 
 		static void OnRecommendedCount(Call c)

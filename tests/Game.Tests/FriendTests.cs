@@ -56,7 +56,7 @@ namespace Game.Tests
 			return Nodes<T>(panel).Single(n => n.accountName.text == nickname);
 		}
 
-		// The confirm box answered yes; until every request has its reply.
+		// The confirm box answered yes; then until it has gone and every request has its reply.
 		static void Confirm()
 		{
 			Assert.True(Until(() => Boxes().Length == 1));
@@ -97,8 +97,9 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Lv. 5", "Lv. 2", "Lv. 7" }, nodes.Select(n => n.level.text));
 			Assert.Equal(new[] { false, false, true }, nodes.Select(n => n.requesting.activeSelf));
 			Assert.Equal(new[] { true, true, false }, nodes.Select(n => n.mitronButton.activeSelf));
-			Assert.Equal("3 / " + Bag.Friend.Inst.Capacity, list.friendCountLabel.text);
+			Assert.Equal("3 / 30", list.friendCountLabel.text);
 			Assert.DoesNotContain("UI Load failed : [Prefab/UI/01Lobby/06Friend", Logged());
+			Assert.DoesNotContain("UI Load failed : [Prefab/UI/FriendPoint", Logged());
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -121,7 +122,7 @@ namespace Game.Tests
 			Assert.Null(Bag.Friend.Inst.Get(alice.UserNo));
 			Assert.True(Until(() => Nodes<FriendNode>(list).Length == 1));
 			Assert.Equal("Bob", Nodes<FriendNode>(list).Single().accountName.text);
-			Assert.Equal("1 / " + Bag.Friend.Inst.Capacity, list.friendCountLabel.text);
+			Assert.Equal("1 / 30", list.friendCountLabel.text);
 			Assert.Empty(Host.Exceptions);
 		}
 
