@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-using com.unalis.gameportal.unitysdk.GPUtil;
+using static com.unalis.gameportal.unitysdk.GPUtil;
 
 namespace RALNEZO
 {

@@ -73,6 +73,7 @@ namespace Game.Tests
 			NoticeUIManager.isClosed = false;
 			DCPanel.floatingLink.Clear();
 			GameStartingInfo.registeredNickname = string.Empty;
+			DeviceInfo.wasSentToServer = false;
 		}
 
 		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder; what it

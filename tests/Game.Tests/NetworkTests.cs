@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using com.unalis.gameportal.unitysdk;
 using RALNEZO;
 using RALNEZO.Content.Instance;
 using UnityEngine;
@@ -187,7 +188,7 @@ namespace Game.Tests
 			Veteran();
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
-			int reported = GamePortal.Calls.Count;
+			int reported = GPAndroid.Calls.Count;
 
 			// The back key at the top of the lobby asks; Cancel stays.
 			EscapeState.EXECUTE();
@@ -210,7 +211,7 @@ namespace Game.Tests
 			Assert.Equal("You will be logged out and the app will quit.", box.message.text);
 			Click(box.yesButton);
 			Assert.True(Until(() => Host.QuitRequested));
-			Assert.StartsWith("logout", GamePortal.Calls.Skip(reported).Single());
+			Assert.StartsWith("trackEvent logout", GPAndroid.Calls.Skip(reported).Single());
 		}
 
 		// The charge button beside the stamina, confirmed.

@@ -1,13 +1,19 @@
-// Stand-in for the GamePortal SDK: the launch settings in namespace com.unalis.gameportal.unitysdk.GPUtil, in the shape src/GPManager.cs imports.
-namespace com.unalis.gameportal.unitysdk.GPUtil
+// Stand-in for the GamePortal SDK (com.unalis.gameportal.unitysdk): GPUtil's launch settings. src/GamePortal.cs
+// names RELEASE and ERROR; src/GPManager.cs (using static GPUtil) names production and message.
+namespace com.unalis.gameportal.unitysdk
 {
-	public enum Environment
+	public static class GPUtil
 	{
-		production
-	}
+		public enum Environment
+		{
+			RELEASE,
+			production
+		}
 
-	public enum LogLevel
-	{
-		message
+		public enum LogLevel
+		{
+			ERROR,
+			message
+		}
 	}
 }
