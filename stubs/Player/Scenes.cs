@@ -43,7 +43,13 @@ namespace Player
 			Host.RegisterScene("ABDestroyer", () => Root("ABDestroyer", typeof(DestroyAB)));
 			Host.RegisterScene("Login", () => Root("LoginUIRoot", typeof(DCLoginUIRoot)));
 			// The lobby's UI root, which loads the lobby panels and the PauseMenuScene beside itself.
-			Host.RegisterScene("Lobby", () => Root("LobbyUIRoot", typeof(LobbyUIRoot)));
+			Host.RegisterScene("Lobby", () =>
+			{
+				Root("LobbyUIRoot", typeof(LobbyUIRoot));
+				// The interface camera, and the developer console's commands ("dcmd:" lines of the lobby chat).
+				Root("UICamera", typeof(Camera), typeof(UICamera));
+				Root("Console", typeof(RALNEZO.Console.Admin), typeof(RALNEZO.Console.CheatChat), typeof(RALNEZO.Console.CmdFBAPI), typeof(RALNEZO.Console.CmdTest));
+			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
 			{

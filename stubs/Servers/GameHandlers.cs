@@ -209,7 +209,7 @@ namespace Servers
 		}
 
 		// Commands of BuyCashButton, StaminaCon and Console/Admin: /addmito N, /addcash N, /addstamina N,
-		// /userstamina N, /getitem ID [N]; others (/dbquery) are accepted and do nothing.
+		// /userstamina N, /getitem ID [N]; others (/dbquery) are refused as an invalid request (-4).
 		static void OnGeneralCmd(Call c)
 		{
 			string[] args = S(c.Req, "cmd").Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -227,6 +227,7 @@ namespace Servers
 					if (args.Length > 1)
 						AddItem(c, a, args[1], args.Length > 2 ? n : 1);
 					break;
+				default: c.Res["errorcode"] = -4; break;
 			}
 		}
 		#endregion
