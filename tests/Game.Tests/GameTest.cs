@@ -164,9 +164,12 @@ namespace Game.Tests
 			BinaryProperty.gameServer = "http://127.0.0.1:" + server.Port;
 		}
 
-		// Then on as Launcher would: the bundles (the player taps Download), StartNet and what follows.
+		// Then on as Launcher would: the packet alarm if BinaryProperty named any, the bundles (the player taps
+		// Download), StartNet and what follows.
 		protected void MoveOnAsLauncherWould()
 		{
+			if (DevSetup.Inst.packetAlarms.Count > 0)
+				new GameObject("PacketAlarm").AddComponent<PacketAlarm>();
 			IFSM.ChangeTo(RALNEZO.FSM.LoadABScene.Inst);
 			UIAssetBundleProgress screen = null;
 			Assert.True(Until(() => (screen = (UIAssetBundleProgress)UnityEngine.Object.FindObjectsOfTypeAll(typeof(UIAssetBundleProgress)).FirstOrDefault()) != null

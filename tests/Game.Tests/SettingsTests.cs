@@ -1,6 +1,8 @@
+using System.IO;
 using System.Linq;
 using com.unalis.gameportal.unitysdk;
 using RALNEZO;
+using RALNEZO.Content.Instance;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -46,6 +48,42 @@ namespace Game.Tests
 			DeviceInfo.Send();
 			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
 			Assert.False(a.data.ContainsKey("DeviceInfo.Device"));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// Job 74: a build configuration with debug flags and a packet alarm: the panels load on demand, no attendance
+		// book, the alarm logs each UserInfo packet and no other, no in-game log, the frame rate shown.
+		[Fact]
+		public void DebugFlagsOfTheBuildConfiguration()
+		{
+			string build = Path.Combine(dataFolder, "Build");
+			string shipped = Path.Combine(Root, "Build", "Binary", "1.0.0.100", "Android", "BinaryProperty.txt");
+			string file = Path.Combine(build, "Binary", "1.0.0.100", "Android", "BinaryProperty.txt");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, File.ReadAllText(shipped).Replace("InGameLog=true", "InGameLog=false").Replace("ShowFPS=false", "ShowFPS=true")
+				+ "\nDebug.AsyncLoadPanels\nDebug.DisableCoinShop\nDebug.DisableAttendence\nPacket.UserInfo\n");
+			web.BuildRoot = build;
+
+			StartUpToTheRefusal();
+			Veteran();
+			MoveOnAsLauncherWould();
+			Assert.True(Until(() => IFSM.current == RALNEZO.FSM.IdleState.Inst && LobbyUIRoot.Inst != null
+				&& LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy && Zenbeto.Network.Manager.INST.isQueueEmpty, 20));
+			Assert.True(Until(() => MyAccount.Inst.AttendBook.IsAttendStreakRewarded));
+			Assert.Null(AttendUIManager.Inst);
+			Assert.NotNull(Object.FindObjectOfType<ScenePrefabLoader>());
+			Assert.DoesNotContain("GaragePanel_N", Logged());
+			Assert.True(BinaryProperty.debugVars.ContainsKey("DisableCoinShop"));
+			Assert.Contains("PacketAlarm [RALNEZO.UserInfoReq]", Logged());
+			Assert.Contains("PacketAlarm [RALNEZO.UserInfoRes]", Logged());
+			Assert.DoesNotContain("PacketAlarm [RALNEZO.ListCarReq]", Logged());
+			Assert.Null(Object.FindObjectOfType<InGameLog>());
+
+			// The frame-rate display, placed as a scene holds it, stays with ShowFPS and counts the frames.
+			GameObject fps = new GameObject("Performance", typeof(GUIText), typeof(FrameRate), typeof(MemoryUsage), typeof(Performance));
+			Until(() => false, 0.5f);
+			Assert.NotNull(fps.GetComponent<Performance>());
+			Assert.NotEqual("0.00", fps.GetComponent<FrameRate>().GetString());
 			Assert.Empty(Host.Exceptions);
 		}
 	}
