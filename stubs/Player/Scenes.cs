@@ -54,8 +54,38 @@ namespace Player
 			Host.RegisterScene("PauseMenuScene", () =>
 			{
 				Root("Pause", typeof(Pause));
-				Child(Root("PauseMenu", typeof(PauseMenu)).transform, "Logout").AddComponent<LogoutButton>();
+				GameObject menu = Root("PauseMenu", typeof(PauseMenu));
+				Child(menu.transform, "Logout").AddComponent<LogoutButton>();
+				Quality(menu.transform);
 			});
+		}
+
+		// The pause menu's quality part (src/PopUpPanel.cs, GPP QUALITY_OPTION): Low and High with their marks; the
+		// quality buttons (the panel's toggle, a level up, a level down) and the quality panel they drive, a widget for
+		// each of its controls, the glow and shadow choices wired to their switches.
+		static void Quality(Transform menu)
+		{
+			GameQuality quality = Child(menu, "GameQuality").AddComponent<GameQuality>();
+			quality.lowBtn = Child(quality, "Low");
+			quality.highBtn = Child(quality, "High");
+			quality.lowMark = Child(quality.lowBtn.transform, "Mark");
+			quality.highMark = Child(quality.highBtn.transform, "Mark");
+			Child(menu, "QualityToggle").AddComponent<QualityButton>().toggleBtn = true;
+			Child(menu, "QualityUp").AddComponent<QualityButton>().incBtn = true;
+			Child(menu, "QualityDown").AddComponent<QualityButton>().decBtn = true;
+			QualitySetting panel = Child(menu, "QualitySetting").AddComponent<QualitySetting>();
+			panel.title = Child(panel, "Title").AddComponent<UILabel>();
+			foreach (object group in new object[] { panel.rendering, panel.shadows, panel.other, panel.game })
+				foreach (System.Reflection.FieldInfo f in group.GetType().GetFields())
+					if (typeof(Component).IsAssignableFrom(f.FieldType))
+					{
+						GameObject widget = Child(panel, f.Name);
+						if (f.FieldType == typeof(DCLabel))
+							widget.AddComponent<UILabel>();
+						f.SetValue(group, widget.AddComponent(f.FieldType));
+					}
+			panel.rendering.glow.onChange.Add(new EventDelegate(panel.Glow));
+			panel.shadows.shadows.onChange.Add(new EventDelegate(panel.ShadowQuality));
 		}
 
 		// A root object of the scene; the states and the packet registry carry DontDestroy to outlive it.

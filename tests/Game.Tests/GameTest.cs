@@ -43,7 +43,7 @@ namespace Game.Tests
 		}
 
 		// The game's process-wide state that a new process would start with.
-		static void ResetGameStatics()
+		protected static void ResetGameStatics()
 		{
 			typeof(Singleton<EventManager>).GetField("inst", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			BinaryProperty.isReady = false;
@@ -74,6 +74,7 @@ namespace Game.Tests
 			DCPanel.floatingLink.Clear();
 			GameStartingInfo.registeredNickname = string.Empty;
 			DeviceInfo.wasSentToServer = false;
+			GameStartingInfo.quality = Define.Quality.High;
 		}
 
 		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder; what it

@@ -12,6 +12,55 @@ namespace Game.Tests
 	// Quality, sound, support links, debug flags, developer tools, analytics and the device report (jobs 69-71, 74-77).
 	public class SettingsTests : GameTest
 	{
+		// Job 69: in the pause menu, Low is kept for the next launch; the quality panel shows the level, up and down
+		// change it, and the glow choice switches the main camera's glow.
+		[Fact]
+		public void GraphicsQualityInThePauseMenu()
+		{
+			EnterTheLobbyAsVeteran();
+			PauseGame pause = PauseGame.Instance();
+			pause.pauseType = Define.PauseAction.Open;
+			pause.manual = true;
+			pause.pause = true;
+			pause.Execute();
+
+			GameQuality quality = Object.FindObjectOfType<GameQuality>();
+			Click(quality.lowBtn);
+			Assert.Equal("LOW", PlayerPrefs.GetString("GameQuality"));
+			Assert.True(quality.lowMark.activeSelf);
+			Assert.False(quality.highMark.activeSelf);
+
+			// The race's main camera carries the glow (the panel shows it as it opens); the player picks No, then Yes.
+			GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(Glow11.Glow11));
+			camera.tag = "MainCamera";
+			QualitySetting panel = (QualitySetting)Object.FindObjectsOfTypeAll(typeof(QualitySetting)).Single();
+			QualityButton[] buttons = Object.FindObjectsOfType<QualityButton>();
+			int level = QualitySettings.GetQualityLevel();
+			Assert.False(panel.gameObject.activeSelf);
+			Click(buttons.Single(b => b.toggleBtn).gameObject);
+			Assert.True(panel.gameObject.activeSelf);
+			Assert.Equal(level + " - " + QualitySettings.names[level], panel.title.text);
+			Assert.Equal("Yes", panel.rendering.glow.value);
+			Click(buttons.Single(b => b.decBtn).gameObject);
+			Assert.Equal(level - 1, QualitySettings.GetQualityLevel());
+			Assert.Equal((level - 1) + " - " + QualitySettings.names[level - 1], panel.title.text);
+			Click(buttons.Single(b => b.incBtn).gameObject);
+			Assert.Equal(level, QualitySettings.GetQualityLevel());
+
+			panel.rendering.glow.value = "No";
+			Assert.False(camera.GetComponent<Glow11.Glow11>().enabled);
+			panel.rendering.glow.value = "Yes";
+			Assert.True(camera.GetComponent<Glow11.Glow11>().enabled);
+			Assert.Empty(Host.Exceptions);
+
+			// The next launch starts at Low.
+			Host.Reset(Path.Combine(Root, "src"), dataFolder);
+			ResetGameStatics();
+			StartProgram();
+			Assert.True(Until(() => Boxes().Length > 0));
+			Assert.Equal(Define.Quality.Low, GameStartingInfo.quality);
+		}
+
 		// Job 76: GamePortal launched once BinaryProperty is ready; the register and sign-in replies tracked with the account.
 		[Fact]
 		public void AnalyticsLaunchesOnceAndTracksRegisterAndSignIn()
