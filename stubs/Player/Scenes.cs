@@ -61,7 +61,7 @@ namespace Player
 		}
 
 		// The pause menu's quality part (src/PopUpPanel.cs, GPP QUALITY_OPTION): Low and High with their marks; the
-		// quality buttons (the panel's toggle, a level up, a level down) and the quality panel they drive, a widget for
+		// quality buttons (the panel's toggle with its click sound, a level up, a level down) and the quality panel they drive, a widget for
 		// each of its controls, the glow and shadow choices wired to their switches.
 		static void Quality(Transform menu)
 		{
@@ -70,7 +70,9 @@ namespace Player
 			quality.highBtn = Child(quality, "High");
 			quality.lowMark = Child(quality.lowBtn.transform, "Mark");
 			quality.highMark = Child(quality.highBtn.transform, "Mark");
-			Child(menu, "QualityToggle").AddComponent<QualityButton>().toggleBtn = true;
+			GameObject toggle = Child(menu, "QualityToggle");
+			toggle.AddComponent<QualityButton>().toggleBtn = true;
+			toggle.AddComponent<UIPlaySound>().audioClip = new AudioClip();
 			Child(menu, "QualityUp").AddComponent<QualityButton>().incBtn = true;
 			Child(menu, "QualityDown").AddComponent<QualityButton>().decBtn = true;
 			QualitySetting panel = Child(menu, "QualitySetting").AddComponent<QualitySetting>();

@@ -75,6 +75,7 @@ namespace Game.Tests
 			GameStartingInfo.registeredNickname = string.Empty;
 			DeviceInfo.wasSentToServer = false;
 			GameStartingInfo.quality = Define.Quality.High;
+			NGUITools.soundVolume = 1f;
 		}
 
 		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder; what it

@@ -18,11 +18,7 @@ namespace Game.Tests
 		public void GraphicsQualityInThePauseMenu()
 		{
 			EnterTheLobbyAsVeteran();
-			PauseGame pause = PauseGame.Instance();
-			pause.pauseType = Define.PauseAction.Open;
-			pause.manual = true;
-			pause.pause = true;
-			pause.Execute();
+			OpenThePauseMenu();
 
 			GameQuality quality = Object.FindObjectOfType<GameQuality>();
 			Click(quality.lowBtn);
@@ -59,6 +55,59 @@ namespace Game.Tests
 			StartProgram();
 			Assert.True(Until(() => Boxes().Length > 0));
 			Assert.Equal(Define.Quality.Low, GameStartingInfo.quality);
+		}
+
+		// Job 70: a button's click sound follows the effects volume and the music the music volume; the option panel
+		// that raises OptionButtonEvent is not in the tree, so the event is raised as it would.
+		[Fact]
+		public void SoundVolumes()
+		{
+			EnterTheLobbyAsVeteran();
+			// The music, as the BGM view holds it: an audio source and BGMTest, which plays it as music.
+			AudioSource music = new GameObject("BGM", typeof(AudioSource)).GetComponent<AudioSource>();
+			music.clip = new AudioClip();
+			music.volume = 0.8f;
+			music.gameObject.AddComponent<BGMTest>();
+			Host.Frame();
+			Assert.True(music.isPlaying);
+			OpenThePauseMenu();
+
+			GameObject button = Object.FindObjectsOfType<QualityButton>().Single(b => b.toggleBtn).gameObject;
+			Click(button);
+			AudioSource ui = Object.FindObjectOfType<AudioListener>().GetComponent<AudioSource>();
+			Assert.Same(button.GetComponent<UIPlaySound>().audioClip, ui.lastOneShot);
+			Assert.Equal(1f, ui.lastOneShotVolume);
+
+			Option(Define.OptionAction.SFXVolume, 0.5f);
+			Option(Define.OptionAction.BGMVolume, 0.25f);
+			Click(button);
+			Assert.Equal(0.5f, ui.lastOneShotVolume);
+			Assert.Equal(0.2f, music.volume, 3);
+
+			// Effects off: the click plays nothing.
+			Option(Define.OptionAction.SFXVolume, 0f);
+			Click(button);
+			Assert.Equal(0.5f, ui.lastOneShotVolume);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// As the pause button opens it.
+		static void OpenThePauseMenu()
+		{
+			PauseGame pause = PauseGame.Instance();
+			pause.pauseType = Define.PauseAction.Open;
+			pause.manual = true;
+			pause.pause = true;
+			pause.Execute();
+		}
+
+		static void Option(Define.OptionAction action, float value)
+		{
+			OptionButtonEvent evt = Singleton<SimplePool<OptionButtonEvent>>.Inst.Create();
+			evt.Init();
+			evt.action = action;
+			evt.value = value;
+			evt.Execute();
 		}
 
 		// Job 76: GamePortal launched once BinaryProperty is ready; the register and sign-in replies tracked with the account.

@@ -1,4 +1,4 @@
-// Stand-in for NGUI: RealTime, NGUITools and NGUIText (helpers on the engine's object tree; no audio, no text rendering).
+// Stand-in for NGUI: RealTime, NGUITools and NGUIText (helpers on the engine's object tree; sounds kept on the audio source, nothing heard; no text rendering).
 using System.Text;
 using UnityEngine;
 
@@ -13,17 +13,32 @@ public static class NGUITools
 {
 	static float mVolume = 1f;
 
-	// The volume of the interface sounds (kept only: nothing is played).
+	// The volume of the interface sounds.
 	public static float soundVolume
 	{
 		get { return mVolume; }
 		set { mVolume = value; }
 	}
 
-	// No audio output: there is never a source that plays, so callers get null.
+	// A clip at volume x soundVolume (above 0.01) goes as a one-shot to the audio source of the listener (one is
+	// added to a camera when the scene has none); the source, or null when nothing is played.
 	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
 	{
-		return null;
+		volume *= mVolume;
+		if (clip == null || volume <= 0.01f)
+			return null;
+		AudioListener listener = Object.FindObjectOfType<AudioListener>();
+		Camera camera = Object.FindObjectOfType<Camera>();
+		if (listener == null && camera != null)
+			listener = camera.gameObject.AddComponent<AudioListener>();
+		if (listener == null)
+			return null;
+		AudioSource source = listener.GetComponent<AudioSource>();
+		if (source == null)
+			source = listener.gameObject.AddComponent<AudioSource>();
+		source.pitch = pitch;
+		source.PlayOneShot(clip, volume);
+		return source;
 	}
 
 	// Instantiates the prefab as a child of parent, reset to the parent's origin and layer.

@@ -53,6 +53,16 @@ namespace UnityEngine
 			paused = false;
 		}
 
+		// The last one-shot clip and its volume scale (nothing is heard).
+		public AudioClip lastOneShot { get; private set; }
+		public float lastOneShotVolume { get; private set; }
+
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+		{
+			lastOneShot = clip;
+			lastOneShotVolume = volumeScale;
+		}
+
 		public void Pause()
 		{
 			if (!playing || paused)
