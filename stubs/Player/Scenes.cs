@@ -57,6 +57,9 @@ namespace Player
 				GameObject menu = Root("PauseMenu", typeof(PauseMenu));
 				Child(menu.transform, "Logout").AddComponent<LogoutButton>();
 				Quality(menu.transform);
+				// The support links (src/PopUpPanel.cs, GPP MISC), with the addresses their inspector would hold.
+				Child(menu.transform, "Mail").AddComponent<SendEmailButton>().mailTo = "support@example.com";
+				Child(menu.transform, "Homepage").AddComponent<OpenURLButton>().url = "http://www.example.com/";
 			});
 		}
 

@@ -91,6 +91,19 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// Job 71: the pause menu's mail and homepage buttons open their addresses (after the store page of the licence
+		// refusal).
+		[Fact]
+		public void SupportLinks()
+		{
+			EnterTheLobbyAsVeteran();
+			OpenThePauseMenu();
+			Click(Object.FindObjectOfType<SendEmailButton>().gameObject);
+			Click(Object.FindObjectOfType<OpenURLButton>().gameObject);
+			Assert.Equal(new[] { "mailto:support@example.com", "http://www.example.com/" }, Application.OpenedURLs.Skip(1));
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// As the pause button opens it.
 		static void OpenThePauseMenu()
 		{
