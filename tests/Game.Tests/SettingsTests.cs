@@ -123,6 +123,18 @@ namespace Game.Tests
 			evt.Execute();
 		}
 
+		// Job 75: the build version label, placed as a screen holds it: build version, version code, asset bundle version.
+		[Fact]
+		public void TheBuildVersionLabel()
+		{
+			StartUpToTheRefusal();
+			GameObject version = new GameObject("BuildVersion", typeof(ShowBuildVersion));
+			UILabel label = version.GetComponent<ShowBuildVersion>().label = new GameObject("Label", typeof(UILabel)).GetComponent<UILabel>();
+			Host.Frame();
+			Assert.Equal("1.0.0.100.1.1", label.text);
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// Job 76: GamePortal launched once BinaryProperty is ready; the register and sign-in replies tracked with the account.
 		[Fact]
 		public void AnalyticsLaunchesOnceAndTracksRegisterAndSignIn()
