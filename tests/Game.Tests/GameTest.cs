@@ -43,7 +43,7 @@ namespace Game.Tests
 		}
 
 		// The game's process-wide state that a new process would start with.
-		static void ResetGameStatics()
+		protected static void ResetGameStatics()
 		{
 			typeof(Singleton<EventManager>).GetField("inst", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			BinaryProperty.isReady = false;
@@ -73,6 +73,9 @@ namespace Game.Tests
 			NoticeUIManager.isClosed = false;
 			DCPanel.floatingLink.Clear();
 			GameStartingInfo.registeredNickname = string.Empty;
+			DeviceInfo.wasSentToServer = false;
+			GameStartingInfo.quality = Define.Quality.High;
+			NGUITools.soundVolume = 1f;
 		}
 
 		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder; what it
@@ -172,9 +175,12 @@ namespace Game.Tests
 			BinaryProperty.gameServer = "http://127.0.0.1:" + server.Port;
 		}
 
-		// Then on as Launcher would: the bundles (the player taps Download), StartNet and what follows.
+		// Then on as Launcher would: the packet alarm if BinaryProperty named any, the bundles (the player taps
+		// Download), StartNet and what follows.
 		protected void MoveOnAsLauncherWould()
 		{
+			if (DevSetup.Inst.packetAlarms.Count > 0)
+				new GameObject("PacketAlarm").AddComponent<PacketAlarm>();
 			IFSM.ChangeTo(RALNEZO.FSM.LoadABScene.Inst);
 			UIAssetBundleProgress screen = null;
 			Assert.True(Until(() => (screen = (UIAssetBundleProgress)UnityEngine.Object.FindObjectsOfTypeAll(typeof(UIAssetBundleProgress)).FirstOrDefault()) != null
