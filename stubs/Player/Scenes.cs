@@ -48,7 +48,10 @@ namespace Player
 			Host.RegisterScene("PauseMenuScene", () =>
 			{
 				Root("Pause", typeof(Pause));
-				Child(Root("PauseMenu", typeof(PauseMenu)).transform, "Logout").AddComponent<LogoutButton>();
+				GameObject menu = Root("PauseMenu", typeof(PauseMenu));
+				Child(menu.transform, "Logout").AddComponent<LogoutButton>();
+				// Its coupon button (UIOpenCouponDlg opens the coupon popup).
+				Child(menu.transform, "Coupon").AddComponent<UIOpenCouponDlg>();
 			});
 		}
 

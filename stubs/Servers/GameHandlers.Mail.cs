@@ -1,0 +1,71 @@
+// Stand-in for the game server: the notices and promotion codes it knows, and its pushes (NotifyEventRes) of
+// rewards, attendance and mission progress, which a call of its own sends (their causes lie outside the game).
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Call = Servers.GameServer.Call;
+
+namespace Servers
+{
+	// NoticePageRes.noticearray: one notice (noticetype 1 an event).
+	public class NoticeRec
+	{
+		public long noticetype;
+		public string title = "";
+		public string text = "";
+		public string url = "";
+	}
+
+	public partial class GameState
+	{
+		public readonly List<NoticeRec> Notices = new List<NoticeRec>();
+		// Promotion code -> the gift (a message's itemparam) it puts in the user's message box.
+		public readonly Dictionary<string, string> PromotionCodes = new Dictionary<string, string>();
+	}
+
+	public static partial class GameHandlers
+	{
+		// NotifyEventRes.eventtype (src/Define.cs NotifyEventType).
+		public const long DailyMissionEvent = 1, MainMissionEvent = 2, RankingRewardEvent = 3, AttendenceChainEvent = 4, LoginRewardEvent = 5;
+		// A code the server does not know: PacketError -401 "Registration failed" (a box; the game goes on).
+		public const long UnknownPromotionCode = -401;
+
+		// A known code puts its gift in the box as a message from GM; the code is used up.
+		static void OnUsePromotionCode(Call c)
+		{
+			string code = S(c.Req, "promotioncode"), gift;
+			if (!c.State.PromotionCodes.TryGetValue(code, out gift))
+			{
+				c.Res["errorcode"] = UnknownPromotionCode;
+				return;
+			}
+			c.State.PromotionCodes.Remove(code);
+			c.Acc.messages.Add(new MessageRec { gid = c.State.NewGid(), sendername = "GM", cdate = GameState.NowMs(), msgtype = 1, msgtext = "Coupon " + code, itemparam = gift });
+			c.Res["msgstr"] = "";
+		}
+
+		// Pushes a NotifyEventRes to every connection.
+		public static void NotifyEvent(GameServer server, long eventtype, long nparam, string sparam, string text)
+		{
+			server.Push(new JObject { ["type"] = NotifyEventRes, ["eventtype"] = eventtype, ["nparam"] = nparam, ["sparam"] = sparam, ["text"] = text });
+		}
+
+		// A reward outside the game (a ranking season's end, a login bonus, the attendance streak of `days`): its gift
+		// goes to the account's box from `sender`, then the push tells the client.
+		public static void Reward(GameServer server, Account a, long eventtype, string sender, string itemparam, long days = 0)
+		{
+			a.messages.Add(new MessageRec { gid = server.State.NewGid(), sendername = sender, cdate = GameState.NowMs(), msgtype = 1, itemparam = itemparam });
+			NotifyEvent(server, eventtype, days, "", itemparam);
+		}
+
+		// A mission's progress, as a race or a purchase would move it on the server.
+		public static void MissionProgress(GameServer server, Account a, string missionid, long curvalue)
+		{
+			MissionRec m = a.dailyMissions.FirstOrDefault(x => x.missionid == missionid);
+			bool daily = m != null;
+			m = m ?? a.mainMissions.First(x => x.missionid == missionid);
+			m.curvalue = curvalue;
+			NotifyEvent(server, daily ? DailyMissionEvent : MainMissionEvent, curvalue, missionid, "");
+		}
+	}
+}
