@@ -1,4 +1,4 @@
-// Stand-in for the game server: the notices and promotion codes it knows, and its pushes (NotifyEventRes) of
+// Stand-in for the game server: the notices, promotion codes and main-mission rewards it knows, and its pushes (NotifyEventRes) of
 // rewards, attendance and mission progress, which a call of its own sends (their causes lie outside the game).
 using System.Collections.Generic;
 using System.Linq;
@@ -16,8 +16,18 @@ namespace Servers
 		public string url = "";
 	}
 
+	// A main mission's reward (Table/Server/Mission: reward_mito, reward_cash, reward_item), as a test sets it.
+	public class MissionReward
+	{
+		public long mito;
+		public long cash;
+		public string item = "";
+	}
+
 	public partial class GameState
 	{
+		// Main mission id -> its reward; a mission without one rewards nothing.
+		public readonly Dictionary<string, MissionReward> MissionRewards = new Dictionary<string, MissionReward>();
 		public readonly List<NoticeRec> Notices = new List<NoticeRec>();
 		// Promotion code -> the gift (a message's itemparam) it puts in the user's message box.
 		public readonly Dictionary<string, string> PromotionCodes = new Dictionary<string, string>();

@@ -553,9 +553,14 @@ namespace Servers
 			MissionRec m = c.Acc.mainMissions.FirstOrDefault(x => x.missionid == S(c.Req, "missionid"));
 			if (m != null)
 				m.rewarded = 1;
-			c.Res["rewardmito"] = 0;
-			c.Res["rewardcash"] = 0;
-			c.Res["rewarditem"] = new JArray();
+			MissionReward r;
+			c.State.MissionRewards.TryGetValue(S(c.Req, "missionid"), out r);
+			r = r ?? new MissionReward();
+			c.Acc.gold += r.mito;
+			c.Acc.diamond += r.cash;
+			c.Res["rewardmito"] = r.mito;
+			c.Res["rewardcash"] = r.cash;
+			c.Res["rewarditem"] = r.item == "" ? new JArray() : new JArray(JObject.FromObject(AddItem(c, c.Acc, r.item, 1)));
 		}
 		#endregion
 

@@ -163,5 +163,23 @@ namespace Game.Tests
 			Assert.Equal(1, Bag.Message.Inst.Count);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		[Fact]
+		public void RankingLoginAndAttendancePushesRefreshTheMailboxAndTheStreakReachesTheAttendanceBook()
+		{
+			Servers.Account a = EnterTheLobbyAsVeteran();
+
+			Servers.GameHandlers.Reward(server, a, Servers.GameHandlers.RankingRewardEvent, "GM", "{\"cash\":3}");
+			Assert.True(Until(() => Bag.Message.Inst.Count == 2 && Settled()));
+			Servers.GameHandlers.Reward(server, a, Servers.GameHandlers.LoginRewardEvent, "GM", "{\"mito\":100}");
+			Assert.True(Until(() => Bag.Message.Inst.Count == 3 && Settled()));
+			Servers.GameHandlers.Reward(server, a, Servers.GameHandlers.AttendenceChainEvent, "GM", "{\"mito\":200}", 4);
+			Assert.True(Until(() => Bag.Message.Inst.Count == 4 && Settled()));
+			Assert.Equal(4, MyAccount.Inst.AttendBook.AttendStreakCount);
+			Assert.False(MyAccount.Inst.AttendBook.IsAttendStreakRewarded);
+			Assert.Equal("4 / 50", MessagePanel().messageCount.text);
+			Assert.Empty(Boxes());
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
