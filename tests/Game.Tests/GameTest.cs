@@ -119,6 +119,12 @@ namespace Game.Tests
 			return condition();
 		}
 
+		// Every request answered and no panel loading.
+		protected static bool Settled()
+		{
+			return Zenbeto.Network.Manager.INST.isQueueEmpty && !LoadingCon.isBusy;
+		}
+
 		protected static void Click(GameObject button)
 		{
 			button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

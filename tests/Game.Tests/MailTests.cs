@@ -17,11 +17,6 @@ namespace Game.Tests
 			return LobbyUIRoot.Inst.GetComponentsInChildren<MessageUIManager>(true).Single();
 		}
 
-		static bool Settled()
-		{
-			return Zenbeto.Network.Manager.INST.isQueueEmpty && !LoadingCon.isBusy;
-		}
-
 		// As the pause button does it.
 		static void OpenThePauseMenu()
 		{

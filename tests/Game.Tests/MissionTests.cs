@@ -14,11 +14,6 @@ namespace Game.Tests
 	// the daily attendance book.
 	public class MissionTests : GameTest
 	{
-		static bool Settled()
-		{
-			return Zenbeto.Network.Manager.INST.isQueueEmpty && !LoadingCon.isBusy;
-		}
-
 		// Up to the initial sync, where the attendance streak is pushed, then until the lobby is up.
 		Servers.Account ReachTheLobbyWithAStreakOf(long days)
 		{
@@ -44,7 +39,8 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0f, 1f, 1f }, days.Take(3).Select(d => d.GetComponent<UISprite>().alpha));
 			Assert.True(days[3].GetComponent<TweenScale>().enabled);
 			Assert.All(days.Skip(4), d => Assert.False(d.GetComponent<TweenScale>().enabled));
-			Assert.Equal(1, Bag.Message.Inst.Count - 1);
+			// The streak's gift beside the friend's.
+			Assert.Equal(2, Bag.Message.Inst.Count);
 
 			Click(AttendUIManager.Inst.yesButton);
 			Assert.True(Until(() => AttendUIManager.Inst == null));
