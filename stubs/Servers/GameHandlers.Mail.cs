@@ -1,5 +1,6 @@
-// Stand-in for the game server: the notices, promotion codes and main-mission rewards it knows, and its pushes (NotifyEventRes) of
-// rewards, attendance and mission progress, which a call of its own sends (their causes lie outside the game).
+// Stand-in for the game server: the notices, promotion codes and main-mission rewards it knows, and its pushes
+// (NotifyEventRes) of rewards, attendance and mission progress, which a call of its own sends (their causes lie
+// outside the game).
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -40,7 +41,7 @@ namespace Servers
 		// A code the server does not know: PacketError -401 "Registration failed" (a box; the game goes on).
 		public const long UnknownPromotionCode = -401;
 
-		// A known code puts its gift in the box as a message from GM; the code is used up.
+		// A known code puts its gift in the box as a message from GM.
 		static void OnUsePromotionCode(Call c)
 		{
 			string code = S(c.Req, "promotioncode"), gift;
@@ -49,7 +50,6 @@ namespace Servers
 				c.Res["errorcode"] = UnknownPromotionCode;
 				return;
 			}
-			c.State.PromotionCodes.Remove(code);
 			c.Acc.messages.Add(new MessageRec { gid = c.State.NewGid(), sendername = "GM", cdate = GameState.NowMs(), msgtype = 1, msgtext = "Coupon " + code, itemparam = gift });
 			c.Res["msgstr"] = "";
 		}

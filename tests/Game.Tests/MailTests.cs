@@ -122,7 +122,7 @@ namespace Game.Tests
 		[Fact]
 		public void ACouponCodeTypedInThePopupPutsItsGiftInTheMailbox()
 		{
-			EnterTheLobbyAsVeteran();
+			Servers.Account a = EnterTheLobbyAsVeteran();
 			server.State.PromotionCodes["SPRING2026"] = "{\"cash\":10}";
 
 			OpenThePauseMenu();
@@ -137,7 +137,7 @@ namespace Game.Tests
 			Assert.Equal("Thank! Enjoy fun.", Boxes()[0].message.text);
 			Assert.Equal(2, Bag.Message.Inst.Count);
 			Assert.Equal("2 / 50", MessagePanel().messageCount.text);
-			Assert.DoesNotContain("SPRING2026", server.State.PromotionCodes.Keys);
+			Assert.Equal("{\"cash\":10}", a.messages.Last().itemparam);
 			Assert.Empty(Host.Exceptions);
 		}
 
