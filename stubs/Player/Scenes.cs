@@ -62,6 +62,8 @@ namespace Player
 				// The support links (src/PopUpPanel.cs, GPP MISC), with the addresses their inspector would hold.
 				Child(menu.transform, "Mail").AddComponent<SendEmailButton>().mailTo = "support@example.com";
 				Child(menu.transform, "Homepage").AddComponent<OpenURLButton>().url = "http://www.example.com/";
+				// Its coupon button (UIOpenCouponDlg opens the coupon popup).
+				Child(menu.transform, "Coupon").AddComponent<UIOpenCouponDlg>();
 			});
 		}
 

@@ -80,8 +80,8 @@ namespace Servers
 				[ListMessagebox] = c => c.Res["msg"] = JArray.FromObject(c.Acc.messages),
 				[ModifyMessagebox] = OnModifyMessagebox,
 				[SendMessagebox] = OnSendMessagebox,
-				[NoticePage] = c => c.Res["noticearray"] = new JArray(),
-				[UsePromotionCode] = c => c.Res["msgstr"] = "",
+				[NoticePage] = c => c.Res["noticearray"] = JArray.FromObject(c.State.Notices),
+				[UsePromotionCode] = OnUsePromotionCode,
 				[GetData] = c => { string tag = S(c.Req, "datatag"); string v; c.Acc.data.TryGetValue(tag, out v); c.Res["datatag"] = tag; c.Res["datavalue"] = v ?? ""; },
 				[SetData] = c => { string tag = S(c.Req, "datatag"); c.Acc.data[tag] = S(c.Req, "datavalue"); c.Res["datatag"] = tag; },
 			};
@@ -552,9 +552,14 @@ namespace Servers
 			MissionRec m = c.Acc.mainMissions.FirstOrDefault(x => x.missionid == S(c.Req, "missionid"));
 			if (m != null)
 				m.rewarded = 1;
-			c.Res["rewardmito"] = 0;
-			c.Res["rewardcash"] = 0;
-			c.Res["rewarditem"] = new JArray();
+			MissionReward r;
+			c.State.MissionRewards.TryGetValue(S(c.Req, "missionid"), out r);
+			r = r ?? new MissionReward();
+			c.Acc.gold += r.mito;
+			c.Acc.diamond += r.cash;
+			c.Res["rewardmito"] = r.mito;
+			c.Res["rewardcash"] = r.cash;
+			c.Res["rewarditem"] = r.item == "" ? new JArray() : new JArray(JObject.FromObject(AddItem(c, c.Acc, r.item, 1)));
 		}
 		#endregion
 
