@@ -43,7 +43,16 @@ namespace Player
 			Host.RegisterScene("ABDestroyer", () => Root("ABDestroyer", typeof(DestroyAB)));
 			Host.RegisterScene("Login", () => Root("LoginUIRoot", typeof(DCLoginUIRoot)));
 			// The lobby's UI root, which loads the lobby panels and the PauseMenuScene beside itself.
-			Host.RegisterScene("Lobby", () => Root("LobbyUIRoot", typeof(LobbyUIRoot)));
+			// The effects (FXManager: its FX/Prefab, FX/Instance and FX/Cache holders), e.g. the gacha machine's sounds.
+			Host.RegisterScene("Lobby", () =>
+			{
+				Root("LobbyUIRoot", typeof(LobbyUIRoot));
+				GameObject fx = new GameObject("FX");
+				foreach (string holder in new[] { "Prefab", "Instance", "Cache" })
+					new GameObject(holder).transform.parent = fx.transform;
+				fx.transform.parent = Root("FXManager").transform;
+				fx.transform.parent.gameObject.AddComponent<FXManager>();
+			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
 			{

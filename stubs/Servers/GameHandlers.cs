@@ -348,27 +348,22 @@ namespace Servers
 			CarReply(c, AddCar(c, S(c.Req, "id"), 1));
 		}
 
-		// The season lists hold the cars of the catalog (GameState.CarIds), empty when it names none.
+		// The current season and the next (GameState.GachaSeason), their lists the catalog's cars.
 		static void OnGachaList(Call c)
 		{
-			JArray seasons = new JArray();
-			if (c.State.CarIds.Count > 0)
-			{
-				JArray list = new JArray(c.State.CarIds.Select(id => new JObject { ["car_id"] = id, ["level"] = 1 }));
-				seasons.Add(new JObject
-				{
-					["seasoninfo"] = new JObject { ["season_id"] = 1, ["endtime"] = GameState.NowMs() + 7L * 24 * 3600 * 1000 },
-					["listcash"] = list,
-					["listmito"] = list.DeepClone(),
-				});
-			}
-			c.Res["seasons"] = seasons;
+			long current = c.State.CurrentGachaSeason();
+			c.Res["seasons"] = new JArray(c.State.GachaSeason(current), c.State.GachaSeason(current + 1));
 		}
 
 		// One car per draw (ten for gachatype 10), taken in turn from the catalog's cars.
 		static void OnGachaCar(Call c)
 		{
 			long kind = L(c.Req, "gachatype");
+			if (GarageFull(c.Acc, kind == 10 ? 10 : 1))
+			{
+				c.Res["errorcode"] = -465;
+				return;
+			}
 			JArray cars = new JArray();
 			for (int i = 0; i < (kind == 10 ? 10 : 1) && c.State.CarIds.Count > 0; i++)
 			{

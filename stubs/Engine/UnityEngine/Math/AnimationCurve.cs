@@ -27,6 +27,7 @@ namespace UnityEngine
 		}
 	}
 
+	[Serializable]
 	public class AnimationCurve
 	{
 		Keyframe[] m_Keys;
