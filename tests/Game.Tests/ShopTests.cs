@@ -6,6 +6,7 @@ using RALNEZO.Content.Instance;
 using UnityEngine;
 using Xunit;
 using Bag = RALNEZO.Content.Instance.Bag;
+using Flyweight = RALNEZO.Content.Flyweight;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -25,6 +26,15 @@ namespace Game.Tests
 		static T Find<T>() where T : Component
 		{
 			return Object.FindObjectsOfTypeAll(typeof(T)).Cast<T>().Single();
+		}
+
+		// What a bag holds (the bags enumerate, they are no IEnumerable).
+		static System.Collections.Generic.List<T> Owned<T>(System.Collections.Generic.IEnumerator<T> bag)
+		{
+			var all = new System.Collections.Generic.List<T>();
+			while (bag.MoveNext())
+				all.Add(bag.Current);
+			return all;
 		}
 
 		static GameObject Child(Component c, string path)
@@ -60,9 +70,28 @@ namespace Game.Tests
 			return list == null ? new string[0] : list.GetComponentsInChildren<GachaChild>().Select(p => p.uiName.text).ToArray();
 		}
 
+		// The shop's confirmation popup (PopUpPanel), once it is open with the style of its content.
+		static DCPopup Popup()
+		{
+			Assert.True(Until(DCPopup.IsLocked));
+			return DCPopup.Inst;
+		}
+
+		static void Confirm(DCPopup popup)
+		{
+			Click(popup.yesButton);
+			Assert.True(Until(() => DCPopup.Inst == null && Zenbeto.Network.Manager.INST.isQueueEmpty));
+		}
+
+		static string Shown(Component c, string path)
+		{
+			return c.transform.Find(path).GetComponent<UILabel>().text;
+		}
+
 		void ClickTab(ShopUIManager shop, string tab)
 		{
 			Click(Child(shop, "Tabs/" + tab));
+			Host.Frame();
 			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
 		}
 
@@ -88,6 +117,152 @@ namespace Game.Tests
 			Click(Child(shop, "Close"));
 			Assert.True(Until(() => !shop.gameObject.activeSelf));
 			Assert.DoesNotContain("UI Load failed : [Prefab/UI/NEW/02Shop", Logged());
+			AssertCleanSinceOpen();
+		}
+
+		[Fact]
+		public void APlayerBuysACarWithMito()
+		{
+			StartUpToTheRefusal();
+			Servers.Account veteran = Veteran();
+			veteran.gold = 5000;
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			ShopUIManager shop = OpenShop();
+			ClickTab(shop, "Vehicle");
+			ShopVehicles vehicles = Find<ShopVehicles>();
+			// The first car of "All" is the Pony Hatch; the next is the Metro Sedan, 1,500 mito.
+			Click(vehicles.rightButton);
+			Assert.Equal("1,500", vehicles.mitoPrice.price.text);
+
+			Click(vehicles.purchase);
+			DCPopup popup = Popup();
+			PopupVehicle style = popup.GetComponentInChildren<PopupVehicle>();
+			Assert.Equal("Metro Sedan", style.nameLabel.text);
+			Assert.Equal("1,500", style.mitoPrice.price.text);
+			Confirm(popup);
+
+			Assert.Equal(new[] { "car_hatch01", "car_sedan01" }, Owned(Bag.Vehicle.Inst.GetEnumerator()).Select(v => v.stock.flyweight.ID).OrderBy(id => id));
+			Assert.Equal(3500, MyAccount.Inst.stock.mito);
+			Assert.Equal(new[] { "car_hatch01", "car_sedan01" }, veteran.cars.Select(c => c.id));
+			AssertCleanSinceOpen();
+		}
+
+		[Fact]
+		public void TheFirstFreeCarIsFreeOnlyForAnEmptyGarageAndTooLittleMitoLeadsToTheCashTab()
+		{
+			StartUpToTheRefusal();
+			Servers.Account veteran = Veteran();
+			veteran.cars.Clear();
+			veteran.curcar = 0;
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			ShopUIManager shop = OpenShop();
+			ClickTab(shop, "Vehicle");
+			ShopVehicles vehicles = Find<ShopVehicles>();
+
+			// The Pony Hatch, first free: no price in the popup, and the mito stays.
+			Click(vehicles.purchase);
+			DCPopup popup = Popup();
+			Assert.False(popup.GetComponentInChildren<PopupVehicle>().mitoPrice.IsActive);
+			Confirm(popup);
+			Assert.Equal("car_hatch01", veteran.cars.Single().id);
+			Assert.Equal(1234, MyAccount.Inst.stock.mito);
+
+			// The Arrow GT costs 3,000: the box offers the shop, whose cash tab sells mito.
+			Click(vehicles.rightButton);
+			Click(vehicles.rightButton);
+			Click(vehicles.purchase);
+			MessageBox box = Boxes().Single();
+			Assert.Equal(Flyweight.Localize.POOL.Create("not_enough_mito").ToString(), box.message.text);
+			Click(box.yesButton);
+			Assert.True(Until(() => Find<ShopCash>().gameObject.activeSelf && Boxes().Length == 0));
+			Assert.True(Find<ShopToggleButtons>().btnCash.value);
+			Assert.False(vehicles.gameObject.activeSelf);
+			Assert.Single(veteran.cars);
+			AssertCleanSinceOpen();
+		}
+
+		[Fact]
+		public void APlayerBuysACharacterWithCashOnce()
+		{
+			Servers.Account veteran = EnterTheLobbyAsVeteran();
+			ShopUIManager shop = OpenShop();
+			ClickTab(shop, "Character");
+			ShopCharacters characters = Find<ShopCharacters>();
+			// The player brings Jina (30 cash) to the centre.
+			GameObject jina = characters.grid.GetComponentsInChildren<ShopCharWdiget>().Single(w => w.Flyweight.ID == "ch_jina").gameObject;
+			Click(jina);
+			Assert.Equal("30", characters.cashPrice.price.text);
+
+			Click(characters.purchase);
+			DCPopup popup = Popup();
+			Assert.Equal("30", popup.GetComponentInChildren<PopupCharacter>().cashPrice.price.text);
+			Confirm(popup);
+
+			Assert.NotNull(Bag.Character.Inst.Get("ch_jina"));
+			Assert.Equal(26, MyAccount.Inst.stock.cash);
+			Assert.Equal(new[] { "ch_miki", "ch_jina" }, veteran.characters.Select(c => c.id));
+
+			// Once owned, she is not sold again.
+			Click(characters.purchase);
+			Assert.Equal(Flyweight.Localize.POOL.Create("you_already_have_this_character").ToString(), Boxes().Single().message.text);
+			Assert.Null(DCPopup.Inst);
+			AssertCleanSinceOpen();
+		}
+
+		[Fact]
+		public void APlayerBuysAPartAndMoreGarageSlots()
+		{
+			Servers.Account veteran = EnterTheLobbyAsVeteran();
+			ShopUIManager shop = OpenShop();
+			ClickTab(shop, "Item");
+			ShopItemList list = Find<ShopItemList>();
+
+			// A small engine tune, 500 mito: it joins the player's items.
+			Click(list.grid.transform.Find("item_parts_speed_small").gameObject);
+			Assert.StartsWith("A small engine tune", list.info.text);
+			Click(list.buyButton);
+			DCPopup popup = Popup();
+			Assert.Equal("500", popup.GetComponentInChildren<PopupItem>().mitoPrice.price.text);
+			Confirm(popup);
+			Assert.Equal(734, MyAccount.Inst.stock.mito);
+			Assert.Contains(Owned(Bag.Item.Inst.GetEnumerator()), i => i.stock.flyweight.ID == "item_parts_speed_small");
+			Assert.Contains(veteran.items, i => i.id == "item_parts_speed_small");
+			Assert.Contains(Find<PlayerItemList>().grid.GetComponentsInChildren<ItemWidget>(), w => w.IContent is Item i && i.stock.flyweight.ID == "item_parts_speed_small");
+
+			// Five more garage slots, 5 cash: the garage grows and a box says so.
+			int garage = Bag.Vehicle.Inst.Capacity;
+			Click(list.grid.transform.Find("I_expand_garage").gameObject);
+			Click(list.buyButton);
+			Confirm(Popup());
+			Assert.Equal(garage + 5, Bag.Vehicle.Inst.Capacity);
+			Assert.Equal(51, MyAccount.Inst.stock.cash);
+			Assert.Equal(5, veteran.garage_size_add_cash);
+			Assert.Contains("garage", Boxes().Single().message.text);
+			AssertCleanSinceOpen();
+		}
+
+		[Fact]
+		public void TheCashTabAddsCoinsOnConfirmationUnlessTheCoinShopIsDisabled()
+		{
+			Servers.Account veteran = EnterTheLobbyAsVeteran();
+			ShopUIManager shop = OpenShop();
+			ClickTab(shop, "Cash");
+			BuyCashButton coins = Find<ShopCash>().GetComponentsInChildren<BuyCashButton>().Single(b => !b.isMito);
+			Assert.Equal("100 Coin", coins.lbAmount.text);
+
+			Click(coins.gameObject);
+			MessageBox box = Boxes().Single();
+			Assert.Equal(Flyweight.Localize.POOL.Create("sure_you_want_to_cash").ToString(), box.message.text);
+			Click(box.yesButton);
+			// GeneralCmdReq "/addcash 100", then the account's info again.
+			Assert.True(Until(() => MyAccount.Inst.stock.cash == 156 && Zenbeto.Network.Manager.INST.isQueueEmpty));
+			Assert.Equal(156, veteran.diamond);
+
+			BinaryProperty.debugVars["DisableCoinShop"] = "";
+			Click(coins.gameObject);
+			Assert.Empty(Boxes());
 			AssertCleanSinceOpen();
 		}
 	}
