@@ -281,22 +281,21 @@ namespace RALNEZO
 
 
         /// <summary>
-        /// The mito draw resets daily at 18:00 UTC; it is blocked before 18:00 when the last draw
-        /// was after the previous day's 18:00. At 15:30 UTC the gap is -2:30, so the popup shows
-        /// "02:30".
+        /// The mito draw resets daily at 18:00 UTC; it is blocked when the last draw was after the
+        /// last 18:00. At 15:30 UTC the gap to the next 18:00 is -2:30, so the popup shows "02:30".
         /// </summary>
         private bool CheckMitoDate()
         {
             System.DateTime gmtTime = System.DateTime.Now.ToUniversalTime();
             System.DateTime gmtTimeSix = new System.DateTime(gmtTime.Year, gmtTime.Month, gmtTime.Day, 18, 0, 0);
+            // From 18:00 on, the next reset is tomorrow's.
+            if (gmtTimeSix <= gmtTime) gmtTimeSix = gmtTimeSix.AddDays(1);
 
             RALNEZO.Content.Instance.MyAccount.Stock stock = RALNEZO.Content.Instance.MyAccount.Inst.stock;
 
             System.DateTime lastTime = stock.lastMitoGachaDate;
             System.TimeSpan gap = gmtTime - gmtTimeSix;
 
-            // From 18:00 onward the draw is never blocked by this check, whatever the last draw
-            // time.
             if (gmtTime < gmtTimeSix && gmtTimeSix.AddDays(-1) < lastTime)
             {
 

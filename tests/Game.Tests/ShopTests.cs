@@ -265,5 +265,104 @@ namespace Game.Tests
 			Assert.Empty(Boxes());
 			AssertCleanSinceOpen();
 		}
+
+		[Fact]
+		public void TheGachaTabListsTheSeasonsPrizesShowsOneAndTurnsToTheNextSeason()
+		{
+			StartUpToTheRefusal();
+			Veteran();
+			// The current season ends six seconds from now.
+			server.State.GachaSeasonStart = Servers.GameState.NowMs() - server.State.GachaSeasonLength + 6000;
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			OpenShop();
+			Assert.Equal(new[] { "Pony Hatch", "Metro Sedan", "Arrow GT", "Trail RV" }, Prizes("CashGrid"));
+			Assert.Equal(Prizes("CashGrid"), Prizes("MitoGrid"));
+
+			// The player taps the second cash prize: its frame lights and the car's info opens.
+			GachaInfoButton prize = GameObject.Find("CashGrid").GetComponentsInChildren<GachaInfoButton>()[1];
+			Click(prize.gameObject);
+			GachaInfo info = Find<GachaInfo>();
+			Assert.True(prize.selectFrame.enabled);
+			Assert.True(info.carInfo.activeInHierarchy);
+			Assert.False(info.itemInfo.activeInHierarchy);
+			Click(info.carInfo.transform.parent.Find("Close").gameObject);
+			Assert.False(info.carInfo.activeInHierarchy);
+
+			// The countdown runs out; the next season, asked for in its last quarter hour, takes its place.
+			UILabel countdown = Find<GachaSeasonListRenewal>().refreshTimeUI;
+			Assert.Matches("^00:0[0-6]$", countdown.text);
+			Assert.True(Until(() => Prizes("CashGrid")[0] == "Metro Sedan", 15));
+			Assert.Equal(new[] { "Metro Sedan", "Arrow GT", "Trail RV", "Pony Hatch" }, Prizes("CashGrid"));
+			AssertCleanSinceOpen();
+		}
+
+		// The machine's buttons on the gacha tab.
+		static GameObject MachineButton<T>() where T : Component
+		{
+			return Find<T>().gameObject;
+		}
+
+		[Fact]
+		public void ATenDrawBringsTenCarsShownOneByOne()
+		{
+			StartUpToTheRefusal();
+			Servers.Account veteran = Veteran();
+			veteran.garage_size_add_cash = 10;
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			OpenShop();
+			GameObject guard = Find<GachaCash10Button>().buttonGuard;
+
+			Click(MachineButton<GachaCash10Button>());
+			GachaPopupChild popup = Find<GachaPopupChild>();
+			Assert.True(Until(() => popup.okButton.activeInHierarchy, 20));
+			Assert.Equal(10, popup.tenGrid.GetComponentsInChildren<GachaChild>().Length);
+			Assert.All(popup.tenGrid.GetComponentsInChildren<GachaChild>(), c => Assert.NotEqual("", c.uiName.text));
+			Assert.False(guard.activeSelf);
+			Assert.Equal(11, Bag.Vehicle.Inst.Count);
+			Assert.Equal(6, MyAccount.Inst.stock.cash);
+			Assert.Equal(11, veteran.cars.Count);
+
+			Click(popup.okButton);
+			Assert.False(popup.gameObject.activeSelf);
+			AssertCleanSinceOpen();
+		}
+
+		[Fact]
+		public void TheMitoDrawIsOncePerDayAndAFullGarageCancelsADraw()
+		{
+			Servers.Account veteran = EnterTheLobbyAsVeteran();
+			OpenShop();
+			GachaPopupChild popup = Find<GachaPopupChild>();
+
+			// The day's mito draw: one car, shown alone.
+			Click(MachineButton<GachaMitoButton>());
+			Assert.True(Until(() => popup.popupOnceRoot.gameObject.activeInHierarchy));
+			Assert.Equal(Flyweight.Vehicle.POOL.Get(veteran.cars[1].id).Name, popup.oneName.text);
+			Assert.Equal(2, Bag.Vehicle.Inst.Count);
+			Assert.Equal(1224, MyAccount.Inst.stock.mito);
+			Click(popup.popupOnceRoot.Find("OK").gameObject);
+
+			// A second one the same day: nothing, and the time to the next draw.
+			Click(MachineButton<GachaMitoButton>());
+			Assert.True(popup.failedRoot.gameObject.activeInHierarchy);
+			Assert.Matches(@"^You get Nothing\.\.\. Count Down \d\d:\d\d$", popup.failedText.text);
+			Click(popup.failedRoot.Find("OK").gameObject);
+			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
+			Assert.Equal(2, veteran.cars.Count);
+
+			// The server's garage is full (cars the client has not heard of): the cash draw is refused (-465).
+			while (veteran.cars.Count < 10)
+				veteran.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_rv01" });
+			Click(MachineButton<GachaCashButton>());
+			Assert.True(Until(() => Boxes().Length > 0 && Zenbeto.Network.Manager.INST.isQueueEmpty));
+			Assert.Equal("Not enough garage space : -465", Boxes().Single().message.text);
+			Assert.False(Find<GachaCashButton>().buttonGuard.activeSelf);
+			Assert.False(popup.gameObject.activeSelf);
+			Assert.Equal(2, Bag.Vehicle.Inst.Count);
+			Assert.Equal(56, MyAccount.Inst.stock.cash);
+			AssertCleanSinceOpen();
+		}
 	}
 }
