@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RALNEZO;
@@ -29,9 +29,9 @@ namespace Game.Tests
 		}
 
 		// What a bag holds (the bags enumerate, they are no IEnumerable).
-		static System.Collections.Generic.List<T> Owned<T>(System.Collections.Generic.IEnumerator<T> bag)
+		static List<T> Owned<T>(IEnumerator<T> bag)
 		{
-			var all = new System.Collections.Generic.List<T>();
+			var all = new List<T>();
 			while (bag.MoveNext())
 				all.Add(bag.Current);
 			return all;
@@ -81,11 +81,6 @@ namespace Game.Tests
 		{
 			Click(popup.yesButton);
 			Assert.True(Until(() => DCPopup.Inst == null && Zenbeto.Network.Manager.INST.isQueueEmpty));
-		}
-
-		static string Shown(Component c, string path)
-		{
-			return c.transform.Find(path).GetComponent<UILabel>().text;
 		}
 
 		void ClickTab(ShopUIManager shop, string tab)
@@ -297,12 +292,6 @@ namespace Game.Tests
 			AssertCleanSinceOpen();
 		}
 
-		// The machine's buttons on the gacha tab.
-		static GameObject MachineButton<T>() where T : Component
-		{
-			return Find<T>().gameObject;
-		}
-
 		[Fact]
 		public void ATenDrawBringsTenCarsShownOneByOne()
 		{
@@ -314,7 +303,7 @@ namespace Game.Tests
 			OpenShop();
 			GameObject guard = Find<GachaCash10Button>().buttonGuard;
 
-			Click(MachineButton<GachaCash10Button>());
+			Click(Find<GachaCash10Button>().gameObject);
 			GachaPopupChild popup = Find<GachaPopupChild>();
 			Assert.True(Until(() => popup.okButton.activeInHierarchy, 20));
 			Assert.Equal(10, popup.tenGrid.GetComponentsInChildren<GachaChild>().Length);
@@ -337,7 +326,7 @@ namespace Game.Tests
 			GachaPopupChild popup = Find<GachaPopupChild>();
 
 			// The day's mito draw: one car, shown alone.
-			Click(MachineButton<GachaMitoButton>());
+			Click(Find<GachaMitoButton>().gameObject);
 			Assert.True(Until(() => popup.popupOnceRoot.gameObject.activeInHierarchy));
 			Assert.Equal(Flyweight.Vehicle.POOL.Get(veteran.cars[1].id).Name, popup.oneName.text);
 			Assert.Equal(2, Bag.Vehicle.Inst.Count);
@@ -345,7 +334,7 @@ namespace Game.Tests
 			Click(popup.popupOnceRoot.Find("OK").gameObject);
 
 			// A second one the same day: nothing, and the time to the next draw.
-			Click(MachineButton<GachaMitoButton>());
+			Click(Find<GachaMitoButton>().gameObject);
 			Assert.True(popup.failedRoot.gameObject.activeInHierarchy);
 			Assert.Matches(@"^You get Nothing\.\.\. Count Down \d\d:\d\d$", popup.failedText.text);
 			Click(popup.failedRoot.Find("OK").gameObject);
@@ -355,7 +344,7 @@ namespace Game.Tests
 			// The server's garage is full (cars the client has not heard of): the cash draw is refused (-465).
 			while (veteran.cars.Count < 10)
 				veteran.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_rv01" });
-			Click(MachineButton<GachaCashButton>());
+			Click(Find<GachaCashButton>().gameObject);
 			Assert.True(Until(() => Boxes().Length > 0 && Zenbeto.Network.Manager.INST.isQueueEmpty));
 			Assert.Equal("Not enough garage space : -465", Boxes().Single().message.text);
 			Assert.False(Find<GachaCashButton>().buttonGuard.activeSelf);
