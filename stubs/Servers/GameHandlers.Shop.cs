@@ -16,8 +16,9 @@ namespace Servers
 
 	public partial class GameState
 	{
-		// Gacha seasons follow one another from GachaSeasonStart, each GachaSeasonLength ms long, numbered from 1.
-		public long GachaSeasonStart = NowMs();
+		// Gacha seasons follow one another from GachaSeasonStart, each GachaSeasonLength ms long, numbered from 1. The
+		// first began half an hour ago: the client's countdown (minutes and seconds of the time left) is far from 00:00.
+		public long GachaSeasonStart = NowMs() - 30 * 60 * 1000;
 		public long GachaSeasonLength = 7L * 24 * 3600 * 1000;
 
 		public long CurrentGachaSeason()
