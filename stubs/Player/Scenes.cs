@@ -51,6 +51,12 @@ namespace Player
 				// The interface camera, and the developer console's commands ("dcmd:" lines of the lobby chat).
 				Root("UICamera", typeof(Camera), typeof(UICamera));
 				Root("Console", typeof(RALNEZO.Console.Admin), typeof(RALNEZO.Console.CheatChat), typeof(RALNEZO.Console.CmdFBAPI), typeof(RALNEZO.Console.CmdTest));
+				// The effects (FXManager: its FX/Prefab, FX/Instance and FX/Cache holders), e.g. the gacha machine's sounds.
+				GameObject fx = new GameObject("FX");
+				foreach (string holder in new[] { "Prefab", "Instance", "Cache" })
+					new GameObject(holder).transform.parent = fx.transform;
+				fx.transform.parent = Root("FXManager").transform;
+				fx.transform.parent.gameObject.AddComponent<FXManager>();
 			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
