@@ -57,6 +57,7 @@ namespace RALNEZO.FSM.UCB
                 else
                     GameStartingInfo.registeredNickname = response.nickname;
 
+                MyAccount.Inst.stock.nickName = GameStartingInfo.registeredNickname;
                 GotoNext();
             }
         }

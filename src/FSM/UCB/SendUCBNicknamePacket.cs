@@ -64,6 +64,7 @@ namespace RALNEZO.FSM.UCB
                             ev.Execute();
 
                             GameStartingInfo.registeredNickname = response.nickname;
+                            MyAccount.Inst.stock.nickName = response.nickname;
                             IFSM.ChangeTo(OpenFirstGameScene.Inst);
                             break;
                         }
