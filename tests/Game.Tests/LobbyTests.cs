@@ -1,6 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using RALNEZO;
 using RALNEZO.Content.Instance;
 using UnityEngine;
@@ -58,6 +66,170 @@ namespace Game.Tests
 			Assert.True(Until(() => LobbyUIRoot.Inst.GetComponentsInChildren<Transform>(true).Any(t => t.name.StartsWith("RankingPanel"))));
 			Assert.DoesNotContain("UI Load failed", Logged().Split('\n').Where(l => l.Contains("RankingPanel")));
 			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void StaminaCountsDownToItsNextPointThenAsksTheServerAndChargeBuysFive()
+		{
+			StartUpToTheRefusal();
+			Servers.Account veteran = Veteran();
+			veteran.staminagen = Servers.GameState.NowSec() - 540;	// 540 s into the 600 s period
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			StaminaCon stamina = Object.FindObjectOfType<StaminaCon>();
+			Assert.Equal("4/5", stamina.lbValue.text);
+			int left = Seconds(stamina.lbTimer.text);
+			Assert.InRange(left, 1, 60);
+
+			// In game time the countdown runs out, then the account is asked for again: the server has added the point
+			// and a new period has begun.
+			veteran.stamina = 5;
+			veteran.staminagen = Servers.GameState.NowSec();
+			float start = Time.time;
+			Host.Frames(90);
+			Assert.InRange(Seconds(stamina.lbTimer.text), left - 4, left - 2);
+			Assert.True(Until(() => stamina.lbValue.text == "5/5", 30));
+			Assert.InRange(Time.time - start, left - 1, left + 1);
+			Assert.InRange(Seconds(stamina.lbTimer.text), 590, 600);
+
+			// Charge, confirmed: one cash for five stamina, then the account again.
+			Click(stamina.chargeBtn);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => stamina.lbValue.text == "10/5"));
+			Assert.Equal(55, veteran.diamond);
+			Assert.Equal(55, MyAccount.Inst.stock.cash);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void ALobbyChatLineReachesEveryConnectedAccountTheSenderIncluded()
+		{
+			StartUpToTheRefusal();
+			Servers.Account rival = server.State.Create();
+			rival.nickname = "Rival";
+			Veteran();
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			using (SecondConnection second = new SecondConnection(server.Port, rival))
+			{
+				ClickLobbyButton(Define.LobbyAction.ChattingOpen);
+				LobbyChatting chat = Object.FindObjectOfType<LobbyChatting>();
+				Transform ticker = Object.FindObjectOfType<ShowFreshChat>().transform;
+
+				// The player types a line and sends it: the other account hears it, and so does the player.
+				Task<JObject> heard = second.Next(404);
+				chat.input.value = "Hello all";
+				Click(chat.transform.Find("Send").gameObject);
+				Assert.Equal("", chat.input.value);
+				Assert.True(Until(() => heard.IsCompleted && Lines(chat).Contains("Veteran : Hello all")));
+				Assert.Equal("Veteran", (string)heard.Result["nickname"]);
+				Assert.Equal("Hello all", (string)heard.Result["chattext"]);
+				Assert.Equal(15f, ticker.localEulerAngles.z, 2);
+
+				// The other account's line arrives as a push.
+				second.Chat("Rival", "Hi Veteran");
+				Assert.True(Until(() => Lines(chat).Contains("Rival : Hi Veteran")));
+				Assert.Equal(new[] { "Veteran : Hello all", "Rival : Hi Veteran" }, Lines(chat));
+			}
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void ASlangWordIsRefusedAndOnlyThePlayersOwnCommandLineRuns()
+		{
+			StartUpToTheRefusal();
+			Servers.Account rival = server.State.Create();
+			rival.nickname = "Rival";
+			Veteran();
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			using (SecondConnection second = new SecondConnection(server.Port, rival))
+			{
+				ClickLobbyButton(Define.LobbyAction.ChattingOpen);
+				LobbyChatting chat = Object.FindObjectOfType<LobbyChatting>();
+				GameObject send = chat.transform.Find("Send").gameObject;
+
+				// A word of the slang table: a message, nothing sent, the text kept for editing.
+				chat.input.value = "You Idiot";
+				Click(send);
+				Assert.Equal("Cannot use \"idiot\".", Boxes().Single().message.text);
+				Assert.Equal("You Idiot", chat.input.value);
+				Click(Boxes().Single().yesButton);
+
+				// A command line under the player's own nickname runs as a console command; under another's it is a line.
+				chat.input.value = "dcmd:log on";
+				Click(send);
+				second.Chat("Rival", "dcmd:log off");
+				Assert.True(Until(() => Lines(chat).Length > 0 && Logged().Contains("[COMMAND] log on")));
+				Assert.Equal(new[] { "Rival : dcmd:log off" }, Lines(chat));
+				Assert.DoesNotContain("[COMMAND] log off", Logged());
+			}
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// The lines of the chat panel's list.
+		static string[] Lines(LobbyChatting chat)
+		{
+			return ((System.Collections.Generic.List<string>)typeof(UITextList).GetField("paragraphs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chat.textList)).ToArray();
+		}
+
+		// A second account's socket.io connection to the game-server stand-in, logged in by its userid.
+		sealed class SecondConnection : IDisposable
+		{
+			readonly ClientWebSocket socket = new ClientWebSocket();
+			readonly CancellationTokenSource stop = new CancellationTokenSource(TimeSpan.FromSeconds(20));
+
+			public SecondConnection(int port, Servers.Account account)
+			{
+				string sid;
+				using (HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false }))
+					sid = http.GetStringAsync("http://127.0.0.1:" + port + "/socket.io/1/").Result.Split(':')[0];
+				socket.Options.Proxy = null;
+				socket.ConnectAsync(new Uri("ws://127.0.0.1:" + port + "/socket.io/1/websocket/" + sid), stop.Token).Wait();
+				Task<JObject> login = Next(112);
+				Send(new JObject { ["type"] = 111, ["context"] = 0, ["userid"] = account.userid });
+				Assert.Equal(0, (int)login.Result["errorcode"]);
+			}
+
+			public void Chat(string nickname, string text)
+			{
+				Send(new JObject { ["type"] = 403, ["context"] = 1, ["chattype"] = 0, ["nickname"] = nickname, ["chattext"] = text });
+			}
+
+			void Send(JObject message)
+			{
+				byte[] frame = Encoding.UTF8.GetBytes("4:::" + message.ToString(Formatting.None));
+				socket.SendAsync(new ArraySegment<byte>(frame), WebSocketMessageType.Text, true, stop.Token).Wait();
+			}
+
+			// The next message of this type that the server sends.
+			public async Task<JObject> Next(int type)
+			{
+				byte[] buffer = new byte[65536];
+				while (true)
+				{
+					WebSocketReceiveResult r = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), stop.Token);
+					string frame = Encoding.UTF8.GetString(buffer, 0, r.Count);
+					if (frame.StartsWith("4:::"))
+					{
+						JObject message = JObject.Parse(frame.Substring(4));
+						if ((int)message["type"] == type)
+							return message;
+					}
+				}
+			}
+
+			public void Dispose()
+			{
+				socket.Abort();
+				socket.Dispose();
+			}
+		}
+
+		static int Seconds(string timer)
+		{
+			string[] mmss = timer.Split(':');
+			return int.Parse(mmss[0]) * 60 + int.Parse(mmss[1]);
 		}
 
 		static AbilityPage Page(Define.AbilityPage page)
