@@ -40,10 +40,6 @@ namespace Game.Tests
 			BubblePopup badge = Object.FindObjectsOfType<BubblePopup>().Single(b => b.action == Define.LobbyAction.MessageUpdate);
 			Assert.True(badge.bubbleNew.enabled);
 
-			MainFrameUIManager header = Object.FindObjectOfType<MainFrameUIManager>();
-			ClickLobbyButton(Define.LobbyAction.RankOpen);
-			Assert.Equal("05Title_Rank", header.panelNameImage.spriteName);
-			Assert.NotNull(LobbyUIRoot.Inst.transform.Find("RankingPanel.prefab"));
 			ClickLobbyButton(Define.LobbyAction.ChattingOpen);
 			Assert.True(Object.FindObjectOfType<ChattingUIManager>().gameObject.activeSelf);
 			ClickLobbyButton(Define.LobbyAction.MessageOpen);
@@ -164,6 +160,120 @@ namespace Game.Tests
 				Assert.Equal(new[] { "Rival : dcmd:log off" }, Lines(chat));
 				Assert.DoesNotContain("[COMMAND] log off", Logged());
 			}
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void AnotherPlayersProfileShowsTheirAccountAbilitiesAndCar()
+		{
+			StartUpToTheRefusal();
+			Servers.Account rival = server.State.Create();
+			rival.nickname = "Rival";
+			rival.rankscore = 98765;
+			rival.characters.Add(new Servers.CharacterRec { id = "ch_jina", level = 5 });
+			rival.curcharacter = "ch_jina";
+			rival.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_sport01", level = 3 });
+			rival.curcar = rival.cars[0].gid;
+			rival.items.Add(new Servers.ItemRec { gid = server.State.NewGid(), id = "item_paint_Red", cargid = rival.curcar, carslot = 8 });
+			Veteran();
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+
+			// A player row's tap: the profile view loads, asks for that player and opens with the reply.
+			MonoSingletonUndyingPassive<PopupPrefabLoader>.INST.OpenUserInfoViewer(rival.UserNo);
+			Assert.True(Until(() => UserInfoViewer.IsLocked()));
+			Assert.True(UserInfoViewer.Inst.gameObject.activeSelf);
+			AbilityPage page = Page(Define.AbilityPage.AccountInfo);
+			Assert.Equal("Rival", page.character.licence.accountName.text);
+			Assert.Equal("5", page.character.licence.level.text);
+			Assert.True(((UISlider)page.character.ability.speed).value > 0);
+			Assert.Equal("Arrow GT", page.vehicle.vehicleName.text);
+			Assert.Equal("Lv. 3", page.vehicle.vehicleLevel.text);
+			Assert.Equal("98,765", page.rank.bestScore.lbPoint.text);
+			// That player's car and its parts, in the multiplayer bags.
+			Assert.Equal("car_sport01", RALNEZO.Content.Instance.Bag.MultiPlayerVehicle.Inst.Get(rival.curcar).stock.flyweight.ID);
+			var parts = RALNEZO.Content.Instance.Bag.MultiPlayerItem.Inst.GetEnumerator();
+			Assert.True(parts.MoveNext());
+			Assert.Equal(rival.items[0].gid, parts.Current.stock.GID);
+			Assert.False(parts.MoveNext());
+			// The player's own data stays as it was.
+			Assert.Equal("Veteran", MyAccount.Inst.stock.nickName);
+
+			Click(UserInfoViewer.Inst.closeButton);
+			Assert.True(Until(() => UserInfoViewer.Inst == null));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheFullScreenViewerShowsACharacterZoomsOnAPinchAndCloses()
+		{
+			EnterTheLobbyAsVeteran();
+
+			// The garage's or shop's tap on a character: the viewer loads and opens with the full-size portrait.
+			FullScreenViewer.Create(MyAccount.Inst.character);
+			Assert.True(Until(() => FullScreenViewer.IsLocked()));
+			FullScreenViewer viewer = FullScreenViewer.Inst;
+			Assert.True(viewer.charPanel.gameObject.activeSelf);
+			Assert.True(Until(() => viewer.charUITexture.mainTexture != null));
+			Assert.False(viewer.vehicleDisplay.gameObject.activeSelf);
+
+			// Two fingers move 50 apart: the portrait grows by a tenth.
+			GameObject zoom = viewer.charPanel.transform.Find("Zoom").gameObject;
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(100, 100) }, new Touch { fingerId = 1, position = new Vector2(200, 100) });
+			zoom.SendMessage("OnPress");
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(75, 100) }, new Touch { fingerId = 1, position = new Vector2(225, 100) });
+			zoom.SendMessage("OnDrag");
+			Input.SetTouches();
+			Assert.Equal(563, viewer.charUITexture.width);
+
+			Click(viewer.closeButton);
+			Assert.True(Until(() => FullScreenViewer.Inst == null));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheRankButtonShowsTheRankingPanelAndThePlayersOwnRankComesWithTheirProfile()
+		{
+			StartUpToTheRefusal();
+			Servers.Account veteran = Veteran();
+			veteran.rankscore = 4321;
+			veteran.rankdistance = 12345;
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+
+			ClickLobbyButton(Define.LobbyAction.RankOpen);
+			Assert.Equal("05Title_Rank", Object.FindObjectOfType<MainFrameUIManager>().panelNameImage.spriteName);
+			Assert.NotNull(LobbyUIRoot.Inst.transform.Find("RankingPanel.prefab"));
+
+			// No request asks for a ranking list; the player's own rank arrives in the reply to their own profile.
+			Assert.Null(MyAccount.Inst.rank);
+			UserInfoViewer.Create(veteran.UserNo);
+			Assert.True(Until(() => UserInfoViewer.IsLocked()));
+			Assert.Equal(4321, MyAccount.Inst.rank.stock.score.point);
+			Assert.Equal(12345, MyAccount.Inst.rank.stock.distance.point);
+			AbilityPage page = Page(Define.AbilityPage.AccountInfo);
+			Assert.Equal("4,321", page.rank.bestScore.lbPoint.text);
+			Assert.Equal("12,345", page.rank.bestDistance.lbPoint.text);
+			Assert.Equal("Veteran", page.character.licence.accountName.text);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void AServerBannerScrollsAcrossTheLobby()
+		{
+			EnterTheLobbyAsVeteran();
+			BannerControl ticker = Object.FindObjectOfType<BannerControl>();
+
+			server.Push(new JObject { ["type"] = Servers.GameHandlers.NotifyEventRes, ["eventtype"] = (int)Define.NotifyEventType.Banner, ["text"] = "Double mito weekend" });
+
+			UILabel line = null;
+			Assert.True(Until(() => (line = ticker.GetComponentsInChildren<UILabel>().FirstOrDefault(l => l.text.StartsWith("Double mito weekend"))) != null));
+			Assert.True(RALNEZO.Content.Instance.Bag.Banner.Inst.IsExist("Double mito weekend"));
+			// It comes in at the right edge of the 800-wide ticker and moves left at 100 a second.
+			float x = line.transform.localPosition.x;
+			Assert.InRange(x, 390f, 400f);
+			Host.Frames(30);
+			Assert.Equal(x - 100f, line.transform.localPosition.x, 0);
 			Assert.Empty(Host.Exceptions);
 		}
 
