@@ -55,6 +55,7 @@ namespace Game.Tests
 			Assert.Equal("Racer", account.nickname);
 			Assert.Equal("Taken", account.recommender);
 			Assert.Equal("Racer", GameStartingInfo.registeredNickname);
+			Assert.Equal("Racer", MyAccount.Inst.stock.nickName);
 			Assert.False(login.gameObject.activeSelf);
 			Assert.Empty(Host.Exceptions);
 		}
@@ -75,6 +76,7 @@ namespace Game.Tests
 			// MyAccount and the bags, from the nine replies of the initial sync and the message list.
 			MyAccount account = MyAccount.Inst;
 			Assert.Equal("Veteran", GameStartingInfo.registeredNickname);
+			Assert.Equal("Veteran", account.stock.nickName);
 			Assert.Equal(1234, account.stock.mito);
 			Assert.Equal(56, account.stock.cash);
 			Assert.Equal(4, account.stock.stamina);
