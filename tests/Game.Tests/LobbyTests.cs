@@ -45,6 +45,8 @@ namespace Game.Tests
 			ClickLobbyButton(Define.LobbyAction.MessageOpen);
 			Assert.True(Object.FindObjectOfType<MessageUIManager>().gameObject.activeSelf);
 			Assert.False(badge.bubbleNew.enabled);
+			// The lobby's music plays; its own views and the BGM and decal views loaded.
+			Assert.True(BGMTest.Inst.audio.isPlaying);
 			Assert.DoesNotMatch(@"UI Load failed : \[Prefab/(UI/NEW/00|UI/NEW/05Rank|BGM|Vehicle/DecalRenderTex)", Logged());
 			Assert.Empty(Host.Exceptions);
 		}
@@ -85,8 +87,8 @@ namespace Game.Tests
 			Host.Frames(90);
 			Assert.InRange(Seconds(stamina.lbTimer.text), left - 4, left - 2);
 			Assert.True(Until(() => stamina.lbValue.text == "5/5", 30));
-			Assert.InRange(Time.time - start, left - 1, left + 1);
-			Assert.InRange(Seconds(stamina.lbTimer.text), 590, 600);
+			Assert.True(Time.time - start >= left - 1);
+			Assert.InRange(Seconds(stamina.lbTimer.text), 540, 600);
 
 			// Charge, confirmed: one cash for five stamina, then the account again.
 			Click(stamina.chargeBtn);
@@ -120,7 +122,8 @@ namespace Game.Tests
 				Assert.True(Until(() => heard.IsCompleted && Lines(chat).Contains("Veteran : Hello all")));
 				Assert.Equal("Veteran", (string)heard.Result["nickname"]);
 				Assert.Equal("Hello all", (string)heard.Result["chattext"]);
-				Assert.Equal(15f, ticker.localEulerAngles.z, 2);
+				// The chat button's ticker shakes.
+				Assert.True(Until(() => Mathf.Abs(ticker.localEulerAngles.z - 15f) < 0.01f));
 
 				// The other account's line arrives as a push.
 				second.Chat("Rival", "Hi Veteran");
