@@ -102,15 +102,8 @@ namespace Game.Tests
 		[Fact]
 		public void ALobbyChatLineReachesEveryConnectedAccountTheSenderIncluded()
 		{
-			StartUpToTheRefusal();
-			Servers.Account rival = server.State.Create();
-			rival.nickname = "Rival";
-			Veteran();
-			MoveOnAsLauncherWould();
-			EnterTheLobby();
-			using (SecondConnection second = new SecondConnection(server.Port, rival))
+			using (SecondConnection second = ChatWithARival())
 			{
-				ClickLobbyButton(Define.LobbyAction.ChattingOpen);
 				LobbyChatting chat = Object.FindObjectOfType<LobbyChatting>();
 				Transform ticker = Object.FindObjectOfType<ShowFreshChat>().transform;
 
@@ -134,17 +127,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ASlangWordIsRefusedAndOnlyThePlayersOwnCommandLineRuns()
+		public void ASlangWordIsRefusedALineWaitsForNoReplyAndOnlyThePlayersOwnCommandLineRuns()
 		{
-			StartUpToTheRefusal();
-			Servers.Account rival = server.State.Create();
-			rival.nickname = "Rival";
-			Veteran();
-			MoveOnAsLauncherWould();
-			EnterTheLobby();
-			using (SecondConnection second = new SecondConnection(server.Port, rival))
+			using (SecondConnection second = ChatWithARival())
 			{
-				ClickLobbyButton(Define.LobbyAction.ChattingOpen);
 				LobbyChatting chat = Object.FindObjectOfType<LobbyChatting>();
 				GameObject send = chat.transform.Find("Send").gameObject;
 
@@ -155,11 +141,18 @@ namespace Game.Tests
 				Assert.Equal("You Idiot", chat.input.value);
 				Click(Boxes().Single().yesButton);
 
+				// A line waits for no reply: with none coming, the queue is free at once and the next line goes out.
+				server.IgnoreNext(Servers.GameHandlers.Chat);
+				chat.input.value = "Anyone there?";
+				Click(send);
+				Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
+
 				// A command line under the player's own nickname runs as a console command; under another's it is a line.
 				chat.input.value = "dcmd:log on";
 				Click(send);
+				Assert.True(Until(() => Logged().Contains("[COMMAND] log on")));
 				second.Chat("Rival", "dcmd:log off");
-				Assert.True(Until(() => Lines(chat).Length > 0 && Logged().Contains("[COMMAND] log on")));
+				Assert.True(Until(() => Lines(chat).Length > 0));
 				Assert.Equal(new[] { "Rival : dcmd:log off" }, Lines(chat));
 				Assert.DoesNotContain("[COMMAND] log off", Logged());
 			}
@@ -182,8 +175,8 @@ namespace Game.Tests
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
 
-			// A player row's tap: the profile view loads, asks for that player and opens with the reply.
-			MonoSingletonUndyingPassive<PopupPrefabLoader>.INST.OpenUserInfoViewer(rival.UserNo);
+			// A player row's tap (FriendWidget's): the profile view loads, asks for that player and opens with the reply.
+			UserInfoViewer.Create(rival.UserNo);
 			Assert.True(Until(() => UserInfoViewer.IsLocked()));
 			Assert.True(UserInfoViewer.Inst.gameObject.activeSelf);
 			AbilityPage page = Page(Define.AbilityPage.AccountInfo);
@@ -278,6 +271,19 @@ namespace Game.Tests
 			Host.Frames(30);
 			Assert.Equal(x - 100f, line.transform.localPosition.x, 0);
 			Assert.Empty(Host.Exceptions);
+		}
+
+		// The returning account in the lobby with its chat panel open, and a second account, Rival, connected.
+		SecondConnection ChatWithARival()
+		{
+			StartUpToTheRefusal();
+			Servers.Account rival = server.State.Create();
+			rival.nickname = "Rival";
+			Veteran();
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			ClickLobbyButton(Define.LobbyAction.ChattingOpen);
+			return new SecondConnection(server.Port, rival);
 		}
 
 		// The lines of the chat panel's list.
