@@ -79,6 +79,9 @@ namespace RALNEZO
                             grid.repositionNow = true;
                             grid.Reposition();
                         }
+                        // The rows are made on the first opening.
+                        if (!isInit)
+                            Init();
                         SelectWidgetOff();
                         break;
 
@@ -91,6 +94,8 @@ namespace RALNEZO
                             grid.repositionNow = true;
                             grid.Reposition();
                         }
+                        if (!isInit)
+                            Init();
                         SelectWidgetOff();
                         // Re-selecting the equipped vehicle with extraData -1 puts the highlight
                         // back on it after SelectWidgetOff cleared all rows.

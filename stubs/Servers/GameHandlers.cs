@@ -1,7 +1,8 @@
 // Stand-in for the game server: the table from request type to handler. Each handler fills the reply
 // (type = request type + 1, errorcode 0, context echoed) with the fields the client reads, from the request and
 // the account's state. No game rules beyond what the fields need (prices and rewards come from tables the
-// server does not hold: it charges nothing and grants only what the request or state names).
+// server does not hold: it charges nothing and grants only what the request or state names; the garage's resale
+// and upgrade prices, which the replies carry, are read from the tables: GameState.Garage.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -382,26 +383,31 @@ namespace Servers
 			c.Res["newitem"] = new JArray();
 		}
 
-		// The material car goes (its items come off); the target gains a level.
+		// The material car goes (its items come off); the target gains a level for the fee of its level.
 		static void OnUpgradeCar(Call c)
 		{
 			long target = L(c.Req, "targetgid"), material = L(c.Req, "materialgid");
 			CarRec car = c.Acc.Car(target);
+			long fee = car == null ? 0 : c.State.Price(c.State.CarUpgradeFee, car.id + ":" + car.level);
 			RemoveCar(c.Acc, material);
 			if (car != null)
 				car.level++;
+			c.Acc.gold -= fee;
 			c.Res["gid"] = target;
 			c.Res["level"] = car == null ? 0 : car.level;
 			c.Res["materialgid"] = material;
-			c.Res["price"] = 0;
+			c.Res["price"] = fee;
 			c.Res["success"] = car == null ? 0 : 1;
 		}
 
 		static void OnResellCar(Call c)
 		{
 			long gid = L(c.Req, "gid");
+			CarRec car = c.Acc.Car(gid);
+			long mito = car == null ? 0 : c.State.Price(c.State.CarResell, car.id + ":" + car.level);
 			RemoveCar(c.Acc, gid);
-			c.Res["mito"] = 0;
+			c.Acc.gold += mito;
+			c.Res["mito"] = mito;
 			c.Res["cardel"] = new JObject { ["gid"] = gid };
 		}
 
@@ -448,12 +454,14 @@ namespace Servers
 			c.Res["item"] = changed;
 		}
 
-		// itemdel.stack is what is left of the item after the sale (the client removes it at 0).
+		// itemdel.stack is what is left of the item after the sale (the client removes it at 0); the part's resale is paid.
 		static void OnResellItem(Call c)
 		{
 			long gid = L(c.Req, "gid"), sold = Math.Max(1, L(c.Req, "stack"));
 			ItemRec item = c.Acc.Item(gid);
 			long left = item == null ? 0 : Math.Max(0, item.stack - sold);
+			if (item != null)
+				c.Acc.gold += c.State.Price(c.State.ItemResell, item.id) * (item.stack - left);
 			if (item != null && left == 0)
 				c.Acc.items.Remove(item);
 			else if (item != null)

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using RALNEZO;
+using RALNEZO.Content.Instance;
+using UnityEngine;
+using Xunit;
+using Bag = RALNEZO.Content.Instance.Bag;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+	// Jobs 18-24 and 32: the garage's cars, boarding, selling, parts, the main character, decorations and synthesis.
+	// The garage's own buttons (Equip, Sell, the tabs) are not in the tree: the tests raise the GarageButtonEvent
+	// that those buttons raise; everything else is clicked.
+	public class GarageTests : GameTest
+	{
+		Servers.Account account;
+		long hatch, sport;
+
+		// The veteran (a Pony Hatch Lv.2, driven) with an Arrow GT Lv.1 beside it, in the lobby, its garage open.
+		void EnterTheGarage(Action<Servers.Account> more = null)
+		{
+			StartUpToTheRefusal();
+			server.State.LoadCatalog(Path.Combine(Root, "Build"));
+			account = Veteran();
+			hatch = account.curcar;
+			sport = server.State.NewGid();
+			account.cars.Add(new Servers.CarRec { gid = sport, id = "car_sport01", level = 1 });
+			more?.Invoke(account);
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			ClickLobbyButton(Define.LobbyAction.GarageOpen);
+			Raise(Define.GarageAction.VehiclePanelOpened);
+			Assert.True(Until(() => Rows().Length == 2 && Viewed() != null));
+		}
+
+		static void Raise(Define.GarageAction action, IContent content = null)
+		{
+			GarageButtonEvent evt = GarageButtonEvent.Instance();
+			evt.action = action;
+			evt.iConent = content;
+			evt.Execute();
+		}
+
+		// The car list's rows on screen.
+		static SynthVehicleKey[] Rows()
+		{
+			return GarageVehicleList.Inst.grid.GetComponentsInChildren<SynthVehicleKey>().Where(k => k.vehicleInst != null).ToArray();
+		}
+
+		static SynthVehicleKey Row(long gid)
+		{
+			return Rows().Single(k => k.vehicleInst.stock.GID == gid);
+		}
+
+		// The car the 3D garage shows, once its model has loaded.
+		static RALNEZO.Content.Instance.Vehicle Viewed()
+		{
+			return ViewCar.Inst != null && ViewCar.Inst.transform.childCount > 1 ? ViewCar.Inst.viewingInst : null;
+		}
+
+		static AbilityVehicle Stats()
+		{
+			return Object.FindObjectsOfType<AbilityPage>().Single(p => p.page == Define.AbilityPage.GarageVehicle).vehicle;
+		}
+
+		static void AnswerTheBox(bool yes)
+		{
+			Assert.True(Until(() => Boxes().Length == 1));
+			Click(yes ? Boxes()[0].yesButton : Boxes()[0].noButton);
+			Assert.True(Until(() => Boxes().Length == 0 && Zenbeto.Network.Manager.INST.isQueueEmpty));
+		}
+
+		[Fact]
+		public void TheGarageListsTheOwnedCarsAndShowsTheDrivenOneThenThePickedOne()
+		{
+			EnterTheGarage();
+
+			Assert.Equal("(2 / 10)", GarageVehicleList.Inst.countLabel.text);
+			Assert.Equal("Pony Hatch", Row(hatch).nameLabel.text);
+			Assert.Equal("Lv.1", Row(sport).levelLabel.text);
+			Assert.Equal(hatch, Viewed().stock.GID);
+			Assert.Equal("Pony Hatch", Stats().vehicleName.text);
+			Assert.Equal("Lv. 2", Stats().vehicleLevel.text);
+			Assert.True(Stats().drivingOn.gameObject.activeSelf);
+
+			Click(Row(sport).gameObject);
+			Assert.True(Until(() => Viewed() != null && Viewed().stock.GID == sport));
+			Assert.Equal("Arrow GT", Stats().vehicleName.text);
+			Assert.Equal("Lv. 1", Stats().vehicleLevel.text);
+			Assert.False(Stats().drivingOn.gameObject.activeSelf);
+			Assert.Equal(15f / Status.MaxVehicleAndItemStatus().speedAbstract, Stats().ability.speed.GetComponent<UISlider>().value, 3);
+			Assert.True(Row(sport).selectMark.activeSelf);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+}
