@@ -32,6 +32,7 @@ namespace Game.Tests
 			EnterTheLobby();
 			ClickLobbyButton(Define.LobbyAction.GarageOpen);
 			Raise(Define.GarageAction.VehiclePanelOpened);
+			if (!Until(() => Rows().Length == 2 && Viewed() != null)) System.IO.File.WriteAllText("/tmp/g/fail.txt", Logged() + "\nROWS " + Rows().Length + " VC " + ViewCar.Inst + " children " + (ViewCar.Inst == null ? -1 : ViewCar.Inst.transform.childCount) + " inst " + (ViewCar.Inst == null ? null : ViewCar.Inst.viewingInst));
 			Assert.True(Until(() => Rows().Length == 2 && Viewed() != null));
 		}
 
@@ -60,9 +61,22 @@ namespace Game.Tests
 			return ViewCar.Inst != null && ViewCar.Inst.transform.childCount > 1 ? ViewCar.Inst.viewingInst : null;
 		}
 
-		static AbilityVehicle Stats()
+		static AbilityVehicle Stats(Define.AbilityPage page = Define.AbilityPage.GarageVehicle)
 		{
-			return Object.FindObjectsOfType<AbilityPage>().Single(p => p.page == Define.AbilityPage.GarageVehicle).vehicle;
+			return Object.FindObjectsOfType<AbilityPage>().Single(p => p.page == page).vehicle;
+		}
+
+		// The main car's stats on the lobby's main panel.
+		static AbilityVehicle LobbyStats()
+		{
+			return Stats(Define.AbilityPage.LobbyMainVehicle);
+		}
+
+		// The sale popup, once it waits for the player's choice, showing its style T.
+		static T Popup<T>() where T : DCPopupStyle
+		{
+			Assert.True(Until(() => DCPopup.IsLocked()));
+			return DCPopup.Inst.GetComponentInChildren<T>();
 		}
 
 		static void AnswerTheBox(bool yes)
@@ -92,6 +106,46 @@ namespace Game.Tests
 			Assert.False(Stats().drivingOn.gameObject.activeSelf);
 			Assert.Equal(15f / Status.MaxVehicleAndItemStatus().speedAbstract, Stats().ability.speed.GetComponent<UISlider>().value, 3);
 			Assert.True(Row(sport).selectMark.activeSelf);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void BoardingThePickedCarMakesItTheMainCar()
+		{
+			EnterTheGarage();
+			Click(Row(sport).gameObject);
+			Raise(Define.GarageAction.EquipVehicle);
+			AnswerTheBox(true);
+
+			Assert.Equal(sport, account.curcar);
+			Assert.Equal(sport, MyAccount.Inst.vehicle.stock.GID);
+			Assert.Equal("Arrow GT", LobbyStats().vehicleName.text);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void SellingACarPaysItsResaleAndTheDrivenCarIsRefused()
+		{
+			EnterTheGarage();
+			// The driven car: the popup, then the refusal.
+			Raise(Define.GarageAction.SellVehicle);
+			Assert.Equal("Pony Hatch", Popup<PopupVehicle>().nameLabel.text);
+			Click(DCPopup.Inst.yesButton);
+			Assert.True(Until(() => Boxes().Length == 1));
+			Assert.Equal("You are now driving the Pony Hatch.", Boxes()[0].message.text);
+			AnswerTheBox(true);
+			Assert.Equal(2, account.cars.Count);
+
+			Click(Row(sport).gameObject);
+			Raise(Define.GarageAction.SellVehicle);
+			Assert.Equal("200", Popup<PopupVehicle>().mitoPrice.price.text);
+			Click(DCPopup.Inst.yesButton);
+			Assert.True(Until(() => account.cars.Count == 1 && Rows().Length == 1 && Zenbeto.Network.Manager.INST.isQueueEmpty));
+
+			Assert.Null(Bag.Vehicle.Inst.Get(sport));
+			Assert.Equal(1234 + 200, account.gold);
+			Assert.Equal(1234 + 200, MyAccount.Inst.stock.mito);
+			Assert.True(Until(() => Viewed() != null && Viewed().stock.GID == hatch));
 			Assert.Empty(Host.Exceptions);
 		}
 	}
