@@ -148,5 +148,24 @@ namespace Game.Tests
 			Assert.True(Until(() => Viewed() != null && Viewed().stock.GID == hatch));
 			Assert.Empty(Host.Exceptions);
 		}
+
+		// Nothing in the tree sends SelectCharacterReq (only the tutorial's first pick): the reply runs through Proxy.
+		[Fact]
+		public void TheSelectCharacterReplyMakesAnOwnedCharacterTheMainOneAndRefusesAnotherOne()
+		{
+			EnterTheGarage(a => a.characters.Add(new Servers.CharacterRec { id = "ch_jina", level = 4, exp = 70 }));
+			Assert.Equal("ch_miki", MyAccount.Inst.character.stock.ID);
+
+			Receive("{\"type\":164,\"context\":9999,\"errorcode\":0,\"id\":\"ch_jina\",\"level\":5,\"exp\":120}");
+			Assert.Equal("ch_jina", MyAccount.Inst.character.stock.ID);
+			Assert.Equal(5, MyAccount.Inst.character.stock.level);
+			Assert.Equal(120, MyAccount.Inst.character.stock.totalExp);
+
+			Receive("{\"type\":164,\"context\":9999,\"errorcode\":0,\"id\":\"ch_martin\",\"level\":1,\"exp\":0}");
+			Assert.True(Until(() => Boxes().Length == 1));
+			Assert.Equal("You don't have this character. [ch_martin]", Boxes()[0].message.text);
+			Assert.Equal("ch_jina", MyAccount.Inst.character.stock.ID);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
