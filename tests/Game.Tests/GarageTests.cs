@@ -167,5 +167,71 @@ namespace Game.Tests
 			Assert.Equal("ch_jina", MyAccount.Inst.character.stock.ID);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		// A press on the widget, a drag and the release over the surface, as NGUI delivers them.
+		static void Drag(GameObject widget, GameObject onto)
+		{
+			UICamera.currentTouch = new UICamera.MouseOrTouch { current = onto, delta = Vector2.one };
+			widget.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			widget.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+			widget.SendMessage("OnDrag", Vector2.one, SendMessageOptions.DontRequireReceiver);
+			widget.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+			widget.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			UICamera.currentTouch = null;
+		}
+
+		static GaragePartsSlot Slot(GaragePartsSlot.EquipSlot slot)
+		{
+			return Object.FindObjectsOfType<GaragePartsSlot>().Single(s => s.slot == slot);
+		}
+
+		// The parts inventory's widget that holds the part.
+		static GameObject InInventory(long gid)
+		{
+			return Object.FindObjectsOfType<GaragePartsWidget>().Select(w => w.draggableWidget)
+				.Single(d => d.IContent is RALNEZO.Content.Instance.Item && ((RALNEZO.Content.Instance.Item)d.IContent).stock.GID == gid).gameObject;
+		}
+
+		[Fact]
+		public void PartsDraggedOntoTheirSlotsAreFittedWithTheirSetEffectAndDraggedBackAreRemoved()
+		{
+			string[] kinds = { "speed", "accel", "crash", "boost" };
+			long[] parts = new long[4];
+			EnterTheGarage(a =>
+			{
+				for (int i = 0; i < 4; i++)
+					a.items.Add(new Servers.ItemRec { gid = parts[i] = server.State.NewGid(), id = "item_parts_" + kinds[i] + "_small" });
+			});
+			GaragePartsPage page = Object.FindObjectOfType<GaragePartsPage>();
+			Assert.Equal("Set Effect - None", page.firstRowSetAbility.text);
+
+			// A tap on a slot opens the parts inventory.
+			Click(Slot(GaragePartsSlot.EquipSlot.Speed1).gameObject);
+			GaragePartsInven inventory = Object.FindObjectOfType<GaragePartsInven>();
+			Assert.True(inventory.gameObject.activeSelf);
+			Assert.Equal("( 4 )", inventory.partsCount.text);
+
+			// Speed1, Accel1, Crash1, Boost1 are car slots 0 to 3.
+			for (int i = 0; i < 4; i++)
+			{
+				Drag(InInventory(parts[i]), Slot((GaragePartsSlot.EquipSlot)i).gameObject);
+				Assert.True(Until(() => account.Item(parts[i]).cargid == hatch && Zenbeto.Network.Manager.INST.isQueueEmpty));
+				Assert.Equal(i, account.Item(parts[i]).carslot);
+			}
+			Assert.Equal("Speed + 5", Slot(GaragePartsSlot.EquipSlot.Speed1).descLabel.text);
+			Assert.Equal("Boost + 5", Slot(GaragePartsSlot.EquipSlot.Boost1).descLabel.text);
+			Assert.Equal("All stats +2", page.firstRowSetAbility.text);
+			Assert.Equal("( 0 )", inventory.partsCount.text);
+			Assert.Equal(4, MyAccount.Inst.vehicle.PhysicalPartsCount());
+
+			// Back to the inventory: the part comes off (cargid 0, carslot 0).
+			Drag(Slot(GaragePartsSlot.EquipSlot.Speed1).draggableWidget.gameObject, inventory.gameObject);
+			Assert.True(Until(() => account.Item(parts[0]).cargid == 0 && Zenbeto.Network.Manager.INST.isQueueEmpty));
+			Assert.Equal("", Slot(GaragePartsSlot.EquipSlot.Speed1).descLabel.text);
+			Assert.Equal("Set Effect - None", page.firstRowSetAbility.text);
+			Assert.Equal("( 1 )", inventory.partsCount.text);
+			Assert.Equal(3, MyAccount.Inst.vehicle.PhysicalPartsCount());
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
