@@ -43,7 +43,16 @@ namespace Player
 			Host.RegisterScene("ABDestroyer", () => Root("ABDestroyer", typeof(DestroyAB)));
 			Host.RegisterScene("Login", () => Root("LoginUIRoot", typeof(DCLoginUIRoot)));
 			// The lobby's UI root, which loads the lobby panels and the PauseMenuScene beside itself.
-			Host.RegisterScene("Lobby", () => Root("LobbyUIRoot", typeof(LobbyUIRoot)));
+			Host.RegisterScene("Lobby", () =>
+			{
+				Root("LobbyUIRoot", typeof(LobbyUIRoot));
+				// The effects (the synthesis boards' sounds), with the holders FX/Prefab, FX/Instance, FX/Cache it looks up.
+				GameObject fx = Root("FXManager");
+				Transform holder = Child(fx.transform, "FX").transform;
+				foreach (string name in new[] { "Prefab", "Instance", "Cache" })
+					Child(holder, name);
+				fx.AddComponent<FXManager>();
+			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
 			{

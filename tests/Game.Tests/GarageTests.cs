@@ -32,8 +32,7 @@ namespace Game.Tests
 			EnterTheLobby();
 			ClickLobbyButton(Define.LobbyAction.GarageOpen);
 			Raise(Define.GarageAction.VehiclePanelOpened);
-			if (!Until(() => Rows().Length == 2 && Viewed() != null)) System.IO.File.WriteAllText("/tmp/g/fail.txt", Logged() + "\nROWS " + Rows().Length + " VC " + ViewCar.Inst + " children " + (ViewCar.Inst == null ? -1 : ViewCar.Inst.transform.childCount) + " inst " + (ViewCar.Inst == null ? null : ViewCar.Inst.viewingInst));
-			Assert.True(Until(() => Rows().Length == 2 && Viewed() != null));
+			Assert.True(Until(() => Rows().Length == account.cars.Count && Viewed() != null));
 		}
 
 		static void Raise(Define.GarageAction action, IContent content = null)
@@ -231,6 +230,63 @@ namespace Game.Tests
 			Assert.Equal("Set Effect - None", page.firstRowSetAbility.text);
 			Assert.Equal("( 1 )", inventory.partsCount.text);
 			Assert.Equal(3, MyAccount.Inst.vehicle.PhysicalPartsCount());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// The synthesis panel, with the base car and the material picked from the car list in that order.
+		static CarSynthesis OpenSynthesisWith(long baseCar, long material)
+		{
+			Raise(Define.GarageAction.OpenSynthesis);
+			CarSynthesis synthesis = Object.FindObjectOfType<CarSynthesis>();
+			Assert.True(synthesis.gameObject.activeSelf);
+			Click(Row(baseCar).gameObject);
+			Click(Row(material).gameObject);
+			Assert.Equal(baseCar, SynthBasicVehicle.Inst.target.stock.GID);
+			Assert.Equal(material, SynthMaterialVehicle.Inst.target.stock.GID);
+			return synthesis;
+		}
+
+		[Fact]
+		public void SynthesisTakesTheMaterialCarAndTheFeeAndRaisesTheBaseCarsLevel()
+		{
+			long sedan = 0;
+			EnterTheGarage(a => a.cars.Add(new Servers.CarRec { gid = sedan = server.State.NewGid(), id = "car_sedan01", level = 1 }));
+			CarSynthesis synthesis = OpenSynthesisWith(sport, sedan);
+			Assert.Equal("500", SynthBasicVehicle.Inst.price.text);
+
+			Click(synthesis.transform.Find("Start").gameObject);
+			Assert.True(Until(() => Boxes().Length == 1));
+			Assert.Equal("Synthesize these vehicles?", Boxes()[0].message.text);
+			Click(Boxes()[0].yesButton);
+			// The processing board waits 3 s before the request.
+			Assert.True(Until(() => synthesis.processingBoard.gameObject.activeSelf, 1));
+			Assert.Equal(1, account.Car(sport).level);
+			Assert.True(Until(() => account.Car(sedan) == null && Rows().Length == 2 && Zenbeto.Network.Manager.INST.isQueueEmpty));
+
+			Assert.Equal(2, account.Car(sport).level);
+			Assert.Equal(2, Bag.Vehicle.Inst.Get(sport).stock.level);
+			Assert.Null(Bag.Vehicle.Inst.Get(sedan));
+			Assert.Equal(1234 - 500, account.gold);
+			Assert.Equal(1234 - 500, MyAccount.Inst.stock.mito);
+			Assert.Equal("Lv.2", Row(sport).levelLabel.text);
+			Assert.True(synthesis.levelUpBoard.gameObject.activeSelf);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void SynthesisRefusesTheDrivenCarAsMaterial()
+		{
+			EnterTheGarage();
+			CarSynthesis synthesis = OpenSynthesisWith(sport, hatch);
+			Click(synthesis.transform.Find("Start").gameObject);
+			Assert.True(Until(() => Boxes().Length == 1));
+			Assert.Equal("You are driving this vehicle.", Boxes()[0].message.text);
+			AnswerTheBox(true);
+
+			Assert.False(synthesis.processingBoard.gameObject.activeSelf);
+			Assert.Equal(2, account.cars.Count);
+			Assert.Equal(1, account.Car(sport).level);
+			Assert.Equal(1234, account.gold);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
