@@ -289,5 +289,39 @@ namespace Game.Tests
 			Assert.Equal(1234, account.gold);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		// The shop tab's own event (the shop's tab buttons are the shop's).
+		static void OpenShopTab(Define.ShopAction action)
+		{
+			ShopButtonEvent evt = ShopButtonEvent.Instance();
+			evt.action = action;
+			evt.Execute();
+		}
+
+		[Fact]
+		public void SellingAPartFromTheInventoryPaysItsResale()
+		{
+			long part = 0;
+			EnterTheGarage(a => a.items.Add(new Servers.ItemRec { gid = part = server.State.NewGid(), id = "item_parts_speed_small" }));
+			OpenShopTab(Define.ShopAction.OpenItems);
+			PlayerItemList list = Object.FindObjectOfType<PlayerItemList>();
+			ItemWidget widget = null;
+			Assert.True(Until(() => (widget = list.GetComponentsInChildren<ItemWidget>().FirstOrDefault(w => w.IContent is RALNEZO.Content.Instance.Item
+				&& ((RALNEZO.Content.Instance.Item)w.IContent).stock.GID == part)) != null));
+			Assert.True(Until(() => list.capacity.text == "1 / 30"));
+
+			Click(widget.gameObject);
+			Assert.Equal("Small engine tune", list.itemName.text);
+			Assert.Equal("100", list.mitoPrice.price.text);
+			Click(list.SellButton);
+			Assert.Equal("Small engine tune", Popup<PopupItem>().nameLabel.text);
+			Click(DCPopup.Inst.yesButton);
+			Assert.True(Until(() => account.Item(part) == null && Bag.Item.Inst.Get(part) == null && Zenbeto.Network.Manager.INST.isQueueEmpty));
+
+			Assert.Equal(1234 + 100, account.gold);
+			Assert.Equal(1234 + 100, MyAccount.Inst.stock.mito);
+			Assert.True(Until(() => list.capacity.text == "0 / 30"));
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
