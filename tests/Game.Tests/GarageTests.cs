@@ -323,5 +323,58 @@ namespace Game.Tests
 			Assert.True(Until(() => list.capacity.text == "0 / 30"));
 			Assert.Empty(Host.Exceptions);
 		}
+
+		// The car's paint as the 3D garage shows it.
+		static Color Paint()
+		{
+			return ViewCar.Inst.transform.Find("car_hatch01(Clone)/Body/car_hatch01_body").renderer.sharedMaterial.GetColor("_Color");
+		}
+
+		// The colour of the car's headlight glow.
+		static Color Neon()
+		{
+			return ViewCar.Inst.transform.Find("car_hatch01(Clone)/dm/items/neon").renderer.sharedMaterial.color;
+		}
+
+		static ItemWidget Product(ShopDecoPage page, string id)
+		{
+			return page.GetComponentsInChildren<ItemWidget>().Single(w => ((RALNEZO.Content.Flyweight.Shop)w.IContent).ID == id);
+		}
+
+		[Fact]
+		public void DecorationsArePreviewedOnTheCarAndBoughtOnePerCategoryWithTheirColour()
+		{
+			EnterTheGarage();
+			OpenShopTab(Define.ShopAction.OpenDecoration);
+			ShopDecoPage page = Object.FindObjectOfType<ShopDecoPage>();
+			Assert.True(Until(() => Viewed() != null && Viewed().stock.GID == hatch));
+
+			Click(Product(page, "item_paint_Red").gameObject);
+			Assert.True(Until(() => Paint().r > 0.79f && Paint().b < 0.14f));
+			Click(page.lightButton.gameObject);
+			Click(Product(page, "item_light_Yellow").gameObject);
+			Assert.True(Until(() => Neon().r > 0.99f && Neon().g > 0.87f && Neon().b < 0.26f));
+			Assert.Equal("600", page.priceMito.price.text);
+
+			// The paint's colour from the picker: hue 0.5 (cyan) at full saturation and brightness.
+			Click(page.paintButton.gameObject);
+			Click(page.colorButton);
+			ColorCustomizing picker = Object.FindObjectOfType<ColorCustomizing>();
+			picker.hue.value = 0.5f;
+			picker.saturation.value = 1f;
+			picker.brightness.value = 1f;
+			Assert.True(Until(() => Paint().r < 0.01f && Paint().g > 0.99f && Paint().b > 0.99f));
+			Click(picker.okButton);
+			Assert.Equal("Customizing", page.itemName.text);
+
+			Click(page.purchaseButton);
+			AnswerTheBox(true);
+			Assert.True(Until(() => account.items.Count == 3 && MyAccount.Inst.vehicle.DecorationPartsCount() == 2));
+			Servers.ItemRec paint = account.items.Single(i => i.id == "item_paint_Red"), light = account.items.Single(i => i.id == "item_light_Yellow");
+			Assert.Equal(new long[] { hatch, 8, 255255 }, new[] { paint.cargid, paint.carslot, paint.optionval });
+			Assert.Equal(new long[] { hatch, 10, 255224064 }, new[] { light.cargid, light.carslot, light.optionval });
+			Assert.Equal(1234 - 600, MyAccount.Inst.stock.mito);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }

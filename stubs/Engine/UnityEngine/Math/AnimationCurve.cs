@@ -3,6 +3,7 @@ using System;
 
 namespace UnityEngine
 {
+	[Serializable]
 	public struct Keyframe
 	{
 		public float time;
@@ -27,6 +28,8 @@ namespace UnityEngine
 		}
 	}
 
+	// Serialized, as in Unity: a view's curve is copied with its object.
+	[Serializable]
 	public class AnimationCurve
 	{
 		Keyframe[] m_Keys;
