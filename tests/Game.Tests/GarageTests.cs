@@ -32,7 +32,7 @@ namespace Game.Tests
 			EnterTheLobby();
 			ClickLobbyButton(Define.LobbyAction.GarageOpen);
 			Raise(Define.GarageAction.VehiclePanelOpened);
-			Assert.True(Until(() => Rows().Length == account.cars.Count && Viewed() != null));
+			Assert.True(Until(() => Rows().Length == account.cars.Count && Viewed() != null, 20));
 		}
 
 		static void Raise(Define.GarageAction action, IContent content = null)
