@@ -78,10 +78,11 @@ namespace Game.Tests
 			return DCPopup.Inst.GetComponentInChildren<T>();
 		}
 
-		static void AnswerTheBox(bool yes)
+		// The message box on screen answered with its yes (OK) button, and the request it sends answered.
+		static void Confirm()
 		{
 			Assert.True(Until(() => Boxes().Length == 1));
-			Click(yes ? Boxes()[0].yesButton : Boxes()[0].noButton);
+			Click(Boxes()[0].yesButton);
 			Assert.True(Until(() => Boxes().Length == 0 && Zenbeto.Network.Manager.INST.isQueueEmpty));
 		}
 
@@ -114,7 +115,9 @@ namespace Game.Tests
 			EnterTheGarage();
 			Click(Row(sport).gameObject);
 			Raise(Define.GarageAction.EquipVehicle);
-			AnswerTheBox(true);
+			Assert.True(Until(() => Boxes().Length == 1));
+			Assert.Equal("Drive this vehicle?", Boxes()[0].message.text);
+			Confirm();
 
 			Assert.Equal(sport, account.curcar);
 			Assert.Equal(sport, MyAccount.Inst.vehicle.stock.GID);
@@ -132,7 +135,7 @@ namespace Game.Tests
 			Click(DCPopup.Inst.yesButton);
 			Assert.True(Until(() => Boxes().Length == 1));
 			Assert.Equal("You are now driving the Pony Hatch.", Boxes()[0].message.text);
-			AnswerTheBox(true);
+			Confirm();
 			Assert.Equal(2, account.cars.Count);
 
 			Click(Row(sport).gameObject);
@@ -281,7 +284,7 @@ namespace Game.Tests
 			Click(synthesis.transform.Find("Start").gameObject);
 			Assert.True(Until(() => Boxes().Length == 1));
 			Assert.Equal("You are driving this vehicle.", Boxes()[0].message.text);
-			AnswerTheBox(true);
+			Confirm();
 
 			Assert.False(synthesis.processingBoard.gameObject.activeSelf);
 			Assert.Equal(2, account.cars.Count);
@@ -368,7 +371,7 @@ namespace Game.Tests
 			Assert.Equal("Customizing", page.itemName.text);
 
 			Click(page.purchaseButton);
-			AnswerTheBox(true);
+			Confirm();
 			Assert.True(Until(() => account.items.Count == 3 && MyAccount.Inst.vehicle.DecorationPartsCount() == 2));
 			Servers.ItemRec paint = account.items.Single(i => i.id == "item_paint_Red"), light = account.items.Single(i => i.id == "item_light_Yellow");
 			Assert.Equal(new long[] { hatch, 8, 255255 }, new[] { paint.cargid, paint.carslot, paint.optionval });
