@@ -357,7 +357,11 @@ namespace Game.Tests
 			Click(page.lightButton.gameObject);
 			Click(Product(page, "item_light_Yellow").gameObject);
 			Assert.True(Until(() => Neon().r > 0.99f && Neon().g > 0.87f && Neon().b < 0.26f));
-			Assert.Equal("600", page.priceMito.price.text);
+			// The decal is drawn by the decal camera (DecalRenderTex) into a texture for the car.
+			Click(page.decalButton.gameObject);
+			Click(Product(page, "item_decal_basic").gameObject);
+			Assert.True(Until(() => Object.FindObjectOfType<DecalRenderTex>().decalCam.targetTexture is RenderTexture));
+			Assert.Equal("900", page.priceMito.price.text);
 
 			// The paint's colour from the picker: hue 0.5 (cyan) at full saturation and brightness.
 			Click(page.paintButton.gameObject);
@@ -372,11 +376,13 @@ namespace Game.Tests
 
 			Click(page.purchaseButton);
 			Confirm();
-			Assert.True(Until(() => account.items.Count == 3 && MyAccount.Inst.vehicle.DecorationPartsCount() == 2));
+			Assert.True(Until(() => account.items.Count == 4 && MyAccount.Inst.vehicle.DecorationPartsCount() == 3));
 			Servers.ItemRec paint = account.items.Single(i => i.id == "item_paint_Red"), light = account.items.Single(i => i.id == "item_light_Yellow");
 			Assert.Equal(new long[] { hatch, 8, 255255 }, new[] { paint.cargid, paint.carslot, paint.optionval });
 			Assert.Equal(new long[] { hatch, 10, 255224064 }, new[] { light.cargid, light.carslot, light.optionval });
-			Assert.Equal(1234 - 600, MyAccount.Inst.stock.mito);
+			Servers.ItemRec decal = account.items.Single(i => i.id == "item_decal_basic");
+			Assert.Equal(new long[] { hatch, 9, 255255255 }, new[] { decal.cargid, decal.carslot, decal.optionval });
+			Assert.Equal(1234 - 900, MyAccount.Inst.stock.mito);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
