@@ -71,7 +71,7 @@ namespace Servers
 				[BuyFriendPointItem] = OnBuyFriendPointItem,
 				[GachaList] = OnGachaList,
 				[ListStage] = c => c.Res["stage"] = JArray.FromObject(c.Acc.stages),
-				[ListEventStage] = c => c.Res["stage"] = JArray.FromObject(c.Acc.eventStages),
+				[ListEventStage] = OnListEventStage,
 				[StartStage] = OnStartStage,
 				[EndStage] = OnEndStage,
 				[ListMainMission] = c => c.Res["missions"] = new JArray(c.Acc.mainMissions.Select(m => new JObject { ["missionid"] = m.missionid, ["curvalue"] = m.curvalue, ["endvalue"] = m.endvalue, ["rewarded"] = m.rewarded })),
@@ -560,29 +560,41 @@ namespace Servers
 		#endregion
 
 		#region Stages
-		// The items named (gids) are used up by one; a friend's help is noted.
+		// The race's stamina is taken; each item named (shop item ids) is used up by one where the account holds it,
+		// else bought for its mito price; an event stage played before costs 1 cash; a friend's help is noted.
 		static void OnStartStage(Call c)
 		{
 			Account a = c.Acc;
+			string id = S(c.Req, "id");
 			JArray used = new JArray();
+			long mito = 0, cash = 0, price;
 			foreach (JToken t in (c.Req["item"] as JArray) ?? new JArray())
 			{
-				long gid;
-				ItemRec item = long.TryParse((string)t, out gid) ? a.Item(gid) : null;
+				ItemRec item = a.items.FirstOrDefault(i => i.id == (string)t && i.stack > 0);
 				if (item == null)
+				{
+					mito += c.State.ItemPrices.TryGetValue((string)t, out price) ? price : 0;
 					continue;
+				}
 				item.stack = Math.Max(0, item.stack - 1);
 				if (item.stack == 0)
 					a.items.Remove(item);
 				used.Add(new JObject { ["gid"] = item.gid, ["stack"] = item.stack });
 			}
+			if (a.eventStages.Any(s => s.id == id && s.state != 0))
+				cash = 1;
+			long stamina;
+			c.State.StageStamina.TryGetValue(id, out stamina);
+			a.stamina = Math.Max(0, a.stamina - stamina);
+			a.gold -= mito;
+			a.diamond -= cash;
 			long helper = L(c.Req, "friendhelp");
 			if (helper != 0)
 				a.helpDates[helper] = GameState.NowMs();
-			c.Res["id"] = S(c.Req, "id");
+			c.Res["id"] = id;
 			c.Res["item"] = used;
-			c.Res["price_mito"] = 0;
-			c.Res["price_cash"] = 0;
+			c.Res["price_mito"] = mito;
+			c.Res["price_cash"] = cash;
 			c.Res["friendpoint"] = a.friendpoint;
 		}
 

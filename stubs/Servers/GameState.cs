@@ -145,17 +145,19 @@ namespace Servers
 						MainMissions.AddRange(ReadTable(file));
 					else if (name == "DailyMission" && DailyMissions.Count == 0)
 						DailyMissions.AddRange(ReadTable(file));
+					else
+						LoadStageCatalog(name, file);
 				}
 		}
 
 		// (id, value) of each row; value 1 when the table has none.
-		static IEnumerable<KeyValuePair<string, long>> ReadTable(string file)
+		static IEnumerable<KeyValuePair<string, long>> ReadTable(string file, string column = "value")
 		{
 			string[] lines = File.ReadAllLines(file).Where(l => l.Trim() != "").ToArray();
 			if (lines.Length == 0)
 				yield break;
 			string[] head = Cells(lines[0]);
-			int id = Array.IndexOf(head, "id"), value = Array.IndexOf(head, "value");
+			int id = Array.IndexOf(head, "id"), value = Array.IndexOf(head, column);
 			if (id < 0)
 				yield break;
 			foreach (string line in lines.Skip(1))

@@ -3,6 +3,8 @@ using System;
 
 namespace UnityEngine
 {
+	// Serializable, as Unity's serializer keeps curves in a component's fields.
+	[Serializable]
 	public struct Keyframe
 	{
 		public float time;
@@ -27,6 +29,7 @@ namespace UnityEngine
 		}
 	}
 
+	[Serializable]
 	public class AnimationCurve
 	{
 		Keyframe[] m_Keys;

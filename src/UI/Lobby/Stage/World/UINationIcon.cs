@@ -130,7 +130,7 @@ namespace RALNEZO.UI.Lobby.Stage.World
         public void OnClick(GameObject go)
         {
             StageButtonEvent sEvent = StageButtonEvent.Instance();
-            sEvent.action = this.isEvent ? Define.StageAction.OpenEventWorldLobby : Define.StageAction.OpenNormalWorldLobby;
+            sEvent.action = this.isEvent ? Define.StageAction.OpenEventNation : Define.StageAction.OpenNormalNation;
             sEvent.natinID = nationID; 
             sEvent.Execute();
         }
