@@ -131,5 +131,21 @@ namespace Game.Tests
 			Assert.False(StagePanel().gameObject.activeSelf);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		[Fact]
+		public void TheBossButtonOpensTheBossPanelAndItsCloseButtonClosesIt()
+		{
+			EnterTheLobbyAsVeteran();
+			BossUIManager boss = Object.FindObjectsOfTypeAll(typeof(BossUIManager)).Cast<BossUIManager>().Single();
+			Assert.False(boss.gameObject.activeSelf);
+
+			Click(Object.FindObjectOfType<BossButtonClick>().gameObject);
+			Assert.True(boss.gameObject.activeSelf);
+			Assert.Same(boss, DCPanel.currentPanel);
+			Click(boss.GetComponentInChildren<BossButton>().gameObject);
+			Assert.False(boss.gameObject.activeSelf);
+			Assert.Null(DCPanel.currentPanel);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
