@@ -44,6 +44,11 @@ namespace Player
 			Host.RegisterScene("Login", () => Root("LoginUIRoot", typeof(DCLoginUIRoot)));
 			// The lobby's UI root, which loads the lobby panels and the PauseMenuScene beside itself.
 			Host.RegisterScene("Lobby", () => Root("LobbyUIRoot", typeof(LobbyUIRoot)));
+			// The race: the in-game UI root (it loads the in-game panels and the PauseMenuScene beside itself).
+			Host.RegisterScene("Ingame", () =>
+			{
+				Root("IngameUIRoot", typeof(UIRoot), typeof(IngameUIRoot));
+			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
 			{

@@ -14,12 +14,19 @@ namespace Game.Tests
 	// the Ingame scene), the boss panel.
 	public class StageTests : GameTest
 	{
-		// The lobby of a returning account with the event stages the server runs: the first one open, the second
-		// behind it.
+		// The lobby of a returning account with two other players (the strangers who may help) and the event stages
+		// the server runs: the first one open, the second behind it.
 		Servers.Account EnterTheLobbyWithEvents(Action<Servers.Account> more = null)
 		{
 			StartUpToTheRefusal();
 			Servers.Account a = Veteran();
+			foreach (string nickname in new[] { "Helper", "Rival" })
+			{
+				Servers.Account other = server.State.Create();
+				other.nickname = nickname;
+				other.characters.Add(new Servers.CharacterRec { id = "ch_miki", level = 5 });
+				other.curcharacter = "ch_miki";
+			}
 			server.State.EventStages.Add(EventStage("ev_seoul_night", "ev_seoul", "Seoul Night Event", ""));
 			server.State.EventStages.Add(EventStage("ev_japan_night", "ev_japan", "Tokyo Night Event", "ev_seoul_night"));
 			more?.Invoke(a);
@@ -145,6 +152,48 @@ namespace Game.Tests
 			Click(boss.GetComponentInChildren<BossButton>().gameObject);
 			Assert.False(boss.gameObject.activeSelf);
 			Assert.Null(DCPanel.currentPanel);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void APlayerPicksAHelperAndItemsAndStartsTheRaceWhichWaitsAtItsStart()
+		{
+			Servers.Account a = EnterTheLobbyWithEvents(me =>
+			{
+				server.State.StageStamina["seoul_easy"] = 1;
+				server.State.ItemPrices["I_cs_startfuel"] = 100;
+			});
+			OpenTheStages();
+			Click(Find("NormalWorld/seoul/Button"));
+			Click(NormalStages()[0].gameObject);
+
+			// The equipment page: the stage's mission, the stranger as a helper, the four usable items (the turbo held).
+			RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment equipment = Find("Equipment").GetComponent<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
+			Assert.True(equipment.gameObject.activeSelf);
+			Assert.Equal("1,000 m", equipment.mission.distanceLabel.text);
+			Servers.Account helper = server.State.ByNickname("Helper");
+			HelperNode[] nodes = equipment.grid.GetComponentsInChildren<HelperNode>();
+			Assert.Equal(new[] { "Helper", "Rival" }, nodes.Select(n => n.nameLB.text).OrderBy(n => n));
+			HelperNode node = nodes.Single(n => n.nameLB.text == "Helper");
+			Assert.Equal("1/3", equipment.usableItem1.lbStack.text);
+			Assert.Equal("100", equipment.usableItem2.lbMito.text);
+
+			Click(node.gameObject);
+			Click(equipment.usableItem1.gameObject);
+			Click(equipment.usableItem2.gameObject);
+			Assert.True(node.checkBox.activeSelf);
+			Click(equipment.startButton);
+
+			// StartStageReq -> StartStageRes: the stamina, the turbo and the start fuel's price taken; the Ingame scene.
+			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
+			Assert.Equal(3, a.stamina);
+			Assert.Equal(1234 - 100, a.gold);
+			Assert.Equal(2, a.items.Single(i => i.id == "I_cs_turbo").stack);
+			Assert.True(a.helpDates.ContainsKey(helper.UserNo));
+			Assert.Equal(3, RALNEZO.Content.Instance.MyAccount.Inst.stock.stamina);
+			Assert.Equal(1234 - 100, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
+			Assert.Equal(new[] { "I_cs_turbo", "I_cs_startfuel" }, Pref.Inst.UsableItems);
+			Assert.Equal(helper.UserNo, Pref.Inst.RaceBuddy);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
