@@ -44,10 +44,49 @@ namespace Player
 			Host.RegisterScene("Login", () => Root("LoginUIRoot", typeof(DCLoginUIRoot)));
 			// The lobby's UI root, which loads the lobby panels and the PauseMenuScene beside itself.
 			Host.RegisterScene("Lobby", () => Root("LobbyUIRoot", typeof(LobbyUIRoot)));
-			// The race: the in-game UI root (it loads the in-game panels and the PauseMenuScene beside itself).
+			// The race: the in-game UI root (it loads the in-game panels and the PauseMenuScene beside itself), the
+			// player's car (its model is built under Geometry/Body), the race buddy's car, and the race's managers,
+			// each of which sets its Inst in Awake.
 			Host.RegisterScene("Ingame", () =>
 			{
 				Root("IngameUIRoot", typeof(UIRoot), typeof(IngameUIRoot));
+				GameObject player = Root("Player", typeof(Rigidbody), typeof(PlayerStock), typeof(RALNEZO.Player), typeof(MoveController),
+					typeof(FuelController), typeof(WheelGeom), typeof(NeonController));
+				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
+				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
+				GameObject buddy = new GameObject("Friend");
+				buddy.SetActive(false);
+				buddy.AddComponent<Rigidbody>();
+				buddy.AddComponent<FriendStock>();
+				Child(buddy, "FX");
+				Child(buddy, "Geometry");
+				buddy.AddComponent<Friend>();
+				buddy.SetActive(true);
+				Root("CellManager", typeof(CellManager));
+				Root("CellFactory", typeof(CellFactory)).tag = "SYS_CellFactory";
+				GameObject buildings = Root("Buildings", typeof(BuildingAllocator), typeof(BuildingFactory));
+				buildings.SetActive(false);
+				buildings.AddComponent<BuildingPool>().holder = Child(buildings, "Pool").transform;
+				buildings.SetActive(true);
+				Root("Traffic", typeof(TrafficManager));
+				Root("HUV", typeof(HUVManager));
+				GameObject boxes = new GameObject("RandomBoxes");
+				Child(boxes, "RecycleBinRandBox");
+				Child(boxes, "RecycleBinCoinBox");
+				boxes.AddComponent<RandomBoxManager>();
+				Root("Booster", typeof(BoosterController));
+				Root("Combo", typeof(ComboController));
+				foreach (Type holder in new[] { typeof(FXFactory), typeof(FXManager) })
+				{
+					GameObject fx = new GameObject(holder.Name);
+					foreach (string part in new[] { "Prefab", "Instance", "Cache" })
+						Child(fx.transform.Find("FX") ?? Child(fx, "FX").transform, part);
+					fx.AddComponent(holder);
+				}
+				Root("Weather", typeof(WeatherControl));
+				Root("DepthManager", typeof(DepthManager));
+				Root("RTCamera", typeof(Camera), typeof(RTCamera));
+				Root("CarVisualSetting", typeof(CarVisualSetting));
 			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
@@ -61,6 +100,11 @@ namespace Player
 		static GameObject Root(string name, params Type[] components)
 		{
 			return new GameObject(name, components);
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			return Child(parent.transform, name);
 		}
 
 		static GameObject Child(Component parent, string name)

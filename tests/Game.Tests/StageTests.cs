@@ -194,6 +194,16 @@ namespace Game.Tests
 			Assert.Equal(1234 - 100, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
 			Assert.Equal(new[] { "I_cs_turbo", "I_cs_startfuel" }, Pref.Inst.UsableItems);
 			Assert.Equal(helper.UserNo, Pref.Inst.RaceBuddy);
+
+			// The race waits at its start: the player's car built with its model, standing; the two items on the HUD.
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null));
+			Assert.Equal("car_hatch01", PlayerStock.Inst.PrefabName);
+			Assert.Equal(1, PlayerStock.Inst.transform.Find("Geometry/Body").childCount);
+			Assert.False(PlayerStock.Inst.drive);
+			Assert.Equal(0f, PlayerStock.Inst.curSpeed);
+			Assert.Equal(new[] { "I_cs_startfuel", "I_cs_turbo" }, Object.FindObjectsOfType<UIIngameUsableItem>()
+				.Select(i => i.GetComponent<UISprite>().spriteName).OrderBy(n => n));
+			Assert.DoesNotContain("UI Load failed : [Prefab/UI/00InGamePlay", Logged());
 			Assert.Empty(Host.Exceptions);
 		}
 	}
