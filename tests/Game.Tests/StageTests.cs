@@ -28,16 +28,16 @@ namespace Game.Tests
 				other.curcharacter = "ch_miki";
 			}
 			server.State.EventStages.Add(EventStage("ev_seoul_night", "ev_seoul", "Seoul Night Event", ""));
-			server.State.EventStages.Add(EventStage("ev_japan_night", "ev_japan", "Tokyo Night Event", "ev_seoul_night"));
+			server.State.EventStages.Add(EventStage("ev_japan_night", "ev_japan", "Tokyo Night Event", "ev_seoul_night", 5));
 			more?.Invoke(a);
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
 			return a;
 		}
 
-		static JObject EventStage(string id, string nation, string nationName, string required)
+		static JObject EventStage(string id, string nation, string nationName, string required, long stamina = 1)
 		{
-			return new JObject { ["id"] = id, ["nationid"] = nation, ["nationname"] = nationName, ["stamina"] = 1, ["support"] = 1,
+			return new JObject { ["id"] = id, ["nationid"] = nation, ["nationname"] = nationName, ["stamina"] = stamina, ["support"] = 1,
 				["req_clear_id"] = required, ["questid"] = "q_score_5000", ["reward"] = "{\"mito\":100}" };
 		}
 
@@ -204,6 +204,47 @@ namespace Game.Tests
 			Assert.Equal(new[] { "I_cs_startfuel", "I_cs_turbo" }, Object.FindObjectsOfType<UIIngameUsableItem>()
 				.Select(i => i.GetComponent<UISprite>().spriteName).OrderBy(n => n));
 			Assert.DoesNotContain("UI Load failed : [Prefab/UI/00InGamePlay", Logged());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TooLittleStaminaStopsTheStartAndAnEventReplayCostsACashAfterAConfirmation()
+		{
+			Servers.Account a = EnterTheLobbyWithEvents(me => me.eventStages.Add(new Servers.StageRec { id = "ev_seoul_night", state = 2 }));
+			server.State.StageStamina["ev_seoul_night"] = 1;
+			OpenTheStages();
+			Click(Find("NormalWorld/Switch"));
+			Host.Frame();
+			RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment equipment = Find("Equipment").GetComponent<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
+
+			// Tokyo Night needs 5 stamina; the account has 4.
+			Click(Find("EventWorld/ev_japan/Button"));
+			Click(Find("Nation/Grid").GetComponentInChildren<UIEventStageWidget>().gameObject);
+			Click(equipment.startButton);
+			Assert.Equal("Not enough stamina.", Boxes().Single().message.text);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => Boxes().Length == 0));
+			Assert.Null(IngameUIRoot.Inst);
+
+			// Seoul Night, played before: its locker asks, the start asks again, then 1 cash and the stamina go.
+			Click(equipment.transform.Find("Back").gameObject);
+			Click(Find("Nation/Close"));
+			Host.Frame();
+			Click(Find("EventWorld/ev_seoul/Button"));
+			UIEventStageWidget replay = Find("Nation/Grid").GetComponentInChildren<UIEventStageWidget>();
+			Assert.True(replay.uiLocker.activeSelf);
+			Click(replay.uiLocker);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => Boxes().Length == 0));
+			Assert.True(equipment.gameObject.activeSelf);
+			Click(equipment.startButton);
+			Assert.Equal("Starting game will requires 1Cash and Stamina. Start Game?", Boxes().Single().message.text);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
+			Assert.Equal(55, a.diamond);
+			Assert.Equal(3, a.stamina);
+			Assert.Equal(55, RALNEZO.Content.Instance.MyAccount.Inst.stock.cash);
+			Assert.Equal(3, RALNEZO.Content.Instance.MyAccount.Inst.stock.stamina);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
