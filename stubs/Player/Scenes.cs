@@ -52,6 +52,7 @@ namespace Player
 				Root("IngameUIRoot", typeof(UIRoot), typeof(IngameUIRoot));
 				GameObject player = Root("Player", typeof(Rigidbody), typeof(PlayerStock), typeof(RALNEZO.Player), typeof(MoveController),
 					typeof(FuelController), typeof(WheelGeom), typeof(NeonController));
+				player.tag = "SYS_Player";
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
 				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
 				GameObject buddy = new GameObject("Friend");
@@ -83,7 +84,22 @@ namespace Player
 						Child(fx.transform.Find("FX") ?? Child(fx, "FX").transform, part);
 					fx.AddComponent(holder);
 				}
-				Root("Weather", typeof(WeatherControl));
+				// The main camera, with the weather under it: the presets (Weather) and the controls WeatherControl
+				// collects from its children; rain and snow hang on the camera.
+				GameObject cam = Root("Main Camera", typeof(Camera), typeof(LensFlare));
+				cam.tag = "MainCamera";
+				Root("Clear", typeof(WeatherSky), typeof(WeatherLandmark), typeof(WeatherAmbient), typeof(WeatherLight), typeof(WeatherHeadLight),
+					typeof(WeatherFog), typeof(WeatherSnow), typeof(WeatherRain), typeof(WeatherTrack), typeof(Weather)).transform.parent = cam.transform;
+				Child(cam, "Light").AddComponent<Light>().gameObject.AddComponent<LightControl>();
+				GameObject headlight = Child(cam, "Headlight");
+				Child(headlight, "Light").AddComponent<Light>();
+				headlight.AddComponent<HeadlightControl>();
+				Child(cam, "Sky").AddComponent<MeshRenderer>().sharedMaterial = new Material();
+				cam.transform.Find("Sky").gameObject.AddComponent<SkyControl>();
+				Child(cam, "Landmark").AddComponent<LandmarkControl>();
+				Child(cam, "Rain").AddComponent<RainControl>();
+				Child(cam, "Snow").AddComponent<SnowControl>();
+				cam.AddComponent<WeatherControl>();
 				Root("DepthManager", typeof(DepthManager));
 				Root("RTCamera", typeof(Camera), typeof(RTCamera));
 				Root("CarVisualSetting", typeof(CarVisualSetting));
