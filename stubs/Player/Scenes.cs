@@ -49,9 +49,16 @@ namespace Player
 			// each of which sets its Inst in Awake.
 			Host.RegisterScene("Ingame", () =>
 			{
-				Root("IngameUIRoot", typeof(UIRoot), typeof(IngameUIRoot));
+				// The UI root's camera sees the UI layer, from its near plane in front of the panels to its far plane.
+				Camera ui = Child(Root("IngameUIRoot", typeof(UIRoot), typeof(IngameUIRoot)), "Camera").AddComponent<Camera>();
+				ui.orthographic = true;
+				ui.orthographicSize = 1f;
+				ui.nearClipPlane = -10f;
+				ui.farClipPlane = 10f;
+				ui.cullingMask = 1 << 5;
+				ui.gameObject.AddComponent<UICamera>();
 				GameObject player = Root("Player", typeof(Rigidbody), typeof(PlayerStock), typeof(RALNEZO.Player), typeof(MoveController),
-					typeof(FuelController), typeof(WheelGeom), typeof(NeonController));
+					typeof(FuelController), typeof(WheelGeom), typeof(NeonController), typeof(AccelPedalController));
 				player.tag = "SYS_Player";
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
 				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
@@ -75,6 +82,7 @@ namespace Player
 				Child(boxes, "RecycleBinRandBox");
 				Child(boxes, "RecycleBinCoinBox");
 				boxes.AddComponent<RandomBoxManager>();
+				Root("UserInterface", typeof(UserInterface));
 				Root("Booster", typeof(BoosterController));
 				Root("Combo", typeof(ComboController));
 				foreach (Type holder in new[] { typeof(FXFactory), typeof(FXManager) })

@@ -45,5 +45,44 @@ namespace Game.Tests
 			Assert.Equal("Clear", WeatherControl.Inst.currentWeather.name);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		// The race's start: EngineStart, which the intro that would raise it (not in the tree) leaves to the test.
+		static void GoRace()
+		{
+			Assert.True(Until(() => !WeatherControl.Inst.enabled && CellManager.Inst.GetCell(2) != null, 5));
+			Singleton<SimplePool<EngineStart>>.Inst.Create().Execute();
+		}
+
+		// A finger on the screen for the next frames (x, y in pixels), as the user's.
+		static void Touch(float x, TouchPhase phase)
+		{
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(x, 360f), phase = phase });
+		}
+
+		[Fact]
+		public void ALeftAndARightTouchSteerTheCarThatDrivesAlongTheTrack()
+		{
+			StartTheRace();
+			GoRace();
+			Until(() => false, 1);
+			Assert.True(PlayerStock.Inst.drive);
+			Assert.True(PlayerStock.Inst.curSpeed > 0f);
+			Vector3 start = PlayerStock.Inst.transform.position;
+
+			Touch(200f, TouchPhase.Began);
+			Host.Frame();
+			Touch(200f, TouchPhase.Stationary);
+			Host.Frame();
+			Assert.Equal(Define.UserInput.LeftTurn, PlayerStock.Inst.SteerInput);
+			Touch(1100f, TouchPhase.Began);
+			Host.Frame();
+			Touch(1100f, TouchPhase.Stationary);
+			Host.Frame();
+			Assert.Equal(Define.UserInput.RightTurn, PlayerStock.Inst.SteerInput);
+			Input.SetTouches();
+			Until(() => false, 1);
+			Assert.True(Vector3.Distance(start, PlayerStock.Inst.transform.position) > 10f);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
