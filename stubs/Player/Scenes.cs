@@ -116,7 +116,11 @@ namespace Player
 			Host.RegisterScene("PauseMenuScene", () =>
 			{
 				Root("Pause", typeof(Pause));
-				Child(Root("PauseMenu", typeof(PauseMenu)).transform, "Logout").AddComponent<LogoutButton>();
+				GameObject menu = Root("PauseMenu", typeof(PauseMenu));
+				Child(menu, "Logout").AddComponent<LogoutButton>();
+				// In a race: resume, and abort (back to the lobby).
+				Child(menu, "Resume").AddComponent<ClickRestartButton>();
+				Child(menu, "Abort").AddComponent<AbortGameButton>();
 			});
 		}
 

@@ -193,6 +193,18 @@ namespace Game.Tests
 			return a;
 		}
 
+		// Other players on the server (each with a character), whom the stage screen lists as strangers who may help.
+		protected void OtherPlayers(params string[] nicknames)
+		{
+			foreach (string nickname in nicknames)
+			{
+				Servers.Account other = server.State.Create();
+				other.nickname = nickname;
+				other.characters.Add(new Servers.CharacterRec { id = "ch_miki", level = 5 });
+				other.curcharacter = "ch_miki";
+			}
+		}
+
 		// Until the lobby has loaded, the initial sync is done, the daily attendance book (it opens once the notices
 		// are closed) has been closed by the player and every request has its reply.
 		protected static void EnterTheLobby()

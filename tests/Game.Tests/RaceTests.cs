@@ -12,10 +12,14 @@ namespace Game.Tests
 	// items) to its results and back to the lobby.
 	public class RaceTests : GameTest
 	{
-		// From the lobby: the Stage button, Seoul, its first stage, Start; until the race waits at its start.
+		// From the lobby (two other players on the server): the Stage button, Seoul, its first stage, Start; until the race waits at its start.
 		Servers.Account StartTheRace()
 		{
-			Servers.Account a = EnterTheLobbyAsVeteran();
+			StartUpToTheRefusal();
+			Servers.Account a = Veteran();
+			OtherPlayers("Helper", "Rival");
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
 			Click(Object.FindObjectOfType<StageButtonClick>().gameObject);
 			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty && Object.FindObjectOfType<StageUIManager>() != null));
 			Transform panel = Object.FindObjectOfType<StageUIManager>().transform;
@@ -82,6 +86,42 @@ namespace Game.Tests
 			Input.SetTouches();
 			Until(() => false, 1);
 			Assert.True(Vector3.Distance(start, PlayerStock.Inst.transform.position) > 10f);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void PauseStopsTheRaceResumeGoesOnAndAbortLosesTheRunAndGoesBackToTheLobby()
+		{
+			Servers.Account a = StartTheRace();
+			GoRace();
+			Until(() => false, 0.5f);
+			PauseMenu menu = Object.FindObjectsOfTypeAll(typeof(PauseMenu)).Cast<PauseMenu>().Single(m => m != null);
+
+			// Pause: the menu, time stopped, the sound paused; Resume: on again.
+			Click(IngameUIRoot.Inst.GetComponentInChildren<PauseButton>().gameObject);
+			Assert.True(menu.gameObject.activeSelf);
+			Assert.True(Pause.Inst.IsPause);
+			Assert.Equal(0f, Time.timeScale);
+			Vector3 at = PlayerStock.Inst.transform.position;
+			Until(() => false, 0.3f);
+			Assert.Equal(at, PlayerStock.Inst.transform.position);
+			Click(menu.transform.Find("Resume").gameObject);
+			Assert.False(menu.gameObject.activeSelf);
+			Assert.False(Pause.Inst.IsPause);
+			Assert.Equal(1f, Time.timeScale);
+
+			// The system's pause (the app sent to the background) pauses by itself.
+			IngameUIRoot.Inst.SendMessage("OnApplicationPause", true);
+			Assert.True(Pause.Inst.IsPause);
+			Assert.True(menu.gameObject.activeSelf);
+
+			// Abort: "All progress will be lost", then the lobby; the run is not sent.
+			Click(menu.transform.Find("Abort").gameObject);
+			Assert.Equal("All progress will be lost..", Boxes().Single().message.text);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
+			Assert.Null(IngameUIRoot.Inst);
+			Assert.Empty(a.stages);
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -20,13 +20,7 @@ namespace Game.Tests
 		{
 			StartUpToTheRefusal();
 			Servers.Account a = Veteran();
-			foreach (string nickname in new[] { "Helper", "Rival" })
-			{
-				Servers.Account other = server.State.Create();
-				other.nickname = nickname;
-				other.characters.Add(new Servers.CharacterRec { id = "ch_miki", level = 5 });
-				other.curcharacter = "ch_miki";
-			}
+			OtherPlayers("Helper", "Rival");
 			server.State.EventStages.Add(EventStage("ev_seoul_night", "ev_seoul", "Seoul Night Event", ""));
 			server.State.EventStages.Add(EventStage("ev_japan_night", "ev_japan", "Tokyo Night Event", "ev_seoul_night", 5));
 			more?.Invoke(a);
