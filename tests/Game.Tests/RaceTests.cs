@@ -124,5 +124,39 @@ namespace Game.Tests
 			Assert.Empty(a.stages);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		[Fact]
+		public void TheEndOfARaceSendsTheRunShowsTheBoardsInOrderAndCloseGoesBackToTheLobby()
+		{
+			Servers.Account a = StartTheRace();
+			GoRace();
+			Until(() => false, 1);
+			Singleton<GameRecord>.Inst.score = 12345;
+			Singleton<GameRecord>.Inst.distance = 1500;
+			Singleton<GameRecord>.Inst.mito = 30;
+
+			// EndGame (not an abort): its sender is not in the tree, so the test raises it, as the race's end would.
+			EndGame end = EndGame.Instance();
+			end.abort = false;
+			end.Execute();
+			GameResultPanel result = GameResultPanel.Inst;
+			Assert.True(Until(() => result.gameObject.activeSelf && result.closeButton.activeSelf, 20));
+
+			// EndStageReq -> EndStageRes: the stage cleared (its quest, 1,000 m, done), the mito and experience paid.
+			Assert.Equal(2, a.stages.Single(st => st.id == "seoul_easy").state);
+			Assert.Equal(1234 + 30, a.gold);
+			Assert.Equal(123, a.characters[0].exp);
+			Assert.Equal(1234 + 30, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
+			Assert.Equal(Define.StageState.Cleared, RALNEZO.Content.Helper.StageHelper.State(Pref.Inst.IStageInst));
+			// The boards in order: the mission (succeeded), the score; no level-up, no box to show.
+			Assert.True(result.mission.finished && result.score.finished);
+			Assert.False(result.levelup.gameObject.activeSelf);
+			Assert.True(result.mission.GetComponent<MissionBoard>().succeed.activeSelf);
+			Assert.True(Pause.Inst.IsPause);
+
+			Click(result.closeButton);
+			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
