@@ -158,5 +158,37 @@ namespace Game.Tests
 			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
 			Assert.Empty(Host.Exceptions);
 		}
+
+		[Fact]
+		public void FuelBurnsEachSecondRefillsAtACheckpointWarnsWhenLowAndAnEmptyTankEndsTheDrive()
+		{
+			StartTheRace();
+			GoRace();
+			PlayerStock car = PlayerStock.Inst;
+			UIFuelWarningScreen warning = Object.FindObjectsOfTypeAll(typeof(UIFuelWarningScreen)).Cast<UIFuelWarningScreen>().Single(w => w != null);
+			Assert.Equal(50f, car.CurMainFuel);
+			float t0 = Time.time;
+			Until(() => Time.time - t0 >= 2f);
+			Assert.InRange(car.CurMainFuel, 47.5f, 48.5f);
+			Assert.False(warning.gameObject.activeSelf);
+
+			// A checkpoint (PlayerPassCheckPoint: the part that raises it in a race is not in the tree) adds
+			// Seoul - Easy's 20 to 30 seconds.
+			car.CurMainFuel = 12f;	// the tank some 36 s on, not run to keep the test short
+			float before = car.CurMainFuel;
+			PlayerPassCheckPoint.EXECUTE();
+			Assert.InRange(car.CurMainFuel - before, 20f, 30f);
+
+			// Under a fifth of the tank the warning shows; the empty tank stops the car (GameOver).
+			car.CurMainFuel = 10.5f;
+			Assert.True(Until(() => car.CurMainFuel < 10f, 5));
+			Host.Frame();
+			Assert.True(warning.gameObject.activeSelf);
+			Assert.True(Until(() => !car.drive, 30));
+			Assert.True(car.IsFuelEmpty);
+			Assert.Equal(0f, car.curSpeed);
+			Assert.True(warning == null);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
