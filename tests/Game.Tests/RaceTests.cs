@@ -148,6 +148,10 @@ namespace Game.Tests
 			Assert.Equal(123, a.characters[0].exp);
 			Assert.Equal(1234 + 30, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
 			Assert.Equal(Define.StageState.Cleared, RALNEZO.Content.Helper.StageHelper.State(Pref.Inst.IStageInst));
+			// The best score and distance kept on the device (Utility.SaveStageRecord).
+			RALNEZO.Content.Flyweight.IStage fly = RALNEZO.Content.Helper.StageHelper.IFlyweight(Pref.Inst.IStageInst);
+			Assert.Equal(12345, Utility.LoadStageRecord(fly, true));
+			Assert.Equal(1500, Utility.LoadStageRecord(fly, false));
 			// The boards in order: the mission (succeeded), the score; no level-up, no box to show.
 			Assert.True(result.mission.finished && result.score.finished);
 			Assert.False(result.levelup.gameObject.activeSelf);
@@ -188,6 +192,22 @@ namespace Game.Tests
 			Assert.True(car.IsFuelEmpty);
 			Assert.Equal(0f, car.curSpeed);
 			Assert.True(warning == null);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheRunsRecordCountsTheDistanceAndTheScoreThatTheHudShows()
+		{
+			StartTheRace();
+			GoRace();
+			Until(() => false, 2);
+			GameRecord record = Singleton<GameRecord>.Inst;
+			Assert.True(record.distance > 10);
+			Assert.True(record.score > 0);
+			// Paused, the score holds still while the counter reaches it.
+			Click(IngameUIRoot.Inst.GetComponentInChildren<PauseButton>().gameObject);
+			Until(() => false, 1.5f);
+			Assert.Equal(record.score.ToString("N0"), IngameUIRoot.Inst.GetComponentInChildren<Score>().GetComponent<UILabel>().text);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
