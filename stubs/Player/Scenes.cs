@@ -60,6 +60,12 @@ namespace Player
 				GameObject player = Root("Player", typeof(Rigidbody), typeof(PlayerStock), typeof(RALNEZO.Player), typeof(MoveController),
 					typeof(FuelController), typeof(WheelGeom), typeof(NeonController), typeof(AccelPedalController));
 				player.tag = "SYS_Player";
+				player.layer = LayerMask.NameToLayer("Player");
+				// The car's body, above the road; its contacts raise PlayerCollision.
+				BoxCollider body = player.AddComponent<BoxCollider>();
+				body.size = new Vector3(2f, 1.5f, 4f);
+				body.center = new Vector3(0f, 1f, 0f);
+				player.AddComponent<CollisionController>();
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
 				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
 				GameObject buddy = new GameObject("Friend");

@@ -210,5 +210,25 @@ namespace Game.Tests
 			Assert.Equal(record.score.ToString("N0"), IngameUIRoot.Inst.GetComponentInChildren<Score>().GetComponent<UILabel>().text);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		[Fact]
+		public void TrafficDrivesAheadAndACrashIntoItCostsSpeedAndCountsInTheRecord()
+		{
+			StartTheRace();
+			GoRace();
+			// Traffic is deployed on the cells ahead once the race has run a few seconds.
+			Traffic car = null;
+			Assert.True(Until(() => (car = Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform)) != null, 30));
+			Assert.Equal(LayerMask.NameToLayer("Traffic"), car.gameObject.layer);
+
+			// The car drifts into the player's lane just ahead: the bodies meet, PlayerCollision follows.
+			Until(() => false, 1);
+			float speed = PlayerStock.Inst.curSpeed;
+			Transform player = PlayerStock.Inst.transform;
+			car.transform.position = player.position + player.forward * 2f;
+			Assert.True(Until(() => Singleton<GameRecord>.Inst.crashcnt > 0, 2));
+			Assert.True(PlayerStock.Inst.curSpeed < speed);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
