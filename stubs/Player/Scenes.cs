@@ -58,6 +58,80 @@ namespace Player
 				fx.transform.parent = Root("FXManager").transform;
 				fx.transform.parent.gameObject.AddComponent<FXManager>();
 			});
+			// The race: the in-game UI root (it loads the in-game panels and the PauseMenuScene beside itself), the
+			// player's car (its model is built under Geometry/Body), the race buddy's car, and the race's managers,
+			// each of which sets its Inst in Awake.
+			Host.RegisterScene("Ingame", () =>
+			{
+				// The UI root's camera sees the UI layer, from its near plane in front of the panels to its far plane.
+				Camera ui = Child(Root("IngameUIRoot", typeof(UIRoot), typeof(IngameUIRoot)), "Camera").AddComponent<Camera>();
+				ui.orthographic = true;
+				ui.orthographicSize = 1f;
+				ui.nearClipPlane = -10f;
+				ui.farClipPlane = 10f;
+				ui.cullingMask = 1 << 5;
+				ui.gameObject.AddComponent<UICamera>();
+				GameObject player = Root("Player", typeof(Rigidbody), typeof(PlayerStock), typeof(RALNEZO.Player), typeof(MoveController),
+					typeof(FuelController), typeof(WheelGeom), typeof(NeonController), typeof(AccelPedalController));
+				player.tag = "SYS_Player";
+				player.layer = LayerMask.NameToLayer("Player");
+				// The car's body, above the road; its contacts raise PlayerCollision.
+				BoxCollider body = player.AddComponent<BoxCollider>();
+				body.size = new Vector3(2f, 1.5f, 4f);
+				body.center = new Vector3(0f, 1f, 0f);
+				player.AddComponent<CollisionController>();
+				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
+				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
+				GameObject buddy = new GameObject("Friend");
+				buddy.SetActive(false);
+				buddy.AddComponent<Rigidbody>();
+				buddy.AddComponent<FriendStock>();
+				Child(buddy, "FX");
+				Child(buddy, "Geometry");
+				buddy.AddComponent<Friend>();
+				buddy.SetActive(true);
+				Root("CellManager", typeof(CellManager));
+				Root("CellFactory", typeof(CellFactory)).tag = "SYS_CellFactory";
+				GameObject buildings = Root("Buildings", typeof(BuildingAllocator), typeof(BuildingFactory));
+				buildings.SetActive(false);
+				buildings.AddComponent<BuildingPool>().holder = Child(buildings, "Pool").transform;
+				buildings.SetActive(true);
+				Root("Traffic", typeof(TrafficManager));
+				Root("HUV", typeof(HUVManager));
+				GameObject boxes = new GameObject("RandomBoxes");
+				Child(boxes, "RecycleBinRandBox");
+				Child(boxes, "RecycleBinCoinBox");
+				boxes.AddComponent<RandomBoxManager>();
+				Root("UserInterface", typeof(UserInterface));
+				Root("Booster", typeof(BoosterController));
+				Root("Combo", typeof(ComboController));
+				foreach (Type holder in new[] { typeof(FXFactory), typeof(FXManager) })
+				{
+					GameObject fx = new GameObject(holder.Name);
+					foreach (string part in new[] { "Prefab", "Instance", "Cache" })
+						Child(fx.transform.Find("FX") ?? Child(fx, "FX").transform, part);
+					fx.AddComponent(holder);
+				}
+				// The main camera, with the weather under it: the presets (Weather) and the controls WeatherControl
+				// collects from its children; rain and snow hang on the camera.
+				GameObject cam = Root("Main Camera", typeof(Camera), typeof(LensFlare));
+				cam.tag = "MainCamera";
+				Root("Clear", typeof(WeatherSky), typeof(WeatherLandmark), typeof(WeatherAmbient), typeof(WeatherLight), typeof(WeatherHeadLight),
+					typeof(WeatherFog), typeof(WeatherSnow), typeof(WeatherRain), typeof(WeatherTrack), typeof(Weather)).transform.parent = cam.transform;
+				Child(cam, "Light").AddComponent<Light>().gameObject.AddComponent<LightControl>();
+				GameObject headlight = Child(cam, "Headlight");
+				Child(headlight, "Light").AddComponent<Light>();
+				headlight.AddComponent<HeadlightControl>();
+				Child(cam, "Sky").AddComponent<MeshRenderer>().sharedMaterial = new Material();
+				cam.transform.Find("Sky").gameObject.AddComponent<SkyControl>();
+				Child(cam, "Landmark").AddComponent<LandmarkControl>();
+				Child(cam, "Rain").AddComponent<RainControl>();
+				Child(cam, "Snow").AddComponent<SnowControl>();
+				cam.AddComponent<WeatherControl>();
+				Root("DepthManager", typeof(DepthManager));
+				Root("RTCamera", typeof(Camera), typeof(RTCamera));
+				Root("CarVisualSetting", typeof(CarVisualSetting));
+			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
 			{
@@ -70,6 +144,9 @@ namespace Player
 				Child(menu.transform, "Homepage").AddComponent<OpenURLButton>().url = "http://www.example.com/";
 				// Its coupon button (UIOpenCouponDlg opens the coupon popup).
 				Child(menu.transform, "Coupon").AddComponent<UIOpenCouponDlg>();
+				// In a race: resume, and abort (back to the lobby).
+				Child(menu, "Resume").AddComponent<ClickRestartButton>();
+				Child(menu, "Abort").AddComponent<AbortGameButton>();
 			});
 		}
 
@@ -107,6 +184,11 @@ namespace Player
 		static GameObject Root(string name, params Type[] components)
 		{
 			return new GameObject(name, components);
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			return Child(parent.transform, name);
 		}
 
 		static GameObject Child(Component parent, string name)

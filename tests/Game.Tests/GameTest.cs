@@ -214,6 +214,18 @@ namespace Game.Tests
 			return a;
 		}
 
+		// Other players on the server (each with a character), whom the stage screen lists as strangers who may help.
+		protected void OtherPlayers(params string[] nicknames)
+		{
+			foreach (string nickname in nicknames)
+			{
+				Servers.Account other = server.State.Create();
+				other.nickname = nickname;
+				other.characters.Add(new Servers.CharacterRec { id = "ch_miki", level = 5 });
+				other.curcharacter = "ch_miki";
+			}
+		}
+
 		// Until the lobby has loaded, the initial sync is done, the daily attendance book (it opens once the notices
 		// are closed) has been closed by the player and every request has its reply.
 		protected static void EnterTheLobby()
@@ -221,7 +233,9 @@ namespace Game.Tests
 			Assert.True(Until(() => IFSM.current == RALNEZO.FSM.IdleState.Inst && LobbyUIRoot.Inst != null
 				&& LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && AttendUIManager.Inst != null && !LoadingCon.isBusy, 20));
 			Click(AttendUIManager.Inst.yesButton);
-			Assert.True(Until(() => AttendUIManager.Inst == null && Zenbeto.Network.Manager.INST.isQueueEmpty));
+			// The effects load behind the loading shield (one a frame) before the user can touch the lobby.
+			Assert.True(Until(() => AttendUIManager.Inst == null && Zenbeto.Network.Manager.INST.isQueueEmpty
+				&& LoadingCon.Inst.GetState(Loading.Cat.Common) != LoadingWorker.State.Busy && !LoadingCon.isBusy));
 		}
 
 		// The lobby button for an action (the main panel's Garage, Shop, Friend, Achieve, Rank, Chatting, Message), clicked.

@@ -28,12 +28,14 @@ namespace UnityEngine
 
 		public Object[] LoadAll(Type type) { return folder == null ? new Object[0] : folder.LoadAll(null, type); }
 
-		// Unload(true) also destroys the assets loaded from it; an unloaded bundle loads nothing.
+		// Unload(true) also destroys the assets loaded from it; an unloaded bundle loads nothing and, as a destroyed
+		// object, compares equal to null (the code then loads it again from the cache).
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (folder != null)
 				folder.Clear(unloadAllLoadedObjects);
 			folder = null;
+			destroyed = true;
 		}
 	}
 }
