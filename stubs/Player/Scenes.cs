@@ -98,7 +98,7 @@ namespace Player
 						Child(fx.transform.Find("FX") ?? Child(fx, "FX").transform, part);
 					fx.AddComponent(holder);
 				}
-				// The main camera, with the weather under it: the presets (Weather) and the controls WeatherControl
+				// The main camera (the chase camera), with the weather under it: the presets (Weather) and the controls WeatherControl
 				// collects from its children; rain and snow hang on the camera.
 				GameObject cam = Root("Main Camera", typeof(Camera), typeof(LensFlare));
 				cam.tag = "MainCamera";
@@ -114,6 +114,7 @@ namespace Player
 				Child(cam, "Rain").AddComponent<RainControl>();
 				Child(cam, "Snow").AddComponent<SnowControl>();
 				cam.AddComponent<WeatherControl>();
+				cam.AddComponent<CameraControl2>();
 				Root("DepthManager", typeof(DepthManager));
 				Root("RTCamera", typeof(Camera), typeof(RTCamera));
 				Root("CarVisualSetting", typeof(CarVisualSetting));

@@ -86,6 +86,8 @@ namespace Game.Tests
 			Input.SetTouches();
 			Until(() => false, 1);
 			Assert.True(Vector3.Distance(start, PlayerStock.Inst.transform.position) > 10f);
+			// The chase camera keeps close behind the car.
+			Assert.InRange(Vector3.Distance(Camera.main.transform.position, PlayerStock.Inst.transform.position), 1f, 30f);
 			Assert.Empty(Host.Exceptions);
 		}
 
