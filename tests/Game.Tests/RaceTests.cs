@@ -31,7 +31,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStageBuildsItsTrackAndWeatherAroundTheWaitingCar()
+		public void TheStageBuildsItsTrackBuildingsAndWeatherAroundTheWaitingCar()
 		{
 			StartTheRace();
 			Assert.True(Until(() => !WeatherControl.Inst.enabled && CellManager.Inst.GetCell(2) != null, 5));
@@ -45,6 +45,9 @@ namespace Game.Tests
 			Assert.Equal(new[] { "EntranceGate", "ExitGate" }, first.GetComponentsInChildren<ICellGate>(true).Select(g => g.tag).OrderBy(t => t));
 			Assert.NotNull(first.track);
 			Assert.NotNull(CellManager.Inst.GetCell(2).track);
+			// Buildings of the stage's group (bg_city) placed along the cell, a few each frame.
+			Assert.True(Until(() => first.buildings != null && first.buildings.Count > 0, 5));
+			Assert.StartsWith("bld_city", first.buildingHolder.GetChild(0).name);
 			// The weather preset Clear (Table/Local/Weather_Clear), its track material on the road prototypes.
 			Assert.Equal("Clear", WeatherControl.Inst.currentWeather.name);
 			Assert.Empty(Host.Exceptions);
