@@ -91,6 +91,15 @@ namespace Game.Tests
 			Assert.True(Vector3.Distance(start, PlayerStock.Inst.transform.position) > 10f);
 			// The chase camera keeps close behind the car.
 			Assert.InRange(Vector3.Distance(Camera.main.transform.position, PlayerStock.Inst.transform.position), 1f, 30f);
+			// A cinematic shot (CinematicCamActions; what plays one is not in the tree) hides the in-game UI while it runs.
+			CinematicCamActions shot = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
+			shot.action = Define.CinematicAction.Play;
+			shot.Execute();
+			Assert.False(IngameUIRoot.Inst.gameObject.activeSelf);
+			shot = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
+			shot.action = Define.CinematicAction.End;
+			shot.Execute();
+			Assert.True(IngameUIRoot.Inst.gameObject.activeSelf);
 			Assert.Empty(Host.Exceptions);
 		}
 
