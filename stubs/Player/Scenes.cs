@@ -77,7 +77,11 @@ namespace Player
 				buddy.AddComponent<Friend>();
 				buddy.SetActive(true);
 				Root("CellManager", typeof(CellManager));
-				Root("CellFactory", typeof(CellFactory)).tag = "SYS_CellFactory";
+				// The cell factory keeps its prototype cells under Flyweight.
+				GameObject cellFactory = new GameObject("CellFactory");
+				cellFactory.tag = "SYS_CellFactory";
+				Child(cellFactory, "Flyweight");
+				cellFactory.AddComponent<CellFactory>();
 				GameObject buildings = Root("Buildings", typeof(BuildingAllocator), typeof(BuildingFactory));
 				buildings.SetActive(false);
 				buildings.AddComponent<BuildingPool>().holder = Child(buildings, "Pool").transform;

@@ -191,11 +191,11 @@ namespace Game.Tests
 			Assert.False(warning.gameObject.activeSelf);
 
 			// A checkpoint (PlayerPassCheckPoint: the part that raises it in a race is not in the tree) adds
-			// Seoul - Easy's 20 to 30 seconds.
+			// Seoul - Easy's 20 to 30 seconds, less 1 for each checkpoint passed (this first one).
 			car.CurMainFuel = 12f;	// the tank some 36 s on, not run to keep the test short
 			float before = car.CurMainFuel;
 			PlayerPassCheckPoint.EXECUTE();
-			Assert.InRange(car.CurMainFuel - before, 20f, 30f);
+			Assert.InRange(car.CurMainFuel - before, 19f, 29f);
 
 			// Under a fifth of the tank the warning shows; the empty tank stops the car (GameOver).
 			car.CurMainFuel = 10.5f;
