@@ -241,5 +241,37 @@ namespace Game.Tests
 			Assert.Equal(3, RALNEZO.Content.Instance.MyAccount.Inst.stock.stamina);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		[Fact]
+		public void AFriendWhoHelpedInTheLast24HoursCannotBePickedAgain()
+		{
+			EnterTheLobbyWithEvents(me =>
+			{
+				OtherPlayers("Buddy", "Pal");
+				foreach (string nickname in new[] { "Buddy", "Pal" })
+				{
+					Servers.Account friend = server.State.ByNickname(nickname);
+					me.friends[friend.UserNo] = 1;
+					friend.friends[me.UserNo] = 1;
+				}
+				me.helpDates[server.State.ByNickname("Buddy").UserNo] = Servers.GameState.NowMs() - 3600000;
+			});
+			OpenTheStages();
+			Click(Find("NormalWorld/seoul/Button"));
+			Click(NormalStages()[0].gameObject);
+			// The friends' nodes (the server's stranger list names every other player, these two as well).
+			HelperNode[] nodes = Find("Equipment").GetComponentsInChildren<HelperNode>().Where(n => n.friendMark.activeSelf).ToArray();
+			HelperNode buddy = nodes.Single(n => n.nameLB.text == "Buddy"), pal = nodes.Single(n => n.nameLB.text == "Pal");
+
+			// Buddy helped an hour ago: dimmed, and a tap picks no one; Pal can be picked.
+			Assert.False(buddy.IsHelp);
+			Assert.Equal(0.5f, buddy.GetComponent<UIWidget>().alpha);
+			Click(buddy.gameObject);
+			Assert.False(buddy.checkBox.activeSelf);
+			Assert.True(pal.IsHelp);
+			Click(pal.gameObject);
+			Assert.True(pal.checkBox.activeSelf);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
