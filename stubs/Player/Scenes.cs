@@ -91,7 +91,11 @@ namespace Player
 				buddy.AddComponent<Friend>();
 				buddy.SetActive(true);
 				Root("CellManager", typeof(CellManager));
-				Root("CellFactory", typeof(CellFactory)).tag = "SYS_CellFactory";
+				// The cell factory keeps its prototype cells under Flyweight.
+				GameObject cellFactory = new GameObject("CellFactory");
+				cellFactory.tag = "SYS_CellFactory";
+				Child(cellFactory, "Flyweight");
+				cellFactory.AddComponent<CellFactory>();
 				GameObject buildings = Root("Buildings", typeof(BuildingAllocator), typeof(BuildingFactory));
 				buildings.SetActive(false);
 				buildings.AddComponent<BuildingPool>().holder = Child(buildings, "Pool").transform;
@@ -112,7 +116,7 @@ namespace Player
 						Child(fx.transform.Find("FX") ?? Child(fx, "FX").transform, part);
 					fx.AddComponent(holder);
 				}
-				// The main camera, with the weather under it: the presets (Weather) and the controls WeatherControl
+				// The main camera (the chase camera), with the weather under it: the presets (Weather) and the controls WeatherControl
 				// collects from its children; rain and snow hang on the camera.
 				GameObject cam = Root("Main Camera", typeof(Camera), typeof(LensFlare));
 				cam.tag = "MainCamera";
@@ -128,6 +132,7 @@ namespace Player
 				Child(cam, "Rain").AddComponent<RainControl>();
 				Child(cam, "Snow").AddComponent<SnowControl>();
 				cam.AddComponent<WeatherControl>();
+				cam.AddComponent<CameraControl2>();
 				Root("DepthManager", typeof(DepthManager));
 				Root("RTCamera", typeof(Camera), typeof(RTCamera));
 				Root("CarVisualSetting", typeof(CarVisualSetting));

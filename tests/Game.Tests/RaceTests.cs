@@ -31,7 +31,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStageBuildsItsTrackAndWeatherAroundTheWaitingCar()
+		public void TheStageBuildsItsTrackBuildingsAndWeatherAroundTheWaitingCar()
 		{
 			StartTheRace();
 			Assert.True(Until(() => !WeatherControl.Inst.enabled && CellManager.Inst.GetCell(2) != null, 5));
@@ -45,6 +45,9 @@ namespace Game.Tests
 			Assert.Equal(new[] { "EntranceGate", "ExitGate" }, first.GetComponentsInChildren<ICellGate>(true).Select(g => g.tag).OrderBy(t => t));
 			Assert.NotNull(first.track);
 			Assert.NotNull(CellManager.Inst.GetCell(2).track);
+			// Buildings of the stage's group (bg_city) placed along the cell, a few each frame.
+			Assert.True(Until(() => first.buildings != null && first.buildings.Count > 0, 5));
+			Assert.StartsWith("bld_city", first.buildingHolder.GetChild(0).name);
 			// The weather preset Clear (Table/Local/Weather_Clear), its track material on the road prototypes.
 			Assert.Equal("Clear", WeatherControl.Inst.currentWeather.name);
 			Assert.Empty(Host.Exceptions);
@@ -86,6 +89,17 @@ namespace Game.Tests
 			Input.SetTouches();
 			Until(() => false, 1);
 			Assert.True(Vector3.Distance(start, PlayerStock.Inst.transform.position) > 10f);
+			// The chase camera keeps close behind the car.
+			Assert.InRange(Vector3.Distance(Camera.main.transform.position, PlayerStock.Inst.transform.position), 1f, 30f);
+			// A cinematic shot (CinematicCamActions; what plays one is not in the tree) hides the in-game UI while it runs.
+			CinematicCamActions shot = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
+			shot.action = Define.CinematicAction.Play;
+			shot.Execute();
+			Assert.False(IngameUIRoot.Inst.gameObject.activeSelf);
+			shot = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
+			shot.action = Define.CinematicAction.End;
+			shot.Execute();
+			Assert.True(IngameUIRoot.Inst.gameObject.activeSelf);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -177,11 +191,11 @@ namespace Game.Tests
 			Assert.False(warning.gameObject.activeSelf);
 
 			// A checkpoint (PlayerPassCheckPoint: the part that raises it in a race is not in the tree) adds
-			// Seoul - Easy's 20 to 30 seconds.
+			// Seoul - Easy's 20 to 30 seconds, less 1 for each checkpoint passed (this first one).
 			car.CurMainFuel = 12f;	// the tank some 36 s on, not run to keep the test short
 			float before = car.CurMainFuel;
 			PlayerPassCheckPoint.EXECUTE();
-			Assert.InRange(car.CurMainFuel - before, 20f, 30f);
+			Assert.InRange(car.CurMainFuel - before, 19f, 29f);
 
 			// Under a fifth of the tank the warning shows; the empty tank stops the car (GameOver).
 			car.CurMainFuel = 10.5f;
