@@ -244,6 +244,13 @@ namespace Game.Tests
 			Click(UnityEngine.Object.FindObjectsOfType<LobbyButton>().Single(b => b.action == action).gameObject);
 		}
 
+		// The pause menu, opened by the top panel's option button (a PauseButton).
+		protected static void OpenThePauseMenu()
+		{
+			Click(UnityEngine.Object.FindObjectOfType<PauseButton>().gameObject);
+			Assert.True(Pause.Inst.IsPause);
+		}
+
 		// A returning account (Veteran) from the start into the lobby, as NetworkTests' job 5 runs it.
 		protected Servers.Account EnterTheLobbyAsVeteran()
 		{

@@ -17,16 +17,6 @@ namespace Game.Tests
 			return LobbyUIRoot.Inst.GetComponentsInChildren<MessageUIManager>(true).Single();
 		}
 
-		// As the pause button does it.
-		static void OpenThePauseMenu()
-		{
-			PauseGame pause = PauseGame.Instance();
-			pause.pauseType = Define.PauseAction.Open;
-			pause.manual = true;
-			pause.pause = true;
-			pause.Execute();
-		}
-
 		[Fact]
 		public void TheMailboxListsEachKindOfGiftAndTakingThemAddsThemToTheAccount()
 		{

@@ -203,8 +203,7 @@ namespace Game.Tests
 
 			// Log out from the pause menu (the top panel's option button opens it): a warning, then the platform session
 			// closes, GamePortal hears it and the game quits.
-			Click(Object.FindObjectOfType<PauseButton>().gameObject);
-			Assert.True(Pause.Inst.IsPause);
+			OpenThePauseMenu();
 			Click(Object.FindObjectOfType<LogoutButton>().gameObject);
 			box = Boxes().Single();
 			Assert.Equal("You will be logged out and the app will quit.", box.message.text);

@@ -100,16 +100,6 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// As the pause button opens it.
-		static void OpenThePauseMenu()
-		{
-			PauseGame pause = PauseGame.Instance();
-			pause.pauseType = Define.PauseAction.Open;
-			pause.manual = true;
-			pause.pause = true;
-			pause.Execute();
-		}
-
 		static void Option(Define.OptionAction action, float value)
 		{
 			OptionButtonEvent evt = Singleton<SimplePool<OptionButtonEvent>>.Inst.Create();
