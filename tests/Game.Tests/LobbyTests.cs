@@ -36,6 +36,12 @@ namespace Game.Tests
 			Assert.True(((UISlider)character.character.ability.speed).value > 0);
 			Assert.Equal("Lv. 2", car.vehicle.vehicleLevel.text);
 			Assert.True(((UISlider)car.vehicle.ability.speed).value > 0);
+			// The main car, built in the 3D garage view, whose camera draws it into the home's render texture.
+			UITexture carView = Object.FindObjectOfType<LobbyMain>().garageRenTex;
+			Assert.True(Until(() => ViewCar.Inst.transform.Find("car_hatch01(Clone)") != null));
+			Assert.Same(MyAccount.Inst.vehicle, ViewCar.Inst.viewingInst);
+			Assert.IsType<RenderTexture>(carView.mainTexture);
+			Assert.Same(carView.mainTexture, RTCamera.Inst.camera.targetTexture);
 			// The friend's gift is unread: the message button shows its badge.
 			BubblePopup badge = Object.FindObjectsOfType<BubblePopup>().Single(b => b.action == Define.LobbyAction.MessageUpdate);
 			Assert.True(badge.bubbleNew.enabled);
@@ -171,12 +177,15 @@ namespace Game.Tests
 			rival.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_sport01", level = 3 });
 			rival.curcar = rival.cars[0].gid;
 			rival.items.Add(new Servers.ItemRec { gid = server.State.NewGid(), id = "item_paint_Red", cargid = rival.curcar, carslot = 8 });
-			Veteran();
+			Servers.Account veteran = Veteran();
+			veteran.friends[rival.UserNo] = 1;
+			rival.friends[veteran.UserNo] = 1;
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
 
-			// A player row's tap (FriendWidget's): the profile view loads, asks for that player and opens with the reply.
-			UserInfoViewer.Create(rival.UserNo);
+			// The rival's row in the friend list tapped: the profile view loads, asks for that player and opens with the reply.
+			ClickLobbyButton(Define.LobbyAction.FriendOpen);
+			Click(Object.FindObjectsOfType<FriendNode>().Single(n => n.accountName.text == "Rival").gameObject);
 			Assert.True(Until(() => UserInfoViewer.IsLocked()));
 			Assert.True(UserInfoViewer.Inst.gameObject.activeSelf);
 			AbilityPage page = Page(Define.AbilityPage.AccountInfo);
@@ -192,6 +201,11 @@ namespace Game.Tests
 			Assert.True(parts.MoveNext());
 			Assert.Equal(rival.items[0].gid, parts.Current.stock.GID);
 			Assert.False(parts.MoveNext());
+			// Once that car's model is built, the 3D camera draws it into the profile's texture, which then shows.
+			UITexture carView = UserInfoViewer.Inst.renderTex;
+			Assert.True(Until(() => carView.gameObject.activeSelf));
+			Assert.IsType<RenderTexture>(carView.mainTexture);
+			Assert.NotNull(ViewCar.Inst.transform.Find("car_sport01(Clone)"));
 			// The player's own data stays as it was.
 			Assert.Equal("Veteran", MyAccount.Inst.stock.nickName);
 
@@ -201,12 +215,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheFullScreenViewerShowsACharacterZoomsOnAPinchAndCloses()
+		public void TheFullScreenViewerShowsACharacterZoomsOnAPinchAndClosesAndShowsACar()
 		{
 			EnterTheLobbyAsVeteran();
 
-			// The garage's or shop's tap on a character: the viewer loads and opens with the full-size portrait.
-			FullScreenViewer.Create(MyAccount.Inst.character);
+			// The shop's centred character tapped: the viewer loads and opens with the full-size portrait.
+			ClickLobbyButton(Define.LobbyAction.ShopOpen);
+			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
+			Click(Object.FindObjectOfType<ShopUIManager>().transform.Find("Tabs/Character").gameObject);
+			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
+			GameObject miki = Object.FindObjectOfType<ShopCharacters>().grid.GetComponentsInChildren<ShopCharWdiget>().Single(w => w.Flyweight.ID == "ch_miki").gameObject;
+			Click(miki);
+			Click(miki);
 			Assert.True(Until(() => FullScreenViewer.IsLocked()));
 			FullScreenViewer viewer = FullScreenViewer.Inst;
 			Assert.True(viewer.charPanel.gameObject.activeSelf);
@@ -224,6 +244,26 @@ namespace Game.Tests
 
 			Click(viewer.closeButton);
 			Assert.True(Until(() => FullScreenViewer.Inst == null));
+
+			// The garage's car view tapped: the viewer opens on the car, which the 3D camera draws into the viewer's texture.
+			ClickLobbyButton(Define.LobbyAction.GarageOpen);
+			GarageButtonEvent opened = GarageButtonEvent.Instance();
+			opened.action = Define.GarageAction.VehiclePanelOpened;
+			opened.Execute();
+			UITexture garageView = Object.FindObjectOfType<GarageCar>().garageRenTex;
+			Click(garageView.gameObject);
+			Assert.True(Until(() => FullScreenViewer.IsLocked()));
+			viewer = FullScreenViewer.Inst;
+			Assert.Same(MyAccount.Inst.vehicle, ViewCar.Inst.viewingInst);
+			Assert.True(viewer.vehicleDisplay.gameObject.activeSelf);
+			Assert.False(viewer.charPanel.gameObject.activeSelf);
+			Assert.IsType<RenderTexture>(viewer.vehicleDisplay.mainTexture);
+			Assert.Same(viewer.vehicleDisplay.mainTexture, RTCamera.Inst.camera.targetTexture);
+
+			// Closed, the camera draws into the garage's view again.
+			Click(viewer.closeButton);
+			Assert.True(Until(() => FullScreenViewer.Inst == null));
+			Assert.Same(garageView.mainTexture, RTCamera.Inst.camera.targetTexture);
 			Assert.Empty(Host.Exceptions);
 		}
 
