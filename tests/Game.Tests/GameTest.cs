@@ -226,6 +226,24 @@ namespace Game.Tests
 			}
 		}
 
+		// From the lobby (two other players on the server): the Stage button, Seoul, its first stage, Start; until the race waits at its start.
+		protected Servers.Account StartTheRace()
+		{
+			StartUpToTheRefusal();
+			Servers.Account a = Veteran();
+			OtherPlayers("Helper", "Rival");
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			Click(UnityEngine.Object.FindObjectOfType<StageButtonClick>().gameObject);
+			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty && UnityEngine.Object.FindObjectOfType<StageUIManager>() != null));
+			Transform panel = UnityEngine.Object.FindObjectOfType<StageUIManager>().transform;
+			Click(panel.Find("NormalWorld/seoul/Button").gameObject);
+			Click(panel.Find("Nation/Grid").GetComponentsInChildren<RALNEZO.UI.Lobby.Stage.Nation.UINormalStageWidget>()[0].gameObject);
+			Click(panel.GetComponentInChildren<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>().startButton);
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null, 20));
+			return a;
+		}
+
 		// Until the lobby has loaded, the initial sync is done, the daily attendance book (it opens once the notices
 		// are closed) has been closed by the player and every request has its reply.
 		protected static void EnterTheLobby()

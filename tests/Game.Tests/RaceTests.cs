@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using RALNEZO;
-using RALNEZO.UI.Lobby.Stage.Nation;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -12,29 +11,14 @@ namespace Game.Tests
 	// items) to its results and back to the lobby.
 	public class RaceTests : GameTest
 	{
-		// From the lobby (two other players on the server): the Stage button, Seoul, its first stage, Start; until the race waits at its start.
-		Servers.Account StartTheRace()
-		{
-			StartUpToTheRefusal();
-			Servers.Account a = Veteran();
-			OtherPlayers("Helper", "Rival");
-			MoveOnAsLauncherWould();
-			EnterTheLobby();
-			Click(Object.FindObjectOfType<StageButtonClick>().gameObject);
-			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty && Object.FindObjectOfType<StageUIManager>() != null));
-			Transform panel = Object.FindObjectOfType<StageUIManager>().transform;
-			Click(panel.Find("NormalWorld/seoul/Button").gameObject);
-			Click(panel.Find("Nation/Grid").GetComponentsInChildren<UINormalStageWidget>()[0].gameObject);
-			Click(panel.GetComponentInChildren<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>().startButton);
-			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null, 20));
-			return a;
-		}
-
 		[Fact]
 		public void TheStageBuildsItsTrackBuildingsAndWeatherAroundTheWaitingCar()
 		{
+			QualitySettings.SetQualityLevel(5);	// a level the pause menu's quality buttons may have left
 			StartTheRace();
 			Assert.True(Until(() => !WeatherControl.Inst.enabled && CellManager.Inst.GetCell(2) != null, 5));
+			// The Ingame scene forces the fastest level it knows (3).
+			Assert.Equal(3, QualitySettings.GetQualityLevel());
 
 			// The panels of the in-game UI root; the track's first cells, each with its road, gates and drift zones.
 			Assert.NotNull(IngameUIRoot.Inst.transform.Find("IngameUI.prefab"));

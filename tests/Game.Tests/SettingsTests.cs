@@ -131,6 +131,25 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// Job 75: the result panel's preview (DevPreview, the developer's inspector button) on the race's result view:
+		// the game paused, the mission board succeeded and the score board counting up to the preview's values; nothing
+		// sent.
+		[Fact]
+		public void TheResultPanelsDevPreview()
+		{
+			Servers.Account a = StartTheRace();
+			GameResultPanel result = GameResultPanel.Inst;
+			result.DevPreview();
+			Assert.True(result.gameObject.activeSelf && Pause.Inst.IsPause);
+			Assert.True(result.mission.GetComponent<MissionBoard>().succeed.activeSelf);
+			ScoreElement[] scores = result.score.GetComponent<ScoreBoard>().elements;
+			Assert.True(Until(() => scores[4].transform.Find("Value").GetComponent<UILabel>().text == "1,234", 20));
+			Assert.Equal(new[] { "99,999,999", "99,999,999m", "50", "12,345", "1,234" },
+				scores.Take(5).Select(e => e.transform.Find("Value").GetComponent<UILabel>().text));
+			Assert.Empty(a.stages);
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// Job 76: GamePortal launched once BinaryProperty is ready; the register and sign-in replies tracked with the account.
 		[Fact]
 		public void AnalyticsLaunchesOnceAndTracksRegisterAndSignIn()
@@ -197,6 +216,19 @@ namespace Game.Tests
 			Assert.Contains("PacketAlarm [RALNEZO.UserInfoRes]", Logged());
 			Assert.DoesNotContain("PacketAlarm [RALNEZO.ListCarReq]", Logged());
 			Assert.Null(Object.FindObjectOfType<InGameLog>());
+
+			// The shop (loaded on demand), its cash tab: the coin button does nothing, no question, no cash.
+			ClickLobbyButton(Define.LobbyAction.ShopOpen);
+			Assert.True(Until(() => Object.FindObjectOfType<ShopUIManager>() != null && Zenbeto.Network.Manager.INST.isQueueEmpty));
+			Click(Object.FindObjectOfType<ShopUIManager>().transform.Find("Tabs/Cash").gameObject);
+			BuyCashButton coins = Object.FindObjectsOfType<BuyCashButton>().Single(b => !b.isMito);
+			Host.Frame();
+			Click(coins.gameObject);
+			Assert.Empty(Boxes());
+			Assert.False(coins.selectImage.enabled);
+			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
+			Assert.DoesNotContain("/addcash", Logged());
+			Assert.Equal(56, MyAccount.Inst.stock.cash);
 
 			// The frame-rate display, placed as a scene holds it, stays with ShowFPS and counts the frames.
 			GameObject fps = new GameObject("Performance", typeof(GUIText), typeof(FrameRate), typeof(MemoryUsage), typeof(Performance));

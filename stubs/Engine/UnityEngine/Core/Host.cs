@@ -79,10 +79,14 @@ namespace UnityEngine
 		{
 			Time.BeginFrame();
 			RunStarts();
-			foreach (MonoBehaviour mb in Running())
-				Messages.Call(mb, "FixedUpdate");
-			Physics.Step();
-			StepCoroutines(Coroutine.Phase.Fixed);
+			// As in Unity, a time scale of 0 (a paused game) runs no fixed step.
+			if (Time.timeScale > 0f)
+			{
+				foreach (MonoBehaviour mb in Running())
+					Messages.Call(mb, "FixedUpdate");
+				Physics.Step();
+				StepCoroutines(Coroutine.Phase.Fixed);
+			}
 			RunStarts();
 			foreach (MonoBehaviour mb in Running())
 				if (mb.started)
