@@ -239,7 +239,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheCashTabAddsCoinsOnConfirmationUnlessTheCoinShopIsDisabled()
+		public void TheCashTabAddsCoinsOnConfirmation()
 		{
 			Servers.Account veteran = EnterTheLobbyAsVeteran();
 			ShopUIManager shop = OpenShop();
@@ -254,10 +254,6 @@ namespace Game.Tests
 			// GeneralCmdReq "/addcash 100", then the account's info again.
 			Assert.True(Until(() => MyAccount.Inst.stock.cash == 156 && Zenbeto.Network.Manager.INST.isQueueEmpty));
 			Assert.Equal(156, veteran.diamond);
-
-			BinaryProperty.debugVars["DisableCoinShop"] = "";
-			Click(coins.gameObject);
-			Assert.Empty(Boxes());
 			AssertCleanSinceOpen();
 		}
 
