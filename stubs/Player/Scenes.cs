@@ -80,6 +80,8 @@ namespace Player
 				body.size = new Vector3(2f, 1.5f, 4f);
 				body.center = new Vector3(0f, 1f, 0f);
 				player.AddComponent<CollisionController>();
+				// The engine's sound, its clip (blank art) as the inspector holds it.
+				player.AddComponent<EngineSoundCon>().clip = new AudioClip();
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
 				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
 				GameObject buddy = new GameObject("Friend");

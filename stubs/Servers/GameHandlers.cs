@@ -647,7 +647,7 @@ namespace Servers
 				["questsuccess"] = cleared == 1 ? 1 : 2,
 				["bonuspoint"] = 0,
 			};
-			c.Res["reward"] = new JObject { ["mito"] = mito, ["cash"] = 0, ["exp"] = exp, ["boxreward"] = new JArray() };
+			c.Res["reward"] = new JObject { ["mito"] = mito, ["cash"] = 0, ["exp"] = exp, ["boxreward"] = PayBoxRewards(c) };
 		}
 		#endregion
 	}

@@ -110,12 +110,15 @@ namespace Game.Tests
 			GoRace();
 			Until(() => false, 0.5f);
 			PauseMenu menu = Object.FindObjectsOfTypeAll(typeof(PauseMenu)).Cast<PauseMenu>().Single(m => m != null);
+			AudioSource engine = PlayerStock.Inst.GetComponent<AudioSource>();
+			Assert.True(engine.isPlaying);
 
-			// Pause: the menu, time stopped, the sound paused; Resume: on again.
+			// Pause: the menu, time stopped, the engine's sound paused (SoundManager); Resume: on again.
 			Click(IngameUIRoot.Inst.GetComponentInChildren<PauseButton>().gameObject);
 			Assert.True(menu.gameObject.activeSelf);
 			Assert.True(Pause.Inst.IsPause);
 			Assert.Equal(0f, Time.timeScale);
+			Assert.False(engine.isPlaying);
 			Vector3 at = PlayerStock.Inst.transform.position;
 			Until(() => false, 0.3f);
 			Assert.Equal(at, PlayerStock.Inst.transform.position);
@@ -123,6 +126,7 @@ namespace Game.Tests
 			Assert.False(menu.gameObject.activeSelf);
 			Assert.False(Pause.Inst.IsPause);
 			Assert.Equal(1f, Time.timeScale);
+			Assert.True(engine.isPlaying);
 
 			// The system's pause (the app sent to the background) pauses by itself.
 			IngameUIRoot.Inst.SendMessage("OnApplicationPause", true);
@@ -145,33 +149,50 @@ namespace Game.Tests
 			Servers.Account a = StartTheRace();
 			GoRace();
 			Until(() => false, 1);
-			Singleton<GameRecord>.Inst.score = 12345;
+			Singleton<GameRecord>.Inst.score = 70000;
 			Singleton<GameRecord>.Inst.distance = 1500;
 			Singleton<GameRecord>.Inst.mito = 30;
+			// The server's boxes for this run: an item and a car.
+			a.boxRewards.Add(new Servers.BoxRec { type = "item", id = "I_play_magnet" });
+			a.boxRewards.Add(new Servers.BoxRec { type = "car", id = "car_sedan01", level = 2 });
 
 			// EndGame (not an abort): its sender is not in the tree, so the test raises it, as the race's end would.
 			EndGame end = EndGame.Instance();
 			end.abort = false;
 			end.Execute();
 			GameResultPanel result = GameResultPanel.Inst;
-			Assert.True(Until(() => result.gameObject.activeSelf && result.closeButton.activeSelf, 20));
+			RewardBoard reward = result.reward.GetComponent<RewardBoard>();
+			Assert.True(Until(() => reward.itemName.text == "Magnet", 20));
 
 			// EndStageReq -> EndStageRes: the stage cleared (its quest, 1,000 m, done), the mito and experience paid.
 			Assert.Equal(2, a.stages.Single(st => st.id == "seoul_easy").state);
 			Assert.Equal(1234 + 30, a.gold);
-			Assert.Equal(123, a.characters[0].exp);
+			Assert.Equal(700, a.characters[0].exp);
 			Assert.Equal(1234 + 30, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
 			Assert.Equal(Define.StageState.Cleared, RALNEZO.Content.Helper.StageHelper.State(Pref.Inst.IStageInst));
 			// The best score and distance kept on the device (Utility.SaveStageRecord).
 			RALNEZO.Content.Flyweight.IStage fly = RALNEZO.Content.Helper.StageHelper.IFlyweight(Pref.Inst.IStageInst);
-			Assert.Equal(12345, Utility.LoadStageRecord(fly, true));
+			Assert.Equal(70000, Utility.LoadStageRecord(fly, true));
 			Assert.Equal(1500, Utility.LoadStageRecord(fly, false));
-			// The boards in order: the mission (succeeded), the score; no level-up, no box to show.
-			Assert.True(result.mission.finished && result.score.finished);
-			Assert.False(result.levelup.gameObject.activeSelf);
+			// 700 experience: level 3 to 4. The boxes' item and car, fetched again (UserItemReq, ListCarReq), are in the bags.
+			Assert.Equal(4, RALNEZO.Content.Instance.MyAccount.Inst.character.stock.level);
+			Assert.True(Until(() => RALNEZO.Content.Instance.Bag.Item.Inst.Get(a.items.Last().gid) != null
+				&& RALNEZO.Content.Instance.Bag.Vehicle.Inst.Get(a.cars.Last().gid) != null, 5));
+			Assert.Equal("I_play_magnet", a.items.Last().id);
+			Assert.Equal(2, RALNEZO.Content.Instance.Bag.Vehicle.Inst.Get(a.cars.Last().gid).stock.level);
+			// The boards in order: the mission (succeeded), the score, the level-up (the new level), the first box's
+			// reward, its cover still on.
+			Assert.True(result.mission.finished && result.score.finished && result.levelup.finished);
 			Assert.True(result.mission.GetComponent<MissionBoard>().succeed.activeSelf);
+			Assert.Equal("4", result.levelup.GetComponent<LevelupBoard>().label.text);
+			Assert.True(reward.gameObject.activeSelf && reward.itemRoot.activeSelf && reward.cover.activeSelf);
+			Assert.False(result.closeButton.activeSelf);
 			Assert.True(Pause.Inst.IsPause);
 
+			// A tap on the cover opens the box; then Close.
+			Click(reward.cover);
+			Assert.False(reward.cover.activeSelf);
+			Assert.True(Until(() => result.closeButton.activeSelf, 5));
 			Click(result.closeButton);
 			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
 			Assert.Empty(Host.Exceptions);
@@ -189,6 +210,15 @@ namespace Game.Tests
 			Until(() => Time.time - t0 >= 2f);
 			Assert.InRange(car.CurMainFuel, 47.5f, 48.5f);
 			Assert.False(warning.gameObject.activeSelf);
+			// A sub-tank (an item's extra fuel, QualityFuel or EmergencyFuel) burns first; the main tank waits.
+			car.MaxSubFuel = car.CurSubFuel = 1f;
+			float main = car.CurMainFuel;
+			t0 = Time.time;
+			Until(() => Time.time - t0 >= 0.5f);
+			Assert.InRange(car.CurSubFuel, 0.4f, 0.6f);
+			Assert.Equal(main, car.CurMainFuel);
+			Assert.True(Until(() => car.CurMainFuel < main, 2));
+			Assert.Equal(0f, car.CurSubFuel);
 
 			// A checkpoint (PlayerPassCheckPoint: the part that raises it in a race is not in the tree) adds
 			// Seoul - Easy's 20 to 30 seconds, less 1 for each checkpoint passed (this first one).
