@@ -80,6 +80,12 @@ namespace Player
 				body.size = new Vector3(2f, 1.5f, 4f);
 				body.center = new Vector3(0f, 1f, 0f);
 				player.AddComponent<CollisionController>();
+				// The car's pivot: its trigger meets the cells' gates (PivotController raises PlayerPassCell).
+				GameObject pivot = Child(player, "Pivot");
+				pivot.layer = player.layer;
+				BoxCollider pivotBox = pivot.AddComponent<BoxCollider>();
+				pivotBox.isTrigger = true;
+				pivot.AddComponent<PivotController>().carType = Define.Car.Player;
 				// The engine's sound, its clip (blank art) as the inspector holds it.
 				player.AddComponent<EngineSoundCon>().clip = new AudioClip();
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
