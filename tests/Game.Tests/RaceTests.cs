@@ -279,18 +279,43 @@ namespace Game.Tests
 		{
 			StartTheRace();
 			GoRace();
-			// Traffic is deployed on the cells ahead once the race has run a few seconds.
+			// The player's car marks a danger zone around its body (DangerousArea), wider than the body and following it.
+			DangerousArea danger = Object.FindObjectsOfType<DangerousArea>().Single();
+			Transform body = PlayerStock.Inst.transform.Find("Geometry/Body").GetChild(0);
+			Assert.Same(body, danger.owner);
+			Assert.Equal(LayerMask.NameToLayer("DangerousArea"), danger.gameObject.layer);
+			Assert.True(danger.GetComponent<BoxCollider>().isTrigger);
+			Assert.Equal(new Vector3(6f, 1.5f, 8.4f), danger.GetComponent<BoxCollider>().size);
+
+			// Traffic is deployed on the cells ahead once the race has run a few seconds, at the traffic's top speed
+			// (TrafficStock), and dodges: a car that the player (or another car) would hit slides half a lane aside (Reactor).
 			Traffic car = null;
 			Assert.True(Until(() => (car = Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform)) != null, 30));
 			Assert.Equal(LayerMask.NameToLayer("Traffic"), car.gameObject.layer);
+			TrafficStock stock = car.GetComponent<TrafficStock>();
+			Assert.Equal(Utility.KMH2MSec(60f), stock.curSpeed, 3);
+			Assert.False(stock.dead);
+			Assert.True(Until(() => Object.FindObjectsOfType<Reactor>().Any(r => r.enabled && r.shiftDist != 0f), 30));
+			Assert.Equal(danger.transform.position, body.position);
 
 			// The car drifts into the player's lane just ahead: the bodies meet, PlayerCollision follows.
-			Until(() => false, 1);
+			car = Object.FindObjectsOfType<Traffic>().First(t => t.transform.parent != TrafficManager.Inst.transform);
+			stock = car.GetComponent<TrafficStock>();
 			float speed = PlayerStock.Inst.curSpeed;
 			Transform player = PlayerStock.Inst.transform;
 			car.transform.position = player.position + player.forward * 2f;
 			Assert.True(Until(() => Singleton<GameRecord>.Inst.crashcnt > 0, 2));
 			Assert.True(PlayerStock.Inst.curSpeed < speed);
+			// The hit car crashes (VehicleCrash): it stops dodging, slides and spins away, and after 5 s goes back to the pool.
+			Assert.True(stock.dead);
+			Assert.True(car.GetComponent<VehicleCrash>().enabled);
+			Assert.False(car.GetComponent<Reactor>().enabled);
+			Quaternion turned = car.transform.rotation;
+			Host.Frame();
+			Assert.NotEqual(turned, car.transform.rotation);
+			Assert.True(Until(() => car.transform.parent == TrafficManager.Inst.transform, 6));
+			Assert.False(car.gameObject.activeSelf);
+			Assert.Null(car.GetComponent<VehicleCrash>());
 			Assert.Empty(Host.Exceptions);
 		}
 	}
