@@ -89,6 +89,8 @@ namespace Game.Tests
 			Input.SetTouches();
 			Until(() => false, 1);
 			Assert.True(Vector3.Distance(start, PlayerStock.Inst.transform.position) > 10f);
+			// Through the next cell's entrance gate (the car's pivot, PivotController), that cell is the car's.
+			Assert.True(Until(() => PlayerStock.Inst.cell.index > 1, 5));
 			// The chase camera keeps close behind the car.
 			Assert.InRange(Vector3.Distance(Camera.main.transform.position, PlayerStock.Inst.transform.position), 1f, 30f);
 			// A cinematic shot (CinematicCamActions; what plays one is not in the tree) hides the in-game UI while it runs.
@@ -132,6 +134,7 @@ namespace Game.Tests
 			IngameUIRoot.Inst.SendMessage("OnApplicationPause", true);
 			Assert.True(Pause.Inst.IsPause);
 			Assert.True(menu.gameObject.activeSelf);
+			Assert.False(engine.isPlaying);
 
 			// Abort: "All progress will be lost", then the lobby; the run is not sent.
 			Click(menu.transform.Find("Abort").gameObject);
