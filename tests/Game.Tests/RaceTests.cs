@@ -73,6 +73,8 @@ namespace Game.Tests
 			Input.SetTouches();
 			Until(() => false, 1);
 			Assert.True(Vector3.Distance(start, PlayerStock.Inst.transform.position) > 10f);
+			// Through the next cell's entrance gate (the car's pivot, PivotController), that cell is the car's.
+			Assert.True(Until(() => PlayerStock.Inst.cell.index > 1, 5));
 			// The chase camera keeps close behind the car.
 			Assert.InRange(Vector3.Distance(Camera.main.transform.position, PlayerStock.Inst.transform.position), 1f, 30f);
 			// A cinematic shot (CinematicCamActions; what plays one is not in the tree) hides the in-game UI while it runs.
@@ -94,12 +96,15 @@ namespace Game.Tests
 			GoRace();
 			Until(() => false, 0.5f);
 			PauseMenu menu = Object.FindObjectsOfTypeAll(typeof(PauseMenu)).Cast<PauseMenu>().Single(m => m != null);
+			AudioSource engine = PlayerStock.Inst.GetComponent<AudioSource>();
+			Assert.True(engine.isPlaying);
 
-			// Pause: the menu, time stopped, the sound paused; Resume: on again.
+			// Pause: the menu, time stopped, the engine's sound paused (SoundManager); Resume: on again.
 			Click(IngameUIRoot.Inst.GetComponentInChildren<PauseButton>().gameObject);
 			Assert.True(menu.gameObject.activeSelf);
 			Assert.True(Pause.Inst.IsPause);
 			Assert.Equal(0f, Time.timeScale);
+			Assert.False(engine.isPlaying);
 			Vector3 at = PlayerStock.Inst.transform.position;
 			Until(() => false, 0.3f);
 			Assert.Equal(at, PlayerStock.Inst.transform.position);
@@ -107,11 +112,13 @@ namespace Game.Tests
 			Assert.False(menu.gameObject.activeSelf);
 			Assert.False(Pause.Inst.IsPause);
 			Assert.Equal(1f, Time.timeScale);
+			Assert.True(engine.isPlaying);
 
 			// The system's pause (the app sent to the background) pauses by itself.
 			IngameUIRoot.Inst.SendMessage("OnApplicationPause", true);
 			Assert.True(Pause.Inst.IsPause);
 			Assert.True(menu.gameObject.activeSelf);
+			Assert.False(engine.isPlaying);
 
 			// Abort: "All progress will be lost", then the lobby; the run is not sent.
 			Click(menu.transform.Find("Abort").gameObject);
@@ -129,33 +136,50 @@ namespace Game.Tests
 			Servers.Account a = StartTheRace();
 			GoRace();
 			Until(() => false, 1);
-			Singleton<GameRecord>.Inst.score = 12345;
+			Singleton<GameRecord>.Inst.score = 70000;
 			Singleton<GameRecord>.Inst.distance = 1500;
 			Singleton<GameRecord>.Inst.mito = 30;
+			// The server's boxes for this run: an item and a car.
+			a.boxRewards.Add(new Servers.BoxRec { type = "item", id = "I_play_magnet" });
+			a.boxRewards.Add(new Servers.BoxRec { type = "car", id = "car_sedan01", level = 2 });
 
 			// EndGame (not an abort): its sender is not in the tree, so the test raises it, as the race's end would.
 			EndGame end = EndGame.Instance();
 			end.abort = false;
 			end.Execute();
 			GameResultPanel result = GameResultPanel.Inst;
-			Assert.True(Until(() => result.gameObject.activeSelf && result.closeButton.activeSelf, 20));
+			RewardBoard reward = result.reward.GetComponent<RewardBoard>();
+			Assert.True(Until(() => reward.itemName.text == "Magnet", 20));
 
 			// EndStageReq -> EndStageRes: the stage cleared (its quest, 1,000 m, done), the mito and experience paid.
 			Assert.Equal(2, a.stages.Single(st => st.id == "seoul_easy").state);
 			Assert.Equal(1234 + 30, a.gold);
-			Assert.Equal(123, a.characters[0].exp);
+			Assert.Equal(700, a.characters[0].exp);
 			Assert.Equal(1234 + 30, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
 			Assert.Equal(Define.StageState.Cleared, RALNEZO.Content.Helper.StageHelper.State(Pref.Inst.IStageInst));
 			// The best score and distance kept on the device (Utility.SaveStageRecord).
 			RALNEZO.Content.Flyweight.IStage fly = RALNEZO.Content.Helper.StageHelper.IFlyweight(Pref.Inst.IStageInst);
-			Assert.Equal(12345, Utility.LoadStageRecord(fly, true));
+			Assert.Equal(70000, Utility.LoadStageRecord(fly, true));
 			Assert.Equal(1500, Utility.LoadStageRecord(fly, false));
-			// The boards in order: the mission (succeeded), the score; no level-up, no box to show.
-			Assert.True(result.mission.finished && result.score.finished);
-			Assert.False(result.levelup.gameObject.activeSelf);
+			// 700 experience: level 3 to 4. The boxes' item and car, fetched again (UserItemReq, ListCarReq), are in the bags.
+			Assert.Equal(4, RALNEZO.Content.Instance.MyAccount.Inst.character.stock.level);
+			Assert.True(Until(() => RALNEZO.Content.Instance.Bag.Item.Inst.Get(a.items.Last().gid) != null
+				&& RALNEZO.Content.Instance.Bag.Vehicle.Inst.Get(a.cars.Last().gid) != null, 5));
+			Assert.Equal("I_play_magnet", a.items.Last().id);
+			Assert.Equal(2, RALNEZO.Content.Instance.Bag.Vehicle.Inst.Get(a.cars.Last().gid).stock.level);
+			// The boards in order: the mission (succeeded), the score, the level-up (the new level), the first box's
+			// reward, its cover still on.
+			Assert.True(result.mission.finished && result.score.finished && result.levelup.finished);
 			Assert.True(result.mission.GetComponent<MissionBoard>().succeed.activeSelf);
+			Assert.Equal("4", result.levelup.GetComponent<LevelupBoard>().label.text);
+			Assert.True(reward.gameObject.activeSelf && reward.itemRoot.activeSelf && reward.cover.activeSelf);
+			Assert.False(result.closeButton.activeSelf);
 			Assert.True(Pause.Inst.IsPause);
 
+			// A tap on the cover opens the box; then Close.
+			Click(reward.cover);
+			Assert.False(reward.cover.activeSelf);
+			Assert.True(Until(() => result.closeButton.activeSelf, 5));
 			Click(result.closeButton);
 			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
 			Assert.Empty(Host.Exceptions);
@@ -173,6 +197,15 @@ namespace Game.Tests
 			Until(() => Time.time - t0 >= 2f);
 			Assert.InRange(car.CurMainFuel, 47.5f, 48.5f);
 			Assert.False(warning.gameObject.activeSelf);
+			// A sub-tank (an item's extra fuel, QualityFuel or EmergencyFuel) burns first; the main tank waits.
+			car.MaxSubFuel = car.CurSubFuel = 1f;
+			float main = car.CurMainFuel;
+			t0 = Time.time;
+			Until(() => Time.time - t0 >= 0.5f);
+			Assert.InRange(car.CurSubFuel, 0.4f, 0.6f);
+			Assert.Equal(main, car.CurMainFuel);
+			Assert.True(Until(() => car.CurMainFuel < main, 2));
+			Assert.Equal(0f, car.CurSubFuel);
 
 			// A checkpoint (PlayerPassCheckPoint: the part that raises it in a race is not in the tree) adds
 			// Seoul - Easy's 20 to 30 seconds, less 1 for each checkpoint passed (this first one).
@@ -202,6 +235,25 @@ namespace Game.Tests
 			GameRecord record = Singleton<GameRecord>.Inst;
 			Assert.True(record.distance > 10);
 			Assert.True(record.score > 0);
+
+			// The drift swipes' judgements (DriftInput, as UIDriveDrift raises them): each counted, a perfect one's 800
+			// points flying up to the counter (MovingScore).
+			long before = record.score;
+			foreach (Define.UserInput judged in new[] { Define.UserInput.BadDrift, Define.UserInput.NormalDrift, Define.UserInput.PerfectDrift })
+			{
+				DriftInput swipe = DriftInput.Instance();
+				swipe.input = judged;
+				swipe.Execute();
+			}
+			Assert.Equal(new[] { 1, 1, 1 }, new[] { record.driftcntbad, record.driftcntgood, record.driftcntperfect });
+			Assert.InRange(record.score - before, GameRecord.Point.onGoodDrift + 800, GameRecord.Point.onGoodDrift + 810);
+			MovingScore flying = IngameUIRoot.Inst.GetComponentInChildren<MovingScore>();
+			Assert.Contains(flying.GetComponentsInChildren<MovingWidget>(), w => w.GetComponent<UILabel>().text == "800");
+			// The perfect drift, driven through the next drift zone, makes a combo; the combo runs out after 2 s
+			// without another, and its best is kept.
+			Assert.True(Until(() => record.totalComboCount == 1, 30));
+			Assert.True(Until(() => record.bestComboCount == 1, 5));
+			Assert.Equal(0, PlayerStock.Inst.CurComboCount);
 			// Paused, the score holds still while the counter reaches it.
 			Click(IngameUIRoot.Inst.GetComponentInChildren<PauseButton>().gameObject);
 			Until(() => false, 1.5f);
@@ -214,18 +266,43 @@ namespace Game.Tests
 		{
 			StartTheRace();
 			GoRace();
-			// Traffic is deployed on the cells ahead once the race has run a few seconds.
+			// The player's car marks a danger zone around its body (DangerousArea), wider than the body and following it.
+			DangerousArea danger = Object.FindObjectsOfType<DangerousArea>().Single();
+			Transform body = PlayerStock.Inst.transform.Find("Geometry/Body").GetChild(0);
+			Assert.Same(body, danger.owner);
+			Assert.Equal(LayerMask.NameToLayer("DangerousArea"), danger.gameObject.layer);
+			Assert.True(danger.GetComponent<BoxCollider>().isTrigger);
+			Assert.Equal(new Vector3(6f, 1.5f, 8.4f), danger.GetComponent<BoxCollider>().size);
+
+			// Traffic is deployed on the cells ahead once the race has run a few seconds, at the traffic's top speed
+			// (TrafficStock), and dodges: a car that the player (or another car) would hit slides half a lane aside (Reactor).
 			Traffic car = null;
 			Assert.True(Until(() => (car = Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform)) != null, 30));
 			Assert.Equal(LayerMask.NameToLayer("Traffic"), car.gameObject.layer);
+			TrafficStock stock = car.GetComponent<TrafficStock>();
+			Assert.Equal(Utility.KMH2MSec(60f), stock.curSpeed, 3);
+			Assert.False(stock.dead);
+			Assert.True(Until(() => Object.FindObjectsOfType<Reactor>().Any(r => r.enabled && r.shiftDist != 0f), 30));
+			Assert.Equal(danger.transform.position, body.position);
 
 			// The car drifts into the player's lane just ahead: the bodies meet, PlayerCollision follows.
-			Until(() => false, 1);
+			car = Object.FindObjectsOfType<Traffic>().First(t => t.transform.parent != TrafficManager.Inst.transform);
+			stock = car.GetComponent<TrafficStock>();
 			float speed = PlayerStock.Inst.curSpeed;
 			Transform player = PlayerStock.Inst.transform;
 			car.transform.position = player.position + player.forward * 2f;
 			Assert.True(Until(() => Singleton<GameRecord>.Inst.crashcnt > 0, 2));
 			Assert.True(PlayerStock.Inst.curSpeed < speed);
+			// The hit car crashes (VehicleCrash): it stops dodging, slides and spins away, and after 5 s goes back to the pool.
+			Assert.True(stock.dead);
+			Assert.True(car.GetComponent<VehicleCrash>().enabled);
+			Assert.False(car.GetComponent<Reactor>().enabled);
+			Quaternion turned = car.transform.rotation;
+			Host.Frame();
+			Assert.NotEqual(turned, car.transform.rotation);
+			Assert.True(Until(() => car.transform.parent == TrafficManager.Inst.transform, 6));
+			Assert.False(car.gameObject.activeSelf);
+			Assert.Null(car.GetComponent<VehicleCrash>());
 			Assert.Empty(Host.Exceptions);
 		}
 	}
