@@ -25,6 +25,7 @@ namespace RALNEZO {
 
 		void OnEnable() {
 			PerfectDrift.Register(this);
+			DriftInput.Register(this);
 			BoostWarmUp.Register(this);
 			BoostStart.Register(this);
 
@@ -33,6 +34,7 @@ namespace RALNEZO {
 
 		void OnDisable() {
 			PerfectDrift.Unregister(this);
+			DriftInput.Unregister(this);
 			BoostWarmUp.Unregister(this);
 			BoostStart.Unregister(this);
 

@@ -7,7 +7,7 @@ using FSM = RALNEZO.FSM;
 
 namespace Player
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public const string First = "Launcher";
 
