@@ -7,7 +7,7 @@ using FSM = RALNEZO.FSM;
 
 namespace Player
 {
-	public static partial class Scenes
+	public static class Scenes
 	{
 		public const string First = "Launcher";
 
