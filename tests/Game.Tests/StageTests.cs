@@ -14,23 +14,30 @@ namespace Game.Tests
 	// the Ingame scene), the boss panel.
 	public class StageTests : GameTest
 	{
-		// The lobby of a returning account with the event stages the server runs: the first one open, the second
-		// behind it.
+		// The lobby of a returning account with two other players (the strangers who may help) and the event stages
+		// the server runs: the first one open, the second behind it.
 		Servers.Account EnterTheLobbyWithEvents(Action<Servers.Account> more = null)
 		{
 			StartUpToTheRefusal();
 			Servers.Account a = Veteran();
+			foreach (string nickname in new[] { "Helper", "Rival" })
+			{
+				Servers.Account other = server.State.Create();
+				other.nickname = nickname;
+				other.characters.Add(new Servers.CharacterRec { id = "ch_miki", level = 5 });
+				other.curcharacter = "ch_miki";
+			}
 			server.State.EventStages.Add(EventStage("ev_seoul_night", "ev_seoul", "Seoul Night Event", ""));
-			server.State.EventStages.Add(EventStage("ev_japan_night", "ev_japan", "Tokyo Night Event", "ev_seoul_night"));
+			server.State.EventStages.Add(EventStage("ev_japan_night", "ev_japan", "Tokyo Night Event", "ev_seoul_night", 5));
 			more?.Invoke(a);
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
 			return a;
 		}
 
-		static JObject EventStage(string id, string nation, string nationName, string required)
+		static JObject EventStage(string id, string nation, string nationName, string required, long stamina = 1)
 		{
-			return new JObject { ["id"] = id, ["nationid"] = nation, ["nationname"] = nationName, ["stamina"] = 1, ["support"] = 1,
+			return new JObject { ["id"] = id, ["nationid"] = nation, ["nationname"] = nationName, ["stamina"] = stamina, ["support"] = 1,
 				["req_clear_id"] = required, ["questid"] = "q_score_5000", ["reward"] = "{\"mito\":100}" };
 		}
 
@@ -129,6 +136,115 @@ namespace Game.Tests
 			Assert.True(Until(() => Boxes().Length == 1));
 			Assert.Equal("Select a vehicle to start.", Boxes().Single().message.text);
 			Assert.False(StagePanel().gameObject.activeSelf);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheBossButtonOpensTheBossPanelAndItsCloseButtonClosesIt()
+		{
+			EnterTheLobbyAsVeteran();
+			BossUIManager boss = Object.FindObjectsOfTypeAll(typeof(BossUIManager)).Cast<BossUIManager>().Single();
+			Assert.False(boss.gameObject.activeSelf);
+
+			Click(Object.FindObjectOfType<BossButtonClick>().gameObject);
+			Assert.True(boss.gameObject.activeSelf);
+			Assert.Same(boss, DCPanel.currentPanel);
+			Click(boss.GetComponentInChildren<BossButton>().gameObject);
+			Assert.False(boss.gameObject.activeSelf);
+			Assert.Null(DCPanel.currentPanel);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void APlayerPicksAHelperAndItemsAndStartsTheRaceWhichWaitsAtItsStart()
+		{
+			Servers.Account a = EnterTheLobbyWithEvents(me =>
+			{
+				server.State.StageStamina["seoul_easy"] = 1;
+				server.State.ItemPrices["I_cs_startfuel"] = 100;
+			});
+			OpenTheStages();
+			Click(Find("NormalWorld/seoul/Button"));
+			Click(NormalStages()[0].gameObject);
+
+			// The equipment page: the stage's mission, the stranger as a helper, the four usable items (the turbo held).
+			RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment equipment = Find("Equipment").GetComponent<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
+			Assert.True(equipment.gameObject.activeSelf);
+			Assert.Equal("1,000 m", equipment.mission.distanceLabel.text);
+			Servers.Account helper = server.State.ByNickname("Helper");
+			HelperNode[] nodes = equipment.grid.GetComponentsInChildren<HelperNode>();
+			Assert.Equal(new[] { "Helper", "Rival" }, nodes.Select(n => n.nameLB.text).OrderBy(n => n));
+			HelperNode node = nodes.Single(n => n.nameLB.text == "Helper");
+			Assert.Equal("1/3", equipment.usableItem1.lbStack.text);
+			Assert.Equal("100", equipment.usableItem2.lbMito.text);
+
+			Click(node.gameObject);
+			Click(equipment.usableItem1.gameObject);
+			Click(equipment.usableItem2.gameObject);
+			Assert.True(node.checkBox.activeSelf);
+			Click(equipment.startButton);
+
+			// StartStageReq -> StartStageRes: the stamina, the turbo and the start fuel's price taken; the Ingame scene.
+			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
+			Assert.Equal(3, a.stamina);
+			Assert.Equal(1234 - 100, a.gold);
+			Assert.Equal(2, a.items.Single(i => i.id == "I_cs_turbo").stack);
+			Assert.True(a.helpDates.ContainsKey(helper.UserNo));
+			Assert.Equal(3, RALNEZO.Content.Instance.MyAccount.Inst.stock.stamina);
+			Assert.Equal(1234 - 100, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
+			Assert.Equal(new[] { "I_cs_turbo", "I_cs_startfuel" }, Pref.Inst.UsableItems);
+			Assert.Equal(helper.UserNo, Pref.Inst.RaceBuddy);
+
+			// The race waits at its start: the player's car built with its model, standing; the two items on the HUD.
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null));
+			Assert.Equal("car_hatch01", PlayerStock.Inst.PrefabName);
+			Assert.Equal(1, PlayerStock.Inst.transform.Find("Geometry/Body").childCount);
+			Assert.False(PlayerStock.Inst.drive);
+			Assert.Equal(0f, PlayerStock.Inst.curSpeed);
+			Assert.Equal(new[] { "I_cs_startfuel", "I_cs_turbo" }, Object.FindObjectsOfType<UIIngameUsableItem>()
+				.Select(i => i.GetComponent<UISprite>().spriteName).OrderBy(n => n));
+			Assert.DoesNotContain("UI Load failed : [Prefab/UI/00InGamePlay", Logged());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TooLittleStaminaStopsTheStartAndAnEventReplayCostsACashAfterAConfirmation()
+		{
+			Servers.Account a = EnterTheLobbyWithEvents(me => me.eventStages.Add(new Servers.StageRec { id = "ev_seoul_night", state = 2 }));
+			server.State.StageStamina["ev_seoul_night"] = 1;
+			OpenTheStages();
+			Click(Find("NormalWorld/Switch"));
+			Host.Frame();
+			RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment equipment = Find("Equipment").GetComponent<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
+
+			// Tokyo Night needs 5 stamina; the account has 4.
+			Click(Find("EventWorld/ev_japan/Button"));
+			Click(Find("Nation/Grid").GetComponentInChildren<UIEventStageWidget>().gameObject);
+			Click(equipment.startButton);
+			Assert.Equal("Not enough stamina.", Boxes().Single().message.text);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => Boxes().Length == 0));
+			Assert.Null(IngameUIRoot.Inst);
+
+			// Seoul Night, played before: its locker asks, the start asks again, then 1 cash and the stamina go.
+			Click(equipment.transform.Find("Back").gameObject);
+			Click(Find("Nation/Close"));
+			Host.Frame();
+			Click(Find("EventWorld/ev_seoul/Button"));
+			UIEventStageWidget replay = Find("Nation/Grid").GetComponentInChildren<UIEventStageWidget>();
+			Assert.True(replay.uiLocker.activeSelf);
+			Click(replay.uiLocker);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => Boxes().Length == 0));
+			Assert.True(equipment.gameObject.activeSelf);
+			Click(equipment.startButton);
+			Assert.Equal("Starting game will requires 1Cash and Stamina. Start Game?", Boxes().Single().message.text);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
+			Assert.Equal(55, a.diamond);
+			Assert.Equal(3, a.stamina);
+			Assert.Equal(55, RALNEZO.Content.Instance.MyAccount.Inst.stock.cash);
+			Assert.Equal(3, RALNEZO.Content.Instance.MyAccount.Inst.stock.stamina);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
