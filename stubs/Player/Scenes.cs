@@ -64,7 +64,7 @@ namespace Player
 				buddy.AddComponent<Rigidbody>();
 				buddy.AddComponent<FriendStock>();
 				Child(buddy, "FX");
-				Child(buddy, "Geometry");
+				Child(Child(buddy, "Geometry"), "Body");
 				buddy.AddComponent<Friend>();
 				buddy.SetActive(true);
 				Root("CellManager", typeof(CellManager));
