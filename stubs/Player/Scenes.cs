@@ -54,9 +54,17 @@ namespace Player
 			// each of which sets its Inst in Awake.
 			Host.RegisterScene("Ingame", () =>
 			{
-				Root("IngameUIRoot", typeof(UIRoot), typeof(IngameUIRoot));
+				// The UI root's camera sees the UI layer, from its near plane in front of the panels to its far plane.
+				Camera ui = Child(Root("IngameUIRoot", typeof(UIRoot), typeof(IngameUIRoot)), "Camera").AddComponent<Camera>();
+				ui.orthographic = true;
+				ui.orthographicSize = 1f;
+				ui.nearClipPlane = -10f;
+				ui.farClipPlane = 10f;
+				ui.cullingMask = 1 << 5;
+				ui.gameObject.AddComponent<UICamera>();
 				GameObject player = Root("Player", typeof(Rigidbody), typeof(PlayerStock), typeof(RALNEZO.Player), typeof(MoveController),
-					typeof(FuelController), typeof(WheelGeom), typeof(NeonController));
+					typeof(FuelController), typeof(WheelGeom), typeof(NeonController), typeof(AccelPedalController));
+				player.tag = "SYS_Player";
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
 				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
 				GameObject buddy = new GameObject("Friend");
@@ -79,6 +87,7 @@ namespace Player
 				Child(boxes, "RecycleBinRandBox");
 				Child(boxes, "RecycleBinCoinBox");
 				boxes.AddComponent<RandomBoxManager>();
+				Root("UserInterface", typeof(UserInterface));
 				Root("Booster", typeof(BoosterController));
 				Root("Combo", typeof(ComboController));
 				foreach (Type holder in new[] { typeof(FXFactory), typeof(FXManager) })
@@ -88,7 +97,22 @@ namespace Player
 						Child(fx.transform.Find("FX") ?? Child(fx, "FX").transform, part);
 					fx.AddComponent(holder);
 				}
-				Root("Weather", typeof(WeatherControl));
+				// The main camera, with the weather under it: the presets (Weather) and the controls WeatherControl
+				// collects from its children; rain and snow hang on the camera.
+				GameObject cam = Root("Main Camera", typeof(Camera), typeof(LensFlare));
+				cam.tag = "MainCamera";
+				Root("Clear", typeof(WeatherSky), typeof(WeatherLandmark), typeof(WeatherAmbient), typeof(WeatherLight), typeof(WeatherHeadLight),
+					typeof(WeatherFog), typeof(WeatherSnow), typeof(WeatherRain), typeof(WeatherTrack), typeof(Weather)).transform.parent = cam.transform;
+				Child(cam, "Light").AddComponent<Light>().gameObject.AddComponent<LightControl>();
+				GameObject headlight = Child(cam, "Headlight");
+				Child(headlight, "Light").AddComponent<Light>();
+				headlight.AddComponent<HeadlightControl>();
+				Child(cam, "Sky").AddComponent<MeshRenderer>().sharedMaterial = new Material();
+				cam.transform.Find("Sky").gameObject.AddComponent<SkyControl>();
+				Child(cam, "Landmark").AddComponent<LandmarkControl>();
+				Child(cam, "Rain").AddComponent<RainControl>();
+				Child(cam, "Snow").AddComponent<SnowControl>();
+				cam.AddComponent<WeatherControl>();
 				Root("DepthManager", typeof(DepthManager));
 				Root("RTCamera", typeof(Camera), typeof(RTCamera));
 				Root("CarVisualSetting", typeof(CarVisualSetting));
