@@ -65,6 +65,8 @@ namespace Player
 				GameObject player = Root("Player", typeof(Rigidbody), typeof(PlayerStock), typeof(RALNEZO.Player), typeof(MoveController),
 					typeof(FuelController), typeof(WheelGeom), typeof(NeonController), typeof(AccelPedalController));
 				player.tag = "SYS_Player";
+				// The car's booster flames, which start the boost once they burn (BoostWarmUp, then BoostStart).
+				player.AddComponent<BoosterVFX>();
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
 				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
 				GameObject buddy = new GameObject("Friend");

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RALNEZO;
+using RALNEZO.UI.Lobby.Stage.Nation;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+	// Jobs 56-60 and 63: what the player meets in a race started from the lobby (Seoul - Easy): drifts, boosters, the
+	// usable items and abilities, coins and item boxes, the HUV chase and the race buddy.
+	public class RacePlayTests : GameTest
+	{
+		// From the lobby: the Stage button, Seoul, its first stage; the helper (one of the other players, with a car)
+		// and the usable items (their slots on the equipment page, 1 to 4) picked; Start; until the track is laid, then
+		// the engine starts (EngineStart, which the intro that would raise it, not in the tree, leaves to the test).
+		Servers.Account StartARace(string helper, params int[] items)
+		{
+			StartUpToTheRefusal();
+			Servers.Account a = Veteran();
+			OtherPlayers("Helper", "Rival");
+			Servers.Account buddy = server.State.ByNickname("Helper");
+			buddy.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_hatch01", level = 1 });
+			buddy.curcar = buddy.cars[0].gid;
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			Click(Object.FindObjectOfType<StageButtonClick>().gameObject);
+			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty && Object.FindObjectOfType<StageUIManager>() != null));
+			Transform panel = Object.FindObjectOfType<StageUIManager>().transform;
+			Click(panel.Find("NormalWorld/seoul/Button").gameObject);
+			Click(panel.Find("Nation/Grid").GetComponentsInChildren<UINormalStageWidget>()[0].gameObject);
+			var equipment = panel.GetComponentInChildren<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
+			if (helper != null)
+				Click(equipment.grid.GetComponentsInChildren<HelperNode>().Single(n => n.nameLB.text == helper).gameObject);
+			foreach (int i in items)
+				Click(new[] { equipment.usableItem1, equipment.usableItem2, equipment.usableItem3, equipment.usableItem4 }[i - 1].gameObject);
+			Click(equipment.startButton);
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null, 20));
+			Assert.True(Until(() => !WeatherControl.Inst.enabled && CellManager.Inst.GetCell(2) != null, 5));
+			return a;
+		}
+
+		static void StartTheEngine()
+		{
+			Singleton<SimplePool<EngineStart>>.Inst.Create().Execute();
+			Host.Frame();
+		}
+
+		// The events of the given types the game raises from now on, in order.
+		sealed class Heard : EventManager.IHandler
+		{
+			public readonly List<EventManager.IEvent> events = new List<EventManager.IEvent>();
+			public readonly List<string> names = new List<string>();
+
+			public Heard(params Type[] types)
+			{
+				foreach (Type t in types)
+					Singleton<EventManager>.Inst.Register(t, this);
+			}
+
+			public void OnEvent(EventManager.IEvent e)
+			{
+				names.Add(e.GetType().Name + (e is BoostStart s ? "." + s.type : e is BoostWarmUp w ? "." + w.type : ""));
+			}
+		}
+
+		static T Hud<T>(string path) where T : Component
+		{
+			return IngameUIRoot.Inst.transform.Find("IngameUI.prefab/" + path).GetComponent<T>();
+		}
+
+		[Fact]
+		public void TheRaceBuddyPickedBeforeTheStartIsCalledInAndDrivesAlongsideWithTheirFace()
+		{
+			StartARace("Helper");
+			Servers.Account helper = server.State.ByNickname("Helper");
+
+			// UserInfo2Req{infouserno} -> the helper's profile: their car built, waiting off the road.
+			RALNEZO.Friend friend = RALNEZO.Friend.Inst;
+			Assert.True(Until(() => friend.transform.Find("Geometry/Body").childCount == 1));
+			Assert.Equal(helper.nickname, ((RALNEZO.Content.Instance.OtherAccount)friend.buddy).stock.nickName);
+			Assert.False(friend.gameObject.activeSelf);
+
+			// The engine starts: the call button slides in; the player taps it.
+			UICallFriend call = Hud<UICallFriend>("CallFriend");
+			StartTheEngine();
+			Until(() => false, 1);
+			Assert.Equal(1f, call.GetComponent<TweenTransform>().tweenFactor);
+			Click(call.gameObject);
+			Until(() => false, 1);
+
+			// The buddy drives beside the player; the button slides out; their face floats over their car.
+			Assert.True(friend.gameObject.activeSelf);
+			Assert.Equal(0f, call.GetComponent<TweenTransform>().tweenFactor);
+			Assert.InRange(Vector3.Distance(friend.transform.position, PlayerStock.Inst.transform.position), 1f, 40f);
+			UIIngameFriendIcon icon = Hud<UIIngameFriendIcon>("FriendIcon");
+			Assert.True(icon.gameObject.activeSelf);
+			Assert.Equal("ch_miki", icon.charIcon.mainTexture.name);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+}
