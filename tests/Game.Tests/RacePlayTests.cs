@@ -100,5 +100,50 @@ namespace Game.Tests
 			Assert.Equal("ch_miki", icon.charIcon.mainTexture.name);
 			Assert.Empty(Host.Exceptions);
 		}
+
+		[Fact]
+		public void TheItemsTakenIntoTheRaceAreUsedAsTheEngineStarts()
+		{
+			// The start fuel (slot 2) and the booster charge (slot 3), bought on the equipment page.
+			StartARace(null, 2, 3);
+			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostChanged));
+			UIIngameUsableItem[] slots = Object.FindObjectsOfType<UIIngameUsableItem>();
+			Assert.Equal(new[] { "I_cs_boostercharge", "I_cs_startfuel" }, slots.Select(i => i.GetComponent<UISprite>().spriteName).OrderBy(n => n));
+			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
+
+			StartTheEngine();
+
+			// Each ability runs once: 30% of the booster gauge, 10 s of spare fuel; each slot rises and fades away.
+			Assert.Equal(new[] { "BoostChanged", "PlayerAbilityExecuted", "PlayerAbilityExecuted" }, heard.names.OrderBy(n => n));
+			Assert.Equal(30f, PlayerStock.Inst.CurBooster);
+			Assert.Equal(10f, PlayerStock.Inst.MaxSubFuel);
+			Assert.All(slots, slot => Assert.NotNull(slot.GetComponent<TweenAlpha>()));
+			Assert.True(Until(() => slots.All(slot => slot == null), 5));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheBoosterBurnsTheGaugeAndSpeedsTheCarUpUntilItIsEmpty()
+		{
+			StartARace(null, 3);
+			StartTheEngine();
+			Until(() => false, 1);
+			Heard heard = new Heard(typeof(BoostWarmUp), typeof(BoostStart), typeof(BoostEnd));
+
+			// The manual booster, as the booster button (not in the tree) would start it: the flames warm up, then burn.
+			BoostWarmUp warm = BoostWarmUp.Instance();
+			warm.type = Define.BoosterType.Manual;
+			warm.Execute();
+			Assert.True(Until(() => PlayerStock.Inst.IsInBooster, 2));
+			Host.Frames(10);
+			Assert.True(PlayerStock.Inst.AddBoostSpeed > 0f);
+			Assert.InRange(PlayerStock.Inst.CurBooster, 0.01f, 29.99f);
+
+			// The gauge of 30 burns out; the boost ends and its bonus falls away.
+			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 10));
+			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
+			Assert.Equal(new[] { "BoostWarmUp.Manual", "BoostStart.Manual", "BoostEnd" }, heard.names);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }
