@@ -148,6 +148,10 @@ namespace Game.Tests
 			Assert.Equal(123, a.characters[0].exp);
 			Assert.Equal(1234 + 30, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
 			Assert.Equal(Define.StageState.Cleared, RALNEZO.Content.Helper.StageHelper.State(Pref.Inst.IStageInst));
+			// The best score and distance kept on the device (Utility.SaveStageRecord).
+			RALNEZO.Content.Flyweight.IStage fly = RALNEZO.Content.Helper.StageHelper.IFlyweight(Pref.Inst.IStageInst);
+			Assert.Equal(12345, Utility.LoadStageRecord(fly, true));
+			Assert.Equal(1500, Utility.LoadStageRecord(fly, false));
 			// The boards in order: the mission (succeeded), the score; no level-up, no box to show.
 			Assert.True(result.mission.finished && result.score.finished);
 			Assert.False(result.levelup.gameObject.activeSelf);
@@ -156,6 +160,54 @@ namespace Game.Tests
 
 			Click(result.closeButton);
 			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void FuelBurnsEachSecondRefillsAtACheckpointWarnsWhenLowAndAnEmptyTankEndsTheDrive()
+		{
+			StartTheRace();
+			GoRace();
+			PlayerStock car = PlayerStock.Inst;
+			UIFuelWarningScreen warning = Object.FindObjectsOfTypeAll(typeof(UIFuelWarningScreen)).Cast<UIFuelWarningScreen>().Single(w => w != null);
+			Assert.Equal(50f, car.CurMainFuel);
+			float t0 = Time.time;
+			Until(() => Time.time - t0 >= 2f);
+			Assert.InRange(car.CurMainFuel, 47.5f, 48.5f);
+			Assert.False(warning.gameObject.activeSelf);
+
+			// A checkpoint (PlayerPassCheckPoint: the part that raises it in a race is not in the tree) adds
+			// Seoul - Easy's 20 to 30 seconds.
+			car.CurMainFuel = 12f;	// the tank some 36 s on, not run to keep the test short
+			float before = car.CurMainFuel;
+			PlayerPassCheckPoint.EXECUTE();
+			Assert.InRange(car.CurMainFuel - before, 20f, 30f);
+
+			// Under a fifth of the tank the warning shows; the empty tank stops the car (GameOver).
+			car.CurMainFuel = 10.5f;
+			Assert.True(Until(() => car.CurMainFuel < 10f, 5));
+			Host.Frame();
+			Assert.True(warning.gameObject.activeSelf);
+			Assert.True(Until(() => !car.drive, 30));
+			Assert.True(car.IsFuelEmpty);
+			Assert.Equal(0f, car.curSpeed);
+			Assert.True(warning == null);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheRunsRecordCountsTheDistanceAndTheScoreThatTheHudShows()
+		{
+			StartTheRace();
+			GoRace();
+			Until(() => false, 2);
+			GameRecord record = Singleton<GameRecord>.Inst;
+			Assert.True(record.distance > 10);
+			Assert.True(record.score > 0);
+			// Paused, the score holds still while the counter reaches it.
+			Click(IngameUIRoot.Inst.GetComponentInChildren<PauseButton>().gameObject);
+			Until(() => false, 1.5f);
+			Assert.Equal(record.score.ToString("N0"), IngameUIRoot.Inst.GetComponentInChildren<Score>().GetComponent<UILabel>().text);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
