@@ -270,12 +270,13 @@ namespace RALNEZO
 		}
 
 		/// <summary>
-		/// A road-wide strip mesh from start, length along the track (forward, or backward when
-		/// forward is false) across as many cells as it takes, cut into rows rectHeight long (the
-		/// last one shorter). Vertices are in startCell's local space, with the texture's v running
-		/// once per rectHeight. endPos and endCell are where the strip ends.
+		/// A road-wide strip mesh from start, length along the track (backward when backward is
+		/// true, as the drift zone lays its areas back from the corner) across as many cells as it
+		/// takes, cut into rows rectHeight long (the last one shorter). Vertices are in startCell's
+		/// local space, with the texture's v running once per rectHeight. endPos and endCell are
+		/// where the strip ends.
 		/// </summary>
-		public static Mesh CreateMeshFromCell(Cell startCell, Vector3 start, float length, float rectHeight, bool forward, out Vector3 endPos, out Cell endCell)
+		public static Mesh CreateMeshFromCell(Cell startCell, Vector3 start, float length, float rectHeight, bool backward, out Vector3 endPos, out Cell endCell)
 		{
 			float halfWidth = MonoSingletonUndying<Pref>.Inst.track.buildtime.trackHalfWidth;
 			Transform space = startCell.transform;
@@ -295,7 +296,7 @@ namespace RALNEZO
 				if (0 < i)
 				{
 					float step = Mathf.Min(rectHeight, length - moved);
-					cur = forward ? cell.ParallelMove(cur, step, out cell) : cell.ParallelMoveInverse(cur, step, out cell);
+					cur = backward ? cell.ParallelMoveInverse(cur, step, out cell) : cell.ParallelMove(cur, step, out cell);
 					moved += step;
 				}
 
@@ -320,7 +321,7 @@ namespace RALNEZO
 					// Rows 0 and 1 of this quad: left/right before (l0, r0) and after (l1, r1). Front
 					// faces wind clockwise seen from above, and a backward strip runs the other way.
 					int l0 = (i - 1) * 2, r0 = l0 + 1, l1 = l0 + 2, r1 = l0 + 3;
-					if (forward)
+					if (!backward)
 					{
 						triangles.AddRange(new int[] { l0, l1, r0, r0, l1, r1 });
 					}

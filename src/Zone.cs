@@ -382,7 +382,7 @@ namespace RALNEZO
             Cell cell;
             var cell_transform = cp.gameObject.transform;
             // This works back from the corner by distanceToStart. It places gates 3,2,1,0 and,
-            // between them, bad, perfect and bad input areas, so gate 0 lies nearest the corner.
+            // between them, bad, perfect and bad input areas, so gate 0 lies farthest from the corner.
             Vector3         cur = cp.cell.ParallelMoveInverse(cell_transform.position, distanceToStart, out cell);
             CreateDriftGate(cp, cell, cur, 3);
             CreateDriftEnterArea(cp, cell, cur, badArea, out cur, out cell);

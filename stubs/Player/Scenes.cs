@@ -73,6 +73,9 @@ namespace Player
 				player.AddComponent<CollisionController>();
 				// The car's booster flames, which start the boost once they burn (BoostWarmUp, then BoostStart).
 				player.AddComponent<BoosterVFX>();
+				GameObject pivot = Child(player, "Pivot");
+				pivot.AddComponent<BoxCollider>().isTrigger = true;
+				pivot.AddComponent<PivotController>().carType = Define.Car.Player;
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
 				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
 				GameObject buddy = new GameObject("Friend");

@@ -62,8 +62,35 @@ namespace Game.Tests
 
 			public void OnEvent(EventManager.IEvent e)
 			{
-				names.Add(e.GetType().Name + (e is BoostStart s ? "." + s.type : e is BoostWarmUp w ? "." + w.type : ""));
+				if (e is PlayerCollision c)
+				{
+					if (c.col.layer == LayerMask.NameToLayer("DriftNoticeZone") && c.colState == Define.ColState.Enter)
+						names.Add("Gate." + c.col.name);
+					return;
+				}
+				names.Add(e.GetType().Name + (e is BoostStart s ? "." + s.type : e is BoostWarmUp w ? "." + w.type : e is DriftInput d ? "." + d.input : ""));
 			}
+		}
+
+		// A finger swiped sideways on one half of the screen (to the left or right of its middle), as the user's.
+		static void Swipe(bool right)
+		{
+			float x = right ? 900f : 300f;
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(x, 360f), phase = TouchPhase.Began });
+			Host.Frame();
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(x + 100f, 360f), deltaPosition = new Vector2(100f, 0f), phase = TouchPhase.Moved });
+			Host.Frame();
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(x + 100f, 360f), phase = TouchPhase.Ended });
+			Host.Frame();
+			Input.SetTouches();
+		}
+
+		// Until the next drift zone's sign shows; whether it points right.
+		static bool NextSign()
+		{
+			UIDriftSign sign = Hud<UIDriftSign>("DriveInput/DriftSign");
+			Assert.True(Until(() => sign.toLeft.activeSelf || sign.toRight.activeSelf, 60));
+			return sign.toRight.activeSelf;
 		}
 
 		static T Hud<T>(string path) where T : Component
@@ -143,6 +170,66 @@ namespace Game.Tests
 			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 10));
 			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
 			Assert.Equal(new[] { "BoostWarmUp.Manual", "BoostStart.Manual", "BoostEnd" }, heard.names);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void ASwipeTheWaySignPointsInThePerfectAreaIsAPerfectDrift()
+		{
+			StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerCollision), typeof(DriftInput), typeof(PerfectDrift), typeof(BoostStart));
+
+			// Before the corner, the sign points the way; in the perfect area (past gate 1), the player swipes that way.
+			bool right = NextSign();
+			Assert.True(Until(() => heard.names.Contains("Gate.1"), 10));
+			float gauge = PlayerStock.Inst.CurBooster;
+			Swipe(right);
+
+			// Judged perfect: the badge, the sign gone, the perfect drift's score and 20 on the booster gauge.
+			Assert.Equal("DriftInput.PerfectDrift", heard.names.Single(n => n.StartsWith("DriftInput")));
+			Assert.True(Hud<ShowDriftResult>("DriftResult").perfectGo.activeInHierarchy);
+			UIDriftSign sign = Hud<UIDriftSign>("DriveInput/DriftSign");
+			Assert.False(sign.toLeft.activeSelf || sign.toRight.activeSelf);
+			Assert.Equal(1, GameRecord.Inst.driftcntperfect);
+			Assert.True(GameRecord.Inst.score >= GameRecord.Point.onPerfectDrift);
+			Assert.Equal(gauge + Pref.Inst.interAct.boosterCharge.onPerfectDrift, PlayerStock.Inst.CurBooster);
+
+			// Out of the corner: a combo of one and the instant booster.
+			Assert.True(Until(() => heard.names.Contains("PerfectDrift"), 10));
+			Assert.Equal(1, PlayerStock.Inst.CurComboCount);
+			Assert.True(Until(() => heard.names.Contains("BoostStart.Instant"), 2));
+			Assert.True(PlayerStock.Inst.IsInBooster);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void ASwipeBeforeThePerfectAreaIsGoodAndOneTheWrongWayIsBadAndHarmless()
+		{
+			StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerCollision), typeof(DriftInput));
+
+			// The first corner: a swipe the right way just past gate 0, before the perfect area: good, 10 on the gauge.
+			bool right = NextSign();
+			Assert.True(Until(() => heard.names.Contains("Gate.0"), 10));
+			float gauge = PlayerStock.Inst.CurBooster;
+			Swipe(right);
+			Assert.Equal(new[] { "DriftInput.NormalDrift" }, heard.names.Where(n => n.StartsWith("DriftInput")));
+			Assert.Equal(1, GameRecord.Inst.driftcntgood);
+			Assert.Equal(gauge + Pref.Inst.interAct.boosterCharge.onNormalDrift, PlayerStock.Inst.CurBooster);
+
+			// The next corner: a swipe on the other side: bad, nothing on the gauge; the car drives on.
+			heard.names.Clear();
+			right = NextSign();
+			Assert.True(Until(() => heard.names.Contains("Gate.1"), 10));
+			gauge = PlayerStock.Inst.CurBooster;
+			Swipe(!right);
+			Assert.Equal(new[] { "DriftInput.BadDrift" }, heard.names.Where(n => n.StartsWith("DriftInput")));
+			Assert.Equal(1, GameRecord.Inst.driftcntbad);
+			Assert.Equal(gauge, PlayerStock.Inst.CurBooster);
+			Until(() => false, 2);
+			Assert.True(PlayerStock.Inst.drive && PlayerStock.Inst.curSpeed > 0f);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
