@@ -73,9 +73,7 @@ namespace Player
 				player.AddComponent<CollisionController>();
 				// The car's booster flames, which start the boost once they burn (BoostWarmUp, then BoostStart).
 				player.AddComponent<BoosterVFX>();
-				GameObject pivot = Child(player, "Pivot");
-				pivot.AddComponent<BoxCollider>().isTrigger = true;
-				pivot.AddComponent<PivotController>().carType = Define.Car.Player;
+				Pivot(player, Define.Car.Player);
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
 				Child(Child(player, "Geometry"), "Body").AddComponent<PlayerGeometryFXHolder>();
 				GameObject buddy = new GameObject("Friend");
@@ -84,6 +82,7 @@ namespace Player
 				buddy.AddComponent<FriendStock>();
 				Child(buddy, "FX");
 				Child(Child(buddy, "Geometry"), "Body");
+				Pivot(buddy, Define.Car.Friend);
 				buddy.AddComponent<Friend>();
 				buddy.SetActive(true);
 				Root("CellManager", typeof(CellManager));
@@ -144,6 +143,14 @@ namespace Player
 		static GameObject Root(string name, params Type[] components)
 		{
 			return new GameObject(name, components);
+		}
+
+		// The trigger that meets the cells' gates and moves the car from cell to cell (PivotController).
+		static void Pivot(GameObject car, Define.Car type)
+		{
+			GameObject pivot = Child(car, "Pivot");
+			pivot.AddComponent<BoxCollider>().isTrigger = true;
+			pivot.AddComponent<PivotController>().carType = type;
 		}
 
 		static GameObject Child(GameObject parent, string name)

@@ -113,10 +113,10 @@ namespace Game.Tests
 			// The engine starts: the call button slides in; the player taps it.
 			UICallFriend call = Hud<UICallFriend>("CallFriend");
 			StartTheEngine();
-			Until(() => false, 1);
+			Host.Frames(30);
 			Assert.Equal(1f, call.GetComponent<TweenTransform>().tweenFactor);
 			Click(call.gameObject);
-			Until(() => false, 1);
+			Host.Frames(30);
 
 			// The buddy drives beside the player; the button slides out; their face floats over their car.
 			Assert.True(friend.gameObject.activeSelf);
@@ -154,7 +154,7 @@ namespace Game.Tests
 		{
 			StartARace(null, 3);
 			StartTheEngine();
-			Until(() => false, 1);
+			Host.Frames(30);
 			Heard heard = new Heard(typeof(BoostWarmUp), typeof(BoostStart), typeof(BoostEnd));
 
 			// The manual booster, as the booster button (not in the tree) would start it: the flames warm up, then burn.
@@ -203,32 +203,28 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		[Fact]
-		public void ASwipeBeforeThePerfectAreaIsGoodAndOneTheWrongWayIsBadAndHarmless()
+		// A swipe the right way before the perfect area (past gate 0) is good, 10 on the gauge; one on the other side of
+		// the screen is bad, nothing on the gauge, and the car drives on.
+		[Theory]
+		[InlineData("Gate.0", true, Define.UserInput.NormalDrift)]
+		[InlineData("Gate.1", false, Define.UserInput.BadDrift)]
+		public void ASwipeIsJudgedByWhereTheCarIsAndWhichWayTheFingerGoes(string after, bool theWaySignPoints, Define.UserInput judged)
 		{
 			StartARace(null);
 			StartTheEngine();
 			Heard heard = new Heard(typeof(PlayerCollision), typeof(DriftInput));
 
-			// The first corner: a swipe the right way just past gate 0, before the perfect area: good, 10 on the gauge.
 			bool right = NextSign();
-			Assert.True(Until(() => heard.names.Contains("Gate.0"), 10));
+			Assert.True(Until(() => heard.names.Contains(after), 10));
 			float gauge = PlayerStock.Inst.CurBooster;
-			Swipe(right);
-			Assert.Equal(new[] { "DriftInput.NormalDrift" }, heard.names.Where(n => n.StartsWith("DriftInput")));
-			Assert.Equal(1, GameRecord.Inst.driftcntgood);
-			Assert.Equal(gauge + Pref.Inst.interAct.boosterCharge.onNormalDrift, PlayerStock.Inst.CurBooster);
+			Swipe(theWaySignPoints ? right : !right);
 
-			// The next corner: a swipe on the other side: bad, nothing on the gauge; the car drives on.
-			heard.names.Clear();
-			right = NextSign();
-			Assert.True(Until(() => heard.names.Contains("Gate.1"), 10));
-			gauge = PlayerStock.Inst.CurBooster;
-			Swipe(!right);
-			Assert.Equal(new[] { "DriftInput.BadDrift" }, heard.names.Where(n => n.StartsWith("DriftInput")));
-			Assert.Equal(1, GameRecord.Inst.driftcntbad);
-			Assert.Equal(gauge, PlayerStock.Inst.CurBooster);
-			Until(() => false, 2);
+			Assert.Equal(new[] { "DriftInput." + judged }, heard.names.Where(n => n.StartsWith("DriftInput")));
+			bool good = judged == Define.UserInput.NormalDrift;
+			Assert.Equal(good ? 1 : 0, GameRecord.Inst.driftcntgood);
+			Assert.Equal(good ? 0 : 1, GameRecord.Inst.driftcntbad);
+			Assert.Equal(gauge + (good ? Pref.Inst.interAct.boosterCharge.onNormalDrift : 0), PlayerStock.Inst.CurBooster);
+			Host.Frames(60);
 			Assert.True(PlayerStock.Inst.drive && PlayerStock.Inst.curSpeed > 0f);
 			Assert.Empty(Host.Exceptions);
 		}
