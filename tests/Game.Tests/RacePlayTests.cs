@@ -93,6 +93,25 @@ namespace Game.Tests
 			return sign.toRight.activeSelf;
 		}
 
+		// The player steers towards the nearest T ahead (a finger on that side of the screen) until done, for up to a
+		// minute of the race.
+		static void DriveInto<T>(Func<bool> done) where T : Component
+		{
+			for (int frame = 0; frame < 1800 && !done(); frame++)
+			{
+				Transform car = PlayerStock.Inst.transform;
+				T next = Object.FindObjectsOfType<T>().Where(c => car.InverseTransformPoint(c.transform.position).z > 2f)
+					.OrderBy(c => car.InverseTransformPoint(c.transform.position).z).FirstOrDefault();
+				float side = null == next ? 0f : car.InverseTransformPoint(next.transform.position).x;
+				if (Math.Abs(side) > 0.5f)
+					Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(side > 0f ? 1100f : 200f, 360f), phase = frame % 2 == 0 ? TouchPhase.Began : TouchPhase.Stationary });
+				else
+					Input.SetTouches();
+				Host.Frame();
+			}
+			Input.SetTouches();
+		}
+
 		static T Hud<T>(string path) where T : Component
 		{
 			return IngameUIRoot.Inst.transform.Find("IngameUI.prefab/" + path).GetComponent<T>();
@@ -226,6 +245,54 @@ namespace Game.Tests
 			Assert.Equal(gauge + (good ? Pref.Inst.interAct.boosterCharge.onNormalDrift : 0), PlayerStock.Inst.CurBooster);
 			Host.Frames(60);
 			Assert.True(PlayerStock.Inst.drive && PlayerStock.Inst.curSpeed > 0f);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void AnHUVIsAnnouncedThenChasesTheCarAndTheRunSendsTheAttempt()
+		{
+			Servers.Account a = StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(HUVApproaching), typeof(NPCVehicleSpawned));
+			UIHUVEvent banners = Hud<UIHUVEvent>("HUVEvent");
+
+			// Half a minute in, the warning banner; a few seconds later the HUV (HUVPool, from the stage's HUVGroupPool)
+			// is on the road ahead of the car: an attempt.
+			Assert.True(Until(() => heard.names.Contains("HUVApproaching"), 60));
+			Assert.True(banners.huvWarning.activeSelf);
+			Assert.True(Until(() => heard.names.Contains("NPCVehicleSpawned"), 10));
+			Assert.False(banners.huvWarning.activeSelf);
+			Assert.Equal(1, GameRecord.Inst.huvSpawned);
+			HUV huv = Object.FindObjectsOfType<HUV>().Single(h => h.gameObject.activeInHierarchy);
+			Assert.Contains(huv.stock.iFlyweight.ID, new[] { "huv_police", "huv_truck" });
+			Assert.Equal(huv.stock.iFlyweight.ID, huv.transform.Find("Geometry/Body").GetChild(0).name.Replace("(Clone)", ""));
+			Assert.Same(huv.stock.cell.huvHolder, huv.transform.parent);
+			Assert.True(PlayerStock.Inst.transform.InverseTransformPoint(huv.transform.position).z > 50f);
+
+			// The end of the race (EndGame, raised by the test as in RaceTests) sends the attempt, and no kill.
+			EndGame end = EndGame.Instance();
+			end.abort = false;
+			end.Execute();
+			Assert.True(Until(() => Logged().Contains("\"huvtrycnt\": 1,"), 20));
+			Assert.Contains("\"huvkillcnt\": 0,", Logged());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void CoinsAlongTheRoadAreCollectedByDrivingThroughThem()
+		{
+			StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerTouchCoinBox));
+
+			// Rows of coins every 300 m in a lane; the player steers into the row ahead. Each coin the car touches is one
+			// mito and goes back to the bin.
+			DriveInto<CoinBox>(() => heard.names.Contains("PlayerTouchCoinBox"));
+			Assert.Contains("PlayerTouchCoinBox", heard.names);
+			Assert.Equal(heard.names.Count(n => n == "PlayerTouchCoinBox"), GameRecord.Inst.mito);
+			Transform coinBin = RandomBoxManager.Inst.transform.Find("RecycleBinCoinBox");
+			Assert.True(coinBin.childCount > 0);
+			Assert.All(coinBin.GetComponentsInChildren<CoinBox>(true), coin => Assert.False(coin.gameObject.activeSelf));
 			Assert.Empty(Host.Exceptions);
 		}
 	}
