@@ -80,12 +80,9 @@ namespace Player
 				body.size = new Vector3(2f, 1.5f, 4f);
 				body.center = new Vector3(0f, 1f, 0f);
 				player.AddComponent<CollisionController>();
-				// The car's pivot: its trigger meets the cells' gates (PivotController raises PlayerPassCell).
-				GameObject pivot = Child(player, "Pivot");
-				pivot.layer = player.layer;
-				BoxCollider pivotBox = pivot.AddComponent<BoxCollider>();
-				pivotBox.isTrigger = true;
-				pivot.AddComponent<PivotController>().carType = Define.Car.Player;
+				// The car's booster flames, which start the boost once they burn (BoostWarmUp, then BoostStart).
+				player.AddComponent<BoosterVFX>();
+				Pivot(player, Define.Car.Player);
 				// The engine's sound, its clip (blank art) as the inspector holds it.
 				player.AddComponent<EngineSoundCon>().clip = new AudioClip();
 				Child(player, "FX").AddComponent<PlayerRootFXHolder>();
@@ -95,7 +92,8 @@ namespace Player
 				buddy.AddComponent<Rigidbody>();
 				buddy.AddComponent<FriendStock>();
 				Child(buddy, "FX");
-				Child(buddy, "Geometry");
+				Child(Child(buddy, "Geometry"), "Body");
+				Pivot(buddy, Define.Car.Friend);
 				buddy.AddComponent<Friend>();
 				buddy.SetActive(true);
 				Root("CellManager", typeof(CellManager));
@@ -197,6 +195,15 @@ namespace Player
 		static GameObject Root(string name, params Type[] components)
 		{
 			return new GameObject(name, components);
+		}
+
+		// The trigger that meets the cells' gates and moves the car from cell to cell (PivotController).
+		static void Pivot(GameObject car, Define.Car type)
+		{
+			GameObject pivot = Child(car, "Pivot");
+			pivot.layer = car.layer;
+			pivot.AddComponent<BoxCollider>().isTrigger = true;
+			pivot.AddComponent<PivotController>().carType = type;
 		}
 
 		static GameObject Child(GameObject parent, string name)

@@ -1,0 +1,299 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RALNEZO;
+using RALNEZO.UI.Lobby.Stage.Nation;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+	// Jobs 56-60 and 63: what the player meets in a race started from the lobby (Seoul - Easy): drifts, boosters, the
+	// usable items and abilities, coins and item boxes, the HUV chase and the race buddy.
+	public class RacePlayTests : GameTest
+	{
+		// From the lobby: the Stage button, Seoul, its first stage; the helper (one of the other players, with a car)
+		// and the usable items (their slots on the equipment page, 1 to 4) picked; Start; until the track is laid, then
+		// the engine starts (EngineStart, which the intro that would raise it, not in the tree, leaves to the test).
+		Servers.Account StartARace(string helper, params int[] items)
+		{
+			StartUpToTheRefusal();
+			Servers.Account a = Veteran();
+			OtherPlayers("Helper", "Rival");
+			Servers.Account buddy = server.State.ByNickname("Helper");
+			buddy.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_hatch01", level = 1 });
+			buddy.curcar = buddy.cars[0].gid;
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			Click(Object.FindObjectOfType<StageButtonClick>().gameObject);
+			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty && Object.FindObjectOfType<StageUIManager>() != null));
+			Transform panel = Object.FindObjectOfType<StageUIManager>().transform;
+			Click(panel.Find("NormalWorld/seoul/Button").gameObject);
+			Click(panel.Find("Nation/Grid").GetComponentsInChildren<UINormalStageWidget>()[0].gameObject);
+			var equipment = panel.GetComponentInChildren<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
+			if (helper != null)
+				Click(equipment.grid.GetComponentsInChildren<HelperNode>().Single(n => n.nameLB.text == helper).gameObject);
+			foreach (int i in items)
+				Click(new[] { equipment.usableItem1, equipment.usableItem2, equipment.usableItem3, equipment.usableItem4 }[i - 1].gameObject);
+			Click(equipment.startButton);
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null, 20));
+			Assert.True(Until(() => !WeatherControl.Inst.enabled && CellManager.Inst.GetCell(2) != null, 5));
+			return a;
+		}
+
+		static void StartTheEngine()
+		{
+			Singleton<SimplePool<EngineStart>>.Inst.Create().Execute();
+			Host.Frame();
+		}
+
+		// The events of the given types the game raises from now on, in order.
+		sealed class Heard : EventManager.IHandler
+		{
+			public readonly List<EventManager.IEvent> events = new List<EventManager.IEvent>();
+			public readonly List<string> names = new List<string>();
+
+			public Heard(params Type[] types)
+			{
+				foreach (Type t in types)
+					Singleton<EventManager>.Inst.Register(t, this);
+			}
+
+			public void OnEvent(EventManager.IEvent e)
+			{
+				if (e is PlayerCollision c)
+				{
+					if (c.col.layer == LayerMask.NameToLayer("DriftNoticeZone") && c.colState == Define.ColState.Enter)
+						names.Add("Gate." + c.col.name);
+					return;
+				}
+				names.Add(e.GetType().Name + (e is BoostStart s ? "." + s.type : e is BoostWarmUp w ? "." + w.type : e is DriftInput d ? "." + d.input : ""));
+			}
+		}
+
+		// A finger swiped sideways on one half of the screen (to the left or right of its middle), as the user's.
+		static void Swipe(bool right)
+		{
+			float x = right ? 900f : 300f;
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(x, 360f), phase = TouchPhase.Began });
+			Host.Frame();
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(x + 100f, 360f), deltaPosition = new Vector2(100f, 0f), phase = TouchPhase.Moved });
+			Host.Frame();
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(x + 100f, 360f), phase = TouchPhase.Ended });
+			Host.Frame();
+			Input.SetTouches();
+		}
+
+		// Until the next drift zone's sign shows; whether it points right.
+		static bool NextSign()
+		{
+			UIDriftSign sign = Hud<UIDriftSign>("DriveInput/DriftSign");
+			Assert.True(Until(() => sign.toLeft.activeSelf || sign.toRight.activeSelf, 60));
+			return sign.toRight.activeSelf;
+		}
+
+		// The player steers towards the nearest T ahead (a finger on that side of the screen) until done, for up to a
+		// minute of the race.
+		static void DriveInto<T>(Func<bool> done) where T : Component
+		{
+			for (int frame = 0; frame < 1800 && !done(); frame++)
+			{
+				Transform car = PlayerStock.Inst.transform;
+				T next = Object.FindObjectsOfType<T>().Where(c => car.InverseTransformPoint(c.transform.position).z > 2f)
+					.OrderBy(c => car.InverseTransformPoint(c.transform.position).z).FirstOrDefault();
+				float side = null == next ? 0f : car.InverseTransformPoint(next.transform.position).x;
+				if (Math.Abs(side) > 0.5f)
+					Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(side > 0f ? 1100f : 200f, 360f), phase = frame % 2 == 0 ? TouchPhase.Began : TouchPhase.Stationary });
+				else
+					Input.SetTouches();
+				Host.Frame();
+			}
+			Input.SetTouches();
+		}
+
+		static T Hud<T>(string path) where T : Component
+		{
+			return IngameUIRoot.Inst.transform.Find("IngameUI.prefab/" + path).GetComponent<T>();
+		}
+
+		[Fact]
+		public void TheRaceBuddyPickedBeforeTheStartIsCalledInAndDrivesAlongsideWithTheirFace()
+		{
+			StartARace("Helper");
+			Servers.Account helper = server.State.ByNickname("Helper");
+
+			// UserInfo2Req{infouserno} -> the helper's profile: their car built, waiting off the road.
+			RALNEZO.Friend friend = RALNEZO.Friend.Inst;
+			Assert.True(Until(() => friend.transform.Find("Geometry/Body").childCount == 1));
+			Assert.Equal(helper.nickname, ((RALNEZO.Content.Instance.OtherAccount)friend.buddy).stock.nickName);
+			Assert.False(friend.gameObject.activeSelf);
+
+			// The engine starts: the call button slides in; the player taps it.
+			UICallFriend call = Hud<UICallFriend>("CallFriend");
+			StartTheEngine();
+			Host.Frames(30);
+			Assert.Equal(1f, call.GetComponent<TweenTransform>().tweenFactor);
+			Click(call.gameObject);
+			Host.Frames(30);
+
+			// The buddy drives beside the player; the button slides out; their face floats over their car.
+			Assert.True(friend.gameObject.activeSelf);
+			Assert.Equal(0f, call.GetComponent<TweenTransform>().tweenFactor);
+			Assert.InRange(Vector3.Distance(friend.transform.position, PlayerStock.Inst.transform.position), 1f, 40f);
+			UIIngameFriendIcon icon = Hud<UIIngameFriendIcon>("FriendIcon");
+			Assert.True(icon.gameObject.activeSelf);
+			Assert.Equal("ch_miki", icon.charIcon.mainTexture.name);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheItemsTakenIntoTheRaceAreUsedAsTheEngineStarts()
+		{
+			// The start fuel (slot 2) and the booster charge (slot 3), bought on the equipment page.
+			StartARace(null, 2, 3);
+			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostChanged));
+			UIIngameUsableItem[] slots = Object.FindObjectsOfType<UIIngameUsableItem>();
+			Assert.Equal(new[] { "I_cs_boostercharge", "I_cs_startfuel" }, slots.Select(i => i.GetComponent<UISprite>().spriteName).OrderBy(n => n));
+			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
+
+			StartTheEngine();
+
+			// Each ability runs once: 30% of the booster gauge, 10 s of spare fuel; each slot rises and fades away.
+			Assert.Equal(new[] { "BoostChanged", "PlayerAbilityExecuted", "PlayerAbilityExecuted" }, heard.names.OrderBy(n => n));
+			Assert.Equal(30f, PlayerStock.Inst.CurBooster);
+			Assert.Equal(10f, PlayerStock.Inst.MaxSubFuel);
+			Assert.All(slots, slot => Assert.NotNull(slot.GetComponent<TweenAlpha>()));
+			Assert.True(Until(() => slots.All(slot => slot == null), 5));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheBoosterBurnsTheGaugeAndSpeedsTheCarUpUntilItIsEmpty()
+		{
+			StartARace(null, 3);
+			StartTheEngine();
+			Host.Frames(30);
+			Heard heard = new Heard(typeof(BoostWarmUp), typeof(BoostStart), typeof(BoostEnd));
+
+			// The manual booster, as the booster button (not in the tree) would start it: the flames warm up, then burn.
+			BoostWarmUp warm = BoostWarmUp.Instance();
+			warm.type = Define.BoosterType.Manual;
+			warm.Execute();
+			Assert.True(Until(() => PlayerStock.Inst.IsInBooster, 2));
+			Host.Frames(10);
+			Assert.True(PlayerStock.Inst.AddBoostSpeed > 0f);
+			Assert.InRange(PlayerStock.Inst.CurBooster, 0.01f, 29.99f);
+
+			// The gauge of 30 burns out; the boost ends and its bonus falls away.
+			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 10));
+			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
+			Assert.Equal(new[] { "BoostWarmUp.Manual", "BoostStart.Manual", "BoostEnd" }, heard.names);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void ASwipeTheWaySignPointsInThePerfectAreaIsAPerfectDrift()
+		{
+			StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerCollision), typeof(DriftInput), typeof(PerfectDrift), typeof(BoostStart));
+
+			// Before the corner, the sign points the way; in the perfect area (past gate 1), the player swipes that way.
+			bool right = NextSign();
+			Assert.True(Until(() => heard.names.Contains("Gate.1"), 10));
+			float gauge = PlayerStock.Inst.CurBooster;
+			Swipe(right);
+
+			// Judged perfect: the badge, the sign gone, the perfect drift's score and 20 on the booster gauge.
+			Assert.Equal("DriftInput.PerfectDrift", heard.names.Single(n => n.StartsWith("DriftInput")));
+			Assert.True(Hud<ShowDriftResult>("DriftResult").perfectGo.activeInHierarchy);
+			UIDriftSign sign = Hud<UIDriftSign>("DriveInput/DriftSign");
+			Assert.False(sign.toLeft.activeSelf || sign.toRight.activeSelf);
+			Assert.Equal(1, GameRecord.Inst.driftcntperfect);
+			Assert.True(GameRecord.Inst.score >= GameRecord.Point.onPerfectDrift);
+			Assert.Equal(gauge + Pref.Inst.interAct.boosterCharge.onPerfectDrift, PlayerStock.Inst.CurBooster);
+
+			// Out of the corner: a combo of one and the instant booster.
+			Assert.True(Until(() => heard.names.Contains("PerfectDrift"), 10));
+			Assert.Equal(1, PlayerStock.Inst.CurComboCount);
+			Assert.True(Until(() => heard.names.Contains("BoostStart.Instant"), 2));
+			Assert.True(PlayerStock.Inst.IsInBooster);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// A swipe the right way before the perfect area (past gate 0) is good, 10 on the gauge; one on the other side of
+		// the screen is bad, nothing on the gauge, and the car drives on.
+		[Theory]
+		[InlineData("Gate.0", true, Define.UserInput.NormalDrift)]
+		[InlineData("Gate.1", false, Define.UserInput.BadDrift)]
+		public void ASwipeIsJudgedByWhereTheCarIsAndWhichWayTheFingerGoes(string after, bool theWaySignPoints, Define.UserInput judged)
+		{
+			StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerCollision), typeof(DriftInput));
+
+			bool right = NextSign();
+			Assert.True(Until(() => heard.names.Contains(after), 10));
+			float gauge = PlayerStock.Inst.CurBooster;
+			Swipe(theWaySignPoints ? right : !right);
+
+			Assert.Equal(new[] { "DriftInput." + judged }, heard.names.Where(n => n.StartsWith("DriftInput")));
+			bool good = judged == Define.UserInput.NormalDrift;
+			Assert.Equal(good ? 1 : 0, GameRecord.Inst.driftcntgood);
+			Assert.Equal(good ? 0 : 1, GameRecord.Inst.driftcntbad);
+			Assert.Equal(gauge + (good ? Pref.Inst.interAct.boosterCharge.onNormalDrift : 0), PlayerStock.Inst.CurBooster);
+			Host.Frames(60);
+			Assert.True(PlayerStock.Inst.drive && PlayerStock.Inst.curSpeed > 0f);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void AnHUVIsAnnouncedThenChasesTheCarAndTheRunSendsTheAttempt()
+		{
+			Servers.Account a = StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(HUVApproaching), typeof(NPCVehicleSpawned));
+			UIHUVEvent banners = Hud<UIHUVEvent>("HUVEvent");
+
+			// Half a minute in, the warning banner; a few seconds later the HUV (HUVPool, from the stage's HUVGroupPool)
+			// is on the road ahead of the car: an attempt.
+			Assert.True(Until(() => heard.names.Contains("HUVApproaching"), 60));
+			Assert.True(banners.huvWarning.activeSelf);
+			Assert.True(Until(() => heard.names.Contains("NPCVehicleSpawned"), 10));
+			Assert.False(banners.huvWarning.activeSelf);
+			Assert.Equal(1, GameRecord.Inst.huvSpawned);
+			HUV huv = Object.FindObjectsOfType<HUV>().Single(h => h.gameObject.activeInHierarchy);
+			Assert.Contains(huv.stock.iFlyweight.ID, new[] { "huv_police", "huv_truck" });
+			Assert.Equal(huv.stock.iFlyweight.ID, huv.transform.Find("Geometry/Body").GetChild(0).name.Replace("(Clone)", ""));
+			Assert.Same(huv.stock.cell.huvHolder, huv.transform.parent);
+			Assert.True(PlayerStock.Inst.transform.InverseTransformPoint(huv.transform.position).z > 50f);
+
+			// The end of the race (EndGame, raised by the test as in RaceTests) sends the attempt, and no kill.
+			EndGame end = EndGame.Instance();
+			end.abort = false;
+			end.Execute();
+			Assert.True(Until(() => Logged().Contains("\"huvtrycnt\": 1,"), 20));
+			Assert.Contains("\"huvkillcnt\": 0,", Logged());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void CoinsAlongTheRoadAreCollectedByDrivingThroughThem()
+		{
+			StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerTouchCoinBox));
+
+			// Rows of coins every 300 m in a lane; the player steers into the row ahead. Each coin the car touches is one
+			// mito and goes back to the bin.
+			DriveInto<CoinBox>(() => heard.names.Contains("PlayerTouchCoinBox"));
+			Assert.Contains("PlayerTouchCoinBox", heard.names);
+			Assert.Equal(heard.names.Count(n => n == "PlayerTouchCoinBox"), GameRecord.Inst.mito);
+			Transform coinBin = RandomBoxManager.Inst.transform.Find("RecycleBinCoinBox");
+			Assert.True(coinBin.childCount > 0);
+			Assert.All(coinBin.GetComponentsInChildren<CoinBox>(true), coin => Assert.False(coin.gameObject.activeSelf));
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+}
