@@ -73,6 +73,8 @@ namespace Game.Tests
 			NoticeUIManager.isClosed = false;
 			DCPanel.floatingLink.Clear();
 			GameStartingInfo.registeredNickname = string.Empty;
+			// The engine's random sequence, as a new process starts it (the race's track, traffic and boxes draw on it).
+			UnityEngine.Random.seed = 0;
 		}
 
 		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder; what it

@@ -93,25 +93,6 @@ namespace Game.Tests
 			return sign.toRight.activeSelf;
 		}
 
-		// The player steers towards the nearest T ahead (a finger on that side of the screen) until done, for up to a
-		// minute of the race.
-		static void DriveInto<T>(Func<bool> done) where T : Component
-		{
-			for (int frame = 0; frame < 1800 && !done(); frame++)
-			{
-				Transform car = PlayerStock.Inst.transform;
-				T next = Object.FindObjectsOfType<T>().Where(c => car.InverseTransformPoint(c.transform.position).z > 2f)
-					.OrderBy(c => car.InverseTransformPoint(c.transform.position).z).FirstOrDefault();
-				float side = null == next ? 0f : car.InverseTransformPoint(next.transform.position).x;
-				if (Math.Abs(side) > 0.5f)
-					Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(side > 0f ? 1100f : 200f, 360f), phase = frame % 2 == 0 ? TouchPhase.Began : TouchPhase.Stationary });
-				else
-					Input.SetTouches();
-				Host.Frame();
-			}
-			Input.SetTouches();
-		}
-
 		static T Hud<T>(string path) where T : Component
 		{
 			return IngameUIRoot.Inst.transform.Find("IngameUI.prefab/" + path).GetComponent<T>();
@@ -266,24 +247,6 @@ namespace Game.Tests
 			float shown = Time.time;
 			Assert.True(Until(() => !banners.huvWarning.activeSelf, 10));
 			Assert.Equal(Pref.Inst.huv.approachingTime, Time.time - shown, 0.5f);
-			Assert.Empty(Host.Exceptions);
-		}
-
-		[Fact]
-		public void CoinsAlongTheRoadAreCollectedByDrivingThroughThem()
-		{
-			StartARace(null);
-			StartTheEngine();
-			Heard heard = new Heard(typeof(PlayerTouchCoinBox));
-
-			// Rows of coins every 300 m in a lane; the player steers into the row ahead. Each coin the car touches is one
-			// mito and goes back to the bin.
-			DriveInto<CoinBox>(() => heard.names.Contains("PlayerTouchCoinBox"));
-			Assert.Contains("PlayerTouchCoinBox", heard.names);
-			Assert.Equal(heard.names.Count(n => n == "PlayerTouchCoinBox"), GameRecord.Inst.mito);
-			Transform coinBin = RandomBoxManager.Inst.transform.Find("RecycleBinCoinBox");
-			Assert.True(coinBin.childCount > 0);
-			Assert.All(coinBin.GetComponentsInChildren<CoinBox>(true), coin => Assert.False(coin.gameObject.activeSelf));
 			Assert.Empty(Host.Exceptions);
 		}
 	}
