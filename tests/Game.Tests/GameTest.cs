@@ -78,6 +78,7 @@ namespace Game.Tests
 			NGUITools.soundVolume = 1f;
 			// The engine's random sequence, as a new process starts it (the race's track, traffic and boxes draw on it).
 			UnityEngine.Random.seed = 0;
+			RandomBox.boxFly = null;
 		}
 
 		// Starts the program as stubs/Player does: the first scene, with this test's PlayerPrefs folder; what it

@@ -293,7 +293,7 @@ namespace Game.Tests
 			car.transform.position = player.position + player.forward * 2f;
 			Assert.True(Until(() => Singleton<GameRecord>.Inst.crashcnt > 0, 2));
 			Assert.True(PlayerStock.Inst.curSpeed < speed);
-			// The hit car crashes (VehicleCrash): it stops dodging, slides and spins away, and after 5 s goes back to the pool.
+			// The hit car crashes (VehicleCrash): it stops dodging, slides and spins away, and within 5 s is back in the pool.
 			Assert.True(stock.dead);
 			Assert.True(car.GetComponent<VehicleCrash>().enabled);
 			Assert.False(car.GetComponent<Reactor>().enabled);
@@ -302,7 +302,9 @@ namespace Game.Tests
 			Assert.NotEqual(turned, car.transform.rotation);
 			Assert.True(Until(() => car.transform.parent == TrafficManager.Inst.transform, 6));
 			Assert.False(car.gameObject.activeSelf);
-			Assert.Null(car.GetComponent<VehicleCrash>());
+			// Its crash is over: removed, or switched off where the manager withdrew the car (a cell passed) first.
+			VehicleCrash crash = car.GetComponent<VehicleCrash>();
+			Assert.True(crash == null || !crash.enabled);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
