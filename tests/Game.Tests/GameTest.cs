@@ -165,6 +165,17 @@ namespace Game.Tests
 				&& LoadingCon.Inst.GetState(Loading.Cat.Table) == LoadingWorker.State.Finished, 20));
 		}
 
+		// The web stand-in serves this test's build configuration: the shipped BinaryProperty.txt as edit makes it.
+		protected void ServeBuildConfiguration(Func<string, string> edit)
+		{
+			string build = Path.Combine(dataFolder, "Build");
+			string shipped = Path.Combine(Root, "Build", "Binary", "1.0.0.100", "Android", "BinaryProperty.txt");
+			string file = Path.Combine(build, "Binary", "1.0.0.100", "Android", "BinaryProperty.txt");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, edit(File.ReadAllText(shipped)));
+			web.BuildRoot = build;
+		}
+
 		// The start up to the licence refusal, whose box the player answers with Store (the store page opens; the
 		// game goes on waiting for a licence).
 		protected void StartUpToTheRefusal()

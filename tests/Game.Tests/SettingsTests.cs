@@ -179,13 +179,8 @@ namespace Game.Tests
 		[Fact]
 		public void DebugFlagsOfTheBuildConfiguration()
 		{
-			string build = Path.Combine(dataFolder, "Build");
-			string shipped = Path.Combine(Root, "Build", "Binary", "1.0.0.100", "Android", "BinaryProperty.txt");
-			string file = Path.Combine(build, "Binary", "1.0.0.100", "Android", "BinaryProperty.txt");
-			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			File.WriteAllText(file, File.ReadAllText(shipped).Replace("InGameLog=true", "InGameLog=false").Replace("ShowFPS=false", "ShowFPS=true")
+			ServeBuildConfiguration(text => text.Replace("InGameLog=true", "InGameLog=false").Replace("ShowFPS=false", "ShowFPS=true")
 				+ "\nDebug.AsyncLoadPanels\nDebug.DisableCoinShop\nDebug.DisableAttendence\nPacket.UserInfo\n");
-			web.BuildRoot = build;
 
 			StartUpToTheRefusal();
 			Veteran();
