@@ -24,6 +24,10 @@ namespace Game.Tests
 			// Then the arrow points at the shop.
 			Assert.Equal("tut_002", TutorialProcess.Inst.ID);
 			Assert.Equal("Shop", Pointed().name);
+			// While it runs, the back key does nothing (no quit box).
+			Press(KeyCode.Escape);
+			Assert.Empty(Boxes());
+			Assert.DoesNotContain("Cannot find NPC texture", Logged());
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -69,9 +73,10 @@ namespace Game.Tests
 		// A new account (nickname Rookie) from the start into the lobby, the attendance book closed.
 		void EnterTheLobbyAsNewAccount()
 		{
-			ReachNicknamePrompt();
+			StartUpToTheRefusal();
+			MoveOnAsLauncherWould();
 			// The player types once the Login scene has loaded.
-			Assert.True(Until(() => !LoadingCon.isBusy));
+			Assert.True(Until(() => IFSM.current == FSM.UCB.WaitNickname.Inst && !LoadingCon.isBusy, 20));
 			LoginManager login = Object.FindObjectOfType<LoginManager>();
 			login.inputNickname.value = "Rookie";
 			Click(login.transform.Find("OK").gameObject);
