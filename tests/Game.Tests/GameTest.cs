@@ -230,7 +230,7 @@ namespace Game.Tests
 		protected static void EnterTheLobby()
 		{
 			Assert.True(Until(() => IFSM.current == RALNEZO.FSM.IdleState.Inst && LobbyUIRoot.Inst != null
-				&& LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && AttendUIManager.Inst != null && !LoadingCon.isBusy, 20));
+				&& LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && AttendUIManager.Inst != null && Settled(), 20));
 			Click(AttendUIManager.Inst.yesButton);
 			Assert.True(Until(() => AttendUIManager.Inst == null && Zenbeto.Network.Manager.INST.isQueueEmpty));
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using RALNEZO;
 using RALNEZO.Content.Instance;
@@ -13,6 +14,14 @@ namespace Game.Tests
 	// Jobs 67-68: a new account's first-time tutorial, its progress on the server, and the stage story dialogs.
 	public class TutorialTests : GameTest
 	{
+		public TutorialTests()
+		{
+			server = new Servers.GameServer(0);
+			server.Start();
+			// The shop's gacha tab lists the cars of the data tables.
+			server.State.LoadCatalog(Path.Combine(Root, "Build"));
+		}
+
 		[Fact]
 		public void ANewAccountIsGuidedThroughTheTutorial()
 		{
@@ -28,6 +37,37 @@ namespace Game.Tests
 			Press(KeyCode.Escape);
 			Assert.Empty(Boxes());
 			Assert.DoesNotContain("Cannot find NPC texture", Logged());
+
+			// The shop: Miki on the character tab, first free, shows no price; bought, she is noted for the next step.
+			Click(Pointed());
+			ShopUIManager shop = Single<ShopUIManager>();
+			Assert.True(Until(Settled));
+			Click(shop.transform.Find("Tabs/Character").gameObject);
+			ShopCharacters characters = Single<ShopCharacters>();
+			Assert.True(Until(Settled));
+			Assert.False(characters.cashPrice.IsActive || characters.mitoPrice.IsActive);
+			Buy(characters.purchase);
+			Servers.Account a = server.State.Accounts.Single();
+			Assert.Equal("ch_miki", a.characters.Single().id);
+			Assert.Equal("tut_002:ch_miki,;", a.data["TutorialData"]);
+
+			// Choosing her as the driver (nothing in the tree sends SelectCharacterReq: its reply comes through Proxy)
+			// passes the check point, saved on the device and the server.
+			Assert.Equal("tut_003", TutorialProcess.Inst.ID);
+			Receive("{\"type\":164,\"context\":9999,\"errorcode\":0,\"id\":\"ch_miki\",\"level\":1,\"exp\":0}");
+			Assert.Equal("tut_004", TutorialProcess.Inst.ID);
+			Assert.Equal("tut_004", PlayerPrefs.GetString("TutorialID"));
+			Assert.True(Until(() => a.data.ContainsKey("TutorialID") && a.data["TutorialID"] == "tut_004"));
+
+			// The first car, free too, from the vehicle tab.
+			Click(shop.transform.Find("Tabs/Vehicle").gameObject);
+			ShopVehicles vehicles = Single<ShopVehicles>();
+			Assert.True(Until(Settled));
+			Assert.False(vehicles.cashPrice.IsActive || vehicles.mitoPrice.IsActive);
+			Buy(vehicles.purchase);
+			Assert.Equal("car_hatch01", a.cars.Single().id);
+			Assert.Equal(5000, a.gold);
+			Assert.Equal("tut_005", TutorialProcess.Inst.ID);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -81,6 +121,20 @@ namespace Game.Tests
 			login.inputNickname.value = "Rookie";
 			Click(login.transform.Find("OK").gameObject);
 			EnterTheLobby();
+		}
+
+		static T Single<T>() where T : Component
+		{
+			return Object.FindObjectsOfTypeAll(typeof(T)).Cast<T>().Single();
+		}
+
+		// The shop's purchase button, then the popup's OK: until the reply is in.
+		static void Buy(GameObject purchase)
+		{
+			Click(purchase);
+			Assert.True(Until(DCPopup.IsLocked));
+			Click(DCPopup.Inst.yesButton);
+			Assert.True(Until(() => DCPopup.Inst == null && Settled()));
 		}
 
 		// Taps the NPC dialog until its step ends: what it said.
