@@ -63,12 +63,8 @@ namespace Game.Tests
 		public void SoundVolumes()
 		{
 			EnterTheLobbyAsVeteran();
-			// The music, as the BGM view holds it: an audio source and BGMTest, which plays it as music.
-			AudioSource music = new GameObject("BGM", typeof(AudioSource)).GetComponent<AudioSource>();
-			music.clip = new AudioClip();
-			music.volume = 0.8f;
-			music.gameObject.AddComponent<BGMTest>();
-			Host.Frame();
+			// The lobby's music (the BGM view: an audio source that BGMTest plays as music).
+			AudioSource music = BGMTest.Inst.GetComponent<AudioSource>();
 			Assert.True(music.isPlaying);
 			OpenThePauseMenu();
 
@@ -82,7 +78,7 @@ namespace Game.Tests
 			Option(Define.OptionAction.BGMVolume, 0.25f);
 			Click(button);
 			Assert.Equal(0.5f, ui.lastOneShotVolume);
-			Assert.Equal(0.2f, music.volume, 3);
+			Assert.Equal(0.25f, music.volume, 3);
 
 			// Effects off: the click plays nothing.
 			Option(Define.OptionAction.SFXVolume, 0f);
