@@ -68,6 +68,27 @@ namespace Game.Tests
 			Assert.Equal("car_hatch01", a.cars.Single().id);
 			Assert.Equal(5000, a.gold);
 			Assert.Equal("tut_005", TutorialProcess.Inst.ID);
+
+			// Into it: the arrow on the garage, then on the new car's row; the player boards it (the garage's own Equip
+			// button is not in the tree: the event it raises).
+			Click(shop.transform.Find("Close").gameObject);
+			Assert.Equal("Garage", Pointed().name);
+			Click(Pointed());
+			Raise(Define.GarageAction.VehiclePanelOpened);
+			Assert.True(Until(() => Pointed().GetComponent<SynthVehicleKey>() != null));
+			SynthVehicleKey row = Pointed().GetComponent<SynthVehicleKey>();
+			Assert.Equal(a.cars[0].gid, row.vehicleInst.stock.GID);
+			Click(row.gameObject);
+			Raise(Define.GarageAction.EquipVehicle);
+			Assert.True(Until(() => Boxes().Length == 1));
+			Click(Boxes()[0].yesButton);
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_006" && Settled()));
+			Assert.Equal(a.cars[0].gid, MyAccount.Inst.vehicle.stock.GID);
+
+			// Miki again.
+			Assert.True(NPCDialog.Inst.IsShow);
+			Assert.Contains("You're ready to race.", TapThrough());
+			Assert.Equal("tut_007", TutorialProcess.Inst.ID);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -126,6 +147,13 @@ namespace Game.Tests
 		static T Single<T>() where T : Component
 		{
 			return Object.FindObjectsOfTypeAll(typeof(T)).Cast<T>().Single();
+		}
+
+		static void Raise(Define.GarageAction action)
+		{
+			GarageButtonEvent evt = GarageButtonEvent.Instance();
+			evt.action = action;
+			evt.Execute();
 		}
 
 		// The shop's purchase button, then the popup's OK: until the reply is in.

@@ -167,7 +167,8 @@ namespace UnityEngine
 			}
 			if (vt.IsSerializable && !typeof(Delegate).IsAssignableFrom(vt) && !(value is IDictionary))
 			{
-				object result = RuntimeHelpers.GetUninitializedObject(vt);
+				// Unity's serializer builds the copy with the class's constructor (its field initializers run).
+				object result = vt.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(vt) : RuntimeHelpers.GetUninitializedObject(vt);
 				for (Type t = vt; t != null && t != typeof(object); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(Fields))
 						if (!f.IsLiteral && !f.IsNotSerialized && TryCopy(f.GetValue(value), f.FieldType, map, depth + 1, out object item))
