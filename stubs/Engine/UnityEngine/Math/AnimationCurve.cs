@@ -3,6 +3,7 @@ using System;
 
 namespace UnityEngine
 {
+	// Serializable, as Unity's serializer keeps curves in a component's fields.
 	[Serializable]
 	public struct Keyframe
 	{
