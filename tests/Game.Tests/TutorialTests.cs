@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using RALNEZO;
 using RALNEZO.Content.Instance;
+using RALNEZO.UI.Lobby.Stage.Nation;
 using UnityEngine;
 using Xunit;
 using FSM = RALNEZO.FSM;
@@ -89,6 +90,35 @@ namespace Game.Tests
 			Assert.True(NPCDialog.Inst.IsShow);
 			Assert.Contains("You're ready to race.", TapThrough());
 			Assert.Equal("tut_007", TutorialProcess.Inst.ID);
+
+			// The first stage: the arrow on the lobby's Stage button, then on Seoul's first stage, shown as the tutorial's
+			// (strangers to help: the equipment page lists those of a search with more than one result).
+			OtherPlayers("Helper", "Rival");
+			Assert.Equal("Stage", Pointed().name);
+			Click(Pointed());
+			StageUIManager stages = Single<StageUIManager>();
+			Assert.True(Until(() => stages.gameObject.activeInHierarchy && Settled()));
+			Click(stages.transform.Find("NormalWorld/seoul/Button").gameObject);
+			Assert.True(Until(() => Pointed().GetComponent<UINormalStageWidget>() != null));
+			UINormalStageWidget first = Pointed().GetComponent<UINormalStageWidget>();
+			Assert.Equal("Tutorial Stage", first.uiName.text);
+			Assert.Equal("- 0", first.uiStamina.text);
+			Click(Pointed());
+
+			// The race is run in a loaner car, and the arrow is on Start: the tutorial ends there, saved; the race
+			// starts with no StartStageReq (the stamina stays).
+			Assert.Equal("tut_008", TutorialProcess.Inst.ID);
+			Assert.Equal("car_sport01", MyAccount.Inst.vehicle.stock.ID);
+			Assert.Equal("Start", Pointed().name);
+			Click(Pointed());
+			Assert.True(TutorialProcess.Inst.IsFinish);
+			Assert.Equal("tut_008", PlayerPrefs.GetString("TutorialID"));
+			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled(), 20));
+			Assert.Equal("tut_008", a.data["TutorialID"]);
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null));
+			Assert.Equal("car_sport01", PlayerStock.Inst.PrefabName);
+			Assert.Equal(5, a.stamina);
+			Assert.DoesNotContain("StartStageReq", Logged());
 			Assert.Empty(Host.Exceptions);
 		}
 
