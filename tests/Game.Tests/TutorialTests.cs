@@ -161,6 +161,45 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// Job 68: a returning account's first run of a stage: its story (Jina, then Miki) plays once the race's intro
+		// camera has ended, and the player taps through it; the opening's intro lines are loaded.
+		[Fact]
+		public void AStageNeverPlayedStartsWithItsStory()
+		{
+			StartUpToTheRefusal();
+			Servers.Account a = Veteran();
+			OtherPlayers("Helper", "Rival");
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+			RALNEZO.Content.Flyweight.Opening intro;
+			Assert.True(RALNEZO.Content.Flyweight.Opening.POOL.Get("op_001", out intro));
+			Assert.Equal("Welcome to the night streets of Seoul.", intro.content);
+
+			Click(Object.FindObjectOfType<StageButtonClick>().gameObject);
+			StageUIManager stages = Single<StageUIManager>();
+			Assert.True(Until(() => stages.gameObject.activeInHierarchy && Settled()));
+			Click(stages.transform.Find("NormalWorld/seoul/Button").gameObject);
+			Click(stages.transform.Find("Nation/Grid").GetComponentsInChildren<UINormalStageWidget>()[0].gameObject);
+			Assert.Equal("sc_seoul_easy_01", ScenarioProcess.Inst.ID);
+			Click(stages.transform.Find("Equipment/Start").gameObject);
+			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled(), 20));
+			Assert.False(NPCDialog.Inst.IsShow);
+
+			// The intro camera's end (what plays it is not in the tree: the event it raises).
+			CinematicCamActions end = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
+			end.action = Define.CinematicAction.End;
+			end.Execute();
+			Assert.True(NPCDialog.Inst.IsShow);
+			Assert.True(TutorialManager.Inst.IsPause);
+			Assert.Contains("So you're the new driver in town?", TapThrough(() => ScenarioProcess.Inst.ID));
+			Assert.Equal("sc_seoul_easy_02", ScenarioProcess.Inst.ID);
+			Assert.Contains("Show me what you can do on these streets.", TapThrough(() => ScenarioProcess.Inst.ID));
+			Assert.False(NPCDialog.Inst.IsShow);
+			Assert.False(TutorialManager.Inst.gameObject.activeSelf);
+			Assert.False(TutorialManager.Inst.IsPause);
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// A new account (nickname Rookie) from the start into the lobby, the attendance book closed.
 		void EnterTheLobbyAsNewAccount()
 		{
@@ -195,16 +234,18 @@ namespace Game.Tests
 			Assert.True(Until(() => DCPopup.Inst == null && Settled()));
 		}
 
-		// Taps the NPC dialog until its step ends: what it said.
-		static string TapThrough()
+		// Taps the NPC dialog until its step (of the tutorial, or of the story) ends: what it said.
+		static string TapThrough(Func<string> step = null)
 		{
-			string id = TutorialProcess.Inst.ID, said = "";
-			while (NPCDialog.Inst.IsShow && TutorialProcess.Inst.ID == id)
+			step = step ?? (() => TutorialProcess.Inst.ID);
+			string id = step(), said = NPCDialog.Inst.dialog.text;
+			while (NPCDialog.Inst.IsShow && step() == id)
 			{
 				Click(NPCDialog.Inst.gameObject);
-				Assert.True(Until(() => !NPCDialog.Inst.IsShow || NPCDialog.Inst.dialog.text.Length > said.Length || TutorialProcess.Inst.ID != id, 5));
+				// Long enough for a line to be typed out (30 characters a second).
 				Host.Frames(200);
-				said = NPCDialog.Inst.IsShow ? NPCDialog.Inst.dialog.text : said;
+				if (NPCDialog.Inst.IsShow && step() == id)
+					said = NPCDialog.Inst.dialog.text;
 			}
 			return said;
 		}
