@@ -167,7 +167,7 @@ namespace Game.Tests
 		public void AStageNeverPlayedStartsWithItsStory()
 		{
 			StartUpToTheRefusal();
-			Servers.Account a = Veteran();
+			Veteran();
 			OtherPlayers("Helper", "Rival");
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
