@@ -166,24 +166,14 @@ namespace Game.Tests
 		[Fact]
 		public void AStageNeverPlayedStartsWithItsStory()
 		{
-			StartUpToTheRefusal();
-			Veteran();
-			OtherPlayers("Helper", "Rival");
-			MoveOnAsLauncherWould();
-			EnterTheLobby();
+			StartTheRace();
+			// Seoul's first stage, never played, set its story when it was tapped.
+			Assert.Equal("sc_seoul_easy_01", ScenarioProcess.Inst.ID);
+			Assert.True(Until(() => IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled()));
+			Assert.False(NPCDialog.Inst.IsShow);
 			RALNEZO.Content.Flyweight.Opening intro;
 			Assert.True(RALNEZO.Content.Flyweight.Opening.POOL.Get("op_001", out intro));
 			Assert.Equal("Welcome to the night streets of Seoul.", intro.content);
-
-			Click(Object.FindObjectOfType<StageButtonClick>().gameObject);
-			StageUIManager stages = Single<StageUIManager>();
-			Assert.True(Until(() => stages.gameObject.activeInHierarchy && Settled()));
-			Click(stages.transform.Find("NormalWorld/seoul/Button").gameObject);
-			Click(stages.transform.Find("Nation/Grid").GetComponentsInChildren<UINormalStageWidget>()[0].gameObject);
-			Assert.Equal("sc_seoul_easy_01", ScenarioProcess.Inst.ID);
-			Click(stages.transform.Find("Equipment/Start").gameObject);
-			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled(), 20));
-			Assert.False(NPCDialog.Inst.IsShow);
 
 			// The intro camera's end (what plays it is not in the tree: the event it raises).
 			CinematicCamActions end = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
