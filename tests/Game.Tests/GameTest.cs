@@ -168,6 +168,17 @@ namespace Game.Tests
 				&& LoadingCon.Inst.GetState(Loading.Cat.Table) == LoadingWorker.State.Finished, 20));
 		}
 
+		// The web stand-in serves this test's build configuration: the shipped BinaryProperty.txt as edit makes it.
+		protected void ServeBuildConfiguration(Func<string, string> edit)
+		{
+			string build = Path.Combine(dataFolder, "Build");
+			string shipped = Path.Combine(Root, "Build", "Binary", "1.0.0.100", "Android", "BinaryProperty.txt");
+			string file = Path.Combine(build, "Binary", "1.0.0.100", "Android", "BinaryProperty.txt");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, edit(File.ReadAllText(shipped)));
+			web.BuildRoot = build;
+		}
+
 		// The start up to the licence refusal, whose box the player answers with Store (the store page opens; the
 		// game goes on waiting for a licence).
 		protected void StartUpToTheRefusal()
@@ -252,7 +263,7 @@ namespace Game.Tests
 		protected static void EnterTheLobby()
 		{
 			Assert.True(Until(() => IFSM.current == RALNEZO.FSM.IdleState.Inst && LobbyUIRoot.Inst != null
-				&& LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && AttendUIManager.Inst != null && !LoadingCon.isBusy, 20));
+				&& LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && AttendUIManager.Inst != null && Settled(), 20));
 			Click(AttendUIManager.Inst.yesButton);
 			// The effects load behind the loading shield (one a frame) before the user can touch the lobby.
 			Assert.True(Until(() => AttendUIManager.Inst == null && Zenbeto.Network.Manager.INST.isQueueEmpty

@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RALNEZO;
+using RALNEZO.Content.Instance;
+using RALNEZO.UI.Lobby.Stage.Nation;
+using UnityEngine;
+using Xunit;
+using FSM = RALNEZO.FSM;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+	// Jobs 67-68: a new account's first-time tutorial, its progress on the server, and the stage story dialogs.
+	public class TutorialTests : GameTest
+	{
+		public TutorialTests()
+		{
+			server = new Servers.GameServer(0);
+			server.Start();
+			// The shop's gacha tab lists the cars of the data tables.
+			server.State.LoadCatalog(Path.Combine(Root, "Build"));
+		}
+
+		[Fact]
+		public void ANewAccountIsGuidedThroughTheTutorial()
+		{
+			EnterTheLobbyAsNewAccount();
+			// Miki greets the new driver once the attendance book is closed; the player taps through her lines.
+			Assert.True(Until(() => NPCDialog.Inst.IsShow));
+			Assert.Equal("tut_001", TutorialProcess.Inst.ID);
+			Assert.Contains("Hi! I'm Miki.", TapThrough());
+			// Then the arrow points at the shop.
+			Assert.Equal("tut_002", TutorialProcess.Inst.ID);
+			Assert.Equal("Shop", Pointed().name);
+			// While it runs, the back key does nothing (no quit box).
+			Press(KeyCode.Escape);
+			Assert.Empty(Boxes());
+			Assert.DoesNotContain("Cannot find NPC texture", Logged());
+
+			// The shop: Miki on the character tab, first free, shows no price; bought, she is noted for the next step.
+			Click(Pointed());
+			ShopUIManager shop = Single<ShopUIManager>();
+			Assert.True(Until(Settled));
+			Click(shop.transform.Find("Tabs/Character").gameObject);
+			ShopCharacters characters = Single<ShopCharacters>();
+			Assert.True(Until(Settled));
+			Assert.False(characters.cashPrice.IsActive || characters.mitoPrice.IsActive);
+			Buy(characters.purchase);
+			Servers.Account a = server.State.Accounts.Single();
+			Assert.Equal("ch_miki", a.characters.Single().id);
+			Assert.Equal("tut_002:ch_miki,;", a.data["TutorialData"]);
+
+			// Choosing her as the driver (nothing in the tree sends SelectCharacterReq: its reply comes through Proxy)
+			// passes the check point, saved on the device and the server.
+			Assert.Equal("tut_003", TutorialProcess.Inst.ID);
+			Receive("{\"type\":164,\"context\":9999,\"errorcode\":0,\"id\":\"ch_miki\",\"level\":1,\"exp\":0}");
+			Assert.Equal("tut_004", TutorialProcess.Inst.ID);
+			Assert.Equal("tut_004", PlayerPrefs.GetString("TutorialID"));
+			Assert.True(Until(() => a.data.ContainsKey("TutorialID") && a.data["TutorialID"] == "tut_004"));
+
+			// The first car, free too, from the vehicle tab.
+			Click(shop.transform.Find("Tabs/Vehicle").gameObject);
+			ShopVehicles vehicles = Single<ShopVehicles>();
+			Assert.True(Until(Settled));
+			Assert.False(vehicles.cashPrice.IsActive || vehicles.mitoPrice.IsActive);
+			Buy(vehicles.purchase);
+			Assert.Equal("car_hatch01", a.cars.Single().id);
+			Assert.Equal(5000, a.gold);
+			Assert.Equal("tut_005", TutorialProcess.Inst.ID);
+
+			// Into it: the arrow on the garage, then on the new car's row; the player boards it (the garage's own Equip
+			// button is not in the tree: the event it raises).
+			Click(shop.transform.Find("Close").gameObject);
+			Assert.Equal("Garage", Pointed().name);
+			Click(Pointed());
+			Raise(Define.GarageAction.VehiclePanelOpened);
+			Assert.True(Until(() => Pointed().GetComponent<SynthVehicleKey>() != null));
+			SynthVehicleKey row = Pointed().GetComponent<SynthVehicleKey>();
+			Assert.Equal(a.cars[0].gid, row.vehicleInst.stock.GID);
+			Click(row.gameObject);
+			Raise(Define.GarageAction.EquipVehicle);
+			Assert.True(Until(() => Boxes().Length == 1));
+			Click(Boxes()[0].yesButton);
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_006" && Settled()));
+			Assert.Equal(a.cars[0].gid, MyAccount.Inst.vehicle.stock.GID);
+
+			// Miki again.
+			Assert.True(NPCDialog.Inst.IsShow);
+			Assert.Contains("You're ready to race.", TapThrough());
+			Assert.Equal("tut_007", TutorialProcess.Inst.ID);
+
+			// The first stage: the arrow on the lobby's Stage button, then on Seoul's first stage, shown as the tutorial's
+			// (strangers to help: the equipment page lists those of a search with more than one result).
+			OtherPlayers("Helper", "Rival");
+			Assert.Equal("Stage", Pointed().name);
+			Click(Pointed());
+			StageUIManager stages = Single<StageUIManager>();
+			Assert.True(Until(() => stages.gameObject.activeInHierarchy && Settled()));
+			Click(stages.transform.Find("NormalWorld/seoul/Button").gameObject);
+			Assert.True(Until(() => Pointed().GetComponent<UINormalStageWidget>() != null));
+			UINormalStageWidget first = Pointed().GetComponent<UINormalStageWidget>();
+			Assert.Equal("Tutorial Stage", first.uiName.text);
+			Assert.Equal("- 0", first.uiStamina.text);
+			Click(Pointed());
+
+			// The race is run in a loaner car, and the arrow is on Start: the tutorial ends there, saved; the race
+			// starts with no StartStageReq (the stamina stays).
+			Assert.Equal("tut_008", TutorialProcess.Inst.ID);
+			Assert.Equal("car_sport01", MyAccount.Inst.vehicle.stock.ID);
+			Assert.Equal("Start", Pointed().name);
+			Click(Pointed());
+			Assert.True(TutorialProcess.Inst.IsFinish);
+			Assert.Equal("tut_008", PlayerPrefs.GetString("TutorialID"));
+			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled(), 20));
+			Assert.Equal("tut_008", a.data["TutorialID"]);
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null));
+			Assert.Equal("car_sport01", PlayerStock.Inst.PrefabName);
+			Assert.Equal(5, a.stamina);
+			Assert.DoesNotContain("StartStageReq", Logged());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// A returning account on a new device resumes at the step its server data names (it had bought Miki): the
+		// first car.
+		[Fact]
+		public void AReturningAccountResumesWhereItStopped()
+		{
+			StartUpToTheRefusal();
+			Servers.Account a = Veteran();
+			a.cars.Clear();
+			a.curcar = 0;
+			a.data["TutorialID"] = "tut_004";
+			a.data["TutorialData"] = "tut_002:ch_miki,;";
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_004" && TutorialManager.Inst.IsEnable));
+			Assert.Equal("Shop", Pointed().name);
+			List<string> bought;
+			Assert.True(TutorialProcess.Inst.Get("tut_002", out bought));
+			Assert.Equal(new[] { "ch_miki" }, bought);
+			Assert.False(NPCDialog.Inst.IsShow);
+			Assert.Equal("", PlayerPrefs.GetString("TutorialID"));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// Debug.DisableTutorial in the build configuration: a new account's lobby has no tutorial.
+		[Fact]
+		public void TheBuildConfigurationCanSwitchTheTutorialOff()
+		{
+			ServeBuildConfiguration(text => text + "\nDebug.DisableTutorial\n");
+
+			EnterTheLobbyAsNewAccount();
+			Host.Frames(30);
+			Assert.False(TutorialManager.Inst.IsEnable);
+			Assert.False(TutorialManager.Inst.gameObject.activeSelf);
+			Assert.False(NPCDialog.Inst.IsShow);
+			Assert.Equal("tut_001", TutorialProcess.Inst.ID);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// Job 68: a returning account's first run of a stage: its story (Jina, then Miki) plays once the race's intro
+		// camera has ended, and the player taps through it; the opening's intro lines are loaded.
+		[Fact]
+		public void AStageNeverPlayedStartsWithItsStory()
+		{
+			StartTheRace();
+			// Seoul's first stage, never played, set its story when it was tapped.
+			Assert.Equal("sc_seoul_easy_01", ScenarioProcess.Inst.ID);
+			Assert.True(Until(() => IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled()));
+			Assert.False(NPCDialog.Inst.IsShow);
+			RALNEZO.Content.Flyweight.Opening intro;
+			Assert.True(RALNEZO.Content.Flyweight.Opening.POOL.Get("op_001", out intro));
+			Assert.Equal("Welcome to the night streets of Seoul.", intro.content);
+
+			// The intro camera's end (what plays it is not in the tree: the event it raises).
+			CinematicCamActions end = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
+			end.action = Define.CinematicAction.End;
+			end.Execute();
+			Assert.True(NPCDialog.Inst.IsShow);
+			Assert.True(TutorialManager.Inst.IsPause);
+			Assert.Contains("So you're the new driver in town?", TapThrough(() => ScenarioProcess.Inst.ID));
+			Assert.Equal("sc_seoul_easy_02", ScenarioProcess.Inst.ID);
+			Assert.Contains("Show me what you can do on these streets.", TapThrough(() => ScenarioProcess.Inst.ID));
+			Assert.False(NPCDialog.Inst.IsShow);
+			Assert.False(TutorialManager.Inst.gameObject.activeSelf);
+			Assert.False(TutorialManager.Inst.IsPause);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// A new account (nickname Rookie) from the start into the lobby, the attendance book closed.
+		void EnterTheLobbyAsNewAccount()
+		{
+			StartUpToTheRefusal();
+			MoveOnAsLauncherWould();
+			// The player types once the Login scene has loaded.
+			Assert.True(Until(() => IFSM.current == FSM.UCB.WaitNickname.Inst && !LoadingCon.isBusy, 20));
+			LoginManager login = Object.FindObjectOfType<LoginManager>();
+			login.inputNickname.value = "Rookie";
+			Click(login.transform.Find("OK").gameObject);
+			EnterTheLobby();
+		}
+
+		static T Single<T>() where T : Component
+		{
+			return Object.FindObjectsOfTypeAll(typeof(T)).Cast<T>().Single();
+		}
+
+		static void Raise(Define.GarageAction action)
+		{
+			GarageButtonEvent evt = GarageButtonEvent.Instance();
+			evt.action = action;
+			evt.Execute();
+		}
+
+		// The shop's purchase button, then the popup's OK: until the reply is in.
+		static void Buy(GameObject purchase)
+		{
+			Click(purchase);
+			Assert.True(Until(DCPopup.IsLocked));
+			Click(DCPopup.Inst.yesButton);
+			Assert.True(Until(() => DCPopup.Inst == null && Settled()));
+		}
+
+		// Taps the NPC dialog until its step (of the tutorial, or of the story) ends: what it said.
+		static string TapThrough(Func<string> step = null)
+		{
+			step = step ?? (() => TutorialProcess.Inst.ID);
+			string id = step(), said = NPCDialog.Inst.dialog.text;
+			while (NPCDialog.Inst.IsShow && step() == id)
+			{
+				Click(NPCDialog.Inst.gameObject);
+				// Long enough for a line to be typed out (30 characters a second).
+				Host.Frames(200);
+				if (NPCDialog.Inst.IsShow && step() == id)
+					said = NPCDialog.Inst.dialog.text;
+			}
+			return said;
+		}
+
+		// What the tutorial's arrow points at (it sits beside its target, on screen).
+		static GameObject Pointed()
+		{
+			UIArrow arrow = TutorialManager.Inst.Arrow;
+			Assert.True(arrow.arrowPoint.gameObject.activeInHierarchy);
+			return arrow.transform.parent.gameObject;
+		}
+	}
+}
