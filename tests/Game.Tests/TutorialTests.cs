@@ -105,20 +105,36 @@ namespace Game.Tests
 			Assert.Equal("- 0", first.uiStamina.text);
 			Click(Pointed());
 
-			// The race is run in a loaner car, and the arrow is on Start: the tutorial ends there, saved; the race
-			// starts with no StartStageReq (the stamina stays).
+			// The race is run in a loaner car, and the arrow is on Start: the race starts with no StartStageReq (the
+			// stamina stays), the tutorial going on in it.
 			Assert.Equal("tut_008", TutorialProcess.Inst.ID);
 			Assert.Equal("car_sport01", MyAccount.Inst.vehicle.stock.ID);
 			Assert.Equal("Start", Pointed().name);
 			Click(Pointed());
-			Assert.True(TutorialProcess.Inst.IsFinish);
-			Assert.Equal("tut_008", PlayerPrefs.GetString("TutorialID"));
+			Assert.Equal("tut_009", TutorialProcess.Inst.ID);
+			Assert.False(TutorialProcess.Inst.IsFinish);
 			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled(), 20));
-			Assert.Equal("tut_008", a.data["TutorialID"]);
 			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null));
 			Assert.Equal("car_sport01", PlayerStock.Inst.PrefabName);
 			Assert.Equal(5, a.stamina);
 			Assert.DoesNotContain("StartStageReq", Logged());
+
+			// The intro camera's end and the engine's start (what plays and starts them is not in the tree: the events
+			// they raise): the car nears the first corner, the drift waits for the perfect zone, then the game stops
+			// for the player's swipe on the tutorial's touch layer.
+			Raise(Define.CinematicAction.End);
+			Singleton<SimplePool<EngineStart>>.Inst.Create().Execute();
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_011", 60));
+			TutorialTouch touch = TutorialManager.Inst.touch;
+			Assert.True(touch.gameObject.activeInHierarchy);
+			touch.touch.SendMessage("OnPress", true);
+			touch.touch.SendMessage("OnDrag", new Vector2(100f, 0f));
+			touch.touch.SendMessage("OnPress", false);
+			Assert.False(touch.gameObject.activeInHierarchy);
+			// A perfect drift through the corner, and its booster; then the tutorial waits for the HUV (whose deployment
+			// does not come in this race: see RacePlayTests' HUV test), so its last step (back to the lobby) is not reached.
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_014", 20));
+			Assert.Equal(1, GameRecord.Inst.driftcntperfect);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -206,6 +222,13 @@ namespace Game.Tests
 		static T Single<T>() where T : Component
 		{
 			return Object.FindObjectsOfTypeAll(typeof(T)).Cast<T>().Single();
+		}
+
+		static void Raise(Define.CinematicAction action)
+		{
+			CinematicCamActions evt = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
+			evt.action = action;
+			evt.Execute();
 		}
 
 		static void Raise(Define.GarageAction action)
