@@ -75,6 +75,12 @@ namespace Game.Tests
 			Assert.True(Vector3.Distance(start, PlayerStock.Inst.transform.position) > 10f);
 			// Through the next cell's entrance gate (the car's pivot, PivotController), that cell is the car's.
 			Assert.True(Until(() => PlayerStock.Inst.cell.index > 1, 5));
+			// Through the first turns the guard rails beside the car (their layer, GuardRail) keep it on the road: it
+			// passes cell 10 and is never farther from the centre line than the road's half width.
+			float farthest = 0f;
+			Assert.True(Until(() => (farthest = Mathf.Max(farthest, Mathf.Abs(PlayerStock.Inst.posInfo.shiftDist))) >= 0f
+				&& PlayerStock.Inst.cell.index > 10, 60));
+			Assert.InRange(farthest, 0f, MonoSingletonUndying<Pref>.Inst.track.buildtime.trackHalfWidth);
 			// The chase camera keeps close behind the car.
 			Assert.InRange(Vector3.Distance(Camera.main.transform.position, PlayerStock.Inst.transform.position), 1f, 30f);
 			// A cinematic shot (CinematicCamActions; what plays one is not in the tree) hides the in-game UI while it runs.
