@@ -229,6 +229,45 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// A finger held on the left or right half of the screen (or none), as the user steers: toward the given
+		// distance from the centre line, the car's heading eased back to the road's as it gets there.
+		static void SteerToward(float shift, ref int held)
+		{
+			PlayerStock car = PlayerStock.Inst;
+			float heading = Mathf.DeltaAngle(car.cell.transform.eulerAngles.y, car.transform.eulerAngles.y);
+			float wanted = Mathf.Clamp((shift - car.posInfo.shiftDist) * 2f, -20f, 20f);
+			int side = heading < wanted - 2f ? 1 : heading > wanted + 2f ? -1 : 0;
+			if (side == 0)
+				Input.SetTouches();
+			else
+				Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(side > 0 ? 1100f : 200f, 360f), phase = side == held ? TouchPhase.Stationary : TouchPhase.Began });
+			held = side;
+		}
+
+		[Fact]
+		public void TheCarSteeredIntoTheRowOfCoinsAheadCollectsThemAsMito()
+		{
+			StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerTouchCoinBox));
+
+			// Past 300 m (RandomBoxManager), a row of coins on one lane, 80 m ahead; the player steers into that lane.
+			CoinBox coin = null;
+			Assert.True(Until(() => (coin = Object.FindObjectsOfType<CoinBox>().FirstOrDefault()) != null, 30));
+			float lane = PlayerStock.Inst.cell.DistanceFromCenterLine(coin.transform.position);
+			int held = 0;
+			Assert.True(Until(() =>
+			{
+				SteerToward(lane, ref held);
+				return GameRecord.Inst.mito >= 3;
+			}, 30));
+			Input.SetTouches();
+
+			// Each coin touched (PlayerTouchCoinBox) is one mito in the run's record.
+			Assert.Equal(GameRecord.Inst.mito, heard.names.Count(n => n == "PlayerTouchCoinBox"));
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// The HUV's deployment (100 m ahead, on the road) and the chase are not asserted: by the time it comes (half a
 		// minute in) the car has left the road after the first corner, so there is no road ahead to put it on.
 		[Fact]
