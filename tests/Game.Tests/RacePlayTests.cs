@@ -268,12 +268,10 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// The HUV's deployment (100 m ahead, on the road) and the chase are not asserted: by the time it comes (half a
-		// minute in) the car has left the road after the first corner, so there is no road ahead to put it on.
 		[Fact]
-		public void AnHUVIsAnnouncedByTheWarningBannerForItsApproachingTime()
+		public void AnHUVIsAnnouncedByTheWarningBannerForItsApproachingTimeComesOnTheRoadAheadAndARamKillsIt()
 		{
-			StartARace(null);
+			Servers.Account a = StartARace(null);
 			StartTheEngine();
 			Heard heard = new Heard(typeof(HUVApproaching));
 			UIHUVEvent banners = Hud<UIHUVEvent>("HUVEvent");
@@ -286,6 +284,35 @@ namespace Game.Tests
 			float shown = Time.time;
 			Assert.True(Until(() => !banners.huvWarning.activeSelf, 10));
 			Assert.Equal(Pref.Inst.huv.approachingTime, Time.time - shown, 0.5f);
+
+			// Then it comes (NPCVehicleSpawned), on the road ahead of the car (spawnDistance), on the HUV layer.
+			HUV huv = null;
+			Assert.True(Until(() => (huv = Object.FindObjectsOfType<HUV>().FirstOrDefault(h => h.stock.cell != null)) != null, 5));
+			Assert.Equal(LayerMask.NameToLayer("HUV"), huv.gameObject.layer);
+			Assert.True(huv.stock.cell.index >= PlayerStock.Inst.cell.index);
+			Assert.InRange(Mathf.Abs(huv.stock.cell.DistanceFromCenterLine(huv.transform.position)), 0f, Pref.Inst.track.buildtime.trackHalfWidth);
+			Assert.Equal(1, GameRecord.Inst.huvSpawned);
+
+			// The chase: the player steers into its lane and rams it until it is destroyed (HUVDestroyed): the success
+			// banner, a kill in the run's record.
+			heard = new Heard(typeof(HUVDestroyed), typeof(HUVHitpointChanged));
+			int held = 0;
+			Assert.True(Until(() =>
+			{
+				SteerToward(PlayerStock.Inst.cell.DistanceFromCenterLine(huv.transform.position), ref held);
+				return heard.names.Contains("HUVDestroyed");
+			}, 60));
+			Input.SetTouches();
+			Assert.Contains("HUVHitpointChanged", heard.names);
+			Assert.True(banners.chaseSuccess.activeSelf);
+			Assert.Equal(1, GameRecord.Inst.huvkillcnt);
+
+			// The race's end (EndGame, raised as its end would): EndStageReq carries the kill (and the attempt), which the
+			// server adds to the player's HUV-kill ranking.
+			EndGame end = EndGame.Instance();
+			end.abort = false;
+			end.Execute();
+			Assert.True(Until(() => a.rankhuvkill == 1, 20));
 			Assert.Empty(Host.Exceptions);
 		}
 	}
