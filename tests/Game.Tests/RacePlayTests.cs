@@ -245,7 +245,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheCarSteeredIntoTheRowOfCoinsAheadCollectsThemAsMito()
+		public void TheCarSteeredIntoTheCoinsAheadCollectsThemAsMitoAndIntoAnItemBoxGetsItsItem()
 		{
 			StartARace(null);
 			StartTheEngine();
@@ -265,6 +265,20 @@ namespace Game.Tests
 
 			// Each coin touched (PlayerTouchCoinBox) is one mito in the run's record.
 			Assert.Equal(GameRecord.Inst.mito, heard.names.Count(n => n == "PlayerTouchCoinBox"));
+
+			// Past 800 m, an item box on the car's line 80 m ahead; the player keeps to it and touches it: its reward, an
+			// item rolled from the stage's RandomBoxPool (rb_itembox), is given to the player as an ability (PlayerAbilityChanged).
+			heard = new Heard(typeof(PlayerAbilityChanged));
+			RandomBox box = null;
+			Assert.True(Until(() => (box = Object.FindObjectsOfType<RandomBox>().FirstOrDefault()) != null, 60));
+			Assert.True(Until(() =>
+			{
+				SteerToward(PlayerStock.Inst.cell.DistanceFromCenterLine(box.transform.position), ref held);
+				return !box.gameObject.activeSelf;
+			}, 20));
+			Input.SetTouches();
+			Assert.Equal(RandomBoxManager.Inst.randBox.recycleBin, box.transform.parent);
+			Assert.Contains("PlayerAbilityChanged", heard.names);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -301,7 +315,7 @@ namespace Game.Tests
 			{
 				SteerToward(PlayerStock.Inst.cell.DistanceFromCenterLine(huv.transform.position), ref held);
 				return heard.names.Contains("HUVDestroyed");
-			}, 60));
+			}, 60), $"HUV active {huv.gameObject.activeInHierarchy}, fled {huv.stock.flee}, {Vector3.Distance(huv.transform.position, PlayerStock.Inst.transform.position)} m away; heard {string.Join(",", heard.names)}");
 			Input.SetTouches();
 			Assert.Contains("HUVHitpointChanged", heard.names);
 			Assert.True(banners.chaseSuccess.activeSelf);
