@@ -229,12 +229,63 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// The HUV's deployment (100 m ahead, on the road) and the chase are not asserted: by the time it comes (half a
-		// minute in) the car has left the road after the first corner, so there is no road ahead to put it on.
+		// A finger held on the left or right half of the screen (or none), as the user steers: toward the given
+		// distance from the centre line, the car's heading eased back to the road's as it gets there.
+		static void SteerToward(float shift, ref int held)
+		{
+			PlayerStock car = PlayerStock.Inst;
+			float heading = Mathf.DeltaAngle(car.cell.transform.eulerAngles.y, car.transform.eulerAngles.y);
+			float wanted = Mathf.Clamp((shift - car.posInfo.shiftDist) * 2f, -20f, 20f);
+			int side = heading < wanted - 2f ? 1 : heading > wanted + 2f ? -1 : 0;
+			if (side == 0)
+				Input.SetTouches();
+			else
+				Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(side > 0 ? 1100f : 200f, 360f), phase = side == held ? TouchPhase.Stationary : TouchPhase.Began });
+			held = side;
+		}
+
 		[Fact]
-		public void AnHUVIsAnnouncedByTheWarningBannerForItsApproachingTime()
+		public void TheCarSteeredIntoTheCoinsAheadCollectsThemAsMitoAndIntoAnItemBoxGetsItsItem()
 		{
 			StartARace(null);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerTouchCoinBox));
+
+			// Past 300 m (RandomBoxManager), a row of coins on one lane, 80 m ahead; the player steers into that lane.
+			CoinBox coin = null;
+			Assert.True(Until(() => (coin = Object.FindObjectsOfType<CoinBox>().FirstOrDefault()) != null, 30));
+			float lane = PlayerStock.Inst.cell.DistanceFromCenterLine(coin.transform.position);
+			int held = 0;
+			Assert.True(Until(() =>
+			{
+				SteerToward(lane, ref held);
+				return GameRecord.Inst.mito >= 3;
+			}, 30));
+			Input.SetTouches();
+
+			// Each coin touched (PlayerTouchCoinBox) is one mito in the run's record.
+			Assert.Equal(GameRecord.Inst.mito, heard.names.Count(n => n == "PlayerTouchCoinBox"));
+
+			// Past 800 m, an item box on the car's line 80 m ahead; the player keeps to it and touches it: its reward, an
+			// item rolled from the stage's RandomBoxPool (rb_itembox), is given to the player as an ability (PlayerAbilityChanged).
+			heard = new Heard(typeof(PlayerAbilityChanged));
+			RandomBox box = null;
+			Assert.True(Until(() => (box = Object.FindObjectsOfType<RandomBox>().FirstOrDefault()) != null, 60));
+			Assert.True(Until(() =>
+			{
+				SteerToward(PlayerStock.Inst.cell.DistanceFromCenterLine(box.transform.position), ref held);
+				return !box.gameObject.activeSelf;
+			}, 20));
+			Input.SetTouches();
+			Assert.Equal(RandomBoxManager.Inst.randBox.recycleBin, box.transform.parent);
+			Assert.Contains("PlayerAbilityChanged", heard.names);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void AnHUVIsAnnouncedByTheWarningBannerForItsApproachingTimeComesOnTheRoadAheadAndARamKillsIt()
+		{
+			Servers.Account a = StartARace(null);
 			StartTheEngine();
 			Heard heard = new Heard(typeof(HUVApproaching));
 			UIHUVEvent banners = Hud<UIHUVEvent>("HUVEvent");
@@ -247,6 +298,35 @@ namespace Game.Tests
 			float shown = Time.time;
 			Assert.True(Until(() => !banners.huvWarning.activeSelf, 10));
 			Assert.Equal(Pref.Inst.huv.approachingTime, Time.time - shown, 0.5f);
+
+			// Then it comes (NPCVehicleSpawned), on the road ahead of the car (spawnDistance), on the HUV layer.
+			HUV huv = null;
+			Assert.True(Until(() => (huv = Object.FindObjectsOfType<HUV>().FirstOrDefault(h => h.stock.cell != null)) != null, 5));
+			Assert.Equal(LayerMask.NameToLayer("HUV"), huv.gameObject.layer);
+			Assert.True(huv.stock.cell.index >= PlayerStock.Inst.cell.index);
+			Assert.InRange(Mathf.Abs(huv.stock.cell.DistanceFromCenterLine(huv.transform.position)), 0f, Pref.Inst.track.buildtime.trackHalfWidth);
+			Assert.Equal(1, GameRecord.Inst.huvSpawned);
+
+			// The chase: the player steers into its lane and rams it until it is destroyed (HUVDestroyed): the success
+			// banner, a kill in the run's record.
+			heard = new Heard(typeof(HUVDestroyed), typeof(HUVHitpointChanged));
+			int held = 0;
+			Assert.True(Until(() =>
+			{
+				SteerToward(PlayerStock.Inst.cell.DistanceFromCenterLine(huv.transform.position), ref held);
+				return heard.names.Contains("HUVDestroyed");
+			}, 60), $"HUV active {huv.gameObject.activeInHierarchy}, fled {huv.stock.flee}, {Vector3.Distance(huv.transform.position, PlayerStock.Inst.transform.position)} m away; heard {string.Join(",", heard.names)}");
+			Input.SetTouches();
+			Assert.Contains("HUVHitpointChanged", heard.names);
+			Assert.True(banners.chaseSuccess.activeSelf);
+			Assert.Equal(1, GameRecord.Inst.huvkillcnt);
+
+			// The race's end (EndGame, raised as its end would): EndStageReq carries the kill (and the attempt), which the
+			// server adds to the player's HUV-kill ranking.
+			EndGame end = EndGame.Instance();
+			end.abort = false;
+			end.Execute();
+			Assert.True(Until(() => a.rankhuvkill == 1, 20));
 			Assert.Empty(Host.Exceptions);
 		}
 	}
