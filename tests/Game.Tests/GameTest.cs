@@ -110,12 +110,14 @@ namespace Game.Tests
 					.Where(m => m.Success).Select(m => m.Groups[1].Value).ToArray();
 		}
 
-		// Runs frames until the condition holds or the real-time limit passes (downloads and the
-		// network run on other threads in real time); a frame every millisecond or so.
+		// Runs frames until the condition holds or the limit passes both in real time (downloads and the network run on
+		// other threads in real time) and in the engine's game time (so a slower machine runs as many frames); a frame
+		// every millisecond or so.
 		protected static bool Until(Func<bool> condition, float seconds = 10f)
 		{
 			var clock = System.Diagnostics.Stopwatch.StartNew();
-			while (clock.Elapsed.TotalSeconds < seconds && !Host.QuitRequested)
+			float start = Time.unscaledTime;
+			while ((clock.Elapsed.TotalSeconds < seconds || Time.unscaledTime - start < seconds) && !Host.QuitRequested)
 			{
 				if (condition())
 					return true;
