@@ -51,12 +51,8 @@ namespace Player
 				// The interface camera, and the developer console's commands ("dcmd:" lines of the lobby chat).
 				Root("UICamera", typeof(Camera), typeof(UICamera));
 				Root("Console", typeof(RALNEZO.Console.Admin), typeof(RALNEZO.Console.CheatChat), typeof(RALNEZO.Console.CmdFBAPI), typeof(RALNEZO.Console.CmdTest));
-				// The effects (FXManager: its FX/Prefab, FX/Instance and FX/Cache holders), e.g. the gacha machine's sounds.
-				GameObject fx = new GameObject("FX");
-				foreach (string holder in new[] { "Prefab", "Instance", "Cache" })
-					new GameObject(holder).transform.parent = fx.transform;
-				fx.transform.parent = Root("FXManager").transform;
-				fx.transform.parent.gameObject.AddComponent<FXManager>();
+				// The effects, e.g. the gacha machine's sounds.
+				Effects(typeof(FXManager));
 			});
 			// The race: the in-game UI root (it loads the in-game panels and the PauseMenuScene beside itself), the
 			// player's car (its model is built under Geometry/Body), the race buddy's car, and the race's managers,
@@ -115,13 +111,8 @@ namespace Player
 				Root("UserInterface", typeof(UserInterface));
 				Root("Booster", typeof(BoosterController));
 				Root("Combo", typeof(ComboController));
-				foreach (Type holder in new[] { typeof(FXFactory), typeof(FXManager) })
-				{
-					GameObject fx = new GameObject(holder.Name);
-					foreach (string part in new[] { "Prefab", "Instance", "Cache" })
-						Child(fx.transform.Find("FX") ?? Child(fx, "FX").transform, part);
-					fx.AddComponent(holder);
-				}
+				Effects(typeof(FXFactory));
+				Effects(typeof(FXManager));
 				// The main camera (the chase camera), with the weather under it: the presets (Weather) and the controls WeatherControl
 				// collects from its children; rain and snow hang on the camera.
 				GameObject cam = Root("Main Camera", typeof(Camera), typeof(LensFlare));
@@ -198,6 +189,16 @@ namespace Player
 		}
 
 		// The trigger that meets the cells' gates and moves the car from cell to cell (PivotController).
+		// An effects holder (FXManager, FXFactory) with the FX/Prefab, FX/Instance and FX/Cache children its Awake looks up.
+		static void Effects(Type holder)
+		{
+			GameObject root = new GameObject(holder.Name);
+			Transform fx = Child(root, "FX").transform;
+			foreach (string part in new[] { "Prefab", "Instance", "Cache" })
+				Child(fx, part);
+			root.AddComponent(holder);
+		}
+
 		static void Pivot(GameObject car, Define.Car type)
 		{
 			GameObject pivot = Child(car, "Pivot");
