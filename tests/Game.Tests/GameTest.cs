@@ -117,12 +117,25 @@ namespace Game.Tests
 		{
 			var clock = System.Diagnostics.Stopwatch.StartNew();
 			float start = Time.unscaledTime;
+			var waited = new System.Diagnostics.Stopwatch();
+			float waitStart = 0f;
 			while ((clock.Elapsed.TotalSeconds < seconds || Time.unscaledTime - start < seconds) && !Host.QuitRequested)
 			{
 				if (condition())
 					return true;
 				Host.Frame();
-				System.Threading.Thread.Sleep(1);
+				// While the game waits on its server (the connect, a reply), its clock runs at most a second ahead of the
+				// real one, as on a device: ConnectToServer gives up after ten seconds of frames' time.
+				Zenbeto.Network.Manager net = Zenbeto.Network.Manager.INST;
+				if (net == null || !(net.tryingConnect || !net.isQueueEmpty))
+					waited.Reset();
+				else if (!waited.IsRunning)
+				{
+					waited.Start();
+					waitStart = Time.unscaledTime;
+				}
+				System.Threading.Thread.Sleep(waited.IsRunning && Time.unscaledTime - waitStart - 1f > waited.Elapsed.TotalSeconds
+					? (int)(Time.FrameStep * 1000) : 1);
 			}
 			return condition();
 		}
