@@ -131,10 +131,41 @@ namespace Game.Tests
 			touch.touch.SendMessage("OnDrag", new Vector2(100f, 0f));
 			touch.touch.SendMessage("OnPress", false);
 			Assert.False(touch.gameObject.activeInHierarchy);
-			// A perfect drift through the corner, and its booster; then the tutorial waits for the HUV (whose deployment
-			// does not come in this race: see RacePlayTests' HUV test), so its last step (back to the lobby) is not reached.
+			// A perfect drift through the corner, and its booster; then the tutorial waits for the HUV, which comes on
+			// the road ahead as in any race (HUVManager, half a minute in).
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_014", 20));
 			Assert.Equal(1, GameRecord.Inst.driftcntperfect);
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_015", 90));
+			HUV huv = Object.FindObjectsOfType<HUV>().Single(h => h.stock.cell != null);
+			Assert.True(huv.stock.cell.index >= PlayerStock.Inst.cell.index);
+			Assert.Equal(1, GameRecord.Inst.huvSpawned);
+
+			// The race's end (EndGame, raised as its end would: its sender is not in the tree): the run is not sent, the
+			// result boards show no mito; the player taps the screen past the counters, then Close.
+			EndGame end = EndGame.Instance();
+			end.abort = false;
+			end.Execute();
+			GameResultPanel result = GameResultPanel.Inst;
+			UILabel total = result.score.transform.Find("TotalScore/Value").GetComponent<UILabel>();
+			UILabel mito = result.score.transform.Find("Mito/Value").GetComponent<UILabel>();
+			Assert.True(Until(() => total.text == GameRecord.Inst.score.Thousand() && mito.gameObject.activeInHierarchy, 10));
+			Assert.Equal("0", mito.text);
+			Click(result.transform.Find("Screen").gameObject);
+			Assert.True(Until(() => result.closeButton.activeSelf, 10));
+			Click(result.closeButton);
+
+			// Back in the lobby, the tutorial is over: its last step saved on the device and the server, the loaner car
+			// given back for the player's own, no arrow, no dialog.
+			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled(), 20));
+			Assert.True(TutorialProcess.Inst.IsFinish);
+			Assert.Equal("tut_015", PlayerPrefs.GetString("TutorialID"));
+			Assert.True(Until(() => a.data["TutorialID"] == "tut_015"));
+			Assert.Equal(a.cars[0].gid, MyAccount.Inst.vehicle.stock.GID);
+			Assert.Null(DevSetup.Inst.dev.debug.trackList);
+			Assert.True(Until(() => !TutorialManager.Inst.gameObject.activeSelf));
+			Assert.False(TutorialManager.Inst.IsEnable || NPCDialog.Inst.IsShow);
+			Assert.DoesNotContain("EndStageReq", Logged());
+			Assert.Equal(5000, a.gold);
 			Assert.Empty(Host.Exceptions);
 		}
 
