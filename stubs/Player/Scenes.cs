@@ -68,7 +68,7 @@ namespace Player
 				ui.cullingMask = 1 << 5;
 				ui.gameObject.AddComponent<UICamera>();
 				GameObject player = Root("Player", typeof(Rigidbody), typeof(PlayerStock), typeof(RALNEZO.Player), typeof(MoveController),
-					typeof(FuelController), typeof(WheelGeom), typeof(NeonController), typeof(AccelPedalController));
+					typeof(FuelController), typeof(RALNEZO.Wheel), typeof(WheelGeom), typeof(NeonController), typeof(AccelPedalController));
 				player.tag = "SYS_Player";
 				player.layer = LayerMask.NameToLayer("Player");
 				// The car's body, above the road; its contacts raise PlayerCollision.

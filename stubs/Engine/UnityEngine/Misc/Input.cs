@@ -21,17 +21,17 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
 		static readonly HashSet<int> buttons = new HashSet<int>(), buttonsBefore = new HashSet<int>();
-		static Touch[] fingers = new Touch[0];
+		static Touch[] fingers = new Touch[0], lifted = new Touch[0];
 
-		public static int touchCount { get { return fingers.Length; } }
-		public static Touch[] touches { get { return fingers.ToArray(); } }
+		public static int touchCount { get { return fingers.Length + lifted.Length; } }
+		public static Touch[] touches { get { return fingers.Concat(lifted).ToArray(); } }
 		public static Vector3 mousePosition { get; set; }
 
 		public static Touch GetTouch(int index)
 		{
-			if (index < 0 || index >= fingers.Length)
+			if (index < 0 || index >= touchCount)
 				throw new ArgumentOutOfRangeException("index", "Index out of bounds.");
-			return fingers[index];
+			return index < fingers.Length ? fingers[index] : lifted[index - fingers.Length];
 		}
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
@@ -46,8 +46,15 @@ namespace UnityEngine
 
 		public static void SetMouseButton(int button, bool held) { if (held) buttons.Add(button); else buttons.Remove(button); }
 
-		// The fingers on the screen from the next frame on (none: the screen is let go).
-		public static void SetTouches(params Touch[] now) { fingers = now ?? new Touch[0]; }
+		// The fingers on the screen from the next frame on (none: the screen is let go). A finger let go is there for
+		// one more frame, in phase Ended, as Unity reports a lift.
+		public static void SetTouches(params Touch[] now)
+		{
+			now = now ?? new Touch[0];
+			lifted = fingers.Where(f => f.phase != TouchPhase.Ended && f.phase != TouchPhase.Canceled && !now.Any(n => n.fingerId == f.fingerId))
+				.Select(f => new Touch { fingerId = f.fingerId, position = f.position, phase = TouchPhase.Ended }).ToArray();
+			fingers = now;
+		}
 
 		// The end of a frame: what is held now is what the next frame compares with.
 		internal static void EndFrame()
@@ -56,6 +63,7 @@ namespace UnityEngine
 			keysBefore.UnionWith(keys);
 			buttonsBefore.Clear();
 			buttonsBefore.UnionWith(buttons);
+			lifted = new Touch[0];
 		}
 
 		internal static void Reset()
@@ -63,7 +71,7 @@ namespace UnityEngine
 			keys.Clear();
 			buttons.Clear();
 			EndFrame();
-			fingers = new Touch[0];
+			fingers = lifted = new Touch[0];
 			mousePosition = Vector3.zero;
 		}
 	}
