@@ -65,6 +65,9 @@ namespace Game.Tests
 			Touch(200f, TouchPhase.Stationary);
 			Host.Frame();
 			Assert.Equal(Define.UserInput.LeftTurn, PlayerStock.Inst.SteerInput);
+			float shift = PlayerStock.Inst.posInfo.shiftDist;
+			Until(() => false, 0.5f);
+			Assert.True(PlayerStock.Inst.posInfo.shiftDist < shift - 0.5f, $"{shift} -> {PlayerStock.Inst.posInfo.shiftDist}");
 			Touch(1100f, TouchPhase.Began);
 			Host.Frame();
 			Touch(1100f, TouchPhase.Stationary);
