@@ -66,6 +66,8 @@ namespace Game.Tests
 				{
 					if (c.col.layer == LayerMask.NameToLayer("DriftNoticeZone") && c.colState == Define.ColState.Enter)
 						names.Add("Gate." + c.col.name);
+					else if (c.collision && c.colState == Define.ColState.Enter)
+						names.Add("Crash." + LayerMask.LayerToName(c.col.layer));
 					return;
 				}
 				names.Add(e.GetType().Name + (e is BoostStart s ? "." + s.type : e is BoostWarmUp w ? "." + w.type : e is DriftInput d ? "." + d.input : ""));
@@ -170,6 +172,36 @@ namespace Game.Tests
 			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 10));
 			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
 			Assert.Equal(new[] { "BoostWarmUp.Manual", "BoostStart.Manual", "BoostEnd" }, heard.names);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheTurboTakenIntoTheRaceBoostsTheCarWhenItCrashesIntoTraffic()
+		{
+			// The turbo (slot 1), bought on the equipment page; it waits in its slot for a crash.
+			StartARace(null, 1);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostStart), typeof(PlayerCollision), typeof(PlayerAbilityChanged));
+			Transform streaks = Camera.main.GetComponentInChildren<BoosterScreen>().transform;
+			Assert.False(streaks.GetChild(0).gameObject.activeSelf || streaks.GetChild(1).gameObject.activeSelf);
+			Assert.Empty(heard.names);
+
+			// Traffic comes on the road ahead; a car drifts into the player's lane just ahead (as in RaceTests' crash) and the
+			// bodies meet.
+			Traffic car = null;
+			Assert.True(Until(() => (car = Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform)) != null, 30));
+			Transform player = PlayerStock.Inst.transform;
+			car.transform.position = player.position + player.forward * 2f;
+			Assert.True(Until(() => heard.names.Contains("BoostStart.UsableItem"), 2));
+
+			// The crash uses the turbo (TurboOnImpact): the item booster starts at once, the tunnel streaks show.
+			// The spent turbo leaves its slot (PlayerAbilityChanged).
+			Assert.Equal(new[] { "BoostStart.UsableItem", "PlayerAbilityExecuted", "PlayerAbilityChanged", "Crash.Traffic" },
+				heard.names.Where(n => !n.StartsWith("Gate") && n != "Crash.GuardRail" && n != "BoostStart.Instant"));
+			Assert.True(PlayerStock.Inst.IsInBooster);
+			Assert.True(streaks.GetChild(0).gameObject.activeSelf && streaks.GetChild(1).gameObject.activeSelf);
+			Host.Frames(10);
+			Assert.True(PlayerStock.Inst.AddBoostSpeed > 0f);
 			Assert.Empty(Host.Exceptions);
 		}
 
