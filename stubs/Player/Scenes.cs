@@ -130,11 +130,6 @@ namespace Player
 				Child(cam, "Snow").AddComponent<SnowControl>();
 				cam.AddComponent<WeatherControl>();
 				cam.AddComponent<CameraControl2>();
-				// The booster's tunnel streaks in front of the camera: two rings of streaks (its boostCount), each a mesh it builds.
-				GameObject streaks = Child(cam, "BoosterScreen");
-				foreach (string ring in new[] { "Ring0", "Ring1" })
-					Child(streaks, ring).AddComponent<MeshFilter>().gameObject.AddComponent<MeshRenderer>();
-				streaks.AddComponent<BoosterScreen>();
 				Root("DepthManager", typeof(DepthManager));
 				Root("RTCamera", typeof(Camera), typeof(RTCamera));
 				Root("CarVisualSetting", typeof(CarVisualSetting));

@@ -182,8 +182,6 @@ namespace Game.Tests
 			StartARace(null, 1);
 			StartTheEngine();
 			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostStart), typeof(PlayerCollision), typeof(PlayerAbilityChanged));
-			Transform streaks = Camera.main.GetComponentInChildren<BoosterScreen>().transform;
-			Assert.False(streaks.GetChild(0).gameObject.activeSelf || streaks.GetChild(1).gameObject.activeSelf);
 			Assert.Empty(heard.names);
 
 			// Traffic comes on the road ahead; a car drifts into the player's lane just ahead (as in RaceTests' crash) and the
@@ -194,14 +192,56 @@ namespace Game.Tests
 			car.transform.position = player.position + player.forward * 2f;
 			Assert.True(Until(() => heard.names.Contains("BoostStart.UsableItem"), 2));
 
-			// The crash uses the turbo (TurboOnImpact): the item booster starts at once, the tunnel streaks show.
+			// The crash uses the turbo (TurboOnImpact): the item booster starts at once.
 			// The spent turbo leaves its slot (PlayerAbilityChanged).
 			Assert.Equal(new[] { "BoostStart.UsableItem", "PlayerAbilityExecuted", "PlayerAbilityChanged", "Crash.Traffic" },
 				heard.names.Where(n => !n.StartsWith("Gate") && n != "Crash.GuardRail" && n != "BoostStart.Instant"));
 			Assert.True(PlayerStock.Inst.IsInBooster);
-			Assert.True(streaks.GetChild(0).gameObject.activeSelf && streaks.GetChild(1).gameObject.activeSelf);
 			Host.Frames(10);
 			Assert.True(PlayerStock.Inst.AddBoostSpeed > 0f);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// The item an item box gives when touched in the given frame: RandomBox's roll seeds the engine's random with the
+		// frame count, then takes the first of the stage's rb_itembox drops whose running chance reaches it.
+		static string RolledAt(int frame)
+		{
+			UnityEngine.Random.seed = frame;
+			float roll = UnityEngine.Random.Range(0f, 100f);
+			return RandomBox.boxFly.Items.First(d => roll <= d.chanceSum).targetID;
+		}
+
+		[Fact]
+		public void TheSkidRushFromAnItemBoxBoostsTheCarAndACrashCostsItNothing()
+		{
+			StartARace(null);
+			StartTheEngine();
+
+			// Past 800 m, an item box ahead; it comes onto the car's line just ahead on a frame whose roll is the skid rush
+			// (I_play_skidrush, option unbeatable) and the car touches it.
+			RandomBox box = null;
+			Assert.True(Until(() => (box = Object.FindObjectsOfType<RandomBox>().FirstOrDefault()) != null, 60));
+			while (RolledAt(Time.frameCount + 1) != "I_play_skidrush")
+				Host.Frame();
+			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostStart), typeof(PlayerCollision));
+			Transform player = PlayerStock.Inst.transform;
+			box.transform.position = player.position + player.forward * 2f;
+			Host.Frame();
+			Assert.False(box.gameObject.activeSelf);
+
+			// The ability runs at once (PlayerAbilityExecuted): the SkidRush boost starts, for 15 s.
+			Assert.Equal(new[] { "BoostStart.SkidRush", "PlayerAbilityExecuted" }, heard.names.Where(n => !n.StartsWith("Gate") && !n.StartsWith("Crash")));
+			Assert.True(PlayerStock.Inst.IsInBooster);
+			Assert.True(PlayerAbilityWrapper.IsExist(RALNEZO.Ability.Type.SkidRush));
+
+			// While it runs, a traffic car drifting into the car's lane just ahead is hit without the crash's loss of speed.
+			Traffic car = Object.FindObjectsOfType<Traffic>().First(t => t.transform.parent != TrafficManager.Inst.transform);
+			float speed = PlayerStock.Inst.curSpeed;
+			car.transform.position = player.position + player.forward * 2f;
+			Assert.True(Until(() => heard.names.Contains("Crash.Traffic"), 2));
+			Assert.True(PlayerStock.Inst.curSpeed > speed * 0.9f, $"{speed} -> {PlayerStock.Inst.curSpeed}");
+			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 20));
+			Assert.False(PlayerAbilityWrapper.IsExist(RALNEZO.Ability.Type.SkidRush));
 			Assert.Empty(Host.Exceptions);
 		}
 

@@ -248,10 +248,18 @@ namespace UnityEngine
 					Tell(pair.Key.Item1, pair.Key.Item2, pair.Value, "Exit");
 		}
 
+		// A pair of which one collider was switched off, deactivated or destroyed by an earlier message of the step hears no more.
 		static void Tell(Collider a, Collider b, bool trigger, string phase)
 		{
+			if (!Live(a) || !Live(b))
+				return;
 			TellOne(a, b, trigger, phase);
 			TellOne(b, a, trigger, phase);
+		}
+
+		static bool Live(Collider c)
+		{
+			return c != null && c.enabled && c.gameObject.activeInHierarchy;
 		}
 
 		// Sends the message to the collider's object and to its body's object when that is another.
