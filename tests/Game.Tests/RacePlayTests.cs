@@ -66,6 +66,8 @@ namespace Game.Tests
 				{
 					if (c.col.layer == LayerMask.NameToLayer("DriftNoticeZone") && c.colState == Define.ColState.Enter)
 						names.Add("Gate." + c.col.name);
+					else if (c.collision && c.colState == Define.ColState.Enter)
+						names.Add("Crash." + LayerMask.LayerToName(c.col.layer));
 					return;
 				}
 				names.Add(e.GetType().Name + (e is BoostStart s ? "." + s.type : e is BoostWarmUp w ? "." + w.type : e is DriftInput d ? "." + d.input : ""));
@@ -170,6 +172,76 @@ namespace Game.Tests
 			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 10));
 			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
 			Assert.Equal(new[] { "BoostWarmUp.Manual", "BoostStart.Manual", "BoostEnd" }, heard.names);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheTurboTakenIntoTheRaceBoostsTheCarWhenItCrashesIntoTraffic()
+		{
+			// The turbo (slot 1), bought on the equipment page; it waits in its slot for a crash.
+			StartARace(null, 1);
+			StartTheEngine();
+			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostStart), typeof(PlayerCollision), typeof(PlayerAbilityChanged));
+			Assert.Empty(heard.names);
+
+			// Traffic comes on the road ahead; a car drifts into the player's lane just ahead (as in RaceTests' crash) and the
+			// bodies meet.
+			Traffic car = null;
+			Assert.True(Until(() => (car = Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform)) != null, 30));
+			Transform player = PlayerStock.Inst.transform;
+			car.transform.position = player.position + player.forward * 2f;
+			Assert.True(Until(() => heard.names.Contains("BoostStart.UsableItem"), 2));
+
+			// The crash uses the turbo (TurboOnImpact): the item booster starts at once.
+			// The spent turbo leaves its slot (PlayerAbilityChanged).
+			Assert.Equal(new[] { "BoostStart.UsableItem", "PlayerAbilityExecuted", "PlayerAbilityChanged", "Crash.Traffic" },
+				heard.names.Where(n => !n.StartsWith("Gate") && n != "Crash.GuardRail" && n != "BoostStart.Instant"));
+			Assert.True(PlayerStock.Inst.IsInBooster);
+			Host.Frames(10);
+			Assert.True(PlayerStock.Inst.AddBoostSpeed > 0f);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// The item an item box gives when touched in the given frame: RandomBox's roll seeds the engine's random with the
+		// frame count, then takes the first of the stage's rb_itembox drops whose running chance reaches it.
+		static string RolledAt(int frame)
+		{
+			UnityEngine.Random.seed = frame;
+			float roll = UnityEngine.Random.Range(0f, 100f);
+			return RandomBox.boxFly.Items.First(d => roll <= d.chanceSum).targetID;
+		}
+
+		[Fact]
+		public void TheSkidRushFromAnItemBoxBoostsTheCarAndACrashCostsItNothing()
+		{
+			StartARace(null);
+			StartTheEngine();
+
+			// Past 800 m, an item box ahead; it comes onto the car's line just ahead on a frame whose roll is the skid rush
+			// (I_play_skidrush, option unbeatable) and the car touches it.
+			RandomBox box = null;
+			Assert.True(Until(() => (box = Object.FindObjectsOfType<RandomBox>().FirstOrDefault()) != null, 60));
+			while (RolledAt(Time.frameCount + 1) != "I_play_skidrush")
+				Host.Frame();
+			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostStart), typeof(PlayerCollision));
+			Transform player = PlayerStock.Inst.transform;
+			box.transform.position = player.position + player.forward * 2f;
+			Host.Frame();
+			Assert.False(box.gameObject.activeSelf);
+
+			// The ability runs at once (PlayerAbilityExecuted): the SkidRush boost starts, for 15 s.
+			Assert.Equal(new[] { "BoostStart.SkidRush", "PlayerAbilityExecuted" }, heard.names.Where(n => !n.StartsWith("Gate") && !n.StartsWith("Crash")));
+			Assert.True(PlayerStock.Inst.IsInBooster);
+			Assert.True(PlayerAbilityWrapper.IsExist(RALNEZO.Ability.Type.SkidRush));
+
+			// While it runs, a traffic car drifting into the car's lane just ahead is hit without the crash's loss of speed.
+			Traffic car = Object.FindObjectsOfType<Traffic>().First(t => t.transform.parent != TrafficManager.Inst.transform);
+			float speed = PlayerStock.Inst.curSpeed;
+			car.transform.position = player.position + player.forward * 2f;
+			Assert.True(Until(() => heard.names.Contains("Crash.Traffic"), 2));
+			Assert.True(PlayerStock.Inst.curSpeed > speed * 0.9f, $"{speed} -> {PlayerStock.Inst.curSpeed}");
+			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 20));
+			Assert.False(PlayerAbilityWrapper.IsExist(RALNEZO.Ability.Type.SkidRush));
 			Assert.Empty(Host.Exceptions);
 		}
 
