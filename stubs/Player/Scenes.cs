@@ -148,7 +148,7 @@ namespace Player
 				Child(menu.transform, "Coupon").AddComponent<UIOpenCouponDlg>();
 				// In a race: resume, and abort (back to the lobby).
 				Child(menu, "Resume").AddComponent<ClickRestartButton>();
-				Child(menu, "Abort").AddComponent<AbortGameButton>();
+				Child(menu, "Abort").AddComponent<UIWidget>().gameObject.AddComponent<AbortGameButton>();
 			});
 		}
 

@@ -118,6 +118,11 @@ namespace Game.Tests
 			Assert.Equal("car_sport01", PlayerStock.Inst.PrefabName);
 			Assert.Equal(5, a.stamina);
 			Assert.DoesNotContain("StartStageReq", Logged());
+			// Paused, the menu's Abort is dimmed (AbortGameButton) while the tutorial runs.
+			Click(IngameUIRoot.Inst.GetComponentInChildren<PauseButton>().gameObject);
+			PauseMenu menu = Object.FindObjectsOfTypeAll(typeof(PauseMenu)).Cast<PauseMenu>().Single(m => m != null);
+			Assert.Equal(0.7f, menu.transform.Find("Abort").GetComponent<UIWidget>().alpha, 3);
+			Click(menu.transform.Find("Resume").gameObject);
 
 			// The intro camera's end and the engine's start (what plays and starts them is not in the tree: the events
 			// they raise): the car nears the first corner, the drift waits for the perfect zone, then the game stops
