@@ -188,7 +188,6 @@ namespace Player
 			return new GameObject(name, components);
 		}
 
-		// The trigger that meets the cells' gates and moves the car from cell to cell (PivotController).
 		// An effects holder (FXManager, FXFactory) with the FX/Prefab, FX/Instance and FX/Cache children its Awake looks up.
 		static void Effects(Type holder)
 		{
@@ -199,6 +198,7 @@ namespace Player
 			root.AddComponent(holder);
 		}
 
+		// The trigger that meets the cells' gates and moves the car from cell to cell (PivotController).
 		static void Pivot(GameObject car, Define.Car type)
 		{
 			GameObject pivot = Child(car, "Pivot");

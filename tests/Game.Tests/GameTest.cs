@@ -127,7 +127,7 @@ namespace Game.Tests
 				// While the game waits on its server (the connect, a reply), its clock runs at most a second ahead of the
 				// real one, as on a device: ConnectToServer gives up after ten seconds of frames' time.
 				Zenbeto.Network.Manager net = Zenbeto.Network.Manager.INST;
-				if (net == null || !(net.tryingConnect || !net.isQueueEmpty))
+				if (net == null || (!net.tryingConnect && net.isQueueEmpty))
 					waited.Reset();
 				else if (!waited.IsRunning)
 				{
@@ -263,14 +263,20 @@ namespace Game.Tests
 			OtherPlayers("Helper", "Rival");
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
+			Click(OpenSeoulsFirstStage().startButton);
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null, 20));
+			return a;
+		}
+
+		// From the lobby: the Stage button, Seoul, its first stage; its equipment page.
+		protected static RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment OpenSeoulsFirstStage()
+		{
 			Click(UnityEngine.Object.FindObjectOfType<StageButtonClick>().gameObject);
 			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty && UnityEngine.Object.FindObjectOfType<StageUIManager>() != null));
 			Transform panel = UnityEngine.Object.FindObjectOfType<StageUIManager>().transform;
 			Click(panel.Find("NormalWorld/seoul/Button").gameObject);
 			Click(panel.Find("Nation/Grid").GetComponentsInChildren<RALNEZO.UI.Lobby.Stage.Nation.UINormalStageWidget>()[0].gameObject);
-			Click(panel.GetComponentInChildren<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>().startButton);
-			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null, 20));
-			return a;
+			return panel.GetComponentInChildren<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
 		}
 
 		// Until the lobby has loaded, the initial sync is done, the daily attendance book (it opens once the notices

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RALNEZO;
-using RALNEZO.UI.Lobby.Stage.Nation;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -26,12 +25,7 @@ namespace Game.Tests
 			buddy.curcar = buddy.cars[0].gid;
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
-			Click(Object.FindObjectOfType<StageButtonClick>().gameObject);
-			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty && Object.FindObjectOfType<StageUIManager>() != null));
-			Transform panel = Object.FindObjectOfType<StageUIManager>().transform;
-			Click(panel.Find("NormalWorld/seoul/Button").gameObject);
-			Click(panel.Find("Nation/Grid").GetComponentsInChildren<UINormalStageWidget>()[0].gameObject);
-			var equipment = panel.GetComponentInChildren<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
+			var equipment = OpenSeoulsFirstStage();
 			if (helper != null)
 				Click(equipment.grid.GetComponentsInChildren<HelperNode>().Single(n => n.nameLB.text == helper).gameObject);
 			foreach (int i in items)
