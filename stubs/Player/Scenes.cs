@@ -129,6 +129,12 @@ namespace Player
 				Child(cam, "Rain").AddComponent<RainControl>();
 				Child(cam, "Snow").AddComponent<SnowControl>();
 				cam.AddComponent<WeatherControl>();
+				// The booster's tunnel streaks before the camera: two rings of streaks (their meshes BoosterScreen builds), the
+				// first boostCount of them shown only while boosting.
+				GameObject streaks = Child(cam, "BoosterScreen");
+				foreach (string ring in new[] { "Ring0", "Ring1" })
+					Child(streaks, ring).AddComponent<MeshFilter>().gameObject.AddComponent<MeshRenderer>();
+				streaks.AddComponent<BoosterScreen>();
 				cam.AddComponent<CameraControl2>();
 				Root("DepthManager", typeof(DepthManager));
 				Root("RTCamera", typeof(Camera), typeof(RTCamera));

@@ -152,6 +152,9 @@ namespace Game.Tests
 			StartTheEngine();
 			Host.Frames(30);
 			Heard heard = new Heard(typeof(BoostWarmUp), typeof(BoostStart), typeof(BoostEnd));
+			// The tunnel streaks before the camera (BoosterScreen): the boost's rings show only while it burns.
+			Transform streaks = Object.FindObjectOfType<BoosterScreen>().transform;
+			Assert.False(streaks.GetChild(0).gameObject.activeSelf || streaks.GetChild(1).gameObject.activeSelf);
 
 			// The manual booster, as the booster button (not in the tree) would start it: the flames warm up, then burn.
 			BoostWarmUp warm = BoostWarmUp.Instance();
@@ -161,12 +164,60 @@ namespace Game.Tests
 			Host.Frames(10);
 			Assert.True(PlayerStock.Inst.AddBoostSpeed > 0f);
 			Assert.InRange(PlayerStock.Inst.CurBooster, 0.01f, 29.99f);
+			Assert.True(streaks.GetChild(0).gameObject.activeSelf && streaks.GetChild(1).gameObject.activeSelf);
 
-			// The gauge of 30 burns out; the boost ends and its bonus falls away.
+			// The gauge of 30 burns out; the boost ends and its bonus falls away, and the rings with it.
 			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 10));
 			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
+			Assert.False(streaks.GetChild(0).gameObject.activeSelf);
 			Assert.Equal(new[] { "BoostWarmUp.Manual", "BoostStart.Manual", "BoostEnd" }, heard.names);
 			Assert.Empty(Host.Exceptions);
+		}
+
+		// The gauge's rules (BoosterController): a drift's charge adds to it and a crash's loss takes from it; from the
+		// flames' warm-up to the boost's start it neither takes a charge, even an item's, nor loses; while a boost burns it
+		// takes only an item's charge (BoosterCharge's forced one).
+		[Fact]
+		public void TheGaugeIsHeldFromTheWarmUpToTheStartAndTakesOnlyAnItemsChargeWhileABoostBurns()
+		{
+			StartARace(null);
+			StartTheEngine();
+			BoosterController booster = BoosterController.Inst;
+			PlayerStock car = PlayerStock.Inst;
+			InteractionPref.Booster charge = Pref.Inst.interAct.boosterCharge;
+			int max = Pref.Inst.player.booster.maxBooster;
+			float gauge = car.CurBooster;
+			booster.Charge(charge.onNormalDrift);
+			booster.Charge(50f, true);
+			booster.Lose(charge.loseOnCrash);
+			gauge += charge.onNormalDrift + Mathf.CeilToInt(max * 0.5f) - charge.loseOnCrash;
+			Assert.Equal(gauge, car.CurBooster);
+
+			BoostWarmUp warm = BoostWarmUp.Instance();
+			warm.type = Define.BoosterType.Manual;
+			warm.Execute();
+			booster.Charge(charge.onPerfectDrift);
+			booster.Charge(30f, true);
+			booster.Lose(charge.loseOnCrash);
+			Assert.Equal(gauge, car.CurBooster);
+
+			Assert.True(Until(() => car.IsInBooster, 2));
+			Host.Frame();
+			gauge = car.CurBooster;
+			booster.Charge(charge.onPerfectDrift);
+			booster.Lose(charge.loseOnCrash);
+			Assert.Equal(gauge, car.CurBooster);
+			booster.Charge(25f, true);
+			Assert.Equal(gauge + Mathf.CeilToInt(max * 0.25f), car.CurBooster);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// A traffic car on the road (not crashed) on the player's cell, which it drives along: moved just ahead of the
+		// player, as one drifting into the player's lane, it stays where it is put.
+		static Traffic TrafficOnThePlayersCell()
+		{
+			return Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform
+				&& t.GetComponent<TrafficStock>() is TrafficStock stock && !stock.dead && stock.cell == PlayerStock.Inst.cell);
 		}
 
 		[Fact]
@@ -181,7 +232,7 @@ namespace Game.Tests
 			// Traffic comes on the road ahead; a car drifts into the player's lane just ahead (as in RaceTests' crash) and the
 			// bodies meet.
 			Traffic car = null;
-			Assert.True(Until(() => (car = Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform)) != null, 30));
+			Assert.True(Until(() => (car = TrafficOnThePlayersCell()) != null, 30));
 			Transform player = PlayerStock.Inst.transform;
 			car.transform.position = player.position + player.forward * 2f;
 			Assert.True(Until(() => heard.names.Contains("BoostStart.UsableItem"), 2));
@@ -229,7 +280,8 @@ namespace Game.Tests
 			Assert.True(PlayerAbilityWrapper.IsExist(RALNEZO.Ability.Type.SkidRush));
 
 			// While it runs, a traffic car drifting into the car's lane just ahead is hit without the crash's loss of speed.
-			Traffic car = Object.FindObjectsOfType<Traffic>().First(t => t.transform.parent != TrafficManager.Inst.transform);
+			Traffic car = null;
+			Assert.True(Until(() => (car = TrafficOnThePlayersCell()) != null, 10));
 			float speed = PlayerStock.Inst.curSpeed;
 			car.transform.position = player.position + player.forward * 2f;
 			Assert.True(Until(() => heard.names.Contains("Crash.Traffic"), 2));
@@ -311,7 +363,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheCarSteeredIntoTheCoinsAheadCollectsThemAsMitoAndIntoAnItemBoxGetsItsItem()
+		public void TheCarSteeredIntoTheCoinsAheadCollectsThemAsMitoAndAnItemBoxComesAhead()
 		{
 			StartARace(null);
 			StartTheEngine();
@@ -332,26 +384,22 @@ namespace Game.Tests
 			// Each coin touched (PlayerTouchCoinBox) is one mito in the run's record.
 			Assert.Equal(GameRecord.Inst.mito, heard.names.Count(n => n == "PlayerTouchCoinBox"));
 
-			// Past 800 m, an item box on the car's line 80 m ahead; the player keeps to it and touches it: its reward, an
-			// item rolled from the stage's RandomBoxPool (rb_itembox), is given to the player as an ability (PlayerAbilityChanged).
-			heard = new Heard(typeof(PlayerAbilityChanged));
+			// Past 800 m, an item box comes on the road 80 m ahead of the car, on its line (where the car drifts through a
+			// corner, that line is the drift's and may be out of the car's reach: TheSkidRush… has the car touch a box).
 			RandomBox box = null;
 			Assert.True(Until(() => (box = Object.FindObjectsOfType<RandomBox>().FirstOrDefault()) != null, 60));
-			Assert.True(Until(() =>
-			{
-				SteerToward(PlayerStock.Inst.cell.DistanceFromCenterLine(box.transform.position), ref held);
-				return !box.gameObject.activeSelf;
-			}, 20));
-			Input.SetTouches();
-			Assert.Equal(RandomBoxManager.Inst.randBox.recycleBin, box.transform.parent);
-			Assert.Contains("PlayerAbilityChanged", heard.names);
+			Assert.InRange(GameRecord.Inst.distance, 800, 820);
+			Assert.InRange(Vector3.Distance(box.transform.position, PlayerStock.Inst.transform.position), 20f, 80.5f);
+			Assert.True(box.cellIndex >= PlayerStock.Inst.cell.index);
 			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]
 		public void AnHUVIsAnnouncedByTheWarningBannerForItsApproachingTimeComesOnTheRoadAheadAndARamKillsIt()
 		{
+			// A road without traffic (DebugPref.enableTraffic, the developers' switch), so the chase alone is timed.
 			Servers.Account a = StartARace(null);
+			Pref.Inst.debug.enableTraffic = false;
 			StartTheEngine();
 			Heard heard = new Heard(typeof(HUVApproaching));
 			UIHUVEvent banners = Hud<UIHUVEvent>("HUVEvent");

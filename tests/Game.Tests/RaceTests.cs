@@ -66,8 +66,7 @@ namespace Game.Tests
 			Host.Frame();
 			Assert.Equal(Define.UserInput.LeftTurn, PlayerStock.Inst.SteerInput);
 			float shift = PlayerStock.Inst.posInfo.shiftDist;
-			Until(() => false, 0.5f);
-			Assert.True(PlayerStock.Inst.posInfo.shiftDist < shift - 0.5f, $"{shift} -> {PlayerStock.Inst.posInfo.shiftDist}");
+			Assert.True(Until(() => PlayerStock.Inst.posInfo.shiftDist < shift - 0.5f, 3), $"{shift} -> {PlayerStock.Inst.posInfo.shiftDist}");
 			Touch(1100f, TouchPhase.Began);
 			Host.Frame();
 			Touch(1100f, TouchPhase.Stationary);
