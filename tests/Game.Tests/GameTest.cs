@@ -304,6 +304,14 @@ namespace Game.Tests
 			Assert.True(Pause.Inst.IsPause);
 		}
 
+		// A traffic car on the road (not crashed) on the player's cell, which it drives along: moved just ahead of the
+		// player, as one drifting into the player's lane, it stays where it is put.
+		protected static Traffic TrafficOnThePlayersCell()
+		{
+			return UnityEngine.Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform
+				&& t.GetComponent<TrafficStock>() is TrafficStock stock && !stock.dead && stock.cell == PlayerStock.Inst.cell);
+		}
+
 		// A returning account (Veteran) from the start into the lobby, as NetworkTests' job 5 runs it.
 		protected Servers.Account EnterTheLobbyAsVeteran()
 		{

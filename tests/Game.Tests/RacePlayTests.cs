@@ -212,14 +212,6 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// A traffic car on the road (not crashed) on the player's cell, which it drives along: moved just ahead of the
-		// player, as one drifting into the player's lane, it stays where it is put.
-		static Traffic TrafficOnThePlayersCell()
-		{
-			return Object.FindObjectsOfType<Traffic>().FirstOrDefault(t => t.transform.parent != TrafficManager.Inst.transform
-				&& t.GetComponent<TrafficStock>() is TrafficStock stock && !stock.dead && stock.cell == PlayerStock.Inst.cell);
-		}
-
 		[Fact]
 		public void TheTurboTakenIntoTheRaceBoostsTheCarWhenItCrashesIntoTraffic()
 		{

@@ -294,7 +294,7 @@ namespace Game.Tests
 			Assert.Equal(danger.transform.position, body.position);
 
 			// The car drifts into the player's lane just ahead: the bodies meet, PlayerCollision follows.
-			car = Object.FindObjectsOfType<Traffic>().First(t => t.transform.parent != TrafficManager.Inst.transform);
+			Assert.True(Until(() => (car = TrafficOnThePlayersCell()) != null, 10));
 			stock = car.GetComponent<TrafficStock>();
 			float speed = PlayerStock.Inst.curSpeed;
 			Transform player = PlayerStock.Inst.transform;
