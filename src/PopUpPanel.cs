@@ -135,18 +135,31 @@ namespace RALNEZO
         }
     }
 
+    /// <summary>
+    /// Opens the option window from the pause menu; the mirror of ClickBackButton.
+    /// </summary>
     public class ClickOptionButton : MonoBehaviour
     {
+        public OptionWindow optionWin;
+
         void Start()
         {
         }
 
         void OnDestroy()
         {
+            optionWin = null;
         }
 
         public void OnClick()
         {
+            // The option window is shown before the pause menu is hidden.
+            GameObject gObj = optionWin.gameObject;
+            Evaluation.ASSERT(gObj);
+            gObj.SetActive(true);
+
+            gObj = optionWin.menuWin.gameObject;
+            gObj.SetActive(false);
         }
     }
 

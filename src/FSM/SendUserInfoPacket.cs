@@ -74,6 +74,7 @@ namespace RALNEZO.FSM
             Proxy.Send(ListMainMissionReq.Instance());
             Proxy.Send(ListDailyMissionReq.Instance());
             DeviceInfo.SendSimple();
+            DeviceInfo.Send();
         }
 
         public void OnEvent(IEvent iEvent)

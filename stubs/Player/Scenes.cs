@@ -53,6 +53,8 @@ namespace Player
 				Root("Console", typeof(RALNEZO.Console.Admin), typeof(RALNEZO.Console.CheatChat), typeof(RALNEZO.Console.CmdFBAPI), typeof(RALNEZO.Console.CmdTest));
 				// The effects, e.g. the gacha machine's sounds.
 				Effects(typeof(FXManager));
+				// The frame-rate display, which stays only with BinaryProperty's ShowFPS.
+				Root("Performance", typeof(GUIText), typeof(FrameRate), typeof(MemoryUsage), typeof(Performance));
 			});
 			// The race: the in-game UI root (it loads the in-game panels and the PauseMenuScene beside itself), the
 			// player's car (its model is built under Geometry/Body), the race buddy's car, and the race's managers,
@@ -115,7 +117,7 @@ namespace Player
 				Effects(typeof(FXManager));
 				// The main camera (the chase camera), with the weather under it: the presets (Weather) and the controls WeatherControl
 				// collects from its children; rain and snow hang on the camera.
-				GameObject cam = Root("Main Camera", typeof(Camera), typeof(LensFlare));
+				GameObject cam = Root("Main Camera", typeof(Camera), typeof(LensFlare), typeof(Glow11.Glow11));
 				cam.tag = "MainCamera";
 				Root("Clear", typeof(WeatherSky), typeof(WeatherLandmark), typeof(WeatherAmbient), typeof(WeatherLight), typeof(WeatherHeadLight),
 					typeof(WeatherFog), typeof(WeatherSnow), typeof(WeatherRain), typeof(WeatherTrack), typeof(Weather)).transform.parent = cam.transform;
@@ -139,6 +141,8 @@ namespace Player
 				Root("DepthManager", typeof(DepthManager));
 				Root("RTCamera", typeof(Camera), typeof(RTCamera));
 				Root("CarVisualSetting", typeof(CarVisualSetting));
+				// The frame-rate display, which stays only with BinaryProperty's ShowFPS.
+				Root("Performance", typeof(GUIText), typeof(FrameRate), typeof(MemoryUsage), typeof(Performance));
 			});
 			// Pause (Pause.Inst) and the pause menu, which shows on PauseGame Open and holds the log-out button.
 			Host.RegisterScene("PauseMenuScene", () =>
@@ -155,6 +159,7 @@ namespace Player
 				// In a race: resume, and abort (back to the lobby).
 				Child(menu, "Resume").AddComponent<ClickRestartButton>();
 				Child(menu, "Abort").AddComponent<UIWidget>().gameObject.AddComponent<AbortGameButton>();
+				Options(menu.GetComponent<PauseMenu>());
 			});
 		}
 
@@ -186,6 +191,23 @@ namespace Player
 					}
 			panel.rendering.glow.onChange.Add(new EventDelegate(panel.Glow));
 			panel.shadows.shadows.onChange.Add(new EventDelegate(panel.ShadowQuality));
+		}
+
+		// The option window (src/PopUpPanel.cs, GPP MISC) beside the menu, which the menu's Option button opens: a slider each
+		// for the effects and the music volume, and Back.
+		static void Options(PauseMenu menu)
+		{
+			OptionWindow window = Root("OptionWindow").AddComponent<OptionWindow>();
+			window.menuWin = menu;
+			Child(menu, "Option").AddComponent<ClickOptionButton>().optionWin = window;
+			Child(window, "Back").AddComponent<ClickBackButton>();
+			foreach (Define.OptionAction action in new[] { Define.OptionAction.SFXVolume, Define.OptionAction.BGMVolume })
+			{
+				OptionButton control = Child(window, action.ToString()).AddComponent<OptionButton>();
+				control.action = action;
+				control.gameObject.AddComponent<UISlider>().onChange.Add(new EventDelegate(control.OnChange));
+			}
+			window.gameObject.SetActive(false);
 		}
 
 		// A root object of the scene; the states and the packet registry carry DontDestroy to outlive it.

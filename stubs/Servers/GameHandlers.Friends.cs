@@ -56,7 +56,7 @@ namespace Servers
 			if (tier.Value == null || rewarded.Contains(id))
 				return;
 			rewarded.Add(id);
-			c.Acc.messages.Add(new MessageRec { gid = c.State.NewGid(), sendername = "GM", cdate = GameState.NowMs(), itemparam = tier.Value });
+			c.Acc.messages.Add(new MessageRec { gid = c.State.NewGid(), sendername = "GM", cdate = GameState.NowMs(), msgtype = 1, itemparam = tier.Value });
 		}
 
 		static void OnRecommendedCount(Call c)

@@ -240,11 +240,12 @@ namespace Servers
 		#endregion
 
 		#region Friends
+		// A nickname's players, or with none the suggestions: players who are not yet friends or asked either way.
 		static void OnFindNickname(Call c)
 		{
 			string q = S(c.Req, "nickname");
 			c.Res["user"] = new JArray(c.State.Accounts
-				.Where(o => o != c.Acc && o.nickname != "" && (q == "" || o.nickname.IndexOf(q, StringComparison.OrdinalIgnoreCase) >= 0))
+				.Where(o => o != c.Acc && o.nickname != "" && (q == "" ? !c.Acc.friends.ContainsKey(o.UserNo) : o.nickname.IndexOf(q, StringComparison.OrdinalIgnoreCase) >= 0))
 				.Take(20).Select(c.State.UserOf));
 		}
 

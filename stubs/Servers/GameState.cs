@@ -50,7 +50,8 @@ namespace Servers
 		public long cdate;
 		public long msgtype;
 		public string msgtext = "";
-		public long msgstate;
+		// A message is new (RALNEZO.Message.State.NEW) until it is taken, when it leaves the box.
+		public long msgstate = 1;
 		public string itemparam = "{}";
 	}
 

@@ -206,12 +206,14 @@ namespace Game.Tests
 			Other("Erin", 2);
 			Servers.Account frank = Other("Frank", 3);
 			Other("Gina", 4);
+			Befriend(me, Other("Dana", 5), 1);
+			Befriend(me, Other("Hal", 6), 2);
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
 			FriendUIManager screen = OpenFriends();
 			AddPlayerPanel add = screen.panelHolder.transform.Find("AddPlayerPanel").GetComponent<AddPlayerPanel>();
 
-			// Suggestions: everyone else, asked for once within UpdateIntervalSec.
+			// Suggestions: everyone else but friends and requests, asked for once within UpdateIntervalSec.
 			Tab(screen, "SuggestUser");
 			Assert.True(Until(() => Nodes<AddPlayerNode>(add).Length == 3));
 			Assert.Equal(new[] { "Gina", "Frank", "Erin" }, Nodes<AddPlayerNode>(add).Select(n => n.accountName.text));
@@ -294,6 +296,8 @@ namespace Game.Tests
 			Assert.False(panel.reward1.btnGetButton.activeSelf);
 			Assert.Equal(new long[] { 1 }, me.recommendRewarded);
 			Assert.Equal("{\"mito\":1000}", me.messages.Last().itemparam);
+			// A mail from the game, not a friend's gift.
+			Assert.Equal("", Bag.Message.Inst.Get(me.messages.Last().gid).stock.msgText);
 			Assert.Empty(Host.Exceptions);
 		}
 

@@ -25,7 +25,7 @@ namespace Game.Tests
 		public void TheLobbyHomeShowsTheAccountAndEachLobbyButtonOpensItsPanel()
 		{
 			StartUpToTheRefusal();
-			Veteran().messages[0].msgstate = (long)RALNEZO.Message.State.NEW;
+			Veteran();
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
 

@@ -149,20 +149,31 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// The friend's gift taken, the mailbox closed by its Close button; then each push brings a new mail, which lights
+		// the message button's badge.
 		[Fact]
 		public void RankingLoginAndAttendancePushesRefreshTheMailboxAndTheStreakReachesTheAttendanceBook()
 		{
 			Servers.Account a = EnterTheLobbyAsVeteran();
+			ClickLobbyButton(Define.LobbyAction.MessageOpen);
+			MessageUIManager panel = MessagePanel();
+			Click(panel.GetComponentInChildren<MessageNode>().takeItButton);
+			Assert.True(Until(() => a.messages.Count == 0 && Settled()));
+			Click(panel.transform.Find("Close").gameObject);
+			Assert.False(panel.gameObject.activeSelf);
+			UISprite badge = Object.FindObjectsOfType<BubblePopup>().Single(b => b.action == Define.LobbyAction.MessageUpdate).bubbleNew;
+			Assert.False(badge.enabled);
 
 			Servers.GameHandlers.Reward(server, a, Servers.GameHandlers.RankingRewardEvent, "GM", "{\"cash\":3}");
-			Assert.True(Until(() => Bag.Message.Inst.Count == 2 && Settled()));
+			Assert.True(Until(() => panel.messageCount.text == "1 / 50" && Settled()));
+			Assert.True(badge.enabled);
 			Servers.GameHandlers.Reward(server, a, Servers.GameHandlers.LoginRewardEvent, "GM", "{\"mito\":100}");
-			Assert.True(Until(() => Bag.Message.Inst.Count == 3 && Settled()));
+			Assert.True(Until(() => Bag.Message.Inst.Count == 2 && Settled()));
 			Servers.GameHandlers.Reward(server, a, Servers.GameHandlers.AttendenceChainEvent, "GM", "{\"mito\":200}", 4);
-			Assert.True(Until(() => Bag.Message.Inst.Count == 4 && Settled()));
+			Assert.True(Until(() => Bag.Message.Inst.Count == 3 && Settled()));
 			Assert.Equal(4, MyAccount.Inst.AttendBook.AttendStreakCount);
 			Assert.False(MyAccount.Inst.AttendBook.IsAttendStreakRewarded);
-			Assert.Equal("4 / 50", MessagePanel().messageCount.text);
+			Assert.Equal("3 / 50", panel.messageCount.text);
 			Assert.Empty(Boxes());
 			Assert.Empty(Host.Exceptions);
 		}

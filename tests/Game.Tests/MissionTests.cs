@@ -30,15 +30,14 @@ namespace Game.Tests
 		[Fact]
 		public void TheAttendanceBookStampsTheDaysOfTheStreakOnceTheNoticesAreClosed()
 		{
-			ReachTheLobbyWithAStreakOf(3);
+			ReachTheLobbyWithAStreakOf(5);
 
 			Assert.True(Until(() => AttendUIManager.Inst != null && Settled()));
 			Assert.True(NoticeUIManager.isClosed);
-			Checker[] days = AttendUIManager.Inst.dailyCheckers;
-			// Days 1 and 2 (slots 1, 2) stamped, slot 3 stamping now.
-			Assert.Equal(new[] { 0f, 1f, 1f }, days.Take(3).Select(d => d.GetComponent<UISprite>().alpha));
-			Assert.True(days[3].GetComponent<TweenScale>().enabled);
-			Assert.All(days.Skip(4), d => Assert.False(d.GetComponent<TweenScale>().enabled));
+			// The view's day stamps: days 1 to 4 stamped, day 5 stamping now, days 6 and 7 not yet.
+			Checker[] days = AttendUIManager.Inst.GetComponentsInChildren<Checker>().OrderBy(d => d.name).ToArray();
+			Assert.Equal(new[] { 1f, 1f, 1f, 1f, 0f, 0f }, days.Take(4).Concat(days.Skip(5)).Select(d => d.GetComponent<UISprite>().alpha));
+			Assert.Equal(new[] { false, false, false, false, true, false, false }, days.Select(d => d.GetComponent<TweenScale>().enabled));
 			// The streak's gift beside the friend's.
 			Assert.Equal(2, Bag.Message.Inst.Count);
 

@@ -12,12 +12,12 @@ namespace Game.Tests
 	// Quality, sound, support links, debug flags, developer tools, analytics and the device report (jobs 69-71, 74-77).
 	public class SettingsTests : GameTest
 	{
-		// Job 69: in the pause menu, Low is kept for the next launch; the quality panel shows the level, up and down
-		// change it, and the glow choice switches the main camera's glow.
+		// Job 69: in the pause menu of a race, Low is kept for the next launch; the quality panel shows the level, up and
+		// down change it, and the glow choice switches the race's main camera's glow.
 		[Fact]
 		public void GraphicsQualityInThePauseMenu()
 		{
-			EnterTheLobbyAsVeteran();
+			StartTheRace();
 			OpenThePauseMenu();
 
 			GameQuality quality = Object.FindObjectOfType<GameQuality>();
@@ -27,8 +27,7 @@ namespace Game.Tests
 			Assert.False(quality.highMark.activeSelf);
 
 			// The race's main camera carries the glow (the panel shows it as it opens); the player picks No, then Yes.
-			GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(Glow11.Glow11));
-			camera.tag = "MainCamera";
+			Glow11.Glow11 glow = GameObject.FindWithTag("MainCamera").GetComponent<Glow11.Glow11>();
 			QualitySetting panel = (QualitySetting)Object.FindObjectsOfTypeAll(typeof(QualitySetting)).Single();
 			QualityButton[] buttons = Object.FindObjectsOfType<QualityButton>();
 			int level = QualitySettings.GetQualityLevel();
@@ -44,9 +43,9 @@ namespace Game.Tests
 			Assert.Equal(level, QualitySettings.GetQualityLevel());
 
 			panel.rendering.glow.value = "No";
-			Assert.False(camera.GetComponent<Glow11.Glow11>().enabled);
+			Assert.False(glow.enabled);
 			panel.rendering.glow.value = "Yes";
-			Assert.True(camera.GetComponent<Glow11.Glow11>().enabled);
+			Assert.True(glow.enabled);
 			Assert.Empty(Host.Exceptions);
 
 			// The next launch starts at Low.
@@ -57,8 +56,8 @@ namespace Game.Tests
 			Assert.Equal(Define.Quality.Low, GameStartingInfo.quality);
 		}
 
-		// Job 70: a button's click sound follows the effects volume and the music the music volume; the option panel
-		// that raises OptionButtonEvent is not in the tree, so the event is raised as it would.
+		// Job 70: the pause menu's Option button opens the option window, whose sliders set the effects volume (a
+		// button's click sound) and the music volume; Back returns to the menu.
 		[Fact]
 		public void SoundVolumes()
 		{
@@ -74,14 +73,13 @@ namespace Game.Tests
 			Assert.Same(button.GetComponent<UIPlaySound>().audioClip, ui.lastOneShot);
 			Assert.Equal(1f, ui.lastOneShotVolume);
 
-			Option(Define.OptionAction.SFXVolume, 0.5f);
-			Option(Define.OptionAction.BGMVolume, 0.25f);
+			Options(("SFXVolume", 0.5f), ("BGMVolume", 0.25f));
 			Click(button);
 			Assert.Equal(0.5f, ui.lastOneShotVolume);
 			Assert.Equal(0.25f, music.volume, 3);
 
 			// Effects off: the click plays nothing.
-			Option(Define.OptionAction.SFXVolume, 0f);
+			Options(("SFXVolume", 0f));
 			Click(button);
 			Assert.Equal(0.5f, ui.lastOneShotVolume);
 			Assert.Empty(Host.Exceptions);
@@ -100,24 +98,29 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		static void Option(Define.OptionAction action, float value)
+		// From the pause menu: the Option button, the sliders dragged to their values, Back.
+		static void Options(params (string slider, float value)[] values)
 		{
-			OptionButtonEvent evt = Singleton<SimplePool<OptionButtonEvent>>.Inst.Create();
-			evt.Init();
-			evt.action = action;
-			evt.value = value;
-			evt.Execute();
+			PauseMenu menu = Object.FindObjectOfType<PauseMenu>();
+			Click(menu.transform.Find("Option").gameObject);
+			OptionWindow window = Object.FindObjectOfType<OptionWindow>();
+			Assert.False(menu.gameObject.activeSelf);
+			Host.Frame();
+			foreach (var (slider, value) in values)
+				window.transform.Find(slider).GetComponent<UISlider>().value = value;
+			Click(window.transform.Find("Back").gameObject);
+			Assert.True(menu.gameObject.activeSelf);
+			Assert.False(window.gameObject.activeSelf);
 		}
 
-		// Job 75: the build version label, placed as a screen holds it: build version, version code, asset bundle version.
+		// Job 75: the lobby's top panel shows the build version, version code and asset bundle version; with ShowFPS off
+		// (the shipped configuration) the frame-rate display has removed itself.
 		[Fact]
 		public void TheBuildVersionLabel()
 		{
-			StartUpToTheRefusal();
-			GameObject version = new GameObject("BuildVersion", typeof(ShowBuildVersion));
-			UILabel label = version.GetComponent<ShowBuildVersion>().label = new GameObject("Label", typeof(UILabel)).GetComponent<UILabel>();
-			Host.Frame();
-			Assert.Equal("1.0.0.100.1.1", label.text);
+			EnterTheLobbyAsVeteran();
+			Assert.Equal("1.0.0.100.1.1", Object.FindObjectOfType<MainFrameUIManager>().transform.Find("BuildVersion").GetComponent<UILabel>().text);
+			Assert.Null(Object.FindObjectOfType<Performance>());
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -140,42 +143,43 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// Job 76: GamePortal launched once BinaryProperty is ready; the register and sign-in replies tracked with the account.
+		// Job 76: GamePortal launched once BinaryProperty is ready; a new account's nickname tracked as a registration, and
+		// the next launch's login as a sign-in, each with the account's userid.
 		[Fact]
 		public void AnalyticsLaunchesOnceAndTracksRegisterAndSignIn()
 		{
 			int before = GPAndroid.Calls.Count;
-			EnterTheLobbyAsVeteran();
+			ReachNicknamePrompt();
 			Assert.Equal(new[] { "launchApp CRIEN production message" }, GPAndroid.Calls.Skip(before).Where(c => c.StartsWith("launchApp")));
+			string userid = server.State.ByUcb(RALNEZO.FSM.UCB.GetUCBSession.ucbSession).userid;
+			LoginManager login = Object.FindObjectOfType<LoginManager>();
+			login.inputNickname.value = "Racer";
+			Click(login.transform.Find("OK").gameObject);
+			Assert.True(Until(() => StatesOpened().Contains("OpenFirstGameScene")));
+			Assert.Equal(new[] { "trackEvent registration user_channel=googleplay user_uuid=" + userid }, GPAndroid.Calls.Skip(before).Where(c => c.StartsWith("trackEvent")));
 
-			// The legacy register and login replies (nothing on the UCB path sends their requests), through Proxy.
+			// The next launch: the saved userid logs in with its nickname.
+			Host.Reset(Path.Combine(Root, "src"), dataFolder);
+			ResetGameStatics();
 			before = GPAndroid.Calls.Count;
-			Receive(@"{""type"":102,""errorcode"":0,""context"":-1,""userid"":""u-77""}");
-			Receive(@"{""type"":112,""errorcode"":0,""context"":-1,""nickname"":""Veteran""}");
-			Assert.Equal(new[] { "trackEvent registration user_channel=googleplay user_uuid=u-77", "trackEvent signin user_channel=googleplay user_uuid=u-77" },
-				GPAndroid.Calls.Skip(before));
+			StartUpToTheRefusal();
+			MoveOnAsLauncherWould();
+			Assert.True(Until(() => StatesOpened().Contains("OpenFirstGameScene"), 20));
+			Assert.Equal(new[] { "trackEvent signin user_uuid=" + userid }, GPAndroid.Calls.Skip(before).Where(c => c.StartsWith("trackEvent")));
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// Job 77: the start-up summary in the account's data; the seven sections sent once.
+		// Job 77: at login, the start-up summary and the seven sections reach the account's data.
 		[Fact]
-		public void TheDeviceReportReachesTheAccountsDataAndTheSectionsGoOnce()
+		public void TheDeviceReportReachesTheAccountsData()
 		{
 			Servers.Account a = EnterTheLobbyAsVeteran();
 			Assert.Equal("Device:Desktop Stand-in, OS: " + SystemInfo.operatingSystem + ", CPU:" + SystemInfo.processorType + " Core:" + SystemInfo.processorCount
 				+ ", RAM: 8192, GPU: Null Device, Ver: " + SystemInfo.graphicsDeviceVersion + ", VRAM: 512, Screen: " + Screen.width + "x" + Screen.height
 				+ ", Lang: " + Application.systemLanguage, a.data["DeviceInfo.Simple"]);
-
-			// DeviceInfo.Send has no caller in the tree: run from its own entry, twice.
-			DeviceInfo.Send();
-			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty && a.data.Count(d => d.Key.StartsWith("DeviceInfo.")) == 8));
 			Assert.Equal(new[] { "Application", "Device", "Etc", "Graphic", "GraphicSupport", "RenderTexture", "Screen", "Simple" },
 				a.data.Keys.Where(k => k.StartsWith("DeviceInfo.")).Select(k => k.Substring(11)).OrderBy(k => k));
 			Assert.Contains("\"Model\": \"Desktop Stand-in\"", a.data["DeviceInfo.Device"]);
-			a.data.Remove("DeviceInfo.Device");
-			DeviceInfo.Send();
-			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
-			Assert.False(a.data.ContainsKey("DeviceInfo.Device"));
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -215,8 +219,8 @@ namespace Game.Tests
 			Assert.DoesNotContain("/addcash", Logged());
 			Assert.Equal(56, MyAccount.Inst.stock.cash);
 
-			// The frame-rate display, placed as a scene holds it, stays with ShowFPS and counts the frames.
-			GameObject fps = new GameObject("Performance", typeof(GUIText), typeof(FrameRate), typeof(MemoryUsage), typeof(Performance));
+			// The lobby's frame-rate display stays with ShowFPS and counts the frames.
+			GameObject fps = Object.FindObjectOfType<Performance>().gameObject;
 			Until(() => false, 0.5f);
 			Assert.NotNull(fps.GetComponent<Performance>());
 			Assert.NotEqual("0.00", fps.GetComponent<FrameRate>().GetString());

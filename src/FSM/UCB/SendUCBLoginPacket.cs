@@ -58,6 +58,10 @@ namespace RALNEZO.FSM.UCB
                     GameStartingInfo.registeredNickname = response.nickname;
 
                 MyAccount.Inst.stock.nickName = GameStartingInfo.registeredNickname;
+                MyAccount.Inst.stock.userid = response.userid;
+                // A known nickname is a sign-in; a new account is tracked once it registers one.
+                if (!string.IsNullOrEmpty(GameStartingInfo.registeredNickname))
+                    GPManager.OnLogedIn();
                 GotoNext();
             }
         }

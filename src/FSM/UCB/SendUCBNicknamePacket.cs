@@ -65,6 +65,7 @@ namespace RALNEZO.FSM.UCB
 
                             GameStartingInfo.registeredNickname = response.nickname;
                             MyAccount.Inst.stock.nickName = response.nickname;
+                            GPManager.OnRegister();
                             IFSM.ChangeTo(OpenFirstGameScene.Inst);
                             break;
                         }
