@@ -218,6 +218,13 @@ public class GarageCar : SubPanel, EventManager.IHandler
 			{
 				partsInventroy.SetActive(false);
 			}
+			else
+			{
+				// The garage opens on its car page: the list and the boarded car.
+				GarageButtonEvent opened = GarageButtonEvent.Instance();
+				opened.action = Define.GarageAction.VehiclePanelOpened;
+				opened.Execute();
+			}
 		}
 	}
 	

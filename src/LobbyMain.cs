@@ -64,11 +64,11 @@ namespace RALNEZO
 			else if (typeof(ContentChanged) == iEvent.GetType())
 			{
 				ContentChanged evt = iEvent as ContentChanged;
-				if (evt.contents == Define.Contents.Character)
+				if (evt.contents == Define.Contents.Character || evt.contents == Define.Contents.MainCharacter)
 				{
 					UpdateAbilityBar ev = UpdateAbilityBar.Instance();
 					ev.page = Define.AbilityPage.LobbyMainCharacter;
-					ev.contents = Contents.MainCharacter;
+					ev.contents = Contents.Character;
 					ev.iContent = evt.iContent;
 					ev.Execute();
 				}

@@ -227,6 +227,13 @@ public class ShopCharacters : SubPanel, EventManager.IHandler
 
 		if(RALNEZO.Content.Instance.Bag.Character.Inst.Get(targetWidget.Flyweight.ID) != null)
 		{
+			// An owned character other than the main one is offered as the main one instead.
+			if(null == MyAccount.Inst.character || MyAccount.Inst.character.stock.ID != targetWidget.Flyweight.ID)
+			{
+				var choose = RALNEZO.Content.Flyweight.Localize.POOL.Create("are_you_sure_you_want_to_choose");
+				MessageBox.Open("DC_Mobile", choose.ToString(), new System.Action(SelectCharacter), () => {}, MessageBox.Type.Message);
+				return;
+			}
 			var localized = RALNEZO.Content.Flyweight.Localize.POOL.Create("you_already_have_this_character");
 			MessageBox.Open("DC_Mobile", localized.ToString(), MessageBox.Type.Message);
 			return;
@@ -275,6 +282,13 @@ public class ShopCharacters : SubPanel, EventManager.IHandler
 		Proxy.Send(req);
 	}
 	
+	
+	public void SelectCharacter()
+	{
+		SelectCharacterReq req 		= SelectCharacterReq.Instance();
+		req.id 						= targetWidget.Flyweight.ID;
+		Proxy.Send(req);
+	}
 	
 	private void OnClickCenter(GameObject go)
 	{

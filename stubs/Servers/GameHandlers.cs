@@ -311,6 +311,7 @@ namespace Servers
 			CharacterRec ch = c.Acc.Character(id);
 			if (ch == null)
 			{
+				c.State.Charge(c.Acc, id, c.Acc.characters.Count == 0);
 				ch = new CharacterRec { id = id };
 				c.Acc.characters.Add(ch);
 			}
@@ -345,6 +346,7 @@ namespace Servers
 
 		static void OnBuyCar(Call c)
 		{
+			c.State.Charge(c.Acc, S(c.Req, "id"), c.Acc.cars.Count == 0);
 			CarReply(c, AddCar(c, S(c.Req, "id"), 1));
 		}
 
@@ -355,7 +357,8 @@ namespace Servers
 			c.Res["seasons"] = new JArray(c.State.GachaSeason(current), c.State.GachaSeason(current + 1));
 		}
 
-		// One car per draw (ten for gachatype 10), taken in turn from the catalog's cars.
+		// One car per draw (ten for gachatype 10), taken in turn from the catalog's cars; a draw costs 10 mito (gachatype 0),
+		// 5 cash (1) or 50 cash (10), as the client charges it.
 		static void OnGachaCar(Call c)
 		{
 			long kind = L(c.Req, "gachatype");
@@ -372,6 +375,8 @@ namespace Servers
 			}
 			if (kind == 0)
 				c.Acc.last_mito_gacha_date = GameState.NowMs();
+			c.Acc.gold -= kind == 0 ? 10 : 0;
+			c.Acc.diamond -= kind == 1 ? 5 : kind == 10 ? 50 : 0;
 			c.Res["gachatype"] = kind;
 			c.Res["newcar"] = cars;
 			c.Res["newitem"] = new JArray();
@@ -464,12 +469,13 @@ namespace Servers
 		}
 
 		// The shop entry becomes an item of that id (on the given car slot for decorations); the
-		// I_expand_* entries widen the inventory, garage or friend list by 5 instead.
+		// I_expand_* entries widen the inventory, garage or friend list by 5 instead. Its price is taken.
 		static void OnBuyShopItem(Call c)
 		{
 			string id = S(c.Req, "shopid");
 			Account a = c.Acc;
 			JObject item;
+			c.State.Charge(a, id, false);
 			if (id.StartsWith("I_expand_"))
 			{
 				if (id == "I_expand_inven") a.inven_size_add_cash += 5;

@@ -129,7 +129,7 @@ namespace Servers
 		public long NewGid() { return nextGid++; }
 
 		// Reads the catalog from the tables Server/UserCarList, Server/Mission and Server/DailyMission (CSV with a
-		// header row; any extension), and the garage's prices (GameState.Garage.cs) found under the given folders; id column, and value for a mission's end value.
+		// header row; any extension), and the garage's and the shop's prices (GameState.Garage.cs) found under the given folders; id column, and value for a mission's end value.
 		public void LoadCatalog(params string[] roots)
 		{
 			foreach (string root in roots.Where(Directory.Exists))
@@ -145,10 +145,9 @@ namespace Servers
 						MainMissions.AddRange(ReadTable(file));
 					else if (name == "DailyMission" && DailyMissions.Count == 0)
 						DailyMissions.AddRange(ReadTable(file));
-					else if (name == "CarUpgrade" || name == "Item")
+					if (name == "CarUpgrade" || name == "Item" || name == "UserCarList" || name == "UserCharacterList" || name == "Shop")
 						LoadPrices(name, file);
-					else
-						LoadStageCatalog(name, file);
+					LoadStageCatalog(name, file);
 				}
 		}
 

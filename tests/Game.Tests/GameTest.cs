@@ -297,6 +297,12 @@ namespace Game.Tests
 			Click(UnityEngine.Object.FindObjectsOfType<LobbyButton>().Single(b => b.action == action).gameObject);
 		}
 
+		// The garage's button for an action (the car page's Equip and Sell, the Vehicle and Synthesis tabs), clicked.
+		protected static void ClickGarageButton(Define.GarageAction action)
+		{
+			Click(UnityEngine.Object.FindObjectsOfType<GarageButton>().Single(b => b.action == action).gameObject);
+		}
+
 		// The pause menu, opened by the top panel's option button (a PauseButton).
 		protected static void OpenThePauseMenu()
 		{

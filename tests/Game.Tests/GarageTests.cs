@@ -11,8 +11,6 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
 	// Jobs 18-24 and 32: the garage's cars, boarding, selling, parts, the main character, decorations and synthesis.
-	// The garage's own buttons (Equip, Sell, the tabs) are not in the tree: the tests raise the GarageButtonEvent
-	// that those buttons raise; everything else is clicked.
 	public class GarageTests : GameTest
 	{
 		Servers.Account account;
@@ -31,16 +29,7 @@ namespace Game.Tests
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
 			ClickLobbyButton(Define.LobbyAction.GarageOpen);
-			Raise(Define.GarageAction.VehiclePanelOpened);
 			Assert.True(Until(() => Rows().Length == account.cars.Count && Viewed() != null, 20));
-		}
-
-		static void Raise(Define.GarageAction action, IContent content = null)
-		{
-			GarageButtonEvent evt = GarageButtonEvent.Instance();
-			evt.action = action;
-			evt.iConent = content;
-			evt.Execute();
 		}
 
 		// The car list's rows on screen.
@@ -114,7 +103,7 @@ namespace Game.Tests
 		{
 			EnterTheGarage();
 			Click(Row(sport).gameObject);
-			Raise(Define.GarageAction.EquipVehicle);
+			ClickGarageButton(Define.GarageAction.EquipVehicle);
 			Assert.True(Until(() => Boxes().Length == 1));
 			Assert.Equal("Drive this vehicle?", Boxes()[0].message.text);
 			Confirm();
@@ -130,7 +119,7 @@ namespace Game.Tests
 		{
 			EnterTheGarage();
 			// The driven car: the popup, then the refusal.
-			Raise(Define.GarageAction.SellVehicle);
+			ClickGarageButton(Define.GarageAction.SellVehicle);
 			Assert.Equal("Pony Hatch", Popup<PopupVehicle>().nameLabel.text);
 			Click(DCPopup.Inst.yesButton);
 			Assert.True(Until(() => Boxes().Length == 1));
@@ -139,7 +128,7 @@ namespace Game.Tests
 			Assert.Equal(2, account.cars.Count);
 
 			Click(Row(sport).gameObject);
-			Raise(Define.GarageAction.SellVehicle);
+			ClickGarageButton(Define.GarageAction.SellVehicle);
 			Assert.Equal("200", Popup<PopupVehicle>().mitoPrice.price.text);
 			Click(DCPopup.Inst.yesButton);
 			Assert.True(Until(() => account.cars.Count == 1 && Rows().Length == 1 && Zenbeto.Network.Manager.INST.isQueueEmpty));
@@ -151,22 +140,29 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// Nothing in the tree sends SelectCharacterReq (only the tutorial's first pick): the reply runs through Proxy.
+		// The shop's Characters tab: an owned character who is not the main one, centred, is chosen by Purchase.
 		[Fact]
-		public void TheSelectCharacterReplyMakesAnOwnedCharacterTheMainOneAndRefusesAnotherOne()
+		public void ChoosingAnOwnedCharacterInTheShopMakesHerTheMainOne()
 		{
 			EnterTheGarage(a => a.characters.Add(new Servers.CharacterRec { id = "ch_jina", level = 4, exp = 70 }));
-			Assert.Equal("ch_miki", MyAccount.Inst.character.stock.ID);
-
-			Receive("{\"type\":164,\"context\":9999,\"errorcode\":0,\"id\":\"ch_jina\",\"level\":5,\"exp\":120}");
-			Assert.Equal("ch_jina", MyAccount.Inst.character.stock.ID);
-			Assert.Equal(5, MyAccount.Inst.character.stock.level);
-			Assert.Equal(120, MyAccount.Inst.character.stock.totalExp);
-
-			Receive("{\"type\":164,\"context\":9999,\"errorcode\":0,\"id\":\"ch_martin\",\"level\":1,\"exp\":0}");
+			OpenShopTab("Character");
+			ShopCharacters characters = Object.FindObjectOfType<ShopCharacters>();
+			Click(characters.grid.GetComponentsInChildren<ShopCharWdiget>().Single(w => w.Flyweight.ID == "ch_jina").gameObject);
+			Click(characters.purchase);
 			Assert.True(Until(() => Boxes().Length == 1));
-			Assert.Equal("You don't have this character. [ch_martin]", Boxes()[0].message.text);
+			Assert.Equal("Choose this one?", Boxes()[0].message.text);
+			Confirm();
+
+			Assert.Equal("ch_jina", account.curcharacter);
 			Assert.Equal("ch_jina", MyAccount.Inst.character.stock.ID);
+			Assert.Equal(4, MyAccount.Inst.character.stock.level);
+			// The main one is not chosen again.
+			Click(characters.purchase);
+			Assert.Equal("You already have this character.", Boxes().Single().message.text);
+			Confirm();
+			// The lobby shows her.
+			Click(Object.FindObjectOfType<ShopUIManager>().transform.Find("Close").gameObject);
+			Assert.Equal("Jina", Object.FindObjectsOfType<AbilityPage>().Single(p => p.page == Define.AbilityPage.LobbyMainCharacter).character.characterName.text);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -239,7 +235,7 @@ namespace Game.Tests
 		// The synthesis panel, with the base car and the material picked from the car list in that order.
 		static CarSynthesis OpenSynthesisWith(long baseCar, long material)
 		{
-			Raise(Define.GarageAction.OpenSynthesis);
+			ClickGarageButton(Define.GarageAction.OpenSynthesis);
 			CarSynthesis synthesis = Object.FindObjectOfType<CarSynthesis>();
 			Assert.True(synthesis.gameObject.activeSelf);
 			Click(Row(baseCar).gameObject);
@@ -290,16 +286,22 @@ namespace Game.Tests
 			Assert.Equal(2, account.cars.Count);
 			Assert.Equal(1, account.Car(sport).level);
 			Assert.Equal(1234, account.gold);
+			// The vehicle tab: the car page again, with the driven car.
+			ClickGarageButton(Define.GarageAction.VehiclePanelOpened);
+			Assert.False(synthesis.gameObject.activeSelf);
+			Assert.True(Object.FindObjectOfType<GarageCar>().gameObject.activeSelf);
+			Assert.True(Until(() => Viewed() != null && Viewed().stock.GID == hatch));
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// The shop (its lobby button) at one of its tabs (the tab's button).
+		// The shop (its lobby button) at one of its tabs (the tab's button), shown for a frame.
 		static void OpenShopTab(string tab)
 		{
 			ClickLobbyButton(Define.LobbyAction.ShopOpen);
 			ShopUIManager shop = null;
 			Assert.True(Until(() => (shop = Object.FindObjectOfType<ShopUIManager>()) != null && shop.gameObject.activeInHierarchy));
 			Click(shop.transform.Find("Tabs/" + tab).gameObject);
+			Host.Frame();
 		}
 
 		[Fact]
@@ -384,6 +386,7 @@ namespace Game.Tests
 			Servers.ItemRec decal = account.items.Single(i => i.id == "item_decal_basic");
 			Assert.Equal(new long[] { hatch, 9, 255255255 }, new[] { decal.cargid, decal.carslot, decal.optionval });
 			Assert.Equal(1234 - 900, MyAccount.Inst.stock.mito);
+			Assert.Equal(1234 - 900, account.gold);
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -139,6 +139,7 @@ namespace Game.Tests
 
 			Assert.Equal(new[] { "car_hatch01", "car_sedan01" }, Owned(Bag.Vehicle.Inst.GetEnumerator()).Select(v => v.stock.flyweight.ID).OrderBy(id => id));
 			Assert.Equal(3500, MyAccount.Inst.stock.mito);
+			Assert.Equal(3500, veteran.gold);
 			Assert.Equal(new[] { "car_hatch01", "car_sedan01" }, veteran.cars.Select(c => c.id));
 			AssertCleanSinceOpen();
 		}
@@ -163,6 +164,7 @@ namespace Game.Tests
 			Confirm(popup);
 			Assert.Equal("car_hatch01", veteran.cars.Single().id);
 			Assert.Equal(1234, MyAccount.Inst.stock.mito);
+			Assert.Equal(1234, veteran.gold);
 
 			// The Arrow GT costs 3,000: the box offers the shop, whose cash tab sells mito.
 			Click(vehicles.rightButton);
@@ -197,11 +199,12 @@ namespace Game.Tests
 
 			Assert.NotNull(Bag.Character.Inst.Get("ch_jina"));
 			Assert.Equal(26, MyAccount.Inst.stock.cash);
+			Assert.Equal(26, veteran.diamond);
 			Assert.Equal(new[] { "ch_miki", "ch_jina" }, veteran.characters.Select(c => c.id));
 
-			// Once owned, she is not sold again.
+			// Once owned, she is not sold again: she is offered as the main character.
 			Click(characters.purchase);
-			Assert.Equal(Flyweight.Localize.POOL.Create("you_already_have_this_character").ToString(), Boxes().Single().message.text);
+			Assert.Equal(Flyweight.Localize.POOL.Create("are_you_sure_you_want_to_choose").ToString(), Boxes().Single().message.text);
 			Assert.Null(DCPopup.Inst);
 			AssertCleanSinceOpen();
 		}
@@ -222,6 +225,7 @@ namespace Game.Tests
 			Assert.Equal("500", popup.GetComponentInChildren<PopupItem>().mitoPrice.price.text);
 			Confirm(popup);
 			Assert.Equal(734, MyAccount.Inst.stock.mito);
+			Assert.Equal(734, veteran.gold);
 			Assert.Contains(Owned(Bag.Item.Inst.GetEnumerator()), i => i.stock.flyweight.ID == "item_parts_speed_small");
 			Assert.Contains(veteran.items, i => i.id == "item_parts_speed_small");
 			Assert.Contains(Find<PlayerItemList>().grid.GetComponentsInChildren<ItemWidget>(), w => w.IContent is Item i && i.stock.flyweight.ID == "item_parts_speed_small");
@@ -233,6 +237,7 @@ namespace Game.Tests
 			Confirm(Popup());
 			Assert.Equal(garage + 5, Bag.Vehicle.Inst.Capacity);
 			Assert.Equal(51, MyAccount.Inst.stock.cash);
+			Assert.Equal(51, veteran.diamond);
 			Assert.Equal(5, veteran.garage_size_add_cash);
 			Assert.Contains("garage", Boxes().Single().message.text);
 			AssertCleanSinceOpen();
@@ -277,6 +282,9 @@ namespace Game.Tests
 			Assert.True(prize.selectFrame.enabled);
 			Assert.True(info.carInfo.activeInHierarchy);
 			Assert.False(info.itemInfo.activeInHierarchy);
+			AbilityVehicle stats = info.carInfo.GetComponentInChildren<AbilityPage>().vehicle;
+			Assert.Equal("Metro Sedan", stats.vehicleName.text);
+			Assert.Equal("Lv. 1", stats.vehicleLevel.text);
 			Click(info.carInfo.transform.parent.Find("Close").gameObject);
 			Assert.False(info.carInfo.activeInHierarchy);
 
@@ -307,6 +315,7 @@ namespace Game.Tests
 			Assert.False(guard.activeSelf);
 			Assert.Equal(11, Bag.Vehicle.Inst.Count);
 			Assert.Equal(6, MyAccount.Inst.stock.cash);
+			Assert.Equal(6, veteran.diamond);
 			Assert.Equal(11, veteran.cars.Count);
 
 			Click(popup.okButton);
@@ -327,6 +336,7 @@ namespace Game.Tests
 			Assert.Equal(Flyweight.Vehicle.POOL.Get(veteran.cars[1].id).Name, popup.oneName.text);
 			Assert.Equal(2, Bag.Vehicle.Inst.Count);
 			Assert.Equal(1224, MyAccount.Inst.stock.mito);
+			Assert.Equal(1224, veteran.gold);
 			Click(popup.popupOnceRoot.Find("OK").gameObject);
 
 			// A second one the same day: nothing, and the time to the next draw.

@@ -52,11 +52,13 @@ namespace Game.Tests
 			Assert.Equal("ch_miki", a.characters.Single().id);
 			Assert.Equal("tut_002:ch_miki,;", a.data["TutorialData"]);
 
-			// Choosing her as the driver (nothing in the tree sends SelectCharacterReq: its reply comes through Proxy)
-			// passes the check point, saved on the device and the server.
+			// Choosing her as the driver (Purchase again: the box asks) passes the check point, saved on the device and
+			// the server.
 			Assert.Equal("tut_003", TutorialProcess.Inst.ID);
-			Receive("{\"type\":164,\"context\":9999,\"errorcode\":0,\"id\":\"ch_miki\",\"level\":1,\"exp\":0}");
-			Assert.Equal("tut_004", TutorialProcess.Inst.ID);
+			Click(characters.purchase);
+			Click(Boxes().Single().yesButton);
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_004" && Settled()));
+			Assert.Equal("ch_miki", a.curcharacter);
 			Assert.Equal("tut_004", PlayerPrefs.GetString("TutorialID"));
 			Assert.True(Until(() => a.data.ContainsKey("TutorialID") && a.data["TutorialID"] == "tut_004"));
 
@@ -70,17 +72,15 @@ namespace Game.Tests
 			Assert.Equal(5000, a.gold);
 			Assert.Equal("tut_005", TutorialProcess.Inst.ID);
 
-			// Into it: the arrow on the garage, then on the new car's row; the player boards it (the garage's own Equip
-			// button is not in the tree: the event it raises).
+			// Into it: the arrow on the garage, then on the new car's row; the player boards it (the car page's Equip).
 			Click(shop.transform.Find("Close").gameObject);
 			Assert.Equal("Garage", Pointed().name);
 			Click(Pointed());
-			Raise(Define.GarageAction.VehiclePanelOpened);
 			Assert.True(Until(() => Pointed().GetComponent<SynthVehicleKey>() != null));
 			SynthVehicleKey row = Pointed().GetComponent<SynthVehicleKey>();
 			Assert.Equal(a.cars[0].gid, row.vehicleInst.stock.GID);
 			Click(row.gameObject);
-			Raise(Define.GarageAction.EquipVehicle);
+			ClickGarageButton(Define.GarageAction.EquipVehicle);
 			Assert.True(Until(() => Boxes().Length == 1));
 			Click(Boxes()[0].yesButton);
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_006" && Settled()));
@@ -263,13 +263,6 @@ namespace Game.Tests
 		static void Raise(Define.CinematicAction action)
 		{
 			CinematicCamActions evt = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
-			evt.action = action;
-			evt.Execute();
-		}
-
-		static void Raise(Define.GarageAction action)
-		{
-			GarageButtonEvent evt = GarageButtonEvent.Instance();
 			evt.action = action;
 			evt.Execute();
 		}

@@ -136,7 +136,14 @@ public class UIScrollView : MonoBehaviour
 	public bool canMoveHorizontally { get { return movement == Movement.Horizontal || movement == Movement.Unrestricted; } }
 	public bool canMoveVertically { get { return movement == Movement.Vertical || movement == Movement.Unrestricted; } }
 
-	void Awake() { RememberStart(); }
+	// As NGUI does, a panel that does not clip is made to constrain: its view then stays where it is on the screen
+	// while the content moves (clipOffset), and worldCorners give that view.
+	void Awake()
+	{
+		if (panel != null && panel.clipping == UIDrawCall.Clipping.None)
+			panel.clipping = UIDrawCall.Clipping.ConstrainButDontClip;
+		RememberStart();
+	}
 
 	void RememberStart()
 	{
