@@ -18,6 +18,11 @@ namespace RALNEZO {
 
 		private bool wasBoosterActive = false;
 
+		// From a boost's warm-up to its start.
+		public bool IsWarmingUp {
+			get { return locked; }
+		}
+
 		void Awake() {
 			Evaluation.ASSERT(null == Inst);
 			Inst = this;

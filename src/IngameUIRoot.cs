@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace RALNEZO
@@ -92,6 +93,24 @@ public class IngameUIRoot : DCUIRoot, EventManager.IHandler
 		
 		// quality setting
 		QualitySettings.SetQualityLevel(3); // the fastest.		
+
+		StartCoroutine(StartRace());
+	}
+
+	// Once the race has loaded and its cars have started: the intro's end (its cinematic shots are not in the
+	// tree), then the engine.
+	IEnumerator StartRace()
+	{
+		while(!Utility.IsIngameReadyLate())
+		{
+			yield return null;
+		}
+
+		CinematicCamActions cca = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
+		cca.action = Define.CinematicAction.End;
+		cca.Execute();
+
+		Singleton<SimplePool<EngineStart>>.Inst.Create().Execute();
 	}
 
 	void OnEnable()

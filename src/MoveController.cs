@@ -125,6 +125,9 @@ namespace RALNEZO
             mReverseChecker();
 
             double totalMoved = stock.TotalMoved;
+            if (stock.nextCheckPontPos <= totalMoved)
+                PlayerPassCheckPoint.EXECUTE();
+
             var args = PlayerMoved.Instance();
             args.totalMoved = totalMoved;
             args.speed = stock.curSpeed;

@@ -284,6 +284,9 @@ namespace RALNEZO
 				{
 					// 게임 오버
 					GameOver.EXECUTE();
+					EndGame end = EndGame.Instance();
+					end.abort = false;
+					end.Execute();
 					drive = false;
 				}
 			}
