@@ -176,12 +176,13 @@ namespace RALNEZO
 
             Cell cell = gateObj.GetComponent<ICellGate>().cell;
 
-            // Exit gates are ignored for friend cars.
-            if (entranceGate == gateObj.tag)
+            // Exit gates are ignored for friend cars but at the end of the road laid so far: a car
+            // that has run ahead of it is told there is no next cell, as traffic is.
+            if (entranceGate == gateObj.tag || null == cell.next)
             {
                 FriendPassCell impl = FriendPassCell.Instance();
                 impl.stock = stock;
-                impl.cell = cell;
+                impl.cell = entranceGate == gateObj.tag ? cell : null;
                 impl.Execute();
             }
         }

@@ -204,12 +204,15 @@ namespace Player
 			root.AddComponent(holder);
 		}
 
-		// The trigger that meets the cells' gates and moves the car from cell to cell (PivotController).
+		// The trigger that meets the cells' gates and moves the car from cell to cell (PivotController), as long as the
+		// car, so that a fast car (a buddy sent off ahead runs at 1.1 times the player's speed) meets each gate in a step.
 		static void Pivot(GameObject car, Define.Car type)
 		{
 			GameObject pivot = Child(car, "Pivot");
 			pivot.layer = car.layer;
-			pivot.AddComponent<BoxCollider>().isTrigger = true;
+			BoxCollider box = pivot.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(1f, 1f, 4f);
 			pivot.AddComponent<PivotController>().carType = type;
 		}
 

@@ -223,8 +223,8 @@ namespace Game.Tests
 			Click(screen.btnDownload);
 		}
 
-		// An account that registered its nickname in an earlier run, which saved its userid: a character, a car, an
-		// item, a friend's gift in the message box, the tutorial done.
+		// An account that registered its nickname in an earlier run, which saved its userid: a character (a point of
+		// experience short of level 4), a car, an item, a friend's gift in the message box, the tutorial done.
 		protected Servers.Account Veteran()
 		{
 			Servers.Account a = server.State.Create();
@@ -232,7 +232,7 @@ namespace Game.Tests
 			a.gold = 1234;
 			a.diamond = 56;
 			a.stamina = 4;
-			a.characters.Add(new Servers.CharacterRec { id = "ch_miki", level = 3 });
+			a.characters.Add(new Servers.CharacterRec { id = "ch_miki", level = 3, exp = 599 });
 			a.curcharacter = "ch_miki";
 			a.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_hatch01", level = 2 });
 			a.curcar = a.cars[0].gid;
@@ -266,6 +266,22 @@ namespace Game.Tests
 			Click(OpenSeoulsFirstStage().startButton);
 			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null, 20));
 			return a;
+		}
+
+		// A new stage's story, which the race plays once it is ready (its engine started, the race paused under it): the
+		// player taps through its lines until it closes, and the car drives.
+		protected static void TapThroughTheStory()
+		{
+			Assert.True(Until(() => NPCDialog.Inst != null && NPCDialog.Inst.IsShow, 20));
+			for (int taps = 0; NPCDialog.Inst.IsShow; taps++)
+			{
+				Assert.True(taps < 20);
+				Click(NPCDialog.Inst.gameObject);
+				// Until it closes, or long enough for the next line to be typed out (30 characters a second).
+				Host.RunUntil(() => !NPCDialog.Inst.IsShow, 200);
+			}
+			Assert.False(Pause.Inst.IsPause);
+			Assert.True(PlayerStock.Inst.drive);
 		}
 
 		// From the lobby: the Stage button, Seoul, its first stage; its equipment page.

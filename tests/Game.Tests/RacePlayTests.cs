@@ -12,9 +12,9 @@ namespace Game.Tests
 	// usable items and abilities, coins and item boxes, the HUV chase and the race buddy.
 	public class RacePlayTests : GameTest
 	{
-		// From the lobby: the Stage button, Seoul, its first stage; the helper (one of the other players, with a car)
-		// and the usable items (their slots on the equipment page, 1 to 4) picked; Start; until the track is laid, then
-		// the engine starts (EngineStart, which the intro that would raise it, not in the tree, leaves to the test).
+		// From the lobby: the Stage button, Seoul, its first stage; the helper (one of the other players, driving Martin in
+		// a car) and the usable items (their slots on the equipment page, 1 to 4) picked; Start; until the race is ready
+		// and its engine has started (IngameUIRoot), under the stage's story.
 		Servers.Account StartARace(string helper, params int[] items)
 		{
 			StartUpToTheRefusal();
@@ -23,6 +23,7 @@ namespace Game.Tests
 			Servers.Account buddy = server.State.ByNickname("Helper");
 			buddy.cars.Add(new Servers.CarRec { gid = server.State.NewGid(), id = "car_hatch01", level = 1 });
 			buddy.curcar = buddy.cars[0].gid;
+			buddy.curcharacter = buddy.characters[0].id = "ch_martin";
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
 			var equipment = OpenSeoulsFirstStage();
@@ -31,15 +32,8 @@ namespace Game.Tests
 			foreach (int i in items)
 				Click(new[] { equipment.usableItem1, equipment.usableItem2, equipment.usableItem3, equipment.usableItem4 }[i - 1].gameObject);
 			Click(equipment.startButton);
-			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null, 20));
-			Assert.True(Until(() => !WeatherControl.Inst.enabled && CellManager.Inst.GetCell(2) != null, 5));
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.drive, 20));
 			return a;
-		}
-
-		static void StartTheEngine()
-		{
-			Singleton<SimplePool<EngineStart>>.Inst.Create().Execute();
-			Host.Frame();
 		}
 
 		// The events of the given types the game raises from now on, in order.
@@ -106,9 +100,9 @@ namespace Game.Tests
 			Assert.Equal(helper.nickname, ((RALNEZO.Content.Instance.OtherAccount)friend.buddy).stock.nickName);
 			Assert.False(friend.gameObject.activeSelf);
 
-			// The engine starts: the call button slides in; the player taps it.
+			// The engine has started: the call button has slid in; past the story, the player taps it.
 			UICallFriend call = Hud<UICallFriend>("CallFriend");
-			StartTheEngine();
+			TapThroughTheStory();
 			Host.Frames(30);
 			Assert.Equal(1f, call.GetComponent<TweenTransform>().tweenFactor);
 			Click(call.gameObject);
@@ -120,27 +114,34 @@ namespace Game.Tests
 			Assert.InRange(Vector3.Distance(friend.transform.position, PlayerStock.Inst.transform.position), 1f, 40f);
 			UIIngameFriendIcon icon = Hud<UIIngameFriendIcon>("FriendIcon");
 			Assert.True(icon.gameObject.activeSelf);
-			Assert.Equal("ch_miki", icon.charIcon.mainTexture.name);
+			Assert.Equal("ch_martin", icon.charIcon.mainTexture.name);
+
+			// A minute later (friendLifetimeSec) the buddy drives off ahead, faster than the player, and where it reaches
+			// the end of the road laid so far it is gone, its face with it (the tank kept from running dry meanwhile).
+			float called = Time.time;
+			Assert.True(Until(() =>
+			{
+				PlayerStock.Inst.CurMainFuel = 50f;
+				return friend == null;
+			}, 150));
+			Assert.InRange(Time.time - called, Pref.Inst.interAct.friendLifetimeSec, 150f);
+			Assert.True(Until(() => icon == null, 1));
 			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]
 		public void TheItemsTakenIntoTheRaceAreUsedAsTheEngineStarts()
 		{
-			// The start fuel (slot 2) and the booster charge (slot 3), bought on the equipment page.
+			// The start fuel (slot 2) and the booster charge (slot 3), bought on the equipment page; the engine has started.
 			StartARace(null, 2, 3);
-			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostChanged));
 			UIIngameUsableItem[] slots = Object.FindObjectsOfType<UIIngameUsableItem>();
 			Assert.Equal(new[] { "I_cs_boostercharge", "I_cs_startfuel" }, slots.Select(i => i.GetComponent<UISprite>().spriteName).OrderBy(n => n));
-			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
 
-			StartTheEngine();
-
-			// Each ability runs once: 30% of the booster gauge, 10 s of spare fuel; each slot rises and fades away.
-			Assert.Equal(new[] { "BoostChanged", "PlayerAbilityExecuted", "PlayerAbilityExecuted" }, heard.names.OrderBy(n => n));
+			// Each ability has run once: 30% of the booster gauge, 10 s of spare fuel; each slot rises and fades away.
 			Assert.Equal(30f, PlayerStock.Inst.CurBooster);
 			Assert.Equal(10f, PlayerStock.Inst.MaxSubFuel);
 			Assert.All(slots, slot => Assert.NotNull(slot.GetComponent<TweenAlpha>()));
+			TapThroughTheStory();
 			Assert.True(Until(() => slots.All(slot => slot == null), 5));
 			Assert.Empty(Host.Exceptions);
 		}
@@ -149,27 +150,31 @@ namespace Game.Tests
 		public void TheBoosterBurnsTheGaugeAndSpeedsTheCarUpUntilItIsEmpty()
 		{
 			StartARace(null, 3);
-			StartTheEngine();
+			TapThroughTheStory();
 			Host.Frames(30);
 			Heard heard = new Heard(typeof(BoostWarmUp), typeof(BoostStart), typeof(BoostEnd));
 			// The tunnel streaks before the camera (BoosterScreen): the boost's rings show only while it burns.
 			Transform streaks = Object.FindObjectOfType<BoosterScreen>().transform;
 			Assert.False(streaks.GetChild(0).gameObject.activeSelf || streaks.GetChild(1).gameObject.activeSelf);
 
-			// The manual booster, as the booster button (not in the tree) would start it: the flames warm up, then burn.
-			BoostWarmUp warm = BoostWarmUp.Instance();
-			warm.type = Define.BoosterType.Manual;
-			warm.Execute();
+			// The Booster button: the flames warm up, then burn; tapped again meanwhile, nothing more.
+			GameObject button = Hud<BoosterButton>("Booster").gameObject;
+			Click(button);
+			Click(button);
 			Assert.True(Until(() => PlayerStock.Inst.IsInBooster, 2));
+			Click(button);
 			Host.Frames(10);
 			Assert.True(PlayerStock.Inst.AddBoostSpeed > 0f);
 			Assert.InRange(PlayerStock.Inst.CurBooster, 0.01f, 29.99f);
 			Assert.True(streaks.GetChild(0).gameObject.activeSelf && streaks.GetChild(1).gameObject.activeSelf);
 
-			// The gauge of 30 burns out; the boost ends and its bonus falls away, and the rings with it.
+			// The gauge of 30 burns out; the boost ends and its bonus falls away, and the rings with it. On the empty gauge
+			// the button does nothing.
 			Assert.True(Until(() => !PlayerStock.Inst.IsInBooster, 10));
 			Assert.Equal(0f, PlayerStock.Inst.CurBooster);
 			Assert.False(streaks.GetChild(0).gameObject.activeSelf);
+			Click(button);
+			Host.Frames(10);
 			Assert.Equal(new[] { "BoostWarmUp.Manual", "BoostStart.Manual", "BoostEnd" }, heard.names);
 			Assert.Empty(Host.Exceptions);
 		}
@@ -181,7 +186,7 @@ namespace Game.Tests
 		public void TheGaugeIsHeldFromTheWarmUpToTheStartAndTakesOnlyAnItemsChargeWhileABoostBurns()
 		{
 			StartARace(null);
-			StartTheEngine();
+			TapThroughTheStory();
 			BoosterController booster = BoosterController.Inst;
 			PlayerStock car = PlayerStock.Inst;
 			InteractionPref.Booster charge = Pref.Inst.interAct.boosterCharge;
@@ -193,9 +198,7 @@ namespace Game.Tests
 			gauge += charge.onNormalDrift + Mathf.CeilToInt(max * 0.5f) - charge.loseOnCrash;
 			Assert.Equal(gauge, car.CurBooster);
 
-			BoostWarmUp warm = BoostWarmUp.Instance();
-			warm.type = Define.BoosterType.Manual;
-			warm.Execute();
+			Click(Hud<BoosterButton>("Booster").gameObject);
 			booster.Charge(charge.onPerfectDrift);
 			booster.Charge(30f, true);
 			booster.Lose(charge.loseOnCrash);
@@ -217,7 +220,7 @@ namespace Game.Tests
 		{
 			// The turbo (slot 1), bought on the equipment page; it waits in its slot for a crash.
 			StartARace(null, 1);
-			StartTheEngine();
+			TapThroughTheStory();
 			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostStart), typeof(PlayerCollision), typeof(PlayerAbilityChanged));
 			Assert.Empty(heard.names);
 
@@ -252,7 +255,7 @@ namespace Game.Tests
 		public void TheSkidRushFromAnItemBoxBoostsTheCarAndACrashCostsItNothing()
 		{
 			StartARace(null);
-			StartTheEngine();
+			TapThroughTheStory();
 
 			// Past 800 m, an item box ahead; it comes onto the car's line just ahead on a frame whose roll is the skid rush
 			// (I_play_skidrush, option unbeatable) and the car touches it.
@@ -287,7 +290,7 @@ namespace Game.Tests
 		public void ASwipeTheWaySignPointsInThePerfectAreaIsAPerfectDrift()
 		{
 			StartARace(null);
-			StartTheEngine();
+			TapThroughTheStory();
 			Heard heard = new Heard(typeof(PlayerCollision), typeof(DriftInput), typeof(PerfectDrift), typeof(BoostStart));
 
 			// Before the corner, the sign points the way; in the perfect area (past gate 1), the player swipes that way.
@@ -321,7 +324,7 @@ namespace Game.Tests
 		public void ASwipeIsJudgedByWhereTheCarIsAndWhichWayTheFingerGoes(string after, bool theWaySignPoints, Define.UserInput judged)
 		{
 			StartARace(null);
-			StartTheEngine();
+			TapThroughTheStory();
 			Heard heard = new Heard(typeof(PlayerCollision), typeof(DriftInput));
 
 			bool right = NextSign();
@@ -358,7 +361,7 @@ namespace Game.Tests
 		public void TheCarSteeredIntoTheCoinsAheadCollectsThemAsMitoAndAnItemBoxComesAhead()
 		{
 			StartARace(null);
-			StartTheEngine();
+			TapThroughTheStory();
 			Heard heard = new Heard(typeof(PlayerTouchCoinBox));
 
 			// Past 300 m (RandomBoxManager), a row of coins on one lane, 80 m ahead; the player steers into that lane.
@@ -392,7 +395,7 @@ namespace Game.Tests
 			// A road without traffic (DebugPref.enableTraffic, the developers' switch), so the chase alone is timed.
 			Servers.Account a = StartARace(null);
 			Pref.Inst.debug.enableTraffic = false;
-			StartTheEngine();
+			TapThroughTheStory();
 			Heard heard = new Heard(typeof(HUVApproaching));
 			UIHUVEvent banners = Hud<UIHUVEvent>("HUVEvent");
 			Assert.False(banners.huvWarning.activeSelf);
@@ -427,11 +430,9 @@ namespace Game.Tests
 			Assert.True(banners.chaseSuccess.activeSelf);
 			Assert.Equal(1, GameRecord.Inst.huvkillcnt);
 
-			// The race's end (EndGame, raised as its end would): EndStageReq carries the kill (and the attempt), which the
-			// server adds to the player's HUV-kill ranking.
-			EndGame end = EndGame.Instance();
-			end.abort = false;
-			end.Execute();
+			// The race's end, the tank run dry (set nearly so, not run, to keep the test short): EndStageReq carries the
+			// kill (and the attempt), which the server adds to the player's HUV-kill ranking.
+			PlayerStock.Inst.CurMainFuel = 1f;
 			Assert.True(Until(() => a.rankhuvkill == 1, 20));
 			Assert.Empty(Host.Exceptions);
 		}

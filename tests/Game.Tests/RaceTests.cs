@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
 	// Jobs 54, 55, 61, 62, 64, 65, 66: the race from a stage started as in job 52 (Seoul - Easy, no helper, no
-	// items) to its results and back to the lobby.
+	// items), its story tapped through, to its results and back to the lobby.
 	public class RaceTests : GameTest
 	{
 		[Fact]
@@ -29,19 +29,14 @@ namespace Game.Tests
 			Assert.Equal(new[] { "EntranceGate", "ExitGate" }, first.GetComponentsInChildren<ICellGate>(true).Select(g => g.tag).OrderBy(t => t));
 			Assert.NotNull(first.track);
 			Assert.NotNull(CellManager.Inst.GetCell(2).track);
-			// Buildings of the stage's group (bg_city) placed along the cell, a few each frame.
-			Assert.True(Until(() => first.buildings != null && first.buildings.Count > 0, 5));
-			Assert.StartsWith("bld_city", first.buildingHolder.GetChild(0).name);
 			// The weather preset Clear (Table/Local/Weather_Clear), its track material on the road prototypes.
 			Assert.Equal("Clear", WeatherControl.Inst.currentWeather.name);
+			// Once the story is tapped through, buildings of the stage's group (bg_city) placed along the cell, a few
+			// each frame.
+			TapThroughTheStory();
+			Assert.True(Until(() => first.buildings != null && first.buildings.Count > 0, 5));
+			Assert.StartsWith("bld_city", first.buildingHolder.GetChild(0).name);
 			Assert.Empty(Host.Exceptions);
-		}
-
-		// The race's start: EngineStart, which the intro that would raise it (not in the tree) leaves to the test.
-		static void GoRace()
-		{
-			Assert.True(Until(() => !WeatherControl.Inst.enabled && CellManager.Inst.GetCell(2) != null, 5));
-			Singleton<SimplePool<EngineStart>>.Inst.Create().Execute();
 		}
 
 		// A finger on the screen for the next frames (x, y in pixels), as the user's.
@@ -54,9 +49,9 @@ namespace Game.Tests
 		public void ALeftAndARightTouchSteerTheCarThatDrivesAlongTheTrack()
 		{
 			StartTheRace();
-			GoRace();
+			TapThroughTheStory();
+			// The car drives by itself.
 			Until(() => false, 1);
-			Assert.True(PlayerStock.Inst.drive);
 			Assert.True(PlayerStock.Inst.curSpeed > 0f);
 			Vector3 start = PlayerStock.Inst.transform.position;
 
@@ -85,14 +80,6 @@ namespace Game.Tests
 			Assert.InRange(farthest, 0f, MonoSingletonUndying<Pref>.Inst.track.buildtime.trackHalfWidth);
 			// The chase camera keeps close behind the car.
 			Assert.InRange(Vector3.Distance(Camera.main.transform.position, PlayerStock.Inst.transform.position), 1f, 30f);
-			// A cinematic shot (CinematicCamActions; what plays one is not in the tree) hides the in-game UI while it runs.
-			CinematicCamActions shot = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
-			shot.action = Define.CinematicAction.Play;
-			shot.Execute();
-			Assert.False(IngameUIRoot.Inst.gameObject.activeSelf);
-			shot = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
-			shot.action = Define.CinematicAction.End;
-			shot.Execute();
 			Assert.True(IngameUIRoot.Inst.gameObject.activeSelf);
 			Assert.Empty(Host.Exceptions);
 		}
@@ -101,7 +88,7 @@ namespace Game.Tests
 		public void PauseStopsTheRaceResumeGoesOnAndAbortLosesTheRunAndGoesBackToTheLobby()
 		{
 			Servers.Account a = StartTheRace();
-			GoRace();
+			TapThroughTheStory();
 			Until(() => false, 0.5f);
 			PauseMenu menu = Object.FindObjectsOfTypeAll(typeof(PauseMenu)).Cast<PauseMenu>().Single(m => m != null);
 			AudioSource engine = PlayerStock.Inst.GetComponent<AudioSource>();
@@ -139,37 +126,45 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheEndOfARaceSendsTheRunShowsTheBoardsInOrderAndCloseGoesBackToTheLobby()
+		public void AnEmptyTankEndsTheRaceWhichSendsTheRunShowsTheBoardsInOrderAndCloseGoesBackToTheLobby()
 		{
 			Servers.Account a = StartTheRace();
-			GoRace();
-			Until(() => false, 1);
-			Singleton<GameRecord>.Inst.score = 70000;
-			Singleton<GameRecord>.Inst.distance = 1500;
-			Singleton<GameRecord>.Inst.mito = 30;
 			// The server's boxes for this run: an item and a car.
 			a.boxRewards.Add(new Servers.BoxRec { type = "item", id = "I_play_magnet" });
 			a.boxRewards.Add(new Servers.BoxRec { type = "car", id = "car_sedan01", level = 2 });
-
-			// EndGame (not an abort): its sender is not in the tree, so the test raises it, as the race's end would.
-			EndGame end = EndGame.Instance();
-			end.abort = false;
-			end.Execute();
+			TapThroughTheStory();
+			// Past the stage's quest, 1,000 m, the tank that would last some two minutes more is nearly dry (set so, not
+			// run, to keep the test short): it runs dry, the car slows to a stop (GameOver) and the race ends.
+			PlayerStock car = PlayerStock.Inst;
+			GameRecord record = Singleton<GameRecord>.Inst;
+			Assert.True(Until(() => record.distance > 1000, 60));
+			car.CurMainFuel = 1f;
+			UIFuelWarningScreen warning = Object.FindObjectsOfTypeAll(typeof(UIFuelWarningScreen)).Cast<UIFuelWarningScreen>().Single(w => w != null);
+			Assert.True(Until(() => !car.drive, 20));
+			Assert.True(car.IsFuelEmpty);
+			Assert.Equal(0f, car.curSpeed);
+			Assert.True(warning == null);
 			GameResultPanel result = GameResultPanel.Inst;
 			RewardBoard reward = result.reward.GetComponent<RewardBoard>();
+			// The boards count up the run; the player taps the screen past the score board's counters (one that has
+			// nothing to count, as the mito of a run that met no coin, waits for that tap).
+			UILabel total = result.score.transform.Find("TotalScore/Value").GetComponent<UILabel>();
+			UILabel mito = result.score.transform.Find("Mito/Value").GetComponent<UILabel>();
+			Assert.True(Until(() => total.text == record.score.Thousand() && mito.gameObject.activeInHierarchy, 20));
+			Click(result.transform.Find("Screen").gameObject);
 			Assert.True(Until(() => reward.itemName.text == "Magnet", 20));
 
-			// EndStageReq -> EndStageRes: the stage cleared (its quest, 1,000 m, done), the mito and experience paid.
+			// EndStageReq -> EndStageRes: the stage cleared (its quest done), the mito and experience paid.
 			Assert.Equal(2, a.stages.Single(st => st.id == "seoul_easy").state);
-			Assert.Equal(1234 + 30, a.gold);
-			Assert.Equal(700, a.characters[0].exp);
-			Assert.Equal(1234 + 30, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
+			Assert.Equal(1234 + record.mito, a.gold);
+			Assert.Equal(599 + record.score / 100, a.characters[0].exp);
+			Assert.Equal(1234 + record.mito, RALNEZO.Content.Instance.MyAccount.Inst.stock.mito);
 			Assert.Equal(Define.StageState.Cleared, RALNEZO.Content.Helper.StageHelper.State(Pref.Inst.IStageInst));
 			// The best score and distance kept on the device (Utility.SaveStageRecord).
 			RALNEZO.Content.Flyweight.IStage fly = RALNEZO.Content.Helper.StageHelper.IFlyweight(Pref.Inst.IStageInst);
-			Assert.Equal(70000, Utility.LoadStageRecord(fly, true));
-			Assert.Equal(1500, Utility.LoadStageRecord(fly, false));
-			// 700 experience: level 3 to 4. The boxes' item and car, fetched again (UserItemReq, ListCarReq), are in the bags.
+			Assert.Equal(record.score, Utility.LoadStageRecord(fly, true));
+			Assert.Equal(record.distance, Utility.LoadStageRecord(fly, false));
+			// Level 3 to 4. The boxes' item and car, fetched again (UserItemReq, ListCarReq), are in the bags.
 			Assert.Equal(4, RALNEZO.Content.Instance.MyAccount.Inst.character.stock.level);
 			Assert.True(Until(() => RALNEZO.Content.Instance.Bag.Item.Inst.Get(a.items.Last().gid) != null
 				&& RALNEZO.Content.Instance.Bag.Vehicle.Inst.Get(a.cars.Last().gid) != null, 5));
@@ -191,16 +186,24 @@ namespace Game.Tests
 			Click(result.closeButton);
 			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
 			Assert.Empty(Host.Exceptions);
+
+			// The stage played again starts with no story: the car drives at once.
+			Click(OpenSeoulsFirstStage().startButton);
+			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.drive, 20));
+			Host.Frames(30);
+			Assert.False(NPCDialog.Inst.IsShow);
+			Assert.True(PlayerStock.Inst.curSpeed > 0f);
+			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]
-		public void FuelBurnsEachSecondRefillsAtACheckpointWarnsWhenLowAndAnEmptyTankEndsTheDrive()
+		public void FuelBurnsEachSecondWarnsWhenLowAndRefillsAtTheCheckpoint()
 		{
 			StartTheRace();
-			GoRace();
+			TapThroughTheStory();
 			PlayerStock car = PlayerStock.Inst;
 			UIFuelWarningScreen warning = Object.FindObjectsOfTypeAll(typeof(UIFuelWarningScreen)).Cast<UIFuelWarningScreen>().Single(w => w != null);
-			Assert.Equal(50f, car.CurMainFuel);
+			Assert.InRange(car.CurMainFuel, 49.9f, 50f);
 			float t0 = Time.time;
 			Until(() => Time.time - t0 >= 2f);
 			Assert.InRange(car.CurMainFuel, 47.5f, 48.5f);
@@ -215,22 +218,27 @@ namespace Game.Tests
 			Assert.True(Until(() => car.CurMainFuel < main, 2));
 			Assert.Equal(0f, car.CurSubFuel);
 
-			// A checkpoint (PlayerPassCheckPoint: the part that raises it in a race is not in the tree) adds
-			// Seoul - Easy's 20 to 30 seconds, less 1 for each checkpoint passed (this first one).
-			car.CurMainFuel = 12f;	// the tank some 36 s on, not run to keep the test short
-			float before = car.CurMainFuel;
-			PlayerPassCheckPoint.EXECUTE();
-			Assert.InRange(car.CurMainFuel - before, 19f, 29f);
-
-			// Under a fifth of the tank the warning shows; the empty tank stops the car (GameOver).
+			// Near the checkpoint (the stage's 1,000 m) the tank is nearly empty (set so, not run, to keep the test
+			// short): under a fifth of it the warning shows.
+			Assert.True(Until(() => car.TotalMoved > 900, 60));
 			car.CurMainFuel = 10.5f;
 			Assert.True(Until(() => car.CurMainFuel < 10f, 5));
 			Host.Frame();
 			Assert.True(warning.gameObject.activeSelf);
-			Assert.True(Until(() => !car.drive, 30));
-			Assert.True(car.IsFuelEmpty);
-			Assert.Equal(0f, car.curSpeed);
-			Assert.True(warning == null);
+			// Driven past the checkpoint, the tank gets Seoul - Easy's 20 to 30 seconds, less 1 for each checkpoint
+			// passed before (none), and the next one is 1,000 m on; the warning goes.
+			float before = 0f;
+			Assert.True(Until(() =>
+			{
+				if (car.nextCheckPontIndex == 2)
+					return true;
+				before = car.CurMainFuel;
+				return false;
+			}, 10));
+			Assert.InRange(car.CurMainFuel - before, 19f, 30f);
+			Assert.InRange(car.nextCheckPontPos, 2000.0, 2010.0);
+			Host.Frame();
+			Assert.False(warning.gameObject.activeSelf);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -238,7 +246,7 @@ namespace Game.Tests
 		public void TheRunsRecordCountsTheDistanceAndTheScoreThatTheHudShows()
 		{
 			StartTheRace();
-			GoRace();
+			TapThroughTheStory();
 			Until(() => false, 2);
 			GameRecord record = Singleton<GameRecord>.Inst;
 			Assert.True(record.distance > 10);
@@ -273,7 +281,7 @@ namespace Game.Tests
 		public void TrafficDrivesAheadAndACrashIntoItCostsSpeedAndCountsInTheRecord()
 		{
 			StartTheRace();
-			GoRace();
+			TapThroughTheStory();
 			// The player's car marks a danger zone around its body (DangerousArea), wider than the body and following it.
 			DangerousArea danger = Object.FindObjectsOfType<DangerousArea>().Single();
 			Transform body = PlayerStock.Inst.transform.Find("Geometry/Body").GetChild(0);

@@ -124,11 +124,8 @@ namespace Game.Tests
 			Assert.Equal(0.7f, menu.transform.Find("Abort").GetComponent<UIWidget>().alpha, 3);
 			Click(menu.transform.Find("Resume").gameObject);
 
-			// The intro camera's end and the engine's start (what plays and starts them is not in the tree: the events
-			// they raise): the car nears the first corner, the drift waits for the perfect zone, then the game stops
-			// for the player's swipe on the tutorial's touch layer.
-			Raise(Define.CinematicAction.End);
-			Singleton<SimplePool<EngineStart>>.Inst.Create().Execute();
+			// The car nears the first corner, the drift waits for the perfect zone, then the game stops for the
+			// player's swipe on the tutorial's touch layer.
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_011", 60));
 			TutorialTouch touch = TutorialManager.Inst.touch;
 			Assert.True(touch.gameObject.activeInHierarchy);
@@ -145,8 +142,9 @@ namespace Game.Tests
 			Assert.True(huv.stock.cell.index >= PlayerStock.Inst.cell.index);
 			Assert.Equal(1, GameRecord.Inst.huvSpawned);
 
-			// The race's end (EndGame, raised as its end would: its sender is not in the tree): the run is not sent, the
-			// result boards show no mito; the player taps the screen past the counters, then Close.
+			// The race's end (EndGame, raised as the empty tank would: the tutorial's race refuels while DontIngameOver
+			// holds, and the step that clears it, UsebleBoosterEnd, has no row in the tables yet): the run is not sent,
+			// the result boards show no mito; the player taps the screen past the counters, then Close.
 			EndGame end = EndGame.Instance();
 			end.abort = false;
 			end.Execute();
@@ -222,16 +220,12 @@ namespace Game.Tests
 			// Seoul's first stage, never played, set its story when it was tapped.
 			Assert.Equal("sc_seoul_easy_01", ScenarioProcess.Inst.ID);
 			Assert.True(Until(() => IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled()));
-			Assert.False(NPCDialog.Inst.IsShow);
 			RALNEZO.Content.Flyweight.Opening intro;
 			Assert.True(RALNEZO.Content.Flyweight.Opening.POOL.Get("op_001", out intro));
 			Assert.Equal("Welcome to the night streets of Seoul.", intro.content);
 
-			// The intro camera's end (what plays it is not in the tree: the event it raises).
-			CinematicCamActions end = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
-			end.action = Define.CinematicAction.End;
-			end.Execute();
-			Assert.True(NPCDialog.Inst.IsShow);
+			// Once the race is ready, the intro camera's end (IngameUIRoot).
+			Assert.True(Until(() => NPCDialog.Inst.IsShow));
 			Assert.True(TutorialManager.Inst.IsPause);
 			Assert.Contains("So you're the new driver in town?", TapThrough(() => ScenarioProcess.Inst.ID));
 			Assert.Equal("sc_seoul_easy_02", ScenarioProcess.Inst.ID);
@@ -258,13 +252,6 @@ namespace Game.Tests
 		static T Single<T>() where T : Component
 		{
 			return Object.FindObjectsOfTypeAll(typeof(T)).Cast<T>().Single();
-		}
-
-		static void Raise(Define.CinematicAction action)
-		{
-			CinematicCamActions evt = Singleton<SimplePool<CinematicCamActions>>.Inst.Create();
-			evt.action = action;
-			evt.Execute();
 		}
 
 		static void Raise(Define.GarageAction action)
