@@ -97,8 +97,8 @@ public class IngameUIRoot : DCUIRoot, EventManager.IHandler
 		StartCoroutine(StartRace());
 	}
 
-	// Once the race has loaded and its cars have started: the intro's end (its cinematic shots are not in the
-	// tree), then the engine.
+	// A frame after the race has loaded, when the cars have registered for EngineStart (DcStart): the intro's end
+	// (its cinematic shots are not in the tree), which starts the tutorial or the stage's story, then the engine.
 	IEnumerator StartRace()
 	{
 		while(!Utility.IsIngameReadyLate())
