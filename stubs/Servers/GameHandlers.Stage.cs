@@ -11,9 +11,8 @@ namespace Servers
 {
 	public partial class GameState
 	{
-		// Stage id -> stamina a race costs (StageList, EventStageList); shop item id -> mito price (Shop).
+		// Stage id -> stamina a race costs (StageList, EventStageList).
 		public readonly Dictionary<string, long> StageStamina = new Dictionary<string, long>();
-		public readonly Dictionary<string, long> ItemPrices = new Dictionary<string, long>();
 		// The event stages on now, as ListEventStageRes.Stage lists them (id, nationid, stamina, req_clear_id,
 		// reward, ...): set by a test; no table holds them.
 		public readonly List<JObject> EventStages = new List<JObject>();
@@ -23,9 +22,6 @@ namespace Servers
 			if (name == "StageList" || name == "EventStageList")
 				foreach (KeyValuePair<string, long> row in ReadTable(file, "stamina"))
 					StageStamina[row.Key] = row.Value;
-			else if (name == "Shop")
-				foreach (KeyValuePair<string, long> row in ReadTable(file, "price_mito"))
-					ItemPrices[row.Key] = row.Value;
 		}
 	}
 

@@ -581,13 +581,14 @@ namespace Servers
 			Account a = c.Acc;
 			string id = S(c.Req, "id");
 			JArray used = new JArray();
-			long mito = 0, cash = 0, price;
+			long mito = 0, cash = 0;
+			long[] price;
 			foreach (JToken t in (c.Req["item"] as JArray) ?? new JArray())
 			{
 				ItemRec item = a.items.FirstOrDefault(i => i.id == (string)t && i.stack > 0);
 				if (item == null)
 				{
-					mito += c.State.ItemPrices.TryGetValue((string)t, out price) ? price : 0;
+					mito += c.State.Prices.TryGetValue((string)t, out price) ? price[0] : 0;
 					continue;
 				}
 				item.stack = Math.Max(0, item.stack - 1);

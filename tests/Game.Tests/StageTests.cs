@@ -155,7 +155,7 @@ namespace Game.Tests
 			Servers.Account a = EnterTheLobbyWithEvents(me =>
 			{
 				server.State.StageStamina["seoul_easy"] = 1;
-				server.State.ItemPrices["I_cs_startfuel"] = 100;
+				server.State.Prices["I_cs_startfuel"] = new long[] { 100, 0 };
 			});
 			OpenTheStages();
 			Click(Find("NormalWorld/seoul/Button"));
