@@ -307,12 +307,18 @@ namespace Game.Tests
 			Assert.Equal(1, GameRecord.Inst.driftcntperfect);
 			Assert.True(GameRecord.Inst.score >= GameRecord.Point.onPerfectDrift);
 			Assert.Equal(gauge + Pref.Inst.interAct.boosterCharge.onPerfectDrift, PlayerStock.Inst.CurBooster);
+			// Its 800 points fly up to the counter (MovingScore).
+			MovingScore flying = IngameUIRoot.Inst.GetComponentInChildren<MovingScore>();
+			Assert.Contains(flying.GetComponentsInChildren<MovingWidget>(), w => w.GetComponent<UILabel>().text == "800");
 
-			// Out of the corner: a combo of one and the instant booster.
+			// Out of the corner: a combo of one and the instant booster; the combo runs out after 2 s without another,
+			// and its best is kept.
 			Assert.True(Until(() => heard.names.Contains("PerfectDrift"), 10));
 			Assert.Equal(1, PlayerStock.Inst.CurComboCount);
 			Assert.True(Until(() => heard.names.Contains("BoostStart.Instant"), 2));
 			Assert.True(PlayerStock.Inst.IsInBooster);
+			Assert.True(Until(() => PlayerStock.Inst.CurComboCount == 0, 5));
+			Assert.Equal(1, GameRecord.Inst.bestComboCount);
 			Assert.Empty(Host.Exceptions);
 		}
 

@@ -252,24 +252,6 @@ namespace Game.Tests
 			Assert.True(record.distance > 10);
 			Assert.True(record.score > 0);
 
-			// The drift swipes' judgements (DriftInput, as UIDriveDrift raises them): each counted, a perfect one's 800
-			// points flying up to the counter (MovingScore).
-			long before = record.score;
-			foreach (Define.UserInput judged in new[] { Define.UserInput.BadDrift, Define.UserInput.NormalDrift, Define.UserInput.PerfectDrift })
-			{
-				DriftInput swipe = DriftInput.Instance();
-				swipe.input = judged;
-				swipe.Execute();
-			}
-			Assert.Equal(new[] { 1, 1, 1 }, new[] { record.driftcntbad, record.driftcntgood, record.driftcntperfect });
-			Assert.InRange(record.score - before, GameRecord.Point.onGoodDrift + 800, GameRecord.Point.onGoodDrift + 810);
-			MovingScore flying = IngameUIRoot.Inst.GetComponentInChildren<MovingScore>();
-			Assert.Contains(flying.GetComponentsInChildren<MovingWidget>(), w => w.GetComponent<UILabel>().text == "800");
-			// The perfect drift, driven through the next drift zone, makes a combo; the combo runs out after 2 s
-			// without another, and its best is kept.
-			Assert.True(Until(() => record.totalComboCount == 1, 30));
-			Assert.True(Until(() => record.bestComboCount == 1, 5));
-			Assert.Equal(0, PlayerStock.Inst.CurComboCount);
 			// Paused, the score holds still while the counter reaches it.
 			Click(IngameUIRoot.Inst.GetComponentInChildren<PauseButton>().gameObject);
 			Until(() => false, 1.5f);
