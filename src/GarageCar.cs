@@ -260,6 +260,17 @@ public class GarageCar : SubPanel, EventManager.IHandler
 		// Null when the content is not a Vehicle; unequip requests then fail in the inventory.
 		partsInventroy.Vehicle = targetContent as RALNEZO.Content.Instance.Vehicle;
 		partsPage.Open(targetContent);
+
+		// While the tutorial runs, the car page's elements that wait for their car are checked against this one.
+		RALNEZO.Content.Instance.Vehicle shown = targetContent as RALNEZO.Content.Instance.Vehicle;
+		if(null != shown && false == TutorialManager.Inst.ShutdownTutorial)
+		{
+			foreach(UITutorialElement element in GetComponentsInChildren<UITutorialElement>())
+			{
+				if(element.waitCompareData)
+					element.CompareData(shown.stock.GID.ToString(), shown.stock.ID, true, null);
+			}
+		}
 	}
 	
 	void QueryEquip()

@@ -109,6 +109,11 @@ namespace RALNEZO
             Evaluation.ASSERT(ID);
 
             CollectChild();
+            // An element that waits for its data takes no step until its owner's CompareData finds it.
+            if (true == waitCompareData)
+            {
+                state = State.Working;
+            }
             ActivateTutorial.Register(this);
             DisableTutorialMask.Register(this);
             FinishTutorial.Register(this);
@@ -594,12 +599,12 @@ namespace RALNEZO
         }
 
         /// <summary>
-        /// Runs on every grid reposition, but once the element is Active, CheckToManager's call to
-        /// ActiveElement returns early because the state is no longer Idle.
+        /// Runs on every grid reposition; an element already Active keeps its state, so it is not
+        /// moved or hooked to its button a second time.
         /// </summary>
         void OnReposition()
         {
-            if (State.Dead == state)
+            if (State.Dead == state || State.Active == state)
             {
                 return;
             }

@@ -1,7 +1,9 @@
 // Stand-in for the game server: the notices, promotion codes and main-mission rewards it knows, and its pushes
 // (NotifyEventRes) of rewards, attendance and mission progress, which a call of its own sends (their causes lie
 // outside the game).
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Call = Servers.GameServer.Call;
@@ -32,6 +34,24 @@ namespace Servers
 		public readonly List<NoticeRec> Notices = new List<NoticeRec>();
 		// Promotion code -> the gift (a message's itemparam) it puts in the user's message box.
 		public readonly Dictionary<string, string> PromotionCodes = new Dictionary<string, string>();
+		// The tutorial's rewards (Server/Tutorial, its TakeParts and TakeVehicle rows): the step their messages name (the
+		// rows' compareID) -> the gifts (a part or a car, the rows' contentsID).
+		public readonly Dictionary<string, List<string>> TutorialRewards = new Dictionary<string, List<string>>();
+
+		void LoadTutorialRewards(string file)
+		{
+			string[] lines = File.ReadAllLines(file).Where(l => l.Trim() != "").ToArray();
+			string[] head = Cells(lines[0]);
+			foreach (string[] cells in lines.Skip(1).Select(Cells))
+			{
+				string type = cells[Array.IndexOf(head, "type")], step = cells[Array.IndexOf(head, "compareID")], id = cells[Array.IndexOf(head, "contentsID")];
+				if (type != "TakeParts" && type != "TakeVehicle")
+					continue;
+				if (!TutorialRewards.ContainsKey(step))
+					TutorialRewards[step] = new List<string>();
+				TutorialRewards[step].Add(type == "TakeParts" ? "{\"id\":\"" + id + "\",\"stack\":1}" : "{\"id\":\"" + id + "\",\"level\":1}");
+			}
+		}
 	}
 
 	public static partial class GameHandlers
@@ -52,6 +72,19 @@ namespace Servers
 			}
 			c.Acc.messages.Add(new MessageRec { gid = c.State.NewGid(), sendername = "GM", cdate = GameState.NowMs(), msgtype = 1, msgtext = "Coupon " + code, itemparam = gift });
 			c.Res["msgstr"] = "";
+		}
+
+		// The tutorial's save of the step that takes its rewards sends them once: messages from "tutorialreward" whose
+		// text is that step.
+		static void OnSetData(Call c)
+		{
+			string tag = S(c.Req, "datatag"), value = S(c.Req, "datavalue"), old;
+			List<string> gifts;
+			if (tag == "TutorialID" && !(c.Acc.data.TryGetValue(tag, out old) && old == value) && c.State.TutorialRewards.TryGetValue(value, out gifts))
+				foreach (string gift in gifts)
+					c.Acc.messages.Add(new MessageRec { gid = c.State.NewGid(), sendername = "tutorialreward", cdate = GameState.NowMs(), msgtype = 1, msgtext = value, itemparam = gift });
+			c.Acc.data[tag] = value;
+			c.Res["datatag"] = tag;
 		}
 
 		// Pushes a NotifyEventRes to every connection.

@@ -84,7 +84,7 @@ namespace Servers
 				[NoticePage] = c => c.Res["noticearray"] = JArray.FromObject(c.State.Notices),
 				[UsePromotionCode] = OnUsePromotionCode,
 				[GetData] = c => { string tag = S(c.Req, "datatag"); string v; c.Acc.data.TryGetValue(tag, out v); c.Res["datatag"] = tag; c.Res["datavalue"] = v ?? ""; },
-				[SetData] = c => { string tag = S(c.Req, "datatag"); c.Acc.data[tag] = S(c.Req, "datavalue"); c.Res["datatag"] = tag; },
+				[SetData] = OnSetData,
 			};
 		}
 

@@ -149,6 +149,8 @@ namespace Servers
 					if (name == "CarUpgrade" || name == "Item" || name == "UserCarList" || name == "UserCharacterList" || name == "Shop")
 						LoadPrices(name, file);
 					LoadStageCatalog(name, file);
+					if (name == "Tutorial")
+						LoadTutorialRewards(file);
 				}
 		}
 

@@ -238,7 +238,7 @@ namespace Game.Tests
 			a.curcar = a.cars[0].gid;
 			a.items.Add(new Servers.ItemRec { gid = server.State.NewGid(), id = "I_cs_turbo", stack = 3 });
 			a.messages.Add(new Servers.MessageRec { gid = server.State.NewGid(), sendername = "Friend", itemparam = "{\"stamina\":1}" });
-			a.data["TutorialID"] = "tut_015";
+			a.data["TutorialID"] = "tut_029";
 			PlayerPrefs.SetString("userid", a.userid);
 			return a;
 		}

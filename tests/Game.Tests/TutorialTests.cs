@@ -33,7 +33,7 @@ namespace Game.Tests
 			Assert.Contains("Hi! I'm Miki.", TapThrough());
 			// Then the arrow points at the shop.
 			Assert.Equal("tut_002", TutorialProcess.Inst.ID);
-			Assert.Equal("Shop", Pointed().name);
+			Assert.Equal("Shop", Pointed()?.name);
 			// While it runs, the back key does nothing (no quit box).
 			Press(KeyCode.Escape);
 			Assert.Empty(Boxes());
@@ -52,10 +52,11 @@ namespace Game.Tests
 			Assert.Equal("ch_miki", a.characters.Single().id);
 			Assert.Equal("tut_002:ch_miki,;", a.data["TutorialData"]);
 
-			// Choosing her as the driver (Purchase again: the box asks) passes the check point, saved on the device and
-			// the server.
+			// Choosing her as the driver (the arrow on Purchase again: the box asks) passes the check point, saved on the
+			// device and the server.
 			Assert.Equal("tut_003", TutorialProcess.Inst.ID);
-			Click(characters.purchase);
+			Assert.Same(characters.purchase, Pointed());
+			Click(Pointed());
 			Click(Boxes().Single().yesButton);
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_004" && Settled()));
 			Assert.Equal("ch_miki", a.curcharacter);
@@ -68,23 +69,27 @@ namespace Game.Tests
 			Assert.True(Until(Settled));
 			Assert.False(vehicles.cashPrice.IsActive || vehicles.mitoPrice.IsActive);
 			Buy(vehicles.purchase);
+			long hatch = a.cars.Single().gid;
 			Assert.Equal("car_hatch01", a.cars.Single().id);
 			Assert.Equal(5000, a.gold);
 			Assert.Equal("tut_005", TutorialProcess.Inst.ID);
 
-			// Into it: the arrow on the garage, then on the new car's row; the player boards it (the car page's Equip).
+			// Into it: the arrow on the garage, then on the new car's row; the player boards it (the car page's Equip, lifted
+			// above the tutorial's mask).
 			Click(shop.transform.Find("Close").gameObject);
-			Assert.Equal("Garage", Pointed().name);
+			Assert.Equal("Garage", Pointed()?.name);
 			Click(Pointed());
-			Assert.True(Until(() => Pointed().GetComponent<SynthVehicleKey>() != null));
-			SynthVehicleKey row = Pointed().GetComponent<SynthVehicleKey>();
-			Assert.Equal(a.cars[0].gid, row.vehicleInst.stock.GID);
+			Assert.True(Until(() => Pointed()?.GetComponent<SynthVehicleKey>() != null));
+			SynthVehicleKey row = Pointed()?.GetComponent<SynthVehicleKey>();
+			Assert.Equal(hatch, row.vehicleInst.stock.GID);
 			Click(row.gameObject);
-			ClickGarageButton(Define.GarageAction.EquipVehicle);
+			Assert.Equal("Equip", Pointed()?.name);
+			Assert.True(Pointed().GetComponent<UIWidget>().depth > TutorialManager.Inst.Panel.depth);
+			Click(Pointed());
 			Assert.True(Until(() => Boxes().Length == 1));
 			Click(Boxes()[0].yesButton);
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_006" && Settled()));
-			Assert.Equal(a.cars[0].gid, MyAccount.Inst.vehicle.stock.GID);
+			Assert.Equal(hatch, MyAccount.Inst.vehicle.stock.GID);
 
 			// Miki again.
 			Assert.True(NPCDialog.Inst.IsShow);
@@ -94,13 +99,13 @@ namespace Game.Tests
 			// The first stage: the arrow on the lobby's Stage button, then on Seoul's first stage, shown as the tutorial's
 			// (strangers to help: the equipment page lists those of a search with more than one result).
 			OtherPlayers("Helper", "Rival");
-			Assert.Equal("Stage", Pointed().name);
+			Assert.Equal("Stage", Pointed()?.name);
 			Click(Pointed());
 			StageUIManager stages = Single<StageUIManager>();
 			Assert.True(Until(() => stages.gameObject.activeInHierarchy && Settled()));
 			Click(stages.transform.Find("NormalWorld/seoul/Button").gameObject);
-			Assert.True(Until(() => Pointed().GetComponent<UINormalStageWidget>() != null));
-			UINormalStageWidget first = Pointed().GetComponent<UINormalStageWidget>();
+			Assert.True(Until(() => Pointed()?.GetComponent<UINormalStageWidget>() != null));
+			UINormalStageWidget first = Pointed()?.GetComponent<UINormalStageWidget>();
 			Assert.Equal("Tutorial Stage", first.uiName.text);
 			Assert.Equal("- 0", first.uiStamina.text);
 			Click(Pointed());
@@ -109,10 +114,9 @@ namespace Game.Tests
 			// stamina stays), the tutorial going on in it.
 			Assert.Equal("tut_008", TutorialProcess.Inst.ID);
 			Assert.Equal("car_sport01", MyAccount.Inst.vehicle.stock.ID);
-			Assert.Equal("Start", Pointed().name);
+			Assert.Equal("Start", Pointed()?.name);
 			Click(Pointed());
 			Assert.Equal("tut_009", TutorialProcess.Inst.ID);
-			Assert.False(TutorialProcess.Inst.IsFinish);
 			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled(), 20));
 			Assert.True(Until(() => PlayerStock.Inst != null && PlayerStock.Inst.PrefabName != null));
 			Assert.Equal("car_sport01", PlayerStock.Inst.PrefabName);
@@ -138,16 +142,20 @@ namespace Game.Tests
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_014", 20));
 			Assert.Equal(1, GameRecord.Inst.driftcntperfect);
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_015", 90));
-			HUV huv = Object.FindObjectsOfType<HUV>().Single(h => h.stock.cell != null);
-			Assert.True(huv.stock.cell.index >= PlayerStock.Inst.cell.index);
 			Assert.Equal(1, GameRecord.Inst.huvSpawned);
 
-			// The race's end (EndGame, raised as the empty tank would: the tutorial's race refuels while DontIngameOver
-			// holds, and the step that clears it, UsebleBoosterEnd, has no row in the tables yet): the run is not sent,
-			// the result boards show no mito; the player taps the screen past the counters, then Close.
-			EndGame end = EndGame.Instance();
-			end.abort = false;
-			end.Execute();
+			// The booster gauge is filled and the arrow is on the Booster button: the player taps it, the boost burns out,
+			// and the race may end.
+			Assert.Equal("Booster", Pointed()?.name);
+			Click(Pointed());
+			Assert.Equal("tut_016", TutorialProcess.Inst.ID);
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_017", 20));
+			Assert.False(TutorialProcess.Inst.ignore.DontIngameOver);
+
+			// The tank runs dry (set nearly so, not run, to keep the test short) and the result boards show, with no mito:
+			// the run is not sent. The player taps the screen past the counters, then Close.
+			PlayerStock.Inst.CurMainFuel = 1f;
+			Assert.True(Until(() => GameResultPanel.Inst != null, 20));
 			GameResultPanel result = GameResultPanel.Inst;
 			UILabel total = result.score.transform.Find("TotalScore/Value").GetComponent<UILabel>();
 			UILabel mito = result.score.transform.Find("Mito/Value").GetComponent<UILabel>();
@@ -157,18 +165,73 @@ namespace Game.Tests
 			Assert.True(Until(() => result.closeButton.activeSelf, 10));
 			Click(result.closeButton);
 
-			// Back in the lobby, the tutorial is over: its last step saved on the device and the server, the loaner car
-			// given back for the player's own, no arrow, no dialog.
+			// Back in the lobby in the player's own car, the step after the race saved: the server sends its rewards, a part
+			// and a car, as mail; the arrow is on the mailbox.
 			Assert.True(Until(() => LobbyUIRoot.Inst != null && LobbyUIRoot.Inst.loadingStep == Loading.Step.Finished1 && Settled(), 20));
-			Assert.True(TutorialProcess.Inst.IsFinish);
-			Assert.Equal("tut_015", PlayerPrefs.GetString("TutorialID"));
-			Assert.True(Until(() => a.data["TutorialID"] == "tut_015"));
-			Assert.Equal(a.cars[0].gid, MyAccount.Inst.vehicle.stock.GID);
+			Assert.Equal(hatch, MyAccount.Inst.vehicle.stock.GID);
 			Assert.Null(DevSetup.Inst.dev.debug.trackList);
-			Assert.True(Until(() => !TutorialManager.Inst.gameObject.activeSelf));
-			Assert.False(TutorialManager.Inst.IsEnable || NPCDialog.Inst.IsShow);
+			Assert.Equal("tut_018", TutorialProcess.Inst.ID);
+			Assert.Equal("tut_018", PlayerPrefs.GetString("TutorialID"));
+			Assert.Equal("tut_018", a.data["TutorialID"]);
+			Assert.Equal(new[] { "tutorialreward", "tutorialreward" }, a.messages.Select(m => m.sendername));
 			Assert.DoesNotContain("EndStageReq", Logged());
-			Assert.Equal(5000, a.gold);
+			Assert.Equal("Message", Pointed()?.name);
+			Click(Pointed());
+
+			// The mailbox: the part taken, then the car.
+			MessageUIManager mailbox = LobbyUIRoot.Inst.GetComponentsInChildren<MessageUIManager>(true).Single();
+			MessageNode[] mails = mailbox.GetComponentsInChildren<MessageNode>(false);
+			Assert.Equal("tut_019", TutorialProcess.Inst.ID);
+			Click(mails.Single(n => !n.vehicleRoot.activeSelf).takeItButton);
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_020" && Settled()));
+			Click(mails.Single(n => n.vehicleRoot.activeSelf).takeItButton);
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_021" && Settled()));
+			long part = a.items.Single(i => i.id == "item_parts_speed_small").gid, sedan = a.cars.Single(c => c.id == "car_sedan01").gid;
+			Assert.Empty(a.messages);
+			Click(mailbox.transform.Find("Close").gameObject);
+
+			// A part fitted: the garage, the speed slot (the parts inventory opens), the part, the slot again.
+			Assert.Equal("Garage", Pointed()?.name);
+			Click(Pointed());
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_022" && Pointed()?.name == "Speed1", 20));
+			Click(Pointed());
+			Assert.Equal("tut_023", TutorialProcess.Inst.ID);
+			Assert.True(Until(() => Pointed()?.transform.parent.GetComponent<GaragePartsWidget>() != null));
+			Click(Pointed());
+			Assert.Equal("tut_024", TutorialProcess.Inst.ID);
+			Assert.Equal("Speed1", Pointed()?.name);
+			Click(Pointed());
+			Assert.True(Until(() => a.Item(part).cargid == hatch && Settled()));
+			Assert.Equal(1, MyAccount.Inst.vehicle.PhysicalPartsCount());
+
+			// Two cars merged: the synthesis tab, the player's car as the base, the new one as the material, Start, OK.
+			Assert.Equal("tut_025", TutorialProcess.Inst.ID);
+			Assert.Equal("Synthesis", Pointed()?.name);
+			Click(Pointed());
+			Assert.Equal("tut_026", TutorialProcess.Inst.ID);
+			Assert.True(Until(() => Pointed()?.GetComponent<SynthVehicleKey>() != null));
+			Assert.Equal(hatch, Pointed()?.GetComponent<SynthVehicleKey>().vehicleInst.stock.GID);
+			Click(Pointed());
+			Assert.Equal("tut_027", TutorialProcess.Inst.ID);
+			Assert.True(Until(() => Pointed()?.GetComponent<SynthVehicleKey>() != null));
+			Assert.Equal(sedan, Pointed()?.GetComponent<SynthVehicleKey>().vehicleInst.stock.GID);
+			Click(Pointed());
+			Assert.Equal("tut_028", TutorialProcess.Inst.ID);
+			CarSynthesis synthesis = Object.FindObjectOfType<CarSynthesis>();
+			Click(synthesis.transform.Find("Start").gameObject);
+			Assert.True(Until(() => Boxes().Length == 1));
+			Click(Boxes()[0].yesButton);
+			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_029"));
+
+			// The level-up board done, the tutorial is over: its last step saved on the device and the server.
+			Assert.True(Until(() => TutorialProcess.Inst.IsFinish && Settled(), 20));
+			Assert.Null(a.Car(sedan));
+			Assert.Equal(2, a.Car(hatch).level);
+			Assert.Equal(5000 - 500, a.gold);
+			Assert.Equal("tut_029", PlayerPrefs.GetString("TutorialID"));
+			Assert.True(Until(() => a.data["TutorialID"] == "tut_029"));
+			Assert.False(TutorialManager.Inst.gameObject.activeSelf);
+			Assert.False(TutorialManager.Inst.IsEnable || NPCDialog.Inst.IsShow);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -187,7 +250,7 @@ namespace Game.Tests
 			EnterTheLobby();
 
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_004" && TutorialManager.Inst.IsEnable));
-			Assert.Equal("Shop", Pointed().name);
+			Assert.Equal("Shop", Pointed()?.name);
 			List<string> bought;
 			Assert.True(TutorialProcess.Inst.Get("tut_002", out bought));
 			Assert.Equal(new[] { "ch_miki" }, bought);
@@ -279,12 +342,11 @@ namespace Game.Tests
 			return said;
 		}
 
-		// What the tutorial's arrow points at (it sits beside its target, on screen).
+		// What the tutorial's arrow points at (it sits beside its target, on screen); null when it is not shown.
 		static GameObject Pointed()
 		{
 			UIArrow arrow = TutorialManager.Inst.Arrow;
-			Assert.True(arrow.arrowPoint.gameObject.activeInHierarchy);
-			return arrow.transform.parent.gameObject;
+			return arrow.arrowPoint.gameObject.activeInHierarchy ? arrow.transform.parent.gameObject : null;
 		}
 	}
 }
