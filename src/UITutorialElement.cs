@@ -599,12 +599,12 @@ namespace RALNEZO
         }
 
         /// <summary>
-        /// Runs on every grid reposition; an element already Active keeps its state, so it is not
-        /// moved or hooked to its button a second time.
+        /// Runs on every grid reposition, but once the element is Active, CheckToManager's call to
+        /// ActiveElement returns early because the state is no longer Idle.
         /// </summary>
         void OnReposition()
         {
-            if (State.Dead == state || State.Active == state)
+            if (State.Dead == state)
             {
                 return;
             }

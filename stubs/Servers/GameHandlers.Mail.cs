@@ -1,4 +1,4 @@
-// Stand-in for the game server: the notices, promotion codes and main-mission rewards it knows, and its pushes
+// Stand-in for the game server: the notices, promotion codes, main-mission and tutorial rewards it knows, and its pushes
 // (NotifyEventRes) of rewards, attendance and mission progress, which a call of its own sends (their causes lie
 // outside the game).
 using System;

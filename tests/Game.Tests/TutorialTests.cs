@@ -190,13 +190,14 @@ namespace Game.Tests
 			Assert.Empty(a.messages);
 			Click(mailbox.transform.Find("Close").gameObject);
 
-			// A part fitted: the garage, the speed slot (the parts inventory opens), the part, the slot again.
+			// A part fitted: the garage, the speed slot (the parts inventory opens), the part the mail gave, the slot again.
 			Assert.Equal("Garage", Pointed()?.name);
 			Click(Pointed());
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_022" && Pointed()?.name == "Speed1", 20));
 			Click(Pointed());
 			Assert.Equal("tut_023", TutorialProcess.Inst.ID);
 			Assert.True(Until(() => Pointed()?.transform.parent.GetComponent<GaragePartsWidget>() != null));
+			Assert.Equal(part, ((RALNEZO.Content.Instance.Item)Pointed().transform.parent.GetComponent<GaragePartsWidget>().draggableWidget.IContent).stock.GID);
 			Click(Pointed());
 			Assert.Equal("tut_024", TutorialProcess.Inst.ID);
 			Assert.Equal("Speed1", Pointed()?.name);
