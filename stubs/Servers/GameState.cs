@@ -130,7 +130,7 @@ namespace Servers
 		public long NewGid() { return nextGid++; }
 
 		// Reads the catalog from the tables Server/UserCarList, Server/Mission and Server/DailyMission (CSV with a
-		// header row; any extension), and the garage's and the shop's prices (GameState.Garage.cs) found under the given folders; id column, and value for a mission's end value.
+		// header row; any extension), the garage's and the shop's prices (GameState.Garage.cs) and the tutorial's rewards (GameHandlers.Mail.cs) found under the given folders; id column, and value for a mission's end value.
 		public void LoadCatalog(params string[] roots)
 		{
 			foreach (string root in roots.Where(Directory.Exists))
