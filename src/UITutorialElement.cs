@@ -109,6 +109,11 @@ namespace RALNEZO
             Evaluation.ASSERT(ID);
 
             CollectChild();
+            // An element that waits for its data takes no step until its owner's CompareData finds it.
+            if (true == waitCompareData)
+            {
+                state = State.Working;
+            }
             ActivateTutorial.Register(this);
             DisableTutorialMask.Register(this);
             FinishTutorial.Register(this);
