@@ -284,6 +284,15 @@ namespace Game.Tests
 			Assert.True(PlayerStock.Inst.drive);
 		}
 
+		// The tank, which with its refills would last some minutes more, set nearly dry (not run, to keep a test short) where
+		// the car coasts to its stop (some 250 m) before the next checkpoint could refill it.
+		protected static void NearlyEmptyTheTank()
+		{
+			PlayerStock car = PlayerStock.Inst;
+			Assert.True(Until(() => car.IsFuelEmpty || car.nextCheckPontPos - car.TotalMoved > 400, 60));
+			car.CurMainFuel = Mathf.Min(car.CurMainFuel, 1f);
+		}
+
 		// From the lobby: the Stage button, Seoul, its first stage; its equipment page.
 		protected static RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment OpenSeoulsFirstStage()
 		{

@@ -436,10 +436,11 @@ namespace Game.Tests
 			Assert.True(banners.chaseSuccess.activeSelf);
 			Assert.Equal(1, GameRecord.Inst.huvkillcnt);
 
-			// The race's end, the tank run dry (set nearly so, not run, to keep the test short): EndStageReq carries the
-			// kill (and the attempt), which the server adds to the player's HUV-kill ranking.
-			PlayerStock.Inst.CurMainFuel = 1f;
-			Assert.True(Until(() => a.rankhuvkill == 1, 20));
+			// The race's end, the tank run dry: EndStageReq carries the kills (this one, and any HUV met since), which the
+			// server adds to the player's HUV-kill ranking.
+			NearlyEmptyTheTank();
+			Assert.True(Until(() => a.rankhuvkill > 0, 20));
+			Assert.Equal(GameRecord.Inst.huvkillcnt, a.rankhuvkill);
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -133,12 +133,12 @@ namespace Game.Tests
 			a.boxRewards.Add(new Servers.BoxRec { type = "item", id = "I_play_magnet" });
 			a.boxRewards.Add(new Servers.BoxRec { type = "car", id = "car_sedan01", level = 2 });
 			TapThroughTheStory();
-			// Past the stage's quest, 1,000 m, the tank, which with its refills would last some minutes more, is nearly dry
-			// (set so, not run, to keep the test short): it runs dry, the car slows to a stop (GameOver) and the race ends.
+			// Past the stage's quest, 1,000 m, the tank nearly dry: it runs dry, the car slows to a stop (GameOver) and the
+			// race ends.
 			PlayerStock car = PlayerStock.Inst;
 			GameRecord record = Singleton<GameRecord>.Inst;
 			Assert.True(Until(() => record.distance > 1000, 60));
-			car.CurMainFuel = 1f;
+			NearlyEmptyTheTank();
 			UIFuelWarningScreen warning = Object.FindObjectsOfTypeAll(typeof(UIFuelWarningScreen)).Cast<UIFuelWarningScreen>().Single(w => w != null);
 			Assert.True(Until(() => !car.drive, 20));
 			Assert.True(car.IsFuelEmpty);

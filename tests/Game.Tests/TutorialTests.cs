@@ -152,9 +152,9 @@ namespace Game.Tests
 			Assert.True(Until(() => TutorialProcess.Inst.ID == "tut_017", 20));
 			Assert.False(TutorialProcess.Inst.ignore.DontIngameOver);
 
-			// The tank runs dry (set nearly so, not run, to keep the test short) and the result boards show, with no mito:
-			// the run is not sent. The player taps the screen past the counters, then Close.
-			PlayerStock.Inst.CurMainFuel = 1f;
+			// The tank runs dry and the result boards show, with no mito: the run is not sent. The player taps the screen past
+			// the counters, then Close.
+			NearlyEmptyTheTank();
 			Assert.True(Until(() => GameResultPanel.Inst != null, 20));
 			GameResultPanel result = GameResultPanel.Inst;
 			UILabel total = result.score.transform.Find("TotalScore/Value").GetComponent<UILabel>();
