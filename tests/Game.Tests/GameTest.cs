@@ -269,19 +269,33 @@ namespace Game.Tests
 		}
 
 		// A new stage's story, which the race plays once it is ready (its engine started, the race paused under it): the
-		// player taps through its lines until it closes, and the car drives.
+		// player taps through its steps until it closes, and the car drives.
 		protected static void TapThroughTheStory()
 		{
 			Assert.True(Until(() => NPCDialog.Inst != null && NPCDialog.Inst.IsShow, 20));
-			for (int taps = 0; NPCDialog.Inst.IsShow; taps++)
+			for (int steps = 0; NPCDialog.Inst.IsShow; steps++)
 			{
-				Assert.True(taps < 20);
-				Click(NPCDialog.Inst.gameObject);
-				// Until it closes, or long enough for the next line to be typed out (30 characters a second).
-				Host.RunUntil(() => !NPCDialog.Inst.IsShow, 200);
+				Assert.True(steps < 20);
+				TapThrough(() => ScenarioProcess.Inst.ID);
 			}
 			Assert.False(Pause.Inst.IsPause);
 			Assert.True(PlayerStock.Inst.drive);
+		}
+
+		// Taps the NPC dialog until its step (of the tutorial, or of the story) ends: what it said.
+		protected static string TapThrough(Func<string> step = null)
+		{
+			step = step ?? (() => TutorialProcess.Inst.ID);
+			string id = step(), said = NPCDialog.Inst.dialog.text;
+			while (NPCDialog.Inst.IsShow && step() == id)
+			{
+				Click(NPCDialog.Inst.gameObject);
+				// Until the step ends, or long enough for the next line to be typed out (30 characters a second).
+				Host.RunUntil(() => !NPCDialog.Inst.IsShow || step() != id, 200);
+				if (NPCDialog.Inst.IsShow && step() == id)
+					said = NPCDialog.Inst.dialog.text;
+			}
+			return said;
 		}
 
 		// The tank, which with its refills would last some minutes more, set nearly dry (not run, to keep a test short) where

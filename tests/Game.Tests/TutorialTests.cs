@@ -327,22 +327,6 @@ namespace Game.Tests
 			Assert.True(Until(() => DCPopup.Inst == null && Settled()));
 		}
 
-		// Taps the NPC dialog until its step (of the tutorial, or of the story) ends: what it said.
-		static string TapThrough(Func<string> step = null)
-		{
-			step = step ?? (() => TutorialProcess.Inst.ID);
-			string id = step(), said = NPCDialog.Inst.dialog.text;
-			while (NPCDialog.Inst.IsShow && step() == id)
-			{
-				Click(NPCDialog.Inst.gameObject);
-				// Long enough for a line to be typed out (30 characters a second).
-				Host.Frames(200);
-				if (NPCDialog.Inst.IsShow && step() == id)
-					said = NPCDialog.Inst.dialog.text;
-			}
-			return said;
-		}
-
 		// What the tutorial's arrow points at (it sits beside its target, on screen); null when it is not shown.
 		static GameObject Pointed()
 		{
