@@ -604,7 +604,7 @@ namespace RALNEZO
         /// </summary>
         void OnReposition()
         {
-            if (State.Dead == state)
+            if (State.Dead == state || State.Active == state)
             {
                 return;
             }

@@ -219,26 +219,26 @@ namespace Game.Tests
 		{
 			EnterTheLobbyAsVeteran();
 
-			// The shop's characters: Jina tapped comes to the middle, then Miki; tapped again there, the viewer loads and
-			// opens with her full-size portrait.
+			// The shop's characters: Jina tapped comes to the middle, then Miki, then Jina again; tapped again there, the
+			// viewer loads and opens with her full-size portrait.
 			ClickLobbyButton(Define.LobbyAction.ShopOpen);
 			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
 			Click(Object.FindObjectOfType<ShopUIManager>().transform.Find("Tabs/Character").gameObject);
 			Host.Frame();
 			Assert.True(Until(() => Zenbeto.Network.Manager.INST.isQueueEmpty));
 			ShopCharacters characters = Object.FindObjectOfType<ShopCharacters>();
-			Transform[] tapped = new[] { "ch_jina", "ch_miki" }.Select(id => characters.grid.GetComponentsInChildren<ShopCharWdiget>().Single(w => w.Flyweight.ID == id).transform).ToArray();
+			Transform[] tapped = new[] { "ch_jina", "ch_miki", "ch_jina" }.Select(id => characters.grid.GetComponentsInChildren<ShopCharWdiget>().Single(w => w.Flyweight.ID == id).transform).ToArray();
 			foreach (Transform t in tapped)
 			{
 				Click(t.gameObject);
 				Assert.True(Until(() => Mathf.Abs(t.position.x - characters.transform.position.x) < 1f));
 			}
-			Click(tapped[1].gameObject);
+			Click(tapped[2].gameObject);
 			Assert.True(Until(() => FullScreenViewer.IsLocked()));
 			FullScreenViewer viewer = FullScreenViewer.Inst;
 			Assert.True(viewer.charPanel.gameObject.activeSelf);
 			Assert.True(Until(() => viewer.charUITexture.mainTexture != null));
-			Assert.Equal("ch_miki", viewer.charUITexture.mainTexture.name);
+			Assert.Equal("ch_jina", viewer.charUITexture.mainTexture.name);
 			Assert.False(viewer.vehicleDisplay.gameObject.activeSelf);
 
 			// Two fingers move 50 apart: the portrait grows by a tenth.

@@ -273,6 +273,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "BoostStart.SkidRush", "PlayerAbilityExecuted" }, heard.names.Where(n => !n.StartsWith("Gate") && !n.StartsWith("Crash")));
 			Assert.True(PlayerStock.Inst.IsInBooster);
 			Assert.True(PlayerAbilityWrapper.IsExist(RALNEZO.Ability.Type.SkidRush));
+			Assert.DoesNotContain("Cannot find localizeID : I_play_skidrush", Logged());
 
 			// While it runs, a traffic car drifting into the car's lane just ahead is hit without the crash's loss of speed.
 			Traffic car = null;

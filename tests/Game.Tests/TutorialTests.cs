@@ -105,6 +105,8 @@ namespace Game.Tests
 			Assert.True(Until(() => stages.gameObject.activeInHierarchy && Settled()));
 			Click(stages.transform.Find("NormalWorld/seoul/Button").gameObject);
 			Assert.True(Until(() => Pointed()?.GetComponent<UINormalStageWidget>() != null));
+			// The finger comes a few frames after the list opens (the grid lays it out again meanwhile).
+			Host.Frames(5);
 			UINormalStageWidget first = Pointed()?.GetComponent<UINormalStageWidget>();
 			Assert.Equal("Tutorial Stage", first.uiName.text);
 			Assert.Equal("- 0", first.uiStamina.text);
@@ -197,6 +199,7 @@ namespace Game.Tests
 			Click(Pointed());
 			Assert.Equal("tut_023", TutorialProcess.Inst.ID);
 			Assert.True(Until(() => Pointed()?.transform.parent.GetComponent<GaragePartsWidget>() != null));
+			Host.Frames(5);
 			Assert.Equal(part, ((RALNEZO.Content.Instance.Item)Pointed().transform.parent.GetComponent<GaragePartsWidget>().draggableWidget.IContent).stock.GID);
 			Click(Pointed());
 			Assert.Equal("tut_024", TutorialProcess.Inst.ID);
@@ -233,6 +236,7 @@ namespace Game.Tests
 			Assert.True(Until(() => a.data["TutorialID"] == "tut_029"));
 			Assert.False(TutorialManager.Inst.gameObject.activeSelf);
 			Assert.False(TutorialManager.Inst.IsEnable || NPCDialog.Inst.IsShow);
+			Assert.DoesNotContain("Exception Position", Logged());
 			Assert.Empty(Host.Exceptions);
 		}
 
