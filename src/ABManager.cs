@@ -405,6 +405,11 @@ namespace RALNEZO
 								ab.isDownloading = false;
 						}
 
+						if (null == ab.assetBundle) {
+								request.OnLoadFinished (null);
+								yield break;
+						}
+
 						ab.isLoading = true;
 						string path = request.Path;
 						// Bundle entries are keyed without the file extension, so "ui/icon.png"
@@ -463,6 +468,11 @@ namespace RALNEZO
 								ab.isDownloading = false;
 						}
 						TraceFontTexture ();
+
+						if (null == ab.assetBundle) {
+								request.OnLoadAllFinished (new UnityEngine.Object[0]);
+								yield break;
+						}
 
 						ab.isLoading = true;
 						ab.loadingList.Remove (request.Type.ToString () + " All");
