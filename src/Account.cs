@@ -228,9 +228,8 @@ namespace RALNEZO
                     // The server sends this date as milliseconds since 1970-01-01. For example,
                     // 86400000 becomes 1970-01-02.
                     stock.lastMitoGachaDate = new DateTime(1970, 1, 1).AddMilliseconds(packet.info.last_mito_gacha_date);
-                    // This must run after serverSec and staminagen are set, but it reads
-                    // MyAccount.Inst.stock. That copy is not written back until the next line, so
-                    // it still holds the old values.
+                    // This must run after serverSec and staminagen are set. It reads
+                    // MyAccount.Inst.stock, the same object as stock, so it sees the new values.
                     stock.staminaChargeAt = CalcNextStaminaChargeTime();
                     MyAccount.Inst.stock = stock;
                     Proxy.NotifyContentChanged(Define.Contents.MyAccount, MyAccount.Inst, packet);
@@ -309,7 +308,7 @@ namespace RALNEZO
                     stock.friendpoint = MyAccount.Inst.stock.friendpoint - 100;
                     if (0 > stock.friendpoint) stock.friendpoint = 0;
 
-                    if (1 != itemtype || 2 != itemtype)
+                    if (1 != itemtype && 2 != itemtype)
                     {
                         var mito = (rewards.ContainsKey("mito")) ? Convert.ToInt64(rewards["mito"]) : 0;
                         var cash = (rewards.ContainsKey("cash")) ? Convert.ToInt64(rewards["cash"]) : 0;
