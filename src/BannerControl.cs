@@ -43,6 +43,8 @@ namespace RALNEZO
 			
 			this.tween.enabled = false;
 			
+			this.areaWidth = this.bg.width;
+			
 			// On the first pass every stocked banner is shown, even ones already shown before.
 			CollectBanner(true);
 			
