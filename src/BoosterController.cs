@@ -190,6 +190,7 @@ namespace RALNEZO {
 
 			boostSFX.Stop();
 			MonoSingleton<FXManager>.Inst.Release(boostSFX);
+			boostSFX = null;
 		}
 
 		public void Charge(int charge) {
