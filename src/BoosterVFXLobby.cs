@@ -111,8 +111,9 @@ namespace RALNEZO
             // SetBoost saves it again while it runs.
             if ( null != this.setBoost)
             {
-                this.SetBoost(this.setBoost);
+                AttributeEx saved = this.setBoost;
                 this.setBoost = null;
+                this.SetBoost(saved);
             }
 
             Play(false);
