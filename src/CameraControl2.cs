@@ -343,8 +343,10 @@ namespace RALNEZO
 
             Vector3 init = new Vector3(0, height, -distance);
             // This is a direction only, not a position. The first CalcOriginalPos call moves the
-            // camera next to the player, starting from this offset.
+            // camera next to the player, starting from this offset; CalcOriginalPos reads the
+            // height as absolute.
             init = playerTx.TransformDirection(init);
+            init.y += playerTx.position.y;
 
             this.originalPos = init;
             this.curForward = playerTx.forward;
@@ -364,7 +366,7 @@ namespace RALNEZO
             }
 
             // height
-            float originHeight = this.originalPos.y;
+            float originHeight = this.originalPos.y - trs.position.y;
             float height = (pref.height + PlayerStock.Inst.bounds.max.y);
             float height2 = Mathf.Lerp(originHeight, height, pref.heightDamp * Time.deltaTime);
 
@@ -385,7 +387,7 @@ namespace RALNEZO
             this.curForward = Vector3.Lerp(this.curForward, trs.forward, cam.rotateDamp * Time.deltaTime);
 
             Vector3 playerInvFwd = this.curForward * -inDist4;
-            // The height is absolute here, added to the player position on the next line.
+            // The height is relative here, added to the player position on the next line.
             playerInvFwd.y = height2;
             playerInvFwd += trs.position;
 
