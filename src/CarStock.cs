@@ -192,14 +192,14 @@ namespace RALNEZO
         /// <summary>
         /// Recomputes bounds from every MeshRenderer under Geometry/Body. The car must have that
         /// child, and at least one MeshRenderer under it, or renderList is still null and the
-        /// foreach throws.
+        /// first read of it throws.
         /// </summary>
         public void UpdateBounds() {
-            // A default Bounds is centred on the origin, so Encapsulate also stretches the box to
-            // include the world origin.
-            bounds = new Bounds();
+            // A default Bounds is centred on the origin, so the box starts from the first
+            // renderer's bounds instead.
             Transform body = transform.Find("Geometry/Body");
             body.Recursive(CollectMeshRenderer);
+            bounds = renderList.First.Value.bounds;
             foreach(var render in renderList) {
                 bounds.Encapsulate(render.bounds);
             }
