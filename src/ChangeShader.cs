@@ -56,8 +56,8 @@ namespace RALNEZO
             if (gameObject.GetInstanceID() != GOref.GetInstanceID())
                 return;
 
-            // Each event adds entries again. A second event for the same object finds new material
-            // instances, and the check repeats with a new InvokeRepeating.
+            // Each event collects entries again; materials already stored keep their original shader,
+            // and the check repeats with a new InvokeRepeating.
             CollectionShader(tx,ref shaderDic);
             
             // First check after 1 s, then every 0.5 s, until SetVisualShader cancels it.
@@ -81,7 +81,8 @@ namespace RALNEZO
             for(int i =0; i < cnt; ++i) {
                 // Each read of renderer.materials returns the renderer's own instance array, so
                 // the stored keys are the same materials that get their shader swapped.
-                shaderDic.Add(render.materials[i], render.materials[i].shader);
+                if (!shaderDic.ContainsKey(render.materials[i]))
+                    shaderDic.Add(render.materials[i], render.materials[i].shader);
                 render.materials[i].shader = simpleToon;
             }
             render.gameObject.AddComponent<DestroyMaterial>();
