@@ -164,18 +164,22 @@ namespace RALNEZO.Content.Flyweight {
 			if (type == Type.Booster) {
 				ItemAttrib.Booster res = attbEx as ItemAttrib.Booster;
 				bool getRes = ItemAttrib.Booster.POOL.Get (id, out res);
+				_attbEx = res;
 				Evaluation.ASSERT (getRes, string.Format ("There is no value in that key. [{0}], [{1}]", id, attbEx));
 			} else if (type == Type.Decal) {
 				ItemAttrib.Decal res = attbEx as ItemAttrib.Decal;
 				bool getRes = ItemAttrib.Decal.POOL.Get (id, out res);
+				_attbEx = res;
 				Evaluation.ASSERT (getRes, string.Format ("There is no value in that key. [{0}], [{1}]", id, attbEx));
 			} else if (type == Type.Light) {
 				ItemAttrib.Light res = attbEx as ItemAttrib.Light;
 				bool getRes = ItemAttrib.Light.POOL.Get (id, out res);
+				_attbEx = res;
 				Evaluation.ASSERT (getRes, string.Format ("There is no value in that key. [{0}], [{1}]", id, attbEx));
 			} else if (type == Type.Paint) {
 				ItemAttrib.Paint res = attbEx as ItemAttrib.Paint;
 				bool getRes = ItemAttrib.PaintPool.Inst.Get (id, out res);
+				_attbEx = res;
 				Evaluation.ASSERT (getRes, string.Format ("There is no value in that key. [{0}], [{1}]", id, attbEx));
 			}
 
