@@ -169,6 +169,7 @@ namespace RALNEZO.Content.Instance.Bag
 
             item.stock.state = 1;
             this.boths.Add(item.stock.GID, item);
+            Dirty();
         }
 
         public IEnumerator GetEnumerator()
