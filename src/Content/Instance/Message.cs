@@ -111,10 +111,11 @@ namespace RALNEZO.Content.Instance
 				{
 					// 점수 지급 = { "type" : "score", "season":1, "ranktype":3, "rankpos":1, "rankpoint":34567},
 					long seasonID = long.Parse(lines[3]);
-					long rank = long.Parse(lines[5]);
+					long rankType = long.Parse(lines[5]);
+					long rank = long.Parse(lines[7]);
 
 					string type = string.Empty;
-					switch ((Define.RankType)((uint)seasonID))
+					switch ((Define.RankType)((uint)rankType))
 					{
 						case Define.RankType.Distance:
 							type = "Distance";
