@@ -154,12 +154,12 @@ namespace RALNEZO.Content.Instance
 
 		public Status GetStatWithSkill( int level )
 		{
-			return stock.flyweight.GetStatWithSkill( stock.level );
+			return stock.flyweight.GetStatWithSkill( level );
 		}
 
 		public Status GetStatWithoutSkill( int level )
 		{
-			return stock.flyweight.GetStatWithoutSkill( stock.level );
+			return stock.flyweight.GetStatWithoutSkill( level );
 		}
 		
 		// return null == emplty slot
