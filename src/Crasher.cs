@@ -149,8 +149,9 @@ namespace RALNEZO
             explosion();
         }
         void NoExplosion() {
-            // If the planned explosion falls after the crash ends, the car never explodes. This
-            // check does not look at info.exp.
+            if (!info.exp)
+                return;
+            // If the planned explosion falls after the crash ends, the car never explodes.
             if (info.crashedAt + info.duration < info.expAt)
                 return;
             if (Time.time < info.expAt)
