@@ -75,22 +75,22 @@ namespace RALNEZO
             renderCnt = 0;
         }
         /// <summary>
-        /// The weak references may be dead, which makes geomTx null, and then geomTx.gameObject
-        /// throws.
+        /// The weak references may be dead, which makes geomTx null, and then a null geometry is
+        /// passed on.
         /// </summary>
         public void OnEvent(IEvent iEvent) {
             if (iEvent.GetType() == typeof(LostRTShadow)) {
                 LostRTShadow eTmp = iEvent as LostRTShadow;
                 GameObject GOref = eTmp.gameObjRef.Target as GameObject;
                 Transform geomTx = eTmp.geomTxRef.Target as Transform;
-                GameObject geomGO = geomTx.gameObject;
+                GameObject geomGO = null != geomTx ? geomTx.gameObject : null;
                 StartCoroutine(WaitingCreateShadow(GOref, geomGO, eTmp.prefabName));
             }
             else if (iEvent.GetType() == typeof(AppearVehicles)) {
                 AppearVehicles eTmp = iEvent as AppearVehicles;
                 GameObject GOref = eTmp.gameObjRef.Target as GameObject;
                 Transform geomTx = eTmp.geomTxRef.Target as Transform;
-                GameObject geomGO = geomTx.gameObject;
+                GameObject geomGO = null != geomTx ? geomTx.gameObject : null;
                 if (eTmp.isLobby) {
                     CreateLobbyShadow(GOref, geomGO, eTmp.prefabName);
                 }
@@ -151,7 +151,7 @@ namespace RALNEZO
                 quad.gameObject.layer = go.layer;
                 quad.position = go.transform.position;
                 // Keeps the prefab's own rotation and applies it on top of the car's.
-                quad.rotation = go.transform.rotation * quad.rotation;
+                quad.rotation = go.transform.rotation * shadowPrefab.transform.rotation;
 
                 Vector3 quadSize = objBounds.size;
                 // The quad is flat, so bounds x and y scale it and z stays 1.
@@ -251,7 +251,7 @@ namespace RALNEZO
             quad.parent = go.transform;
             quad.gameObject.layer = go.layer;
             quad.position = go.transform.position;
-            quad.rotation = go.transform.rotation * quad.rotation;
+            quad.rotation = go.transform.rotation * shadowPrefab.transform.rotation;
 
             Vector3 quadSize = objBounds.size;
             quadSize.z = 1.0f;
