@@ -98,8 +98,8 @@ namespace RALNEZO {
 			depths.Clear ();
 			depths = null;
 			
-			currentPanel = null;
-			lobbyMain = null;
+			if (currentPanel == this) { currentPanel = null; }
+			if (lobbyMain == this) { lobbyMain = null; }
 		}
 	
 		protected GameObject Create(string path, string name, GameObject holder) {
