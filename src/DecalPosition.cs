@@ -24,10 +24,10 @@ namespace RALNEZO {
 			float posY = viewport.y * height - height * 0.5f - translate.y;
 			transform.localPosition = new Vector3 (posX, posY, 0f);
 
-			// Each assignment replaces the one before it, so only the last rotation is kept.
+			// Each rotation is combined with the one before it, so the rotation and both flips are kept.
 			transform.rotation = Quaternion.AngleAxis(rotate, new Vector3(0,0,1));
-			transform.rotation = Quaternion.AngleAxis(180, new Vector3(0,flip.x,0));
-			transform.rotation = Quaternion.AngleAxis(180, new Vector3(flip.y,0,0));
+			transform.rotation *= Quaternion.AngleAxis(180, new Vector3(0,flip.x,0));
+			transform.rotation *= Quaternion.AngleAxis(180, new Vector3(flip.y,0,0));
 		}
 	}
 }
