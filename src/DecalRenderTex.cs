@@ -45,6 +45,7 @@ namespace RALNEZO {
 		private DecalRect[] decalArea = null;
 		private List<GameObject> prefabList = null;
 		private bool isDestroyDecal = false;
+		private Coroutine renderCoroutine = null;
 
 		public GameObject root = null;
 		public GameObject prefabTex = null;							//스티커 텍스처 Clone Prefab
@@ -138,8 +139,8 @@ namespace RALNEZO {
 			}
 
 			// The coroutine is only rendered after every child has been set up.
-			StopCoroutine(RenderDecal());
-			StartCoroutine(RenderDecal());
+			if (null != renderCoroutine) StopCoroutine(renderCoroutine);
+			renderCoroutine = StartCoroutine(RenderDecal());
 		}
 
 		//스티커 렌더링
