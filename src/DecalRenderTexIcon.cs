@@ -174,6 +174,7 @@ namespace RALNEZO
         {
             // 512 square, matching the 0..511 pixel coordinates used in decalArea.
             RenderTexture rt = new RenderTexture(512, 512, 24, RenderTextureFormat.ARGB32);
+            List<GameObject> ownList = this.prefabList;
             rt.wrapMode = TextureWrapMode.Clamp;
             rt.filterMode = FilterMode.Bilinear;
 
@@ -202,10 +203,13 @@ namespace RALNEZO
             yield return null;
 
             this.root.SetActive(false);
-            prefabList.Clear();
-            prefabList = null;
             rt = null;
-            DestroyDecal();
+            if (prefabList == ownList)
+            {
+                prefabList.Clear();
+                prefabList = null;
+                DestroyDecal();
+            }
         }
 
         /// <summary>
