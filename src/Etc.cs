@@ -78,9 +78,8 @@ namespace RALNEZO
                                     Content.Instance.Banner banner = new Content.Instance.Banner(packet, true);
                                     Bag.Banner.Inst.SetRemoteBanner(banner);
 
-                                    // This passes the notice bag, not the banner bag, as the
-                                    // changed content.
-                                    Proxy.NotifyContentChanged(Define.Contents.Banner, Bag.Notice.Inst, packet);
+                                    // This passes the banner bag as the changed content.
+                                    Proxy.NotifyContentChanged(Define.Contents.Banner, Bag.Banner.Inst, packet);
                                 }
                                 break;
 
@@ -91,12 +90,13 @@ namespace RALNEZO
                     }
                     else if (iEvent is NoticePageRes)
                     {
-                        // Notice pages are not checked for errorcode. The bag is cleared before
-                        // the list is read, so a null array leaves it empty and then throws.
+                        // Notice pages are not checked for errorcode. A null array leaves the
+                        // bag as it was.
                         Bag.Notice noticeBag = Bag.Notice.Inst;
+                        NoticePageRes res = iEvent as NoticePageRes;
+                        if (null == res.noticearray) return;
                         noticeBag.Clear();
 
-                        NoticePageRes res = iEvent as NoticePageRes;
                         foreach (var notice in res.noticearray)
                         {
                             Content.Instance.Notice notcInst = new Content.Instance.Notice(notice);
