@@ -210,7 +210,7 @@ namespace RALNEZO
                 FX _fx = rawPrefab.GetComponent<FX>();
                 // Templates bound to another scene are skipped, so their types are never creatable
                 // in this scene.
-                if (Define.Scene.None != _fx.exclusiveScene && _fx.exclusiveScene != LoadingCon.currentScene)
+                if (null == _fx || (Define.Scene.None != _fx.exclusiveScene && _fx.exclusiveScene != LoadingCon.currentScene))
                     continue;
 
                 this.rawPrefabs.Add(rawPrefab);
