@@ -83,7 +83,7 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 			return false;
 
 		state = State.Starting;
-		StartCoroutine(Login(callback));
+		StartCoroutine(logIn(callback));
 		return true;
 	}
 
@@ -134,7 +134,7 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		yield return StartCoroutine(Login(null));
 		yield return StartCoroutine(Request());
 
-		state = State.Idle;
+		NextLoadPicture();
 	}
 
 	IEnumerator brag()
@@ -142,7 +142,13 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		yield return StartCoroutine(Login(null));
 		yield return StartCoroutine(Feed());
 
-		state = State.Idle;
+		NextLoadPicture();
+	}
+
+	IEnumerator logIn(System.Action callback)
+	{
+		yield return StartCoroutine(Login(callback));
+		NextLoadPicture();
 	}
 
 	void Abort()
@@ -196,7 +202,7 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		if (null != callback)
 			callback();
 
-		state = State.Idle;
+		state = State.Starting;
 	}
 
 	void OnLoggedIn(FBResult result)
@@ -205,6 +211,7 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		{
 			Dev.Log.Error("FB login failed : " + result.Error);
 			Abort();
+			NextLoadPicture();
 		}
 		else if (true == FB.IsLoggedIn)
 		{
@@ -231,6 +238,7 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		else
 		{
 			Abort();
+			NextLoadPicture();
 		}
 	}
 	#endregion
@@ -269,6 +277,7 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		{
 			Dev.Log.Error("FB Request failed : " + result.Error);
 			Abort();
+			NextLoadPicture();
 		}
 		else
 		{
@@ -312,6 +321,7 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		{
 			Dev.Log.Error("FB Feed failed : " + result.Error);
 			Abort();
+			NextLoadPicture();
 		}
 		else
 		{
@@ -435,6 +445,14 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 	{
 		WWW www = new WWW(url);
 		yield return www;
+
+		if (false == string.IsNullOrEmpty(www.error))
+		{
+			Dev.Log.Error("FB Picture download failed : " + www.error);
+			Abort();
+			NextLoadPicture();
+			yield break;
+		}
 
 		// Guards against a second download of the same id, for example one queued twice, so Add
 		// does not throw on a duplicate key.
