@@ -92,6 +92,7 @@ namespace RALNEZO
 		public virtual void Open (IContent _iContent)
 		{
 			this.iContent = _iContent;
+			UseFacebookImage(false);
 			RALNEZO.Content.Instance.OtherAccount account = iContent as RALNEZO.Content.Instance.OtherAccount;
 			if (account != null) {
 				SetActive(true);
@@ -122,6 +123,7 @@ namespace RALNEZO
 		public virtual void Open (IContent _iContent, System.DateTime now)
 		{
 			this.iContent = _iContent;
+			UseFacebookImage(false);
 			RALNEZO.Content.Instance.OtherAccount account = iContent as RALNEZO.Content.Instance.OtherAccount;
 			if (account != null) {
 				SetActive(true);
