@@ -63,6 +63,7 @@ namespace RALNEZO
 		private void CreateGachaCarInfo(string id, int level)
 		{
 			carInfo.SetActive(true);
+			itemInfo.SetActive(false);
 			
 			// A temporary stock with only ID and level is enough to build a vehicle instance for
 			// display; it is not added to any bag.
