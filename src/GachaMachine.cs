@@ -161,7 +161,7 @@ namespace RALNEZO
             coin3.gameObject.SetActive(isSet);
             if (false == isSet) return;
             // Any name other than the cash coin's name falls back to the mito coin.
-            Texture tex = coinName == Coin_cash.name ? Coin_cash : Coin_mito;
+            Texture tex = (null != Coin_cash && coinName == Coin_cash.name) ? Coin_cash : Coin_mito;
             // The shared material is changed, so every renderer using that material shows the new
             // coin.
             coin1.renderer.sharedMaterial.SetTexture("_MainTex", tex);
@@ -183,7 +183,7 @@ namespace RALNEZO
                 if ("DC/Opaque/OpaqueUnlit" == go.renderer.sharedMaterial.shader.name)
                 {
                     // Any name other than P_01 falls back to P_02.
-                    Texture tex = capsuleName == P_01.name ? P_01 : P_02;
+                    Texture tex = (null != P_01 && capsuleName == P_01.name) ? P_01 : P_02;
                     go.renderer.sharedMaterial.SetTexture("_MainTex", tex);
                 }
             }
