@@ -243,7 +243,7 @@ namespace RALNEZO
         private void CreateGacha(string gachaId, int level, GameObject grid, ref int poolCount, List<UnityEngine.GameObject> gachaList, bool isGacha)
         {
             //캐쉬 가챠 pool 리스트 생성
-            if (gachaPoolSize <= poolCount)
+            if (gachaList.Count <= poolCount)
             {
                 gachaList.Add(NGUITools.AddChild(grid, gacha));
             }
@@ -287,9 +287,9 @@ namespace RALNEZO
             DateTime filter = new DateTime(1970, 1, 1).AddMilliseconds(gachaEndTime);
             TimeSpan time = Singleton<DCTime>.Inst.DeltaServerTimeSpan(filter);
 
-            // Hours are dropped, so a remaining time of 1:05:30 reads as 330 seconds and shows
-            // "05:30".
-            refreshSec = time.Minutes * 60 + time.Seconds;
+            // The whole remaining time is counted, so 1:05:30 reads as 3930 seconds and shows
+            // "65:30".
+            refreshSec = (int)time.TotalSeconds;
             return refreshSec;
         }
 
@@ -308,7 +308,7 @@ namespace RALNEZO
             refreshTimeUI.text = string.Format("{0:D2}:{1:D2}", minute, second);
 
             // At zero the pending next season is swapped in.
-            if (refreshSec == 0)
+            if (refreshSec == 0 && this.nextSeason != null)
             {
                 CreateGachaList(this.nextSeason);
             }
