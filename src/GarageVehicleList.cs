@@ -245,7 +245,7 @@ namespace RALNEZO
             key.Clone(sourceKey);
         }
 		/// <summary>
-		/// Diffs the rows against the bag: it destroys at most one removed row, refreshes at most
+		/// Diffs the rows against the bag: it destroys every removed row, refreshes at most
 		/// one row whose level changed since it was opened, and adds rows for bag vehicles that
 		/// have none.
 		/// </summary>
@@ -261,7 +261,7 @@ namespace RALNEZO
 
 			HashSet<long> exist = new HashSet<long>();
 
-			GameObject removedKeyObj = null;
+			List<GameObject> removedKeyObjs = new List<GameObject>();
 			SynthVehicleKey synthesizedKey = null;
 			for (int i = 0; i < tf.childCount; i++)
 			{
@@ -275,10 +275,10 @@ namespace RALNEZO
 				exist.Add(key.vehicleInst.stock.GID);
                 key.OnVehicleBagReset();
 				// A null vehicleInst after the reset marks a vehicle that has left the bag; if
-				// several have left, only the last one found is kept.
+				// several have left, every one found is kept for removal.
 				if (key.vehicleInst == null)
 				{
-					removedKeyObj = childTf.gameObject;
+					removedKeyObjs.Add(childTf.gameObject);
 					continue;
 				}
 
@@ -300,7 +300,7 @@ namespace RALNEZO
 					addList.Add(newVehicle);
 			}
 
-			if (null != removedKeyObj)
+			foreach (GameObject removedKeyObj in removedKeyObjs)
 			{
 				removedKeyObj.SetActive(false);
 				UnityEngine.Object.Destroy(removedKeyObj);
