@@ -192,8 +192,8 @@ namespace RALNEZO {
 		/// </summary>
 		public void OnPreCellWithdraw(Cell cell) {
 			Transform placeholder = cell.huvHolder;
-			while (placeholder.childCount != 0) {
-				WithDraw(placeholder.GetChild(0).gameObject);
+			for (int i = placeholder.childCount - 1; i >= 0; i--) {
+				WithDraw(placeholder.GetChild(i).gameObject);
 			}
 			placeholder.DetachChildren();
 		}
@@ -226,6 +226,7 @@ namespace RALNEZO {
 			PlayerStock playerStock = PlayerStock.Inst;
 			Cell targetCell = playerStock.cell;
 			if (null == targetCell) {
+				incommingCnt--;
 				return;
 			}
 			Vector3 pos = playerStock.gameObject.transform.position;
@@ -244,11 +245,14 @@ namespace RALNEZO {
 			}
 			if (null == newCell) {
 				Evaluation.ASSERT(false);
+				incommingCnt--;
 				return;
 			}
 			GameObject huvObj = Capture(newPos, rot);
-			if (null == huvObj)
+			if (null == huvObj) {
+				incommingCnt--;
 				return;
+			}
 			huvObj.SetParent(newCell.huvHolder);
 			HUV huvComponent = huvObj.GetComponent<HUV>();
 			HUVStock stock = huvComponent.stock;
