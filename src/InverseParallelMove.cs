@@ -69,8 +69,8 @@ namespace RALNEZO {
             var prevPos = rig.position;
 
             Quaternion deltaRotation;
-            // posInfo is a local copy passed by ref, so the cell's updates to it are not written
-            // back to the car.
+            // posInfo is the car's own PositionInfo (a class), so the cell's updates to it reach
+            // the car.
             var newPos = cell.ParallelMoveInverse(rig.position, deltaMove, ref posInfo, out deltaRotation);
 
             // Moving through the rigidbody keeps the step inside the physics update.
@@ -79,7 +79,7 @@ namespace RALNEZO {
 
             // The change in position is recorded so other code can read how far the car moved this
             // step.
-            mStock.worldDelta = rig.position - prevPos;
+            mStock.worldDelta = newPos - prevPos;
         }
 
         #region Event
