@@ -125,7 +125,7 @@ public class ItemWidget : DCWidget
 				if(ia.type < ib.type) 
 				{
 					if(ia.Class < ib.Class) return -1;
-					else if(ia.Class > ib.Class) return 1;
+					else if(ia.Class > ib.Class) return -1;
 					else
 					if(ia.Class == ib.Class) return -1;
 				}
@@ -133,7 +133,7 @@ public class ItemWidget : DCWidget
 				if(ia.type > ib.type) 
 				{
 					if(ia.Class > ib.Class) return 1;
-					else if(ia.Class < ib.Class) return -1;
+					else if(ia.Class < ib.Class) return 1;
 					else
 					if(ia.Class == ib.Class) return 1;
 				}
