@@ -251,6 +251,11 @@ public class MissionWidget : MonoBehaviour {
             }
         }
         
+        if ( l.curMission.stock.isClear && r.curMission.stock.isClear
+            && l.curMission.stock.isGetReward != r.curMission.stock.isGetReward ) {
+            return l.curMission.stock.isGetReward ? 1 : -1;
+        }
+        
         if (l.progressBar.value < r.progressBar.value) {
             return 1;
         } else if (l.progressBar.value > r.progressBar.value) {
