@@ -157,7 +157,7 @@ namespace RALNEZO
             {
                 OnLeaveDriftZone();
             }
-            else if (iEvent is PlayerPassDriftCP && MonoSingletonUndying<Pref>.Inst.drift.buildTime.splitDriftZoneWithDirection)
+            else if (iEvent is PlayerPassDriftCP)
             {
                 var evt = iEvent as PlayerPassDriftCP;
                 if (evt.isNewConer)
@@ -440,9 +440,13 @@ namespace RALNEZO
 
         void NormalWorker()
         {
-            Transform tr = stock.transform;
-
             stock.UpdateSpeed();
+            NormalMove();
+        }
+
+        void NormalMove()
+        {
+            Transform tr = stock.transform;
 
             // ドリフトしていないならボディの回転で回る
             mRotationTarget = tr.forward;
@@ -549,7 +553,7 @@ namespace RALNEZO
         /// <summary>
         /// Pulls the car toward a point predicted ahead on the drift path, adds the player's own
         /// move, and sets a body angle from turn rate times speed. If no prediction is available it
-        /// falls back to NormalWorker for that step.
+        /// falls back to NormalMove for that step.
         /// </summary>
         void DriftWorker()
         {
@@ -568,8 +572,6 @@ namespace RALNEZO
             }
             float moveDist = moveSpeed * UnityEngine.Time.deltaTime;
 
-            stock.TotalMoved += moveDist;
-
             mPredic.Clear();
 
             // 先読み距離計算
@@ -579,9 +581,11 @@ namespace RALNEZO
             // 先読み地点を計算で求め、そこから現在位置までの仮想体を動かす位置を ④ にする
             if (!MonoSingleton<DriftPath>.Inst.GetNextPosition(predicDistance, ref mPredic))
             {
-                NormalWorker();
+                NormalMove();
                 return;
             }
+
+            stock.TotalMoved += moveDist;
 
             if (MonoSingletonUndying<Pref>.Inst.debug.drawPridicLine)
             {
