@@ -142,10 +142,13 @@ namespace RALNEZO
             int arrayNum = 0;
             bool flag = true;
             flag = array < noticeList.Count ? true : false;
-            // Slots past the end of the list borrow notice 0 for their title and are then hidden,
-            // so noticeList must not be empty here.
+            // Slots past the end of the list borrow notice 0 for their title and are then hidden;
+            // with an empty list the button is only hidden.
             arrayNum = flag ? array : arrayNum;
-            SetButton(btnLabel, btn, noticeList[arrayNum], flag);
+            if (0 == noticeList.Count)
+                btn.SetActive(false);
+            else
+                SetButton(btnLabel, btn, noticeList[arrayNum], flag);
             ++array;
         }
 
