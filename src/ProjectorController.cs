@@ -112,7 +112,7 @@ namespace RALNEZO
             this.projector.orthographicSize = Mathf.Abs(maxsize.y);
 
             // Reuses the frustum from the last periodic check, and only ever enables here.
-            if (GeometryUtility.TestPlanesAABB(this.frustum, this.objBounds))
+            if (null != this.frustum && GeometryUtility.TestPlanesAABB(this.frustum, this.objBounds))
             {
                 this.projector.enabled = true;
             }
