@@ -69,9 +69,9 @@ namespace RALNEZO
 		
 		public void ReleaseTransform()
 		{
-			// Calling SetLookRotation on target.rotation changes only a copy of the quaternion, so
-			// the transform is not updated.
-			target.rotation.SetLookRotation(captureRot, captureRot2);
+			// The rotation is rebuilt from the captured forward and up vectors and assigned
+			// back to the transform.
+			target.rotation = Quaternion.LookRotation(captureRot, captureRot2);
 		}
 		
 		/// <summary>
