@@ -181,6 +181,7 @@ namespace RALNEZO
             // Renders one frame into another widget, then restores the previous target so the
             // ongoing preview keeps its own texture.
             var old = camera.targetTexture;
+            var oldAspect = camera.aspect;
 
             camera.aspect = ((float)uiTexture.width) / ((float)uiTexture.height);
 
@@ -200,6 +201,7 @@ namespace RALNEZO
 
             uiTexture.mainTexture = camera.targetTexture;
             camera.targetTexture = old;
+            camera.aspect = oldAspect;
         }
 
         /// <summary>
