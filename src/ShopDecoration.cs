@@ -72,8 +72,9 @@ namespace RALNEZO
 						Initialize();
 						LoadVehicleList();
 						MoveForward(true);
-						// index is not moved here, so the first Right or Left press steps from
-						// whatever index held last, not from this vehicle.
+						// index is moved to this vehicle, so the first Right or Left press steps
+						// from it; a vehicle missing from the list starts at 0.
+						index = Mathf.Max(0, vehicleList.IndexOf(Content.Instance.MyAccount.Inst.vehicle as Content.Instance.Vehicle));
 						ShowVehicle(Content.Instance.MyAccount.Inst.vehicle);
 						break;
 					// ClosePanel leaves the panel as it is; ShopUIManager closes the whole shop.
