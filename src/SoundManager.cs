@@ -25,6 +25,7 @@ namespace RALNEZO
             /// compounds.
             /// </summary>
             public float volume = 0.0f;
+            public bool paused = false;
         }
 
         delegate void Callback(AudioInfo info, float var);
@@ -156,7 +157,10 @@ namespace RALNEZO
 
             // A destroyed source compares equal to null in Unity, so only its entry is removed.
             if (null != info.audio)
+            {
                 info.audio.Stop();
+                info.audio.volume = info.volume;
+            }
 
             list.Remove(key);
         }
@@ -189,7 +193,10 @@ namespace RALNEZO
                 return;
 
             if (null != info.audio)
+            {
                 info.audio.Stop();
+                info.audio.volume = info.volume;
+            }
 
             list.Remove(key);
         }
@@ -224,18 +231,22 @@ namespace RALNEZO
 
         void Pause(AudioInfo info, float masterVol)
         {
-            if (null != info && null != info.audio)
+            if (null != info && null != info.audio && info.audio.isPlaying)
+            {
                 info.audio.Pause();
+                info.paused = true;
+            }
         }
 
         void Resume(AudioInfo info, float masterVol)
         {
             if (null != info && null != info.audio)
             {
-                // Only restarts sources not already playing, so a source left untouched by the
+                // Only resumes sources that the pause stopped, so a source left untouched by the
                 // pause keeps playing without a restart.
-                if (!info.audio.isPlaying)
+                if (info.paused && !info.audio.isPlaying)
                     info.audio.Play();
+                info.paused = false;
             }
         }
 
