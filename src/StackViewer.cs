@@ -64,7 +64,7 @@ namespace RALNEZO
                 return;
             }
 
-            string fileFullPath = stackFrame.GetFileName();
+            string fileFullPath = stackFrame.GetFileName() ?? string.Empty;
             const string BACK_SLUSHER = "\\";
             // Only backslashes are stripped, e.g. "a\\b\\Car.cs" gives "Car.cs". With no
             // backslash, LastIndexOf is -1 and the full path is kept.
