@@ -49,6 +49,10 @@ namespace RALNEZO.Tutorial.Actions
                         return;
                     }
                    
+                    if (null == packet)
+                    {
+                        return;
+                    }
                     if (!takeParts)
                     {
                         foreach (var item in packet.item)
