@@ -112,6 +112,7 @@ namespace RALNEZO
 
             // Reached with a null current step only after Set failed on an unknown ID; otherwise a
             // step without next counts as finished.
+            if (null == this.curTutorial) return;
             if (null == this.curTutorial.next)
             {
                 this.isFinished = true;
@@ -160,9 +161,8 @@ namespace RALNEZO
                 this.curTutorial = tutorial.next;
                 this.curID = this.curTutorial.ID;
 
-                // A checkpoint step saves the step after the new current one, so resuming skips
-                // the step now starting; e.g. from A(checkpoint) to B to C, C is saved. When B has
-                // no next, B is saved.
+                // A checkpoint step saves the new current step, so resuming starts at it; e.g.
+                // from A(checkpoint) to B, B is saved.
                 if (tutorial.isCheckPoint)
                 {
                     string checkPoint = this.curID;
