@@ -30,9 +30,9 @@ namespace RALNEZO {
 
         void Update() {
             current += speed * RealTime.deltaTime;
-            // Only an overshoot above the target ends the run, so a target below the current value
+            // Reaching or overshooting the target ends the run, so a target below the current value
             // is never reached by counting and the label shows the lower value at once.
-            if (to < current) {
+            if (to <= current) {
                 current = to;
                 OnFinished();
             }
