@@ -55,6 +55,11 @@ namespace RALNEZO {
 			elapsed += Time.deltaTime;
 			if (playDuration <= elapsed) {
 				// Forces the remaining tweens to their end state before finishing early.
+				if (destroyTween) {
+					foreach (var t in tweens) {
+						t.Sample(1f, true);
+					}
+				}
 				gameObject.AddComponent<TweenForceEnd>();
 				Finish();
 			}
