@@ -190,6 +190,7 @@ namespace RALNEZO.UI.Lobby.Stage.Equipment
 				}
 			}
 			
+			selectedHelper = null;
 			foreach(HelperNode node in helperList)
 			{
 				node.Init(false);
@@ -270,7 +271,7 @@ namespace RALNEZO.UI.Lobby.Stage.Equipment
 	
 				// 처음부터 짤려있어 선택이 불가능한 케이스.
 				// 일단 디폴트로 추가해 놓음.
-				if(false == hasDragNode)
+				if(false == hasDragNode && helperList.Count > 0)
 				{
 					Evaluation.ASSERT("Tutorial Error (helper node select) ");
 					
