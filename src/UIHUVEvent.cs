@@ -61,8 +61,7 @@ public class UIHUVEvent : MonoBehaviour, EventManager.IHandler
 		if(iEvent as HUVApproaching != null)
 		{
 			PlayRepeat(huvWarning, Pref.Inst.huv.approachingTime);
-			// Each approach creates a new effect and overwrites eft without stopping the previous
-			// one.
+			// Each approach stops and releases the previous effect, then creates a new one.
 			PlaySound();
 		}
 		else if(iEvent as NPCVehicleSpawned != null)
@@ -131,6 +130,12 @@ public class UIHUVEvent : MonoBehaviour, EventManager.IHandler
 	
 	private void PlaySound()
 	{
+		if(null != eft)
+		{
+			eft.Stop();
+			FXManager.Inst.Release(eft);
+			eft = null;
+		}
 		eft = FXManager.Inst.Create(Define.EffectType.HUV_WARNING);
 		
 		EffectInput input = new EffectInput();
