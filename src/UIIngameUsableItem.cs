@@ -102,11 +102,12 @@ public class UIIngameUsableItem : MonoBehaviour, EventManager.IHandler
 			Vector3 oriPos = transform.localPosition;
 			Vector3 oriScale = transform.localScale;
 			// Rises fadeInDist sprite heights: with height 40 and the default 2.0, 80 units up.
-			Vector3 destPos = new Vector3(0.0f, sprite.height * tweenParam.fadeInDist, 0.0f);
+			Vector3 destPos = oriPos + new Vector3(0.0f, sprite.height * tweenParam.fadeInDist, 0.0f);
 			// Bounce scale is fixed at 1.2, unlike fadeInScale used by the destroy animation.
 			Vector3 destScale = Vector3.one * 1.2f;
 	
 			TweenPosition fadeInPos = gameObject.AddComponent<TweenPosition>();
+			fadeInPos.from = oriPos;
 			fadeInPos.to = destPos;
 			fadeInPos.duration = tweenParam.fadeInSec;
 			fadeInPos.animationCurve = tweenParam.fadeInCurve;
@@ -148,11 +149,13 @@ public class UIIngameUsableItem : MonoBehaviour, EventManager.IHandler
 		// dup tween wont be allowed.
 		if(null == gameObject.GetComponent<TweenPosition>())
 		{
+			Vector3 oriPos = transform.localPosition;
 			Vector3 oriScale = transform.localScale;
-			Vector3 destPos = new Vector3(0.0f, sprite.height * tweenParam.fadeInDist, 0.0f);
+			Vector3 destPos = oriPos + new Vector3(0.0f, sprite.height * tweenParam.fadeInDist, 0.0f);
 			Vector3 destScale = Vector3.one * tweenParam.fadeInScale;
 	
 			TweenPosition fadeInPos = gameObject.AddComponent<TweenPosition>();
+			fadeInPos.from = oriPos;
 			fadeInPos.to = destPos;
 			fadeInPos.duration = tweenParam.fadeInSec;
 			fadeInPos.animationCurve = tweenParam.fadeInCurve;
