@@ -111,7 +111,7 @@ namespace RALNEZO {
 			
 			if (Application.platform == RuntimePlatform.Android ||
 				Application.platform == RuntimePlatform.WindowsEditor) {
-				if (Input.GetKeyUp(KeyCode.Escape)) {
+				if (UnityEngine.Event.current.type == EventType.Repaint && Input.GetKeyUp(KeyCode.Escape)) {
 					EscapeState.EXECUTE();
 				}
 			}

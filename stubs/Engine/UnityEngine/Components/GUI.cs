@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.GUI, GUILayout, GUIStyle, GUISkin, GUIElement and GUIText (immediate-mode GUI with nothing drawn or clicked).
+// Stand-in for the Unity engine: UnityEngine.GUI, GUILayout, GUIStyle, GUISkin, GUIElement, GUIText, Event and EventType (immediate-mode GUI with nothing drawn or clicked).
 namespace UnityEngine
 {
 	public class GUIElement : Behaviour
@@ -33,6 +33,18 @@ namespace UnityEngine
 		public static void Label(Rect position, string text)
 		{
 		}
+	}
+
+	public enum EventType
+	{
+		Repaint = 7,
+	}
+
+	// The event that OnGUI is handling; the host calls no OnGUI, so none is set.
+	public class Event
+	{
+		public static Event current { get; set; }
+		public EventType type { get; set; }
 	}
 
 	public static class GUILayout
