@@ -224,7 +224,7 @@ namespace RALNEZO
                 for (int iTexX = 0; iTexX < resizeTexture.width; iTexX++)
                 {
                     Color texColor = texBase.GetPixel(iTexX, iTexY);
-                    texColor = (0.0f <= texColor.a) ? new Color(0, 0, 0, 0) : texColor;
+                    texColor = (texColor.a <= 0.0f) ? new Color(0, 0, 0, 0) : texColor;
                     Color hsvColor = Utility.RGBtoHSV(texColor);
                     resizeTexture.SetPixel(iTexX, iTexY, hsvColor);
                 }
@@ -243,6 +243,7 @@ namespace RALNEZO
 
             // モデルを無効に
             vehicle.SetActive(false);
+            Destroy(vehicle);
 
         }
 
