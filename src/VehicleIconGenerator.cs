@@ -162,7 +162,7 @@ namespace RALNEZO
                     for (int x = 0; x < transIcon.width; ++x)
                     {
                         Color pixel = firstIcon.GetPixel(x, y);
-                        pixel = pixel.a >= 0.0f ? new Color(0, 0, 0, 0) : pixel;
+                        pixel = pixel.a <= 0.0f ? new Color(0, 0, 0, 0) : pixel;
                         Color tmpColor = Utility.RGBtoHSV(pixel);
                         transIcon.SetPixel(x, y, tmpColor);
                     }
@@ -181,6 +181,7 @@ namespace RALNEZO
                 garageCam.gameObject.SetActive(false);
                 // Deactivated so that only the next vehicle is visible in the next render.
                 vehicle.SetActive(false);
+                Destroy(vehicle);
             }
         }
 
