@@ -544,6 +544,8 @@ public class ViewCar : DCLobbyMonoLate, EventManager.IHandler
 						Content.Instance.Vehicle vehicleInst = mViewingVehicle as Content.Instance.Vehicle;
 						SetDecoration(vehicleInst);
 				}
+				else
+						CheckCompletionAndNotify();
 		}
 
 		public void Process (GameObject go)
