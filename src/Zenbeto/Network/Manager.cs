@@ -329,7 +329,18 @@ namespace Zenbeto.Network
                     // clear this reference.
                     EvaluationNet.ASSERT(null == connectionThread, "NetworkManager.Connect");
 
-                    ConnectThread thread = new ConnectThread(sockManager, onConnected, m_strServer);
+                    WebSocketManager socket = sockManager;
+                    ConnectThread thread = new ConnectThread(sockManager, delegate (ConnectionError error)
+                    {
+                        lock (_lockObj)
+                        {
+                            // A newer attempt owns sockManager; this result belongs to an old socket.
+                            if (sockManager != null && sockManager != socket)
+                                return;
+
+                            onConnected(error);
+                        }
+                    }, m_strServer);
                     connectionThread = new Thread(new ThreadStart(thread.ThreadProc));
                     if (connectionThread != null)
                     {
