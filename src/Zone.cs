@@ -221,7 +221,7 @@ namespace RALNEZO
                         {
                             inLine1 = ITrack.Create(Define.Track.Line, t2.end, t3.start, Vector3.zero);
                         }
-                        if (newCell.track.Is(Define.Track.LineArc))
+                        else if (newCell.track.Is(Define.Track.LineArc))
                         {
                             inLine2 = ITrack.Create(Define.Track.Line, t2.end, t3.start, Vector3.zero);
                         }
