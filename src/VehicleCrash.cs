@@ -205,6 +205,10 @@ namespace RALNEZO
         /// </summary>
         void NoExplosion()
         {
+            if (!info.exp)
+            {
+                return;
+            }
             if ((info.crashedAt + info.duration) < info.expAt)
             {
                 return;
