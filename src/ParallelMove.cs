@@ -72,7 +72,7 @@ namespace RALNEZO {
             rig.MovePosition(newPos);
             rig.MoveRotation(deltaRotation);
             // The delta is stored for any code that needs the movement done this physics step.
-            mStock.worldDelta = rig.position - prevPos;
+            mStock.worldDelta = newPos - prevPos;
         }
 
         #region Event
