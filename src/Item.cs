@@ -228,16 +228,16 @@ namespace RALNEZO
 					// Get returns the item by gid. This method then uses the result without a null
 					// check.
 					RALNEZO.Content.Instance.Item	item = RALNEZO.Content.Instance.Bag.Item.Inst.Get(packet.itemdel.gid);
-					System.Int64				sellStack = packet.itemdel.stack;	// 판매한 갯수
+					System.Int64				remainStack = packet.itemdel.stack;	// 남은 갯수
 
 					RALNEZO.Content.Instance.Item.Stock	itemStock = item.stock;
-					int								remainStack = item.stock.stack - (int)sellStack;	// 남은 갯수
-					itemStock.stack = (int)sellStack;
+					int								sellStack = item.stock.stack - (int)remainStack;	// 판매한 갯수
+					itemStock.stack = (int)remainStack;
 					item.stock = itemStock;
 
 					RALNEZO.Content.Instance.MyAccount.Stock	currency = RALNEZO.Content.Instance.MyAccount.Inst.stock;
 
-					currency.mito += (long)item.stock.flyweight.SellPrice * (long)remainStack;
+					currency.mito += (long)item.stock.flyweight.SellPrice * (long)sellStack;
 
 					RALNEZO.Content.Instance.MyAccount.Inst.stock = currency;
 
