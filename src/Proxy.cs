@@ -217,8 +217,8 @@ namespace RALNEZO
                 Dev.Log.NetError(string.Format("Response is Failed - {0}", jsonData.ToString()));
 
                 PacketError err = null;
-                // Get's return value is not checked, so a code missing from the pool leaves err
-                // null, and the dialogs below would throw.
+                // Get never fails: a code missing from the pool falls back to the -1 entry, or to
+                // a placeholder, so err is never null.
                 PacketError.POOL.Get(error, out err);
 
                 // For -13 the current user id and the one saved in PlayerPrefs swap places. A
