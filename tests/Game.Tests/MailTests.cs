@@ -61,6 +61,23 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// A ranking reward's text names the rank's category (its ranktype) and the player's position (its rankpos).
+		[Fact]
+		public void ARankingRewardInTheMailboxShowsItsCategoryAndPosition()
+		{
+			StartUpToTheRefusal();
+			Servers.Account a = Veteran();
+			a.messages.Add(new Servers.MessageRec { gid = server.State.NewGid(), sendername = "ranking", msgtype = 1,
+				msgtext = "{\"type\":\"score\",\"season\":1,\"ranktype\":3,\"rankpos\":12,\"rankpoint\":5}", itemparam = "{\"cash\":3}" });
+			MoveOnAsLauncherWould();
+			EnterTheLobby();
+
+			ClickLobbyButton(Define.LobbyAction.MessageOpen);
+			MessageNode node = MessagePanel().GetComponentsInChildren<MessageNode>(false).Single(n => n.GID == a.messages.Last().gid);
+			Assert.Equal("HUV Rank No.12", node.messageLabel.text);
+			Assert.Empty(Host.Exceptions);
+		}
+
 		[Fact]
 		public void TheNoticesOpenInTheLobbyTheirDetailOpensTheUrlAndTheNoticeButtonAsksForThemAgain()
 		{
@@ -106,6 +123,19 @@ namespace Game.Tests
 			Assert.False(NoticeUIManager.isClosed);
 			Assert.Equal("1/1", list.listPageNum.text);
 			Assert.Equal("Notice 2", list.listBtn1.GetComponent<NoticeButtonChild>().label.text);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// With no notices, the notice list opened from the lobby turns its pages without a fault.
+		[Fact]
+		public void TheNoticeListWithNoNoticesTurnsItsPagesWithoutAFault()
+		{
+			EnterTheLobbyAsVeteran();
+			ClickLobbyButton(Define.LobbyAction.OpenNotice);
+			Assert.True(Until(() => !NoticeUIManager.isClosed && Settled()));
+			NoticeList list = Object.FindObjectsOfType<NoticeUIManager>().Single().GetComponentInChildren<NoticeList>();
+			Click(list.rightBtn);
+			Click(list.leftBtn);
 			Assert.Empty(Host.Exceptions);
 		}
 
