@@ -202,6 +202,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHelperPickedBeforeLeavingTheStageIsNotSentWhenTheStageIsReopened()
+		{
+			Servers.Account a = EnterTheLobbyWithEvents(me => server.State.StageStamina["seoul_easy"] = 1);
+			OpenTheStages();
+			Click(Find("NormalWorld/seoul/Button"));
+			Click(NormalStages()[0].gameObject);
+			RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment equipment = Find("Equipment").GetComponent<RALNEZO.UI.Lobby.Stage.Equipment.UIEquipment>();
+			Click(equipment.grid.GetComponentsInChildren<HelperNode>().Single(n => n.nameLB.text == "Helper").gameObject);
+
+			// Back, the stage again: no helper checked, and Start sends none.
+			Click(equipment.transform.Find("Back").gameObject);
+			Click(NormalStages()[0].gameObject);
+			Assert.DoesNotContain(equipment.grid.GetComponentsInChildren<HelperNode>(), n => n.checkBox.activeSelf);
+			Click(equipment.startButton);
+			Assert.True(Until(() => IngameUIRoot.Inst != null && IngameUIRoot.Inst.loadingStep == Loading.Step.Finished1 && !LoadingCon.isBusy, 20));
+			Assert.Equal(0, Pref.Inst.RaceBuddy);
+			Assert.Empty(a.helpDates);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
 		public void TooLittleStaminaStopsTheStartAndAnEventReplayCostsACashAfterAConfirmation()
 		{
 			Servers.Account a = EnterTheLobbyWithEvents(me => me.eventStages.Add(new Servers.StageRec { id = "ev_seoul_night", state = 2 }));
