@@ -318,6 +318,27 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		[Fact]
+		public void BannersStockedBeforeTheLobbyOpensComeInAtTheRightEdge()
+		{
+			StartUpToTheRefusal();
+			Veteran();
+			MoveOnAsLauncherWould();
+			// The server gives a banner at login, before the lobby opens: the ticker starts with it stocked, behind the
+			// game's own welcome line.
+			Assert.True(Until(() => Zenbeto.Network.Manager.INST != null && Zenbeto.Network.Manager.INST.isConnected, 20));
+			server.Push(new JObject { ["type"] = Servers.GameHandlers.NotifyEventRes, ["eventtype"] = (int)Define.NotifyEventType.Banner, ["text"] = "Double mito weekend" });
+
+			UILabel[] lines = null;
+			Assert.True(Until(() => (lines = Object.FindObjectOfType<BannerControl>()?.GetComponentsInChildren<UILabel>())?.Any(l => l.text.StartsWith("Double mito weekend")) == true, 20));
+			// The first comes in at the right edge of the 800-wide ticker, not mid-screen, and the server's right behind it.
+			float x = lines[0].transform.localPosition.x;
+			Assert.InRange(x, 390f, 400f);
+			Assert.Equal(x + lines[0].width, lines.Single(l => l.text.StartsWith("Double mito weekend")).transform.localPosition.x, 0);
+			EnterTheLobby();
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// The returning account in the lobby with its chat panel open, and a second account, Rival, connected.
 		SecondConnection ChatWithARival()
 		{
