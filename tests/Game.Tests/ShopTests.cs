@@ -267,7 +267,8 @@ namespace Game.Tests
 		{
 			StartUpToTheRefusal();
 			Veteran();
-			// The current season ends six seconds from now.
+			// The current season ends six seconds from now; the next lasts an hour and three seconds.
+			server.State.GachaSeasonLength = (3600 + 3) * 1000;
 			server.State.GachaSeasonStart = Servers.GameState.NowMs() - server.State.GachaSeasonLength + 6000;
 			MoveOnAsLauncherWould();
 			EnterTheLobby();
@@ -293,6 +294,12 @@ namespace Game.Tests
 			Assert.Matches("^00:0[0-6]$", countdown.text);
 			Assert.True(Until(() => Prizes("CashGrid")[0] == "Metro Sedan", 15));
 			Assert.Equal(new[] { "Metro Sedan", "Arrow GT", "Trail RV", "Pony Hatch" }, Prizes("CashGrid"));
+
+			// Its countdown counts the hour, and the season stays on past the three seconds over it.
+			Host.Frame();
+			Assert.Matches("^60:0[0-3]$", countdown.text);
+			Assert.True(Until(() => countdown.text == "59:59"));
+			Assert.Equal("Metro Sedan", Prizes("CashGrid")[0]);
 			AssertCleanSinceOpen();
 		}
 
