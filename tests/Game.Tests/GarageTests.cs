@@ -294,6 +294,25 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// Two cars gone on the server; the friend-point gift's car (rewardtype 2) has the car list fetched again
+		// (ListCarReq), and its reply drops both from the bag at once with the garage's list open.
+		[Fact]
+		public void TheCarListFetchedAgainDropsEveryRowOfTheCarsThatLeft()
+		{
+			long sedan = 0;
+			EnterTheGarage(a => { a.cars.Add(new Servers.CarRec { gid = sedan = server.State.NewGid(), id = "car_sedan01", level = 1 }); a.friendpoint = 150; });
+			server.State.nextFriendPointGift = 3;
+			account.cars.RemoveAll(c => c.gid == sport || c.gid == sedan);
+			ClickLobbyButton(Define.LobbyAction.FriendOpen);
+			Click(Object.FindObjectOfType<FriendShipGift>().gameObject);
+			Confirm();
+			Assert.True(Until(() => Bag.Vehicle.Inst.Get(account.cars.Last().gid) != null));
+
+			Assert.Equal(account.cars.Select(c => c.gid).OrderBy(g => g),
+				GarageVehicleList.Inst.grid.GetComponentsInChildren<SynthVehicleKey>().Select(k => k.vehicleInst == null ? 0 : k.vehicleInst.stock.GID).OrderBy(g => g));
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// The shop (its lobby button) at one of its tabs (the tab's button), shown for a frame.
 		static void OpenShopTab(string tab)
 		{
@@ -362,7 +381,12 @@ namespace Game.Tests
 			Assert.True(Until(() => Neon().r > 0.99f && Neon().g > 0.87f && Neon().b < 0.26f));
 			// The decal is drawn by the decal camera (DecalRenderTex) into a texture for the car.
 			Click(page.decalButton.gameObject);
+			// Two decals tapped on back-to-back frames: the second is drawn while the first still waits its frames.
+			Click(Product(page, "item_decal_line").gameObject);
+			Host.Frame();
 			Click(Product(page, "item_decal_basic").gameObject);
+			Host.Frames(10);
+			Assert.Empty(Host.Exceptions);
 			Assert.True(Until(() => Object.FindObjectOfType<DecalRenderTex>().decalCam.targetTexture is RenderTexture));
 			Assert.Equal("900", page.priceMito.price.text);
 
