@@ -19,9 +19,9 @@ namespace RALNEZO {
         public static InverseParallelMove Create(GameObject go) {
             // A car may hold only one direction of movement, so the forward mover is removed
             // first.
-            ParallelMove inv = go.GetComponent<ParallelMove>();
-            if (null != inv) {
-                UnityEngine.Object.Destroy(inv);
+            ParallelMove forward = go.GetComponent<ParallelMove>();
+            if (null != forward) {
+                UnityEngine.Object.Destroy(forward);
             }
 
             InverseParallelMove comp = go.GetComponent<InverseParallelMove>();
