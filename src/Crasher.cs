@@ -77,10 +77,10 @@ namespace RALNEZO
         /// </summary>
         public void Open(Define.Car car,Collision col, Vector3 masCenter, Vector3 bodyDir, float expForceAmp, float expRadius, float expChance, float crashDuration,float expHeight) {
             carType = car;
-			bool inveterate = PlayerStock.Inst.IsInDrift;
+			bool shadow = PlayerStock.Inst.IsInDrift;
 			
 			// While the player drifts, the crashed car is moved to the shadow layer.
-			if (inveterate) {
+			if (shadow) {
 				this.gameObject.SetLayerRecursive(MonoSingletonUndying<Layers>.Inst.shadowLayer);
 			}
             CarStock playerSTK = col.gameObject.GetComponent<CarStock>();
