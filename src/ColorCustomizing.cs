@@ -140,9 +140,9 @@ public class ColorCustomizing : MonoBehaviour, EventManager.IHandler
 		{
 		case "Paint":
 			evt.action = Define.SetDecorationAction.CarPaint;
-			Content.Flyweight.ItemAttrib.Paint atk1 = new Content.Flyweight.ItemAttrib.Paint();
-			atk1.color = target.color;
-			evt.attribPaint = atk1;
+			Content.Flyweight.ItemAttrib.Paint pt = new Content.Flyweight.ItemAttrib.Paint();
+			pt.color = target.color;
+			evt.attribPaint = pt;
 			break;
 		case "Light":
 			evt.action = Define.SetDecorationAction.CarLight;
