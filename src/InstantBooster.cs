@@ -5,7 +5,7 @@ namespace RALNEZO {
 	/// A short timed boost lasting 30 percent of BoostSec; BoostSec 5 gives 1.5 s.
 	/// </summary>
 	public class InstantBooster {
-		private delegate bool Worker(BoosterController BoxCollider);
+		private delegate bool Worker(BoosterController bc);
 		private Worker worker;
 
 		private float boosterEndAt = float.MaxValue;

@@ -5,7 +5,7 @@ namespace RALNEZO {
 	/// A timed item boost lasting the full BoostSec without using the gauge.
 	/// </summary>
 	public class ItemBooster {
-		private delegate bool Worker(BoosterController BoxCollider);
+		private delegate bool Worker(BoosterController bc);
 		private Worker worker;
 
 		private float boosterEndAt = float.MaxValue;

@@ -5,7 +5,7 @@ namespace RALNEZO {
 	/// Drains the gauge at a constant rate so a full gauge lasts BoostSec seconds.
 	/// </summary>
 	public class ManualBooster {
-		private delegate bool Worker(BoosterController BoxCollider);
+		private delegate bool Worker(BoosterController bc);
 		private Worker worker;
 
 		private float usePerSec;

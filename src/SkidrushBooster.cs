@@ -5,7 +5,7 @@ namespace RALNEZO {
 	/// A fixed 15 second boost that ignores BoostSec and the gauge.
 	/// </summary>
 	public class SkidrushBooster {
-		private delegate bool Worker(BoosterController BoxCollider);
+		private delegate bool Worker(BoosterController bc);
 		private Worker worker;
 
 		private float boosterEndAt = float.MaxValue;
