@@ -85,23 +85,23 @@ namespace RALNEZO
 			bool isStraight    = (cell.track.type & Define.Track.Line) == 0 ? false : true;
 			
 			Vector3 center     = cell.track.center;
-			Vector3 cellStart7 = cell.track.start;
-			Vector3 cellEnd7   = cell.track.end;
+			Vector3 cellStart = cell.track.start;
+			Vector3 cellEnd   = cell.track.end;
 			
 			// Player 위치를 셀 로컬로 변환 
-			Vector3 localPos7  = cell.transform.InverseTransformPoint(Player.Inst.transform.position);
+			Vector3 localPos  = cell.transform.InverseTransformPoint(Player.Inst.transform.position);
 
 			Vector3 nearestDir;
 			if( isStraight )
 			{
-				nearestDir = cellEnd7 - cellStart7;
+				nearestDir = cellEnd - cellStart;
 			}
 			else
 			{
-				float distance = Vector3.Distance(center, cellStart7);
+				float distance = Vector3.Distance(center, cellStart);
 				// On curves the direction comes from the arc through the player's local position,
 				// using the centre-to-start radius.
-				nearestDir = Utility.NearestDir(localPos7, center, distance, cell.track.clockWise);
+				nearestDir = Utility.NearestDir(localPos, center, distance, cell.track.clockWise);
 			}
 
 			nearestDir.Normalize();
