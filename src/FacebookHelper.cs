@@ -282,14 +282,14 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		else
 		{
 			Dev.Log.Warning("FB Request result : " + result.Text);
-			RequestResult either = JsonWrapper.Deserialize<RequestResult>(result.Text);
-			Evaluation.ASSERT(either);
+			RequestResult requestResult = JsonWrapper.Deserialize<RequestResult>(result.Text);
+			Evaluation.ASSERT(requestResult);
 
 			// A cancelled dialog sends no invite requests and raises no finished event.
-			if (true == either.cancelled)
+			if (true == requestResult.cancelled)
 				return;
 
-			foreach (string facebookid in either.to)
+			foreach (string facebookid in requestResult.to)
 			{
 				Dev.Log.Warning("FB Requested to : " + facebookid);
 				FacebookInviteReq req = FacebookInviteReq.Instance();
