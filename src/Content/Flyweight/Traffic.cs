@@ -7,7 +7,7 @@ namespace RALNEZO.Content.Flyweight
 		protected Status stat = new Status(); // 차량 성능
 		
 		public string Name { get { return name; } }
-		public bool Dupport { get { return support; } }
+		public bool Support { get { return support; } }
 		public Status Stat { get { return stat; } }
 
 		/// <summary>
