@@ -24,18 +24,18 @@ public class DCPopup : DCModalDialog
     public struct Optionable
     {
         /// <summary>
-        /// Resets every field; the value stored in isFree, useCssh and iContent is read only by the
+        /// Resets every field; the value stored in isFree, useCash and iContent is read only by the
         /// chosen style.
         /// </summary>
         public void Init()
         {
             this.isFree           = false;
-            this.useCssh          = false;
+            this.useCash          = false;
             this.useWarningTilte  = false;
             this.iContent         = null;
         }
         public bool isFree;
-        public bool useCssh;
+        public bool useCash;
         public bool useWarningTilte;
         public IContent iContent;
     }

@@ -34,7 +34,7 @@ namespace RALNEZO {
 		/// Only copies the cash flag; subclasses that skip this call keep their serialized useCash.
 		/// </summary>
 		virtual public void SetOption(DCPopup.Optionable option) {
-			this.useCash = option.useCssh;
+			this.useCash = option.useCash;
 		}
 
 		/// <summary>

@@ -142,7 +142,7 @@ public class GarageCar : SubPanel, EventManager.IHandler
 				DCPopup.Optionable optionParam;
 				optionParam                = new DCPopup.Optionable();
 				optionParam.iContent       = targetContent;
-				optionParam.useCssh        = false;
+				optionParam.useCash        = false;
 				// The sell request is sent only after the popup's yes handler runs
 				// QuerySellVehicle.
 				DCPopup.Create

@@ -293,7 +293,7 @@ namespace RALNEZO
 			DCPopup.Optionable option = new DCPopup.Optionable();
 			option.iContent = selectTarget.IContent;
 			// The sell confirmation popup shows no cash option.
-			option.useCssh = false;
+			option.useCash = false;
 			
 			DCPopup.Create (Define.Contents.Item, SellPacketReq, option);
 		}

@@ -260,7 +260,7 @@ public class ShopCharacters : SubPanel, EventManager.IHandler
 		info.Init();
 		info.useWarningTilte = false;
 		info.isFree 					= isFirstBuy;
-		info.useCssh 					= targetWidget.Flyweight.PriceCash > 0 ? true : false;
+		info.useCash 					= targetWidget.Flyweight.PriceCash > 0 ? true : false;
 		info.iContent 					= targetWidget.Flyweight;
 		DCPopup.Create(Define.Contents.Character, PurchaseCharacter, info);
 	}

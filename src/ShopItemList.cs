@@ -172,7 +172,7 @@ public class ShopItemList : ShopItemBase, EventManager.IHandler
 			return;
 		}
 
-        bool useCssh = false;
+        bool useCash = false;
 		// A non-zero cash price means the product is paid in cash; otherwise it is paid in mito,
 		// even when the mito price is zero.
 		if(0 != product.PriceCash)
@@ -185,7 +185,7 @@ public class ShopItemList : ShopItemBase, EventManager.IHandler
 				MessageBox.Open("DC_Mobile", localized.ToString(), "Shop", "Cancel", PageHelper.OpenMitoShop, () => {}, MessageBox.Type.Message);
 				return;
 			}
-			useCssh 	= true;
+			useCash 	= true;
 		} else {
 			long have 	= MyAccount.Inst.stock.mito;
 			long need 	= product.PriceMito;
@@ -195,13 +195,13 @@ public class ShopItemList : ShopItemBase, EventManager.IHandler
 				MessageBox.Open("DC_Mobile", localized.ToString(), "Shop", "Cancel", PageHelper.OpenMitoShop, () => {}, MessageBox.Type.Message);
 				return;
 			}
-			useCssh 	= false;
+			useCash 	= false;
 		}
 
 
 		DCPopup.Optionable info = new DCPopup.Optionable();
 		info.iContent 	= product;
-		info.useCssh 	= useCssh;
+		info.useCash 	= useCash;
 		info.useWarningTilte = false;
 		// The request is sent only when the popup confirms, through BuyPacktReq.
 		DCPopup.Create(Define.Contents.Item, BuyPacktReq, info);

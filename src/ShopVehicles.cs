@@ -200,7 +200,7 @@ namespace RALNEZO
 			DCPopup.Optionable option = new DCPopup.Optionable();
 			option.Init();
 			option.useWarningTilte = false;
-			option.useCssh = false;
+			option.useCash = false;
             option.isFree = bFirst;
 			option.iContent = fly;
 			DCPopup.Create(Define.Contents.Vehicle, PurchaseVehicle, option);
