@@ -279,12 +279,12 @@ namespace RALNEZO.CellBuilder
 
                     Quaternion quat = Quaternion.LookRotation(dir);
                     // The side points sit 1 unit out on each side. Both builders below read the
-                    // list as alternating left and right pairs.
-                    Vector3 pointLeft = enter + quat * Vector3.right;
-                    Vector3 pointRight = enter + quat * Vector3.left;
+                    // list as alternating right and left pairs.
+                    Vector3 pointRight = enter + quat * Vector3.right;
+                    Vector3 pointLeft = enter + quat * Vector3.left;
 
-                    XZHalfWidthVertices.Add(pointLeft);
                     XZHalfWidthVertices.Add(pointRight);
+                    XZHalfWidthVertices.Add(pointLeft);
 
                     prev = enter;
                     enter = cell.ParallelMove(enter, height);
