@@ -85,8 +85,8 @@ namespace RALNEZO.CellBuilder
             // branch below picks the exit edge relative to that point.
             Vector3 enterPoint = (colMesh.vertices[3] + colMesh.vertices[4]) * 0.5f;
             Vector3 nextPoint = Vector3.zero;
-            Vector3 center = Vector3.zero;
             Vector3 exitPoint = Vector3.zero;
+            Vector3 arcCenter = Vector3.zero;
             Vector3 enterPrePoint = Vector3.zero;
 
             // This scale is fed to nothing below. Straight pieces set it to 1, short turns halve
@@ -102,70 +102,71 @@ namespace RALNEZO.CellBuilder
                 // The sum of the two corners is twice the exit-edge midpoint, so it is the next
                 // cell's local origin. Halving it gives the gate position on the shared edge.
                 nextPoint = colMesh.vertices[2] + colMesh.vertices[3];
-                center = nextPoint * 0.5f;
-                exitPoint = colMesh.vertices[3];
+                exitPoint = nextPoint * 0.5f;
+                arcCenter = colMesh.vertices[3];
 
                 if ((type & lineArc) != 0)
                 {
-                    // With a straight lead-in, the exit becomes the point Utility.GetLineArcCenter
-                    // returns from the entry, the edge corner and the lead-in depth. The final
-                    // flag picks the turn side: true for right, false for left.
+                    // With a straight lead-in, the arc centre becomes the point
+                    // Utility.GetLineArcCenter returns from the entry, the edge corner and the
+                    // lead-in depth. The final flag picks the turn side: true for right, false for
+                    // left.
                     geometric /= 2;
                     enterPrePoint = colMesh.vertices[3];
-                    exitPoint = Utility.GetLineArcCenter(enterPoint, enterPrePoint, LineArcDepth, true);
+                    arcCenter = Utility.GetLineArcCenter(enterPoint, enterPrePoint, LineArcDepth, true);
                 }
             }
             else if ((type & Define.Track.Short) != 0 && (type & Define.Track.Left) != 0)
             {
                 nextPoint = colMesh.vertices[4] + colMesh.vertices[5];
-                center = nextPoint * 0.5f;
-                exitPoint = colMesh.vertices[4];
+                exitPoint = nextPoint * 0.5f;
+                arcCenter = colMesh.vertices[4];
 
                 if ((type & lineArc) != 0)
                 {
                     geometric /= 2;
                     enterPrePoint = colMesh.vertices[4];
-                    exitPoint = Utility.GetLineArcCenter(enterPoint, enterPrePoint, LineArcDepth, false);
+                    arcCenter = Utility.GetLineArcCenter(enterPoint, enterPrePoint, LineArcDepth, false);
                 }
             }
             else if ((type & Define.Track.Long) != 0 && (type & Define.Track.Right) != 0)
             {
                 nextPoint = colMesh.vertices[1] + colMesh.vertices[2];
-                center = nextPoint * 0.5f;
-                exitPoint = colMesh.vertices[2] + colMesh.vertices[3];
+                exitPoint = nextPoint * 0.5f;
+                arcCenter = colMesh.vertices[2] + colMesh.vertices[3];
                 geometric *= 2;
 
                 if ((type & lineArc) != 0)
                 {
                     enterPrePoint = colMesh.vertices[2] + colMesh.vertices[3];
-                    exitPoint = Utility.GetLineArcCenter(enterPoint, enterPrePoint, LineArcDepth, true);
+                    arcCenter = Utility.GetLineArcCenter(enterPoint, enterPrePoint, LineArcDepth, true);
                 }
             }
             else if ((type & Define.Track.Long) != 0 && (type & Define.Track.Left) != 0)
             {
                 nextPoint = colMesh.vertices[0] + colMesh.vertices[5];
-                center = nextPoint * 0.5f;
-                exitPoint = colMesh.vertices[4] + colMesh.vertices[5];
+                exitPoint = nextPoint * 0.5f;
+                arcCenter = colMesh.vertices[4] + colMesh.vertices[5];
                 geometric *= 2;
 
                 if ((type & lineArc) != 0)
                 {
                     enterPrePoint = colMesh.vertices[4] + colMesh.vertices[5];
-                    exitPoint = Utility.GetLineArcCenter(enterPoint, enterPrePoint, LineArcDepth, false);
+                    arcCenter = Utility.GetLineArcCenter(enterPoint, enterPrePoint, LineArcDepth, false);
                 }
             }
             else
             {
-                // Plain straight pieces pass exitPoint as Vector3.zero, the hexagon's centre, to
+                // Plain straight pieces pass arcCenter as Vector3.zero, the hexagon's centre, to
                 // ITrack.Create.
                 geometric = 1;
                 nextPoint = colMesh.vertices[0] + colMesh.vertices[1];
-                center = nextPoint * 0.5f;
+                exitPoint = nextPoint * 0.5f;
             }
 
-            CreateGate(cellObj.transform, enterPoint, center, nextPoint);
+            CreateGate(cellObj.transform, enterPoint, exitPoint, nextPoint);
 
-            newCell.track = RALNEZO.ITrack.Create(type, enterPoint, center, exitPoint);
+            newCell.track = RALNEZO.ITrack.Create(type, enterPoint, exitPoint, arcCenter);
             newCell.localPosOfNextCell = nextPoint;
 
             // These ref totals gather the shortest and longest track across every prototype built.
