@@ -242,8 +242,7 @@ namespace RALNEZO
         /// </summary>
         void ProcessConsoleCommand(string cmd, string[] args)
         {
-            string hash = "glow";
-            if (hash != cmd) return;
+            if ("glow" != cmd) return;
 
             if (null == args || 0 == args.Length) return;
 

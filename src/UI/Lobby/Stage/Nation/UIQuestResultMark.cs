@@ -27,8 +27,7 @@ namespace RALNEZO.UI.Lobby.Stage.Nation
 		/// </summary>
 		void UpdateUI(bool isCompleted)
 		{
-			bool b = true;
-			completed.SetActive(b == isCompleted);
+			completed.SetActive(isCompleted);
 			incompleted.SetActive(!isCompleted);
 		}
 	}
