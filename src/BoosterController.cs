@@ -233,7 +233,7 @@ namespace RALNEZO {
 		}
 
 		public void OnBoostChanged() {
-			int maxBooster = (int)Pref.Inst.player.booster.maxBooster;
+			int maxBooster = Pref.Inst.player.booster.maxBooster;
 			// Listeners get the gauge rounded to an integer, while CurBooster itself may be
 			// fractional.
 			int curBooster = Mathf.RoundToInt(PlayerStock.Inst.CurBooster);

@@ -33,7 +33,7 @@ namespace RALNEZO
             int maxRoadWidth = (int)((roadWidth / maxWidth) * (width - 1));
             int pixelLaneWidth = (int)((laneWidth / maxWidth) * (width - 1));
             int pixelSideWalkWidth = (int)((sideWidth / maxWidth) * (width - 1));
-            int centerLine = (int)((width - 1) / 2);
+            int centerLine = (width - 1) / 2;
             int roadLeftBoundaryLine = pixelSideWalkWidth;
             int roadRightBoundaryLine = pixelSideWalkWidth + maxRoadWidth;
 

@@ -29,7 +29,7 @@ public class DCLabel : MonoBehaviour {
 		float value = Mathf.Lerp(min, max, slideValue);
 		
 		// Two decimals: 12.5 shows "12.50".
-		label.text = string.Format("{0:F2}",(float)value);
+		label.text = string.Format("{0:F2}",value);
 	}
 }
 }

@@ -14,7 +14,7 @@ namespace RALNEZO {
 			
 			// Size and position are both scaled by the panel height, so a scale of 0.5 gives a
 			// widget half that height.
-			float height = (float)uiRoot.height;
+			float height = uiRoot.height;
 			widget.width = (int)(height * scale.x);
 			widget.height = (int)(height * scale.y);
 			

@@ -224,10 +224,10 @@ namespace RALNEZO
             DecalRect rectDecal = new DecalRect();
             // Pixel coordinates become 0..1. The vertical axis is flipped, so a pixel top of 149
             // gives decalTop = (511 - 149) / 511 ≈ 0.708.
-            rectDecal.decalLeft = decalArea[(int)decalPos.decalPart].decalLeft / 511.0f;
-            rectDecal.decalTop = (511.0f - (decalArea[(int)decalPos.decalPart].decalTop)) / 511.0f;
-            rectDecal.decalRight = decalArea[(int)decalPos.decalPart].decalRight / 511.0f;
-            rectDecal.decalBottom = (511.0f - (decalArea[(int)decalPos.decalPart].decalBottom)) / 511.0f;
+            rectDecal.decalLeft = decalArea[decalPos.decalPart].decalLeft / 511.0f;
+            rectDecal.decalTop = (511.0f - (decalArea[decalPos.decalPart].decalTop)) / 511.0f;
+            rectDecal.decalRight = decalArea[decalPos.decalPart].decalRight / 511.0f;
+            rectDecal.decalBottom = (511.0f - (decalArea[decalPos.decalPart].decalBottom)) / 511.0f;
 
             //貼り付け領域の左上を設定
             float w = rectDecal.decalLeft;
@@ -247,10 +247,10 @@ namespace RALNEZO
             decalPosTo.viewport = new Vector2(width * 0.5f + w, 1.0f - (height * 0.5f + h));
 
             //貼り付け位置
-            float width3 = decalArea[(int)decalPos.decalPart].decalRight - decalArea[(int)decalPos.decalPart].decalLeft;
+            float width3 = decalArea[decalPos.decalPart].decalRight - decalArea[decalPos.decalPart].decalLeft;
             // translate is taken with 0.5 as the area centre and scaled to pixels. For a width of
             // 368, translate.x 0.75 gives +92.
-            float height3 = decalArea[(int)decalPos.decalPart].decalBottom - decalArea[(int)decalPos.decalPart].decalTop;
+            float height3 = decalArea[decalPos.decalPart].decalBottom - decalArea[decalPos.decalPart].decalTop;
             decalPosTo.translate = new Vector2((decalPos.translate.x - 0.5f) * width3, (decalPos.translate.y - 0.5f) * height3);
             //適用される回転
             decalPosTo.rotate = decalPos.rotation;

@@ -516,7 +516,7 @@ public class FacebookHelper : MonoSingletonUndyingPassive<FacebookHelper>
 		{
 			// Each id is written straight before its PNG bytes, with no length or separator
 			// between entries.
-			byte[] byteStr = new System.Text.UTF8Encoding(true).GetBytes((String)pair.Key);
+			byte[] byteStr = new System.Text.UTF8Encoding(true).GetBytes(pair.Key);
 			stream.Write(byteStr, 0, byteStr.Length);
 			
 			byte[] bytes = pair.Value.EncodeToPNG();

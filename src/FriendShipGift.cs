@@ -132,7 +132,7 @@ namespace RALNEZO
 			point = Mathf.Min(point, 100);
 
 			label.text = point+"%";
-			sliderSprite.fillAmount = (float)(point/100F);
+			sliderSprite.fillAmount = point/100F;
 			// The collider is the click target, so the box can only be opened when the capped
 			// value reaches 100.
 			boxColl.enabled = 100<=point;

@@ -758,7 +758,7 @@ namespace RALNEZO
 
 		ItemWidget Create(Shop product)
 		{
-			GameObject go = NGUITools.AddChild(grid.gameObject, prefab) as GameObject;
+			GameObject go = NGUITools.AddChild(grid.gameObject, prefab);
 			Evaluation.ASSERT(go);
 			go.SetActive(true);
 

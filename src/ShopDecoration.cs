@@ -74,7 +74,7 @@ namespace RALNEZO
 						MoveForward(true);
 						// index is moved to this vehicle, so the first Right or Left press steps
 						// from it; a vehicle missing from the list starts at 0.
-						index = Mathf.Max(0, vehicleList.IndexOf(Content.Instance.MyAccount.Inst.vehicle as Content.Instance.Vehicle));
+						index = Mathf.Max(0, vehicleList.IndexOf(Content.Instance.MyAccount.Inst.vehicle));
 						ShowVehicle(Content.Instance.MyAccount.Inst.vehicle);
 						break;
 					// ClosePanel leaves the panel as it is; ShopUIManager closes the whole shop.

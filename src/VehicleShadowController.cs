@@ -22,14 +22,14 @@ namespace RALNEZO
             this.tx = this.transform;
             this.originY = this.tx.position.y;
             
-            this.render = this.gameObject.renderer as Renderer;
+            this.render = this.gameObject.renderer;
             Evaluation.ASSERT(this.render);
         }
 
         void Start()
         {
             // Until Geometry is found, positioning is skipped by the null check.
-            this.geometry = this.tx.parent.Find("Geometry") as Transform;
+            this.geometry = this.tx.parent.Find("Geometry");
         }
 
         void FixedUpdate()

@@ -38,7 +38,7 @@ namespace RALNEZO.Content.Flyweight
 			{
 				foreach ( KeyValuePair< string, NormalNation > pair in listStr )
 				{
-					NormalNation flyweight = pair.Value as NormalNation;
+					NormalNation flyweight = pair.Value;
 					flyweight.Dispose();
 				}
 
@@ -63,7 +63,7 @@ namespace RALNEZO.Content.Flyweight
 
 			foreach ( KeyValuePair< int, NormalNation > pair in listInt )
 			{
-				NormalNation flyweight = pair.Value as NormalNation;
+				NormalNation flyweight = pair.Value;
 				yield return flyweight;
 			}
 		}

@@ -37,7 +37,7 @@ namespace RALNEZO.Content.Flyweight
 			{
 				foreach ( KeyValuePair< string, NormalStage > pair in listStr )
 				{
-					NormalStage flyweight = pair.Value as NormalStage;
+					NormalStage flyweight = pair.Value;
 					flyweight.Dispose();
 				}
 
@@ -62,7 +62,7 @@ namespace RALNEZO.Content.Flyweight
 
 			foreach ( KeyValuePair< int, NormalStage > pair in listInt )
 			{
-				NormalStage flyweight = pair.Value as NormalStage;
+				NormalStage flyweight = pair.Value;
 				yield return flyweight;
 			}
 		}

@@ -29,7 +29,7 @@ namespace RALNEZO.Content.Flyweight
 			{
 				foreach ( KeyValuePair< string, Opening > pair in listStr )
 				{
-					Opening flyweight = pair.Value as Opening;
+					Opening flyweight = pair.Value;
 					flyweight.Dispose();
 				}
 
@@ -50,7 +50,7 @@ namespace RALNEZO.Content.Flyweight
 
 			foreach ( KeyValuePair< string, Opening > pair in listStr )
 			{
-				Opening flyweight = pair.Value as Opening;
+				Opening flyweight = pair.Value;
 				yield return flyweight;
 			}
 		}

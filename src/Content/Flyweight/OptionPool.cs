@@ -31,7 +31,7 @@ namespace RALNEZO.Content.Flyweight
 			{
 				foreach ( KeyValuePair< string, Option > pair in listStr )
 				{
-					Option flyweight = pair.Value as Option;
+					Option flyweight = pair.Value;
 					flyweight.Dispose();
 				}
 
@@ -53,7 +53,7 @@ namespace RALNEZO.Content.Flyweight
 
 			foreach ( KeyValuePair< string, Option > pair in listStr )
 			{
-				Option flyweight = pair.Value as Option;
+				Option flyweight = pair.Value;
 				yield return flyweight;
 			}
 		}

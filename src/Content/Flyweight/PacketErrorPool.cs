@@ -30,7 +30,7 @@ namespace RALNEZO.Content.Flyweight
 			{
 				foreach ( KeyValuePair< int, PacketError > pair in listInt )
 				{
-					PacketError flyweight = pair.Value as PacketError;
+					PacketError flyweight = pair.Value;
 					flyweight.Dispose();
 				}
 
@@ -49,7 +49,7 @@ namespace RALNEZO.Content.Flyweight
 
 			foreach ( KeyValuePair< int, PacketError > pair in listInt )
 			{
-				PacketError flyweight = pair.Value as PacketError;
+				PacketError flyweight = pair.Value;
 				yield return flyweight;
 			}
 		}

@@ -30,7 +30,7 @@ namespace RALNEZO.Content.Flyweight
 			{
 				foreach ( KeyValuePair< string, Quest > pair in listStr )
 				{
-					Quest flyweight = pair.Value as Quest;
+					Quest flyweight = pair.Value;
 					flyweight.Dispose();
 				}
 
@@ -52,7 +52,7 @@ namespace RALNEZO.Content.Flyweight
 
 			foreach ( KeyValuePair< string, Quest > pair in listStr )
 			{
-				Quest flyweight = pair.Value as Quest;
+				Quest flyweight = pair.Value;
 				yield return flyweight;
 			}
 		}

@@ -30,7 +30,7 @@ namespace RALNEZO.Content.Flyweight
 			{
 				foreach ( KeyValuePair< string, RandomBox > pair in list )
 				{
-					RandomBox flyweight = pair.Value as RandomBox;
+					RandomBox flyweight = pair.Value;
 					flyweight.Dispose();
 				}
 
@@ -52,7 +52,7 @@ namespace RALNEZO.Content.Flyweight
 
 			foreach ( KeyValuePair< string, RandomBox > pair in list )
 			{
-				RandomBox flyweight = pair.Value as RandomBox;
+				RandomBox flyweight = pair.Value;
 				yield return flyweight;
 			}
 		}

@@ -34,7 +34,7 @@ namespace RALNEZO.Content.Flyweight
 			{
 				foreach ( KeyValuePair< string, Scenario > pair in listStr )
 				{
-					Scenario flyweight = pair.Value as Scenario;
+					Scenario flyweight = pair.Value;
 					flyweight.Dispose();
 				}
 
@@ -53,7 +53,7 @@ namespace RALNEZO.Content.Flyweight
 
 			foreach ( KeyValuePair< string, Scenario > pair in listStr )
 			{
-				Scenario flyweight = pair.Value as Scenario;
+				Scenario flyweight = pair.Value;
 				yield return flyweight;
 			}
 		}
