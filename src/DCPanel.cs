@@ -202,7 +202,7 @@ namespace RALNEZO {
 			this.gameObject.SetActive(true);
 			_Show();
 			CollectChild();
-			PanelDepthCtrl(5);
+			PanelDepthCtrl(DepthConst.PanelShow);
 			FloatingDepthCtrl(DepthConst.FloatingShow);
 		}
 		

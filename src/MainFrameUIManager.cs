@@ -26,7 +26,7 @@ namespace RALNEZO
             panel = GetComponent<UIPanel>();
             Evaluation.ASSERT(panel);
             // Fixed depth 40 keeps the header drawn above panels with a lower depth.
-            panel.depth = 40;
+            panel.depth = DCPanel.DepthConst.LobbyMainFrame;
 
 			SceneLoadCompleted.Register(this);
 			LobbyButtonEvent.Register(this);

@@ -340,7 +340,7 @@ namespace RALNEZO
 		{
             // Depth 60 puts the overlay above normal UI; Deactivate drops it to -5 below
             // everything.
-            panel.depth = 60;
+            panel.depth = DCPanel.DepthConst.Tutorial;
             gameObject.SetActive(true);
         }   // end method
 
@@ -350,7 +350,7 @@ namespace RALNEZO
             // again this session.
             this.isEnable = false;
 
-            panel.depth = -5;
+            panel.depth = DCPanel.DepthConst.Close;
             gameObject.SetActive(false);
 		}	// end method
 
