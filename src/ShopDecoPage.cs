@@ -570,10 +570,10 @@ namespace RALNEZO
 
             // The numbers 8 to 11 are the carslot values sent for paint, decal, light and booster.
             // A separate request is sent for each category that is chosen.
-            SendPacket(productPaint, 8);
-            SendPacket(productDecal, 9);
-            SendPacket(productLight, 10);
-            SendPacket(productBoost, 11);
+            SendPacket(productPaint, Consts.paintSlot);
+            SendPacket(productDecal, Consts.decalSlot);
+            SendPacket(productLight, Consts.lightSlot);
+            SendPacket(productBoost, Consts.boostSlot);
 
 
 			PurchaseReset();

@@ -204,10 +204,10 @@ namespace RALNEZO.Content.Instance
 		
 		public void HasDecoration( out bool paint, out bool decal, out bool light, out bool booster )
 		{
-			paint = (null != mStock.parts[ 8 ]);
-			decal = (null != mStock.parts[ 9 ]);
-			light = (null != mStock.parts[ 10 ]);
-			booster = (null != mStock.parts[ 11 ]);
+			paint = (null != mStock.parts[ Consts.EquipSlot.Paint ]);
+			decal = (null != mStock.parts[ Consts.EquipSlot.Decal ]);
+			light = (null != mStock.parts[ Consts.EquipSlot.Light ]);
+			booster = (null != mStock.parts[ Consts.EquipSlot.Muffler ]);
 		}
 		
 		/// <summary>
