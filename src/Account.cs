@@ -353,8 +353,8 @@ namespace RALNEZO
                     // 서버로부터 10분(600초)의 주기로 스테미너가 충전된다.
                     // 아래와 같은 계산으로 다음 충전 호출 시간(초)을 얻을 수 있다.
                     var spanFromStart = stock.serverSec - stock.staminagen;
-                    var spanFromLast = spanFromStart % 600;         // 10분(600초) 주기로 충전된다.
-                    var nextTime = 600 - spanFromLast;              // 10분으로 채우기 위해 남은 시간(초)
+                    var spanFromLast = spanFromStart % Consts.staminaChargeIntervalSec;         // 10분(600초) 주기로 충전된다.
+                    var nextTime = Consts.staminaChargeIntervalSec - spanFromLast;              // 10분으로 채우기 위해 남은 시간(초)
                     return UnityEngine.Time.time + nextTime;
                 }
             }

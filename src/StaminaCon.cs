@@ -71,7 +71,7 @@ public class StaminaCon : MonoBehaviour
 				}
 		
 				do {
-						int remainedSec = Mathf.Min (600, Mathf.Max (0, Mathf.CeilToInt (chargeAt - Time.time)));
+						int remainedSec = Mathf.Min (Consts.staminaChargeIntervalSec, Mathf.Max (0, Mathf.CeilToInt (chargeAt - Time.time)));
 						lbTimer.text = string.Format ( "{0:D2}:{1:D2}", remainedSec / 60, remainedSec % 60);
 						yield return new WaitForSeconds (1.0f);
 				} while(Time.time < chargeAt);
