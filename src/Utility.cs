@@ -103,12 +103,12 @@ namespace RALNEZO
 
 		public static float KMH2MSec(float kmh)
 		{
-			return kmh / 3.6f;
+			return kmh / Consts.speedMeterToKM;
 		}
 
 		public static float MSec2KMH(float msec)
 		{
-			return msec * 3.6f;
+			return msec * Consts.speedMeterToKM;
 		}
 
 		/// <summary>
