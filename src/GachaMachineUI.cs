@@ -86,7 +86,7 @@ namespace RALNEZO
         {
             // The guard is only set once a click passes its checks, so this branch expects a click
             // to have come first.
-            if (packet.errorcode == -465)
+            if (packet.errorcode == Consts.ErrorCode.NotEnoughGarage)
             {
                 guard.SetActive(false);
                 return;

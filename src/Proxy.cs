@@ -223,7 +223,7 @@ namespace RALNEZO
 
                 // For -13 the current user id and the one saved in PlayerPrefs swap places. A
                 // second -13 swaps them back.
-                if (-13 == error)
+                if (Consts.ErrorCode.UserNotExist == error)
                 {
                     string temp = PlayerPrefs.GetString("userid.old");
                     string current = Zenbeto.Network.Manager.INST.userID;
