@@ -176,7 +176,7 @@ namespace RALNEZO
                 {
                     // A sessionID of -1 means no session yet, so the field is left out. The assert
                     // below still treats 0 as invalid.
-                    if (-1 != network.sessionID)
+                    if (Consts.invalidSessionID != network.sessionID)
                         json["sessionid"] = network.sessionID;
 
                     if (string.Empty != network.userID)

@@ -21,7 +21,7 @@ namespace RALNEZO.FSM.Legacy
 
             // A session ID other than -1 means the player is already logged in, so no new login
             // request is sent.
-            if (MonoSingletonUndyingPassive<Manager>.INST.sessionID != -1)
+            if (MonoSingletonUndyingPassive<Manager>.INST.sessionID != Consts.invalidSessionID)
             {
                 IFSM.ChangeTo(OpenFirstGameScene.Inst);
                 return;

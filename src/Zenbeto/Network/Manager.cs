@@ -69,7 +69,7 @@ namespace Zenbeto.Network
         private object _lockObj = new object();
 
 
-        public int sessionID = -1;
+        public int sessionID = Consts.invalidSessionID;
 
         public int context = -1;
 
@@ -238,7 +238,7 @@ namespace Zenbeto.Network
             {
                 // Needs both values from a login reply. Disconnect and onDisconnected reset them
                 // to -1 and 0.
-                return (isConnected == true) && (sessionID != -1 && userNo != 0);
+                return (isConnected == true) && (sessionID != Consts.invalidSessionID && userNo != 0);
             }
         }
 
@@ -393,7 +393,7 @@ namespace Zenbeto.Network
 
                 DestroyConnectionThread();
 
-                sessionID = -1;
+                sessionID = Consts.invalidSessionID;
 
                 userNo = 0;
 
@@ -424,7 +424,7 @@ namespace Zenbeto.Network
                 // Unlike Disconnect, this path also sets isCanceled.
                 isCanceled = true;
 
-                sessionID = -1;
+                sessionID = Consts.invalidSessionID;
 
                 userNo = 0;
 
