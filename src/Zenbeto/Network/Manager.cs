@@ -71,7 +71,7 @@ namespace Zenbeto.Network
 
         public int sessionID = Consts.invalidSessionID;
 
-        public int context = -1;
+        public int context = Consts.initContext;
 
         private ConnectionError lastConnectionError = null;
         private List<Thread> uselessThreads = new List<Thread>();
