@@ -499,14 +499,14 @@ namespace Zenbeto.Network
             // 999 reply. It uses errorcode 0 and a fresh context, which matches no waiting
             // request.
             JObject response = new JObject();
-            response.Add("type", 999);
+            response.Add("type", Consts.PacketID.DisConnect);
             response.Add("msg", string.Empty);
             response.Add("errorcode", 0);
             response.Add("context", this.Context);
 
             lastConnectionError = error;
 
-            ResponseQueue.Enqueue(999, response);
+            ResponseQueue.Enqueue(Consts.PacketID.DisConnect, response);
         }
 
         #endregion [Process Event Node]
@@ -708,7 +708,7 @@ namespace Zenbeto.Network
             // UserNo, and 102 and 114 bring userid.
             if ((int)message.jsondata["errorcode"] == 0)
             {
-                if (message.type == 112)
+                if (message.type == Consts.PacketID.LoginRes)
                 {
                     sessionID = (int)message.jsondata["sessionid"];
                     userNo = (long)message.jsondata["UserNo"];
@@ -719,12 +719,12 @@ namespace Zenbeto.Network
                     // restamped here.
                     ContentRequestQueue.UpdateOnLogedIn();
                 }
-                else if (message.type == 102)
+                else if (message.type == Consts.PacketID.RegisterRes)
                 {
                     userID = (string)message.jsondata["userid"];
                 }
 
-                if (message.type == 114)
+                if (message.type == Consts.PacketID.UcubeLoginRes)
                 {
                     sessionID = (int)message.jsondata["sessionid"];
                     userNo = (long)message.jsondata["UserNo"];
@@ -789,7 +789,7 @@ namespace Zenbeto.Network
             long context = (long)toSend.jsondata["context"];
             // Type 403 expects no reply. It is removed before sending and never enters
             // WaitingQueue.
-            if (toSend.type == 403)
+            if (toSend.type == Consts.PacketID.ChatReq)
             {
                 ContentRequestQueue.Remove(context);
             }
