@@ -107,13 +107,11 @@ namespace RALNEZO
 
             GameObjectEx.Recursive(go, new Action<GameObject>(Init));
 
-            // A tint set before the model existed is applied now. It is cleared afterwards, and
-            // SetBoost saves it again while it runs.
+            // A tint set before the model existed is applied now. SetBoost keeps it, so a later
+            // rebuild applies it again.
             if ( null != this.setBoost)
             {
-                AttributeEx saved = this.setBoost;
-                this.setBoost = null;
-                this.SetBoost(saved);
+                this.SetBoost(this.setBoost);
             }
 
             Play(false);
