@@ -60,8 +60,8 @@ namespace RALNEZO
         /// <summary>
         /// The checks run in this order, and the first one that fails shows its message and stops:
         /// both vehicles chosen, base below max level, enough mito, material not being driven,
-        /// vehicles differ, room for the material's parts, decoration warning, and same level for
-        /// promotion.
+        /// vehicles differ, room for the material's parts, same level for promotion, and the
+        /// decoration warning before the final confirmation.
         /// </summary>
         public void OnClickSynthesisButton()
         {
@@ -149,17 +149,6 @@ namespace RALNEZO
                 return;
             }
 
-            // Choosing Ignore goes straight to Execute, so in this case the same-level promotion
-            // check and the final confirmation are skipped.
-            if (mtrStock.DecorationPartsCount() != 0)
-            {
-                Dev.Log.Warning("[todo] use LocalizeFly");
-                MessageBox.Open("DC_Mobile", "All decoration parts will be destroyed.", "Ignore", "Cancel",
-                    Execute, ()=> { }, MessageBox.Type.Message);
-
-                return;
-            }
-
             // A base level that is a multiple of 20 (20, 40, ...) counts as a class-up, and this
             // needs a material of exactly the same level.
             bool isClassUp = 0 == (baseStock.stock.level % 20);
@@ -179,6 +168,16 @@ namespace RALNEZO
 
             Content.Instance.Localize askMessage
                 = Content.Flyweight.Localize.POOL.Create("do_you_want_to_synthesize");
+
+            // Choosing Ignore goes on to the final confirmation.
+            if (mtrStock.DecorationPartsCount() != 0)
+            {
+                Dev.Log.Warning("[todo] use LocalizeFly");
+                MessageBox.Open("DC_Mobile", "All decoration parts will be destroyed.", "Ignore", "Cancel",
+                    ()=> MessageBox.Open("DC_Mobile", askMessage.ToString(), Execute, ()=> {  }, MessageBox.Type.Message), ()=> { }, MessageBox.Type.Message);
+
+                return;
+            }
 
             MessageBox.Open("DC_Mobile", askMessage.ToString(), Execute, ()=> {  }, MessageBox.Type.Message);
         }

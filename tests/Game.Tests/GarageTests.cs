@@ -294,6 +294,33 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// A material carrying a decoration part: its warning's Ignore goes on to the final confirmation, and Cancel
+		// there sends nothing.
+		[Fact]
+		public void SynthesisWithADecoratedMaterialWarnsThenStillAsksBeforeItStarts()
+		{
+			long sedan = 0;
+			EnterTheGarage(a =>
+			{
+				a.cars.Add(new Servers.CarRec { gid = sedan = server.State.NewGid(), id = "car_sedan01", level = 1 });
+				a.items.Add(new Servers.ItemRec { gid = server.State.NewGid(), id = "item_paint_Red", cargid = sedan, carslot = 8 });
+			});
+			CarSynthesis synthesis = OpenSynthesisWith(sport, sedan);
+			Click(synthesis.transform.Find("Start").gameObject);
+			Assert.True(Until(() => Boxes().Length == 1));
+			Assert.Equal("All decoration parts will be destroyed.", Boxes()[0].message.text);
+			Click(Boxes()[0].yesButton);
+			Assert.True(Until(() => Boxes().Length == 1 && Boxes()[0].message.text == "Synthesize these vehicles?", 1));
+			Click(Boxes()[0].noButton);
+			Host.Frames(5);
+
+			Assert.Empty(Boxes());
+			Assert.False(synthesis.processingBoard.gameObject.activeSelf);
+			Assert.NotNull(account.Car(sedan));
+			Assert.Equal(1234, account.gold);
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// Two cars gone on the server; the friend-point gift's car (rewardtype 2) has the car list fetched again
 		// (ListCarReq), and its reply drops both from the bag at once with the garage's list open.
 		[Fact]
