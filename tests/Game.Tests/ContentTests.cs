@@ -24,6 +24,19 @@ namespace Game.Tests
 			Assert.Equal(mito + 300, MyAccount.Inst.stock.mito);
 		}
 
+		// ExpLevel's totals are 100, 300, 600, 1000 and 1500 for levels 1 to 5: a character's level is the first whose
+		// total its experience has not reached, and the last level once it reaches the total before it.
+		[Fact]
+		public void ACharactersLevelComesFromItsExperienceUpToTheLastLevel()
+		{
+			ReachNicknamePrompt();
+
+			Assert.Equal(3, RALNEZO.Content.Flyweight.LevelCap.POOL.CalcLevel(1, 599));
+			Assert.Equal(4, RALNEZO.Content.Flyweight.LevelCap.POOL.CalcLevel(1, 999));
+			Assert.Equal(5, RALNEZO.Content.Flyweight.LevelCap.POOL.CalcLevel(1, 1000));
+			Assert.Equal(5, RALNEZO.Content.Flyweight.LevelCap.POOL.CalcLevel(1, 99999));
+		}
+
 		[Fact]
 		public void AStageStaysLockedUntilItsRequiredStageIsCleared()
 		{

@@ -32,8 +32,8 @@ namespace RALNEZO.Content.Flyweight {
 
 		/// <summary>
 		/// Scans upward from baseLevel to the first level whose cumulative total exceeds totalExp,
-		/// stopping at MaxLevel-1. For example, with totals 100, 300 and 600 and 350 exp from level
-		/// 1, the result is 2.
+		/// stopping at MaxLevel. For example, with totals 100, 300 and 600 and 350 exp from level
+		/// 1, the result is 3.
 		/// </summary>
 		public int CalcLevel(int baseLevel, long totalExp) {
 			int maxLv = MaxLevel;
@@ -41,7 +41,7 @@ namespace RALNEZO.Content.Flyweight {
 			if (baseLevel == maxLv)
 				return baseLevel;
 			
-			for (; baseLevel < maxLv - 1; ++baseLevel) {
+			for (; baseLevel < maxLv; ++baseLevel) {
 				if (Get (baseLevel).totalCapacity > totalExp)
 					break;
 			}
