@@ -242,11 +242,11 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// The item an item box gives when touched in the given frame: RandomBox's roll seeds the engine's random with the
-		// frame count, then takes the first of the stage's rb_itembox drops whose running chance reaches it.
-		static string RolledAt(int frame)
+		// The item that the engine's first random number from the seed rolls: RandomBox's roll takes the first of the
+		// stage's rb_itembox drops whose running chance reaches the engine's next random number.
+		static string FirstRollFrom(int seed)
 		{
-			UnityEngine.Random.seed = frame;
+			UnityEngine.Random.seed = seed;
 			float roll = UnityEngine.Random.Range(0f, 100f);
 			return RandomBox.boxFly.Items.First(d => roll <= d.chanceSum).targetID;
 		}
@@ -257,12 +257,17 @@ namespace Game.Tests
 			StartARace(null);
 			TapThroughTheStory();
 
-			// Past 800 m, an item box ahead; it comes onto the car's line just ahead on a frame whose roll is the skid rush
-			// (I_play_skidrush, option unbeatable) and the car touches it.
+			// Past 800 m, an item box ahead; it comes onto the car's line just ahead, on a frame whose count would roll
+			// another item (the roll is the engine's next number, not one seeded from the frame), with the engine's next
+			// roll the skid rush (I_play_skidrush, option unbeatable), and the car touches it.
 			RandomBox box = null;
 			Assert.True(Until(() => (box = Object.FindObjectsOfType<RandomBox>().FirstOrDefault()) != null, 60));
-			while (RolledAt(Time.frameCount + 1) != "I_play_skidrush")
+			while (FirstRollFrom(Time.frameCount + 1) == "I_play_skidrush")
 				Host.Frame();
+			int seed = 0;
+			while (FirstRollFrom(seed) != "I_play_skidrush")
+				++seed;
+			UnityEngine.Random.seed = seed;
 			Heard heard = new Heard(typeof(PlayerAbilityExecuted), typeof(BoostStart), typeof(PlayerCollision));
 			Transform player = PlayerStock.Inst.transform;
 			box.transform.position = player.position + player.forward * 2f;

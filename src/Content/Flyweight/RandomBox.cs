@@ -131,8 +131,6 @@ namespace RALNEZO.Content.Flyweight
 		/// </summary>
 		IFlyweight RandomChoice()
 		{
-			// Reseeds from the frame count, so two rolls in one frame give the same result.
-			UnityEngine.Random.seed = Time.frameCount;
 			float randomValue = UnityEngine.Random.Range( 0.0f, 100.0f );
 
 			for ( int i = 0; i < dropItems.Count; ++i )
