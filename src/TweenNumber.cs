@@ -120,8 +120,7 @@ namespace RALNEZO {
         }
 
         /// <summary>
-        /// The callback runs here, so a finished run invokes it twice: once in OnFinished and once
-        /// in Stop.
+        /// The callback runs here, once, whether the run finished or was stopped.
         /// </summary>
         public void Stop() {
             current = to;
@@ -150,10 +149,6 @@ namespace RALNEZO {
         }
 
         void OnFinished() {
-            if (null != callback) {
-                callback();
-            }
-
             Stop();
         }
         
