@@ -42,9 +42,9 @@ namespace RALNEZO
             renderCam.isOrthoGraphic = true;
             LostRTShadow.Register(this);
             AppearVehicles.Register(this);
-            // Deactivated so the camera does not render every frame. DrawVehicleShadow turns it on
-            // only briefly.
-            gameObject.SetActive(false);
+            // The camera is disabled so it does not render every frame; the object stays active, so
+            // LostRTShadow can start its coroutine. DrawVehicleShadow turns the camera on only briefly.
+            renderCam.enabled = false;
         }
 
 		/// <summary>
@@ -299,7 +299,7 @@ namespace RALNEZO
             go.Recursive(AlphaSetting);
             
             // Camera Setting...
-            gameObject.SetActive(true);
+            renderCam.enabled = true;
 
             // Swaps y and z so size is in camera space: x is width, y is the camera's depth, z is
             // the view's height.
@@ -337,7 +337,7 @@ namespace RALNEZO
 
             renderCam.targetTexture = null;
 
-            gameObject.SetActive(false);
+            renderCam.enabled = false;
             go.Recursive(AlphaReset);
         }
 
