@@ -35,11 +35,7 @@ namespace RALNEZO
 		public const string skill = "skill";
 		public const string paint_id = "paint_id";
 		public const string decal_id = "decal_id";
-		/// <summary>
-		/// Shares the "booster_id" string with booster_id, so a lookup by light_id reads the
-		/// booster field. Check both call sites before changing either.
-		/// </summary>
-		public const string light_id = "booster_id";
+		public const string light_id = "light_id";
 		public const string booster_id = "booster_id";
 		public const string up_speed = "up_speed";
 		public const string up_accel = "up_accel";
